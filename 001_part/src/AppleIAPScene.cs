@@ -1,0 +1,6 @@
+public class AppleIAPScene : PurchaseScene
+{
+	public AppleIAPScene()
+	{
+	}
+}

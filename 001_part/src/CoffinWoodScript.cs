@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CoffinWoodScript : HNBaseBehaviour
+{
+    public CoffinScript coffinScript;
+
+    private void Start()
+    {
+        CacheReferences();
+    }
+}

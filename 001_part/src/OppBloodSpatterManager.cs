@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class OppBloodSpatterManager : MonoBehaviour
+{
+	private void ShowBloodSpatters()
+	{
+		this.gameObject.SendMessage( "ShowBloodSpatter" );
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class RunButtonController : HNViewController 
+{ 
+	public UIButton btn;
+	public void EnableBtn (bool enabled)
+	{
+		if (btn) btn.isEnabled = enabled;
+	}	
+}

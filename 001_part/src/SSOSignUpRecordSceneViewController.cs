@@ -1,0 +1,23 @@
+using System.Collections;
+using UnityEngine;
+using HNLocalization;
+
+public class SSOSignUpRecordSceneViewController : HNViewController
+{
+	public UILabel AccountLabel;
+	public UILabel HNIDLabel;
+	public UILabel UserNameLabel;
+	public CustomUIButton ContinueButton;
+	
+	public override void LoadData(Hashtable data)
+	{
+		HNLocalizationUtils.SetUILabelText(AccountLabel,string.Format(HNStrings.Get("SSO_RECORD_ACCOUNT"), AccountUtils.GetCurrentAddress()));
+		if(!string.IsNullOrEmpty(((TPlayer)UserContext.instance.me).Name))
+		{
+			HNLocalizationUtils.SetUILabelText(UserNameLabel,string.Format(HNStrings.Get("SSO_RECORD_NAME"), ((TPlayer)UserContext.instance.me).Name));
+		}
+		
+		HNLocalizationUtils.SetUILabelText(HNIDLabel, string.Format(HNStrings.Get("SSO_RECORD_HNID"), ((TPlayer)UserContext.instance.me).Hn_id));
+
+	}
+}

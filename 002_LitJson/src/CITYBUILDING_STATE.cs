@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public enum CITYBUILDING_STATE
+{
+    IDLE = 0,
+    READYTOBUILD = 1,
+    READYTOTAKEOVER = 2,
+    BUILDING = 3,
+    TAKING = 4,
+    UPGRADING = 5,
+    PRODUCING = 6,
+    DISABLED = 7,
+	READYTOCOMPLETE = 8,
+    COMPLETED = 9,
+}

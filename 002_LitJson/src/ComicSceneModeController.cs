@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public abstract class ComicSceneModeBaseController : MonoBehaviour
+{
+	
+}
+
+public class ComicSceneModeNormalController : ComicSceneModeBaseController
+{
+	
+}
+
+public class ComicSceneModeAnimatedController : ComicSceneModeBaseController
+{
+	
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum ConnectionState
+{
+	Disconnected = 0,
+	Connected = 1,
+	Connecting = 2,
+}

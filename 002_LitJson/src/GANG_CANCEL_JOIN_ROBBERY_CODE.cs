@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum GANG_CANCEL_JOIN_ROBBERY_CODE
+{
+	SUCCESS 				= 1,
+	NOT_JOIN_ROBBERY 		= 2,
+	ROBBERY_ALREADY_START	= 3,
+	UNKNOWN					= 4,
+}

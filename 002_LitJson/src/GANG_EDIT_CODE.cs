@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public enum GANG_EDIT_CODE
+{
+	SUCCESS 				= 1,
+	NAME_ALREADY_TAKEN 		= 2,
+	INVALID_GANG_NAME 		= 3,
+	TAG_ALREADY_TAKEN 		= 4,
+	INVALID_GANG_TAG 		= 5,
+	INVALID_GANG_TYPE 		= 6,
+	NOT_ENOUGH_WAMPUM 		= 7,
+	WITHOUT_PRIVILEGE 		= 8,
+	NOT_MEMBER_OF_GANG 		= 9,
+	
+	UNKNOWN					= 10,
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public enum GANG_HANDLE_INVITATION_CODE
+{
+	SUCCESS 				= 1,
+	INVALID_INVITATION 		= 2,
+	INVITATION_ALREADY_HANDLED 			= 3,
+	ALREADY_MEMBER_OF_ANOTHER_GANG 		= 4,
+	GANG_FULL 				= 5,
+	
+	UNKNOWN					= 6,
+}

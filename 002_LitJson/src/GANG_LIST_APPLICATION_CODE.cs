@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum GANG_LIST_APPLICATION_CODE
+{
+	SUCCESS 			= 1,
+	NOT_MEMBER_OF_GANG 	= 2,
+	WITHOUT_PRIVILEGE 	= 3,
+	
+	UNKNOWN = 4,
+}

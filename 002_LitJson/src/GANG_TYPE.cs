@@ -1,0 +1,6 @@
+public enum GANG_TYPE
+{
+	OPEN,
+	SELECTIVE,
+	CLOSED
+}

@@ -1,0 +1,9 @@
+public class GCMConstants
+{
+    public const string ERROR_SERVICE_NOT_AVAILABLE = "SERVICE_NOT_AVAILABLE";
+    public const string ERROR_ACCOUNT_MISSING = "ACCOUNT_MISSING";
+    public const string ERROR_AUTHENTICATION_FAILED = "AUTHENTICATION_FAILED";
+    public const string ERROR_INVALID_SENDER = "INVALID_SENDER";
+    public const string ERROR_PHONE_REGISTRATION_ERROR = "PHONE_REGISTRATION_ERROR";
+    public const string ERROR_INVALID_PARAMETERS = "INVALID_PARAMETERS";
+}

@@ -1,0 +1,5 @@
+public enum GENERIC_CODE
+{
+	SUCCESS = 1,
+	FAILED
+}

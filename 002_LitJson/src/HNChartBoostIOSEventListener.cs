@@ -1,0 +1,7 @@
+/*
+ * Declares a MonoBehaviour with no members, adding no behavior when attached.
+ */
+using UnityEngine;
+
+public class HNChartBoostIOSEventListener : MonoBehaviour {
+}

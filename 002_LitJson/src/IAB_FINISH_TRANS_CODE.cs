@@ -1,0 +1,7 @@
+public enum IAB_FINISH_TRANS_CODE
+{
+	SUCCESS = 1,
+	CHEATER,
+	FAILURE,
+	UNKNOWN
+}

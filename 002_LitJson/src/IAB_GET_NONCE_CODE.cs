@@ -1,0 +1,5 @@
+public enum IAB_GET_NONCE_CODE
+{
+	SUCCESS = 1,
+	FAILURE
+}

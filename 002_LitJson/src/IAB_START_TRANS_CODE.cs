@@ -1,0 +1,5 @@
+public enum IAB_START_TRANS_CODE
+{
+	SUCCESS = 1,
+	FAILURE
+}

@@ -1,0 +1,5 @@
+public enum IAB_VERSIONS
+{
+	VER2 = 2,
+	VER3
+}

@@ -1,0 +1,10 @@
+public interface ILocationManager
+{
+	void StartUpdatingLocation();
+
+	void StopUpdatingLocation();
+
+	void OnLocationUpdated(LocationData oldLocation, LocationData newLocation);
+
+	bool IsServiceEnabled();
+}

@@ -1,0 +1,4 @@
+public interface IMissionListListener
+{
+	void NotifyGetMissionList();
+}

@@ -1,0 +1,4 @@
+public interface IMissionUIListener
+{
+	void NotifyMissionInfoChanged(int missionId, int missionSlot);
+}

@@ -1,0 +1,6 @@
+public enum ITEM_GENDER_TYPE
+{
+	BOTH,
+	MALE,
+	FEMALE
+}

@@ -1,0 +1,6 @@
+public enum ItemStatus
+{
+	AVAILABLE,
+	CASTING,
+	TO_DESTROY
+}

@@ -1,0 +1,5 @@
+public enum LADDER_CODE
+{
+	SUCCESS = 1,
+	LACK_OF_GEO_INFO
+}

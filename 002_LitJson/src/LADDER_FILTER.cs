@@ -1,0 +1,5 @@
+public enum LADDER_FILTER
+{
+	BOUNTY = 1,
+	WEALTH
+}

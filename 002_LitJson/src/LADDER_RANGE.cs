@@ -1,0 +1,7 @@
+public enum LADDER_RANGE
+{
+	WORLD_WIDE = 1,
+	AREA,
+	SHITLIST,
+	NATIONAL
+}

@@ -1,0 +1,5 @@
+public enum LAUNCH_SOURCE
+{
+	UNKNOWN,
+	DIRECT
+}

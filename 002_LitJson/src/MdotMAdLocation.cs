@@ -1,0 +1,10 @@
+public enum MdotMAdLocation
+{
+	TopLeft,
+	TopCenter,
+	TopRight,
+	Centered,
+	BottomLeft,
+	BottomCenter,
+	BottomRight
+}

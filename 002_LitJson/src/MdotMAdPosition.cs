@@ -1,0 +1,10 @@
+public enum MdotMAdPosition
+{
+	TopLeft,
+	TopCenter,
+	TopRight,
+	Centered,
+	BottomLeft,
+	BottomCenter,
+	BottomRight
+}

@@ -1,0 +1,7 @@
+public enum MissionState
+{
+	WAITING,
+	ACTIVATED,
+	COMPLETED,
+	EXPIRED
+}

@@ -1,0 +1,5 @@
+public enum MissionStepType
+{
+	COMMON,
+	BOSS
+}

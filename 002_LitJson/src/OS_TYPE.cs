@@ -1,0 +1,5 @@
+public enum OS_TYPE
+{
+	ANDROID = 1,
+	IOS
+}

@@ -1,0 +1,6 @@
+public enum PAGE_LIST
+{
+	AIMING,
+	HOLSTER,
+	RELOAD
+}

@@ -1,0 +1,10 @@
+public enum PAGE_TYPE
+{
+	NONE,
+	INTRO,
+	SHITLIST,
+	STEAL,
+	TELEGRAPH,
+	REVIEW,
+	EXHAUSTED
+}

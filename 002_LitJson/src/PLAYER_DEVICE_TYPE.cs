@@ -1,0 +1,5 @@
+public enum PLAYER_DEVICE_TYPE
+{
+	NORMAL_DEVICE = 1,
+	IPHONE_3G
+}

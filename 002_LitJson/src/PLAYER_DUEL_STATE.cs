@@ -1,0 +1,5 @@
+public enum PLAYER_DUEL_STATE
+{
+	STAND = 1,
+	RUN
+}

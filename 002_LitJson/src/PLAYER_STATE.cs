@@ -1,0 +1,8 @@
+public enum PLAYER_STATE
+{
+	OFFLINE,
+	FREE,
+	IN_DUEL,
+	AWAY,
+	READY
+}

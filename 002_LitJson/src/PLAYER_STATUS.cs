@@ -1,0 +1,5 @@
+public enum PLAYER_STATUS
+{
+	NORMAL = 1,
+	WON_DUEL
+}

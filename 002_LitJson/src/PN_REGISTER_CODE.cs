@@ -1,0 +1,5 @@
+public enum PN_REGISTER_CODE
+{
+	SUCCESS,
+	FAILURE
+}

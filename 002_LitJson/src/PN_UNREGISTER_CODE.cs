@@ -1,0 +1,5 @@
+public enum PN_UNREGISTER_CODE
+{
+	SUCCESS,
+	FAILURE
+}

@@ -1,0 +1,5 @@
+public enum SHITLIST_GET_PART_OF_PLAYER_CODE
+{
+	SUCCESS = 1,
+	NO_MORE
+}

@@ -1,0 +1,5 @@
+public enum SHOP_TYPE
+{
+	IAB = 1,
+	IAP
+}

@@ -1,0 +1,5 @@
+public enum SIGN_OUT_CODE
+{
+	SUCCESS = 1,
+	FAIL
+}

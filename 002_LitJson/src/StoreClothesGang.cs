@@ -1,0 +1,11 @@
+public enum StoreClothesGang
+{
+	NONE,
+	MAFIA,
+	BIKERS,
+	STREETZ,
+	MERCS,
+	TRIADS,
+	EPIC,
+	ALL
+}

@@ -1,0 +1,6 @@
+public enum TChatType
+{
+	UNCATEGORY,
+	COMMON,
+	POSTMASTER
+}

@@ -1,0 +1,8 @@
+public enum TDIALOG_STYLE
+{
+	AUTO,
+	LONG_BUTTONS,
+	TWO_BUTTONS,
+	NEWS,
+	NO_BUTTONS
+}
