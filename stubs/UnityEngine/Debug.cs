@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine.Debug: the engine's log, written to standard output.
+namespace UnityEngine
+{
+	public static class Debug
+	{
+		public static void Log(object message) { System.Console.WriteLine(message); }
+		public static void LogWarning(object message) { System.Console.WriteLine("Warning: " + message); }
+		public static void LogError(object message) { System.Console.WriteLine("Error: " + message); }
+	}
+}
