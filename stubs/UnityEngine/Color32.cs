@@ -1,0 +1,21 @@
+// Stand-in for UnityEngine.Color32: an RGBA colour with byte channels, convertible to Color.
+namespace UnityEngine
+{
+	public struct Color32
+	{
+		public byte r;
+		public byte g;
+		public byte b;
+		public byte a;
+
+		public static implicit operator Color(Color32 c)
+		{
+			return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
+		}
+
+		public override string ToString()
+		{
+			return string.Format("RGBA({0}, {1}, {2}, {3})", r, g, b, a);
+		}
+	}
+}
