@@ -1,0 +1,52 @@
+/*
+ * Tells the server the player runs from a duel.
+ */
+using System;
+using System.Collections.Generic;
+using System.Text;
+using Thrift;
+using Thrift.Protocol;
+using Thrift.Transport;
+
+[System.SerializableAttribute]
+public class EscapeMessage : TBase
+{
+
+  public EscapeMessage() {
+  }
+
+  public void Read (TProtocol iprot)
+  {
+    TField field;
+    iprot.ReadStructBegin();
+    while (true)
+    {
+      field = iprot.ReadFieldBegin();
+      if (field.Type == TType.Stop) { 
+        break;
+      }
+      switch (field.ID)
+      {
+        default: 
+          TProtocolUtil.Skip(iprot, field.Type);
+          break;
+      }
+      iprot.ReadFieldEnd();
+    }
+    iprot.ReadStructEnd();
+  }
+
+  public void Write(TProtocol oprot) {
+    TStruct struc = new TStruct("EscapeMessage");
+    oprot.WriteStructBegin(struc);
+    oprot.WriteFieldStop();
+    oprot.WriteStructEnd();
+  }
+
+  public override string ToString() {
+    StringBuilder sb = new StringBuilder("EscapeMessage(");
+    sb.Append(")");
+    return sb.ToString();
+  }
+
+}

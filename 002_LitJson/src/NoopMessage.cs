@@ -1,0 +1,52 @@
+/*
+ * A message that does nothing, to keep the connection alive.
+ */
+using System;
+using System.Collections.Generic;
+using System.Text;
+using Thrift;
+using Thrift.Protocol;
+using Thrift.Transport;
+
+[System.SerializableAttribute]
+public class NoopMessage : TBase
+{
+
+  public NoopMessage() {
+  }
+
+  public void Read (TProtocol iprot)
+  {
+    TField field;
+    iprot.ReadStructBegin();
+    while (true)
+    {
+      field = iprot.ReadFieldBegin();
+      if (field.Type == TType.Stop) { 
+        break;
+      }
+      switch (field.ID)
+      {
+        default: 
+          TProtocolUtil.Skip(iprot, field.Type);
+          break;
+      }
+      iprot.ReadFieldEnd();
+    }
+    iprot.ReadStructEnd();
+  }
+
+  public void Write(TProtocol oprot) {
+    TStruct struc = new TStruct("NoopMessage");
+    oprot.WriteStructBegin(struc);
+    oprot.WriteFieldStop();
+    oprot.WriteStructEnd();
+  }
+
+  public override string ToString() {
+    StringBuilder sb = new StringBuilder("NoopMessage(");
+    sb.Append(")");
+    return sb.ToString();
+  }
+
+}

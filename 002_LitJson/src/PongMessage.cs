@@ -1,0 +1,186 @@
+/*
+ * The answer to a ping, with the ping's and the pong's times.
+ */
+using System;
+using System.Collections.Generic;
+using System.Text;
+using Thrift;
+using Thrift.Protocol;
+using Thrift.Transport;
+
+[System.SerializableAttribute]
+public class PongMessage : TBase
+{
+  private PING_FLAG _flag;
+  private string _info;
+  private double _ping_time;
+  private double _pong_time;
+
+  public PongMessage() {
+  }
+
+  public PING_FLAG Flag
+  {
+    get
+    {
+      return _flag;
+    }
+    set
+    {
+      __isset.flag = true;
+      this._flag = value;
+    }
+  }
+
+  public string Info
+  {
+    get
+    {
+      return _info;
+    }
+    set
+    {
+      __isset.info = true;
+      this._info = value;
+    }
+  }
+
+  public double Ping_time
+  {
+    get
+    {
+      return _ping_time;
+    }
+    set
+    {
+      __isset.ping_time = true;
+      this._ping_time = value;
+    }
+  }
+
+  public double Pong_time
+  {
+    get
+    {
+      return _pong_time;
+    }
+    set
+    {
+      __isset.pong_time = true;
+      this._pong_time = value;
+    }
+  }
+
+  public Isset __isset;
+  [System.SerializableAttribute]
+  public struct Isset {
+    public bool flag;
+    public bool info;
+    public bool ping_time;
+    public bool pong_time;
+  }
+
+  public void Read (TProtocol iprot)
+  {
+    TField field;
+    iprot.ReadStructBegin();
+    while (true)
+    {
+      field = iprot.ReadFieldBegin();
+      if (field.Type == TType.Stop) { 
+        break;
+      }
+      switch (field.ID)
+      {
+        case 1:
+          if (field.Type == TType.I32) {
+            Flag = (PING_FLAG)iprot.ReadI32();
+          } else { 
+            TProtocolUtil.Skip(iprot, field.Type);
+          }
+          break;
+        case 2:
+          if (field.Type == TType.UTF8) {
+            Info = iprot.ReadString();
+          } else { 
+            TProtocolUtil.Skip(iprot, field.Type);
+          }
+          break;
+        case 3:
+          if (field.Type == TType.Double) {
+            Ping_time = iprot.ReadDouble();
+          } else { 
+            TProtocolUtil.Skip(iprot, field.Type);
+          }
+          break;
+        case 4:
+          if (field.Type == TType.Double) {
+            Pong_time = iprot.ReadDouble();
+          } else { 
+            TProtocolUtil.Skip(iprot, field.Type);
+          }
+          break;
+        default: 
+          TProtocolUtil.Skip(iprot, field.Type);
+          break;
+      }
+      iprot.ReadFieldEnd();
+    }
+    iprot.ReadStructEnd();
+  }
+
+  public void Write(TProtocol oprot) {
+    TStruct struc = new TStruct("PongMessage");
+    oprot.WriteStructBegin(struc);
+    TField field = new TField();
+    if (__isset.flag) {
+      field.Name = "flag";
+      field.Type = TType.I32;
+      field.ID = 1;
+      oprot.WriteFieldBegin(field);
+      oprot.WriteI32((int)Flag);
+      oprot.WriteFieldEnd();
+    }
+    if (Info != null && __isset.info) {
+      field.Name = "info";
+      field.Type = TType.UTF8;
+      field.ID = 2;
+      oprot.WriteFieldBegin(field);
+      oprot.WriteString(Info);
+      oprot.WriteFieldEnd();
+    }
+    if (__isset.ping_time) {
+      field.Name = "ping_time";
+      field.Type = TType.Double;
+      field.ID = 3;
+      oprot.WriteFieldBegin(field);
+      oprot.WriteDouble(Ping_time);
+      oprot.WriteFieldEnd();
+    }
+    if (__isset.pong_time) {
+      field.Name = "pong_time";
+      field.Type = TType.Double;
+      field.ID = 4;
+      oprot.WriteFieldBegin(field);
+      oprot.WriteDouble(Pong_time);
+      oprot.WriteFieldEnd();
+    }
+    oprot.WriteFieldStop();
+    oprot.WriteStructEnd();
+  }
+
+  public override string ToString() {
+    StringBuilder sb = new StringBuilder("PongMessage(");
+    sb.Append("Flag: ");
+    sb.Append(Flag);
+    sb.Append(",Info: ");
+    sb.Append(Info);
+    sb.Append(",Ping_time: ");
+    sb.Append(Ping_time);
+    sb.Append(",Pong_time: ");
+    sb.Append(Pong_time);
+    sb.Append(")");
+    return sb.ToString();
+  }
+
+}
