@@ -42,7 +42,7 @@ public class OpponentDetailScene : PlayerDetailScene
 	{
 		base.Start();
 
-		EnableChallenge(playerInfo.State == PLAYER_STATE.PS_IDLE);
+		EnableChallenge(playerInfo.State == PLAYER_STATE.FREE);
 		(viewController as OpponentDetailSceneViewController).SetShitlistStatus(shitlisted);
 		(viewController as OpponentDetailSceneViewController).SetBlockStatus(blocked);
 	}
@@ -151,7 +151,7 @@ public class OpponentDetailScene : PlayerDetailScene
 	{
 		base.SceneDidAppear();
 
-		EnableChallenge(playerInfo.State == PLAYER_STATE.PS_IDLE);
+		EnableChallenge(playerInfo.State == PLAYER_STATE.FREE);
 
 		//highlight the challenge button for players at level 1
 		if (TutorialUtils.IsLevel1) {
@@ -185,7 +185,7 @@ public class OpponentDetailScene : PlayerDetailScene
 			playerInfo.Opp_name_in_duel = msg.Opp_name_in_duel;
 		}
 		
-		EnableChallenge(msg.State == PLAYER_STATE.PS_IDLE);
+		EnableChallenge(msg.State == PLAYER_STATE.FREE);
 		
 		return false;
 	}
@@ -249,7 +249,7 @@ public class OpponentDetailScene : PlayerDetailScene
 		Enable = true;
         character.shouldUpdateStateBoard = true;
 		waitingChallenge = false;
-		EnableChallenge(playerInfo.State == PLAYER_STATE.PS_IDLE);
+		EnableChallenge(playerInfo.State == PLAYER_STATE.FREE);
 		return false;
 	}
 

@@ -34,7 +34,7 @@ public class ShitlistCharacterController : CharacterBaseController
 
         this.bg = bg;
 
-        this.online = state == PLAYER_STATE.ONLINE || state == PLAYER_STATE.BUSY;
+        this.online = state != PLAYER_STATE.OFFLINE;
     }
 
     protected override void InitStateUpdate()

@@ -32,7 +32,7 @@ public class ShitlistItemBaseViewController : HNViewController {
         HNLocalizationUtils.SetUILabelText(rewardLabel, string.Format(HNStrings.Get(HNString.UI_SLOT_REWARD), oppInfo.Bounty));
 
         PLAYER_STATE state = (PLAYER_STATE)data["state"];
-        if (state == PLAYER_STATE.TLC) {
+        if (state == PLAYER_STATE.OFFLINE) {
             statusIcon.spriteName = "lv_bg";
         } else {
             statusIcon.spriteName = "lv_green_bg";

@@ -830,7 +830,7 @@ public class HNMessageHandler
 			tOpponent.Away_start_time = msg.Away_start_time;
 			tOpponent.Opp_name_in_duel = msg.Opp_name_in_duel;
 
-			if (tOpponent.State == OPPONENT_STATE.OFFLINE)
+			if (tOpponent.State == PLAYER_STATE.OFFLINE)
 			{
 				UserContext.instance.playersNeedRemoveInSaloon.Add(msg.Player_id);
 				UserContext.instance.playersNeedAddInSaloon.Remove(msg.Player_id);

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-public enum PLAYER_STATE
+public enum PRESENCE_STATE
 {
 	NONE = 0,
 	FREE = 1,
@@ -11,7 +11,7 @@ public enum PLAYER_STATE
 };
 public class HNPlayerStateManager
 {
-	public static PLAYER_STATE playerState = 0;
+	public static PRESENCE_STATE playerState = 0;
 	
 	private static bool forceBusy;
 	public static bool ForceBusy {
@@ -79,14 +79,14 @@ public class HNPlayerStateManager
 	public static void SetPlayerFree()
 	{
 		busyStateCounter = 0;
-		if (forceBusy || playerState == PLAYER_STATE.FREE) return;
-		SendPlayerState(PLAYER_STATE.FREE);
+		if (forceBusy || playerState == PRESENCE_STATE.FREE) return;
+		SendPlayerState(PRESENCE_STATE.FREE);
 	}
 	
 	public static void SetPlayerBusy()
 	{
-		if (playerState == PLAYER_STATE.AWAY) return;
-		SendPlayerState(PLAYER_STATE.AWAY);
+		if (playerState == PRESENCE_STATE.AWAY) return;
+		SendPlayerState(PRESENCE_STATE.AWAY);
 	}
 	
 	public static bool ShouldBusy()
@@ -96,11 +96,11 @@ public class HNPlayerStateManager
 	
 	public static void UpdatePlayerStateAfterReconnect()
 	{
-		if (ShouldBusy()) SendPlayerState(PLAYER_STATE.AWAY); 
-		else SendPlayerState(PLAYER_STATE.FREE);
+		if (ShouldBusy()) SendPlayerState(PRESENCE_STATE.AWAY); 
+		else SendPlayerState(PRESENCE_STATE.FREE);
 	}
 	
-	public static void SendPlayerState(PLAYER_STATE state)
+	public static void SendPlayerState(PRESENCE_STATE state)
 	{
 		HNDebug.Log("=== SetPlayerState: " + state + " ===");
 	    playerState = state;

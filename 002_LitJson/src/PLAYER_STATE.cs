@@ -4,5 +4,6 @@ public enum PLAYER_STATE
 	FREE,
 	IN_DUEL,
 	AWAY,
-	READY
+	READY,
+	NONE
 }
