@@ -1227,7 +1227,7 @@ public class PlayerController : HNBaseBehaviour {
     
     private float CalculateOppDamageByPart(PLAYER_PART_COLOR hitPart) {
         if ((int)hitPart == (int)PLAYER_PART_COLOR.HEAD) {
-            return (weapon.weaponDesc.Damage_head_shoot / weapon.weaponDesc.Pellets_per_bullet);
+            return (float)(weapon.weaponDesc.Damage_head_shoot / weapon.weaponDesc.Pellets_per_bullet);
         }
         else if ((int)hitPart == (int)PLAYER_PART_COLOR.BODY ||
                  (int)hitPart == (int)PLAYER_PART_COLOR.SCAPULA_L ||
@@ -1239,7 +1239,7 @@ public class PlayerController : HNBaseBehaviour {
                  (int)hitPart == (int)PLAYER_PART_COLOR.COXA_L ||
                  (int)hitPart == (int)PLAYER_PART_COLOR.COXA_R
                  ) {
-            return (weapon.weaponDesc.Damage_shoot / weapon.weaponDesc.Pellets_per_bullet);
+            return (float)(weapon.weaponDesc.Damage_shoot / weapon.weaponDesc.Pellets_per_bullet);
         }
         return 0f;
     }

@@ -9,7 +9,6 @@
 using System;
 using System.Collections.Generic;
 using Thrift;
-using Thrift.Collections;
 using Thrift.Protocol;
 using Thrift.Transport;
 

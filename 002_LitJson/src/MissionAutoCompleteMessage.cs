@@ -7,7 +7,6 @@
  */
 using System;
 using System.Text;
-using Thrift.Collections;
 using Thrift.Protocol;
 using Thrift.Transport;
 

@@ -8,7 +8,6 @@
  */
 using System;
 using System.Text;
-using Thrift.Collections;
 using Thrift.Protocol;
 using Thrift.Transport;
 
