@@ -1,0 +1,69 @@
+// Stand-in for UnityEngine.Application: the running player as an Android device would report it; levels load through
+// the scene table of EngineHost, the data paths lie under the player's data folder.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class Application
+	{
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+		static LogCallback logCallback;
+
+		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+		public static bool isEditor { get { return false; } }
+		public static bool isPlaying { get { return true; } }
+		public static string unityVersion { get { return "4.3.4f1"; } }
+		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
+		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+		public static int targetFrameRate { get; set; } = -1;
+		public static bool runInBackground { get; set; }
+
+		// The player's data folder: UNITY_STANDIN_DATA, else a folder under the temp dir (PlayerPrefs uses the same).
+		internal static string DataFolder
+		{
+			get
+			{
+				string dir = Environment.GetEnvironmentVariable("UNITY_STANDIN_DATA");
+				return string.IsNullOrEmpty(dir) ? Path.Combine(Path.GetTempPath(), "unity-standin") : dir;
+			}
+		}
+
+		public static string persistentDataPath { get { return Folder("files"); } }
+		public static string dataPath { get { return Folder("data"); } }
+		public static string temporaryCachePath { get { return Folder("cache"); } }
+
+		static string Folder(string name) { return Directory.CreateDirectory(Path.Combine(DataFolder, name)).FullName; }
+
+		public static int loadedLevel { get; internal set; } = -1;
+		public static string loadedLevelName { get; internal set; } = "";
+		public static int levelCount { get { return EngineHost.LevelCount; } }
+		public static bool isLoadingLevel { get { return EngineHost.IsLoading; } }
+
+		public static void LoadLevel(string name) { EngineHost.RequestLoad(EngineHost.LevelIndex(name), false, null); }
+		public static void LoadLevel(int index) { EngineHost.RequestLoad(index, false, null); }
+		public static void LoadLevelAdditive(string name) { EngineHost.RequestLoad(EngineHost.LevelIndex(name), true, null); }
+		public static void LoadLevelAdditive(int index) { EngineHost.RequestLoad(index, true, null); }
+		public static AsyncOperation LoadLevelAsync(string name) { return Request(EngineHost.LevelIndex(name), false); }
+		public static AsyncOperation LoadLevelAsync(int index) { return Request(index, false); }
+		public static AsyncOperation LoadLevelAdditiveAsync(string name) { return Request(EngineHost.LevelIndex(name), true); }
+		public static AsyncOperation LoadLevelAdditiveAsync(int index) { return Request(index, true); }
+
+		static AsyncOperation Request(int index, bool additive)
+		{
+			AsyncOperation op = new AsyncOperation();
+			EngineHost.RequestLoad(index, additive, op);
+			return op;
+		}
+
+		public static void Quit() { EngineHost.QuitRequested = true; }
+
+		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
+
+		public static void RegisterLogCallback(LogCallback handler) { logCallback = handler; }
+
+		// Hands a log line to the game's log callback, if it registered one.
+		internal static void CallLogCallback(string condition, string stackTrace, LogType type) { logCallback?.Invoke(condition, stackTrace, type); }
+	}
+}

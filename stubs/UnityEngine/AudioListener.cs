@@ -1,0 +1,8 @@
+// Stand-in for UnityEngine.AudioListener: the ears of the scene; nothing is heard here.
+namespace UnityEngine
+{
+	public sealed class AudioListener : Behaviour
+	{
+		public static float volume { get; set; } = 1f;
+	}
+}

@@ -1,0 +1,267 @@
+// Stand-in for UnityEngine.GameObject: an object in the scene with its components and its place in the Transform tree.
+// AddComponent runs Awake and OnEnable, activation runs OnEnable/OnDisable, messages go to methods by reflection.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public sealed class GameObject : Object
+	{
+		internal readonly List<Component> components = new List<Component>();
+		internal bool isAsset, keepOnLoad;
+		bool selfActive = true;
+
+		public string tag = "Untagged";
+		public int layer;
+
+		public GameObject() : this("New Game Object") { }
+
+		public GameObject(string name) : this(name, false) { }
+
+		public GameObject(string name, params Type[] components) : this(name, false)
+		{
+			foreach (Type t in components)
+				AddComponent(t);
+		}
+
+		internal GameObject(string name, bool asset)
+		{
+			this.name = name;
+			isAsset = asset;
+			if (!asset)
+				EngineHost.objects.Add(this);
+			transform = (Transform)Attach(new Transform());
+		}
+
+		public Transform transform { get; private set; }
+		public GameObject gameObject { get { return this; } }
+		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+		public Animation animation { get { return GetComponent<Animation>(); } }
+		public Camera camera { get { return GetComponent<Camera>(); } }
+		public Collider collider { get { return GetComponent<Collider>(); } }
+		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+		public GUIText guiText { get { return GetComponent<GUIText>(); } }
+		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
+		public Light light { get { return GetComponent<Light>(); } }
+
+		public bool activeSelf { get { return selfActive; } }
+
+		public bool activeInHierarchy
+		{
+			get { return selfActive && !isAsset && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+		}
+
+		public bool active
+		{
+			get { return activeInHierarchy; }
+			set { SetActive(value); }
+		}
+
+		public void SetActive(bool value)
+		{
+			if (value == selfActive)
+				return;
+			bool was = activeInHierarchy;
+			selfActive = value;
+			if (was != activeInHierarchy)
+				transform.HierarchyActiveChanged(!was);
+		}
+
+		public void SetActiveRecursively(bool state)
+		{
+			foreach (Transform child in transform.children.ToArray())
+				child.gameObject.SetActiveRecursively(state);
+			SetActive(state);
+		}
+
+		public bool CompareTag(string tag) { return this.tag == tag; }
+
+		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+
+		public Component AddComponent(Type componentType)
+		{
+			return Attach((Component)Activator.CreateInstance(componentType, true));
+		}
+
+		internal Component Attach(Component c)
+		{
+			c.go = this;
+			components.Add(c);
+			if (activeInHierarchy)
+				c.Activate();
+			return c;
+		}
+
+		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
+
+		public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
+
+		public Component GetComponent(string type) { return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type); }
+
+		public T[] GetComponents<T>() where T : Component { return components.OfType<T>().Where(c => c).ToArray(); }
+
+		public T GetComponentInChildren<T>() where T : Component { return (T)GetComponentInChildren(typeof(T)); }
+
+		public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type, false).FirstOrDefault(); }
+
+		public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
+
+		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
+		{
+			return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
+		}
+
+		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
+
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
+		{
+			List<Component> found = new List<Component>();
+			Collect(type, includeInactive, found);
+			return found.ToArray();
+		}
+
+		void Collect(Type type, bool includeInactive, List<Component> found)
+		{
+			if (!includeInactive && !activeInHierarchy && !isAsset)
+				return;
+			found.AddRange(components.Where(c => !c.destroyed && type.IsInstanceOfType(c)));
+			foreach (Transform child in transform.children)
+				child.gameObject.Collect(type, includeInactive, found);
+		}
+
+		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		{
+			Deliver(new[] { this }, methodName, value, options);
+		}
+
+		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+		public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+
+		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
+		{
+			Deliver(GetComponentsInChildren<Transform>().Select(t => t.gameObject), methodName, value, options);
+		}
+
+		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
+
+		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
+		{
+			List<GameObject> chain = new List<GameObject>();
+			for (Transform t = transform; t != null; t = t.parent)
+				chain.Add(t.gameObject);
+			Deliver(chain, methodName, value, options);
+		}
+
+		void Deliver(IEnumerable<GameObject> targets, string methodName, object value, SendMessageOptions options)
+		{
+			bool received = false;
+			foreach (GameObject go in targets.ToArray())
+				foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToArray())
+					if (mb && EngineHost.Call(mb, methodName, value))
+						received = true;
+			if (!received && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+		}
+
+		public static GameObject Find(string name)
+		{
+			if (name.Contains("/"))
+			{
+				bool rooted = name.StartsWith("/");
+				string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
+				foreach (GameObject go in EngineHost.objects.ToArray())
+					if (go.transform.parent == null && go.name == parts[0] && go.activeInHierarchy)
+					{
+						Transform found = parts.Length > 1 ? go.transform.Find(parts[1]) : go.transform;
+						if (found != null && found.gameObject.activeInHierarchy)
+							return found.gameObject;
+					}
+				if (rooted)
+					return null;
+				foreach (GameObject go in EngineHost.objects.ToArray())
+				{
+					Transform found = go.activeInHierarchy && go.name == parts[0] && parts.Length > 1 ? go.transform.Find(parts[1]) : null;
+					if (found != null && found.gameObject.activeInHierarchy)
+						return found.gameObject;
+				}
+				return null;
+			}
+			return EngineHost.objects.FirstOrDefault(go => go.name == name && go.activeInHierarchy);
+		}
+
+		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
+
+		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
+
+		public static GameObject[] FindGameObjectsWithTag(string tag)
+		{
+			return EngineHost.objects.Where(go => go.tag == tag && go.activeInHierarchy).ToArray();
+		}
+
+		public static GameObject CreatePrimitive(PrimitiveType type)
+		{
+			GameObject go = new GameObject(type.ToString());
+			go.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = type.ToString() };
+			go.AddComponent<MeshRenderer>();
+			go.AddComponent(type == PrimitiveType.Cube ? typeof(BoxCollider) : typeof(MeshCollider));
+			return go;
+		}
+
+		internal override void DestroyNow()
+		{
+			if (destroyed)
+				return;
+			foreach (Transform child in transform.children.ToArray())
+				child.gameObject.DestroyNow();
+			foreach (Component c in components.ToArray())
+				c.DestroyNow();
+			transform.SetParent(null, false);
+			EngineHost.objects.Remove(this);
+			destroyed = true;
+		}
+
+		// Clones this object and its children with their components; Awake runs once the whole copy is built.
+		internal GameObject Clone()
+		{
+			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
+			GameObject copy = CloneTree(map, null);
+			copy.name = name + "(Clone)";
+			foreach (KeyValuePair<Object, Object> pair in map)
+				if (pair.Key is Component c && !(c is Transform))
+					CopyFields(c, pair.Value, map);
+			if (copy.activeInHierarchy)
+				copy.transform.HierarchyActiveChanged(true);
+			return copy;
+		}
+
+		GameObject CloneTree(Dictionary<Object, Object> map, Transform parent)
+		{
+			GameObject copy = new GameObject(name, true) { tag = tag, layer = layer, selfActive = selfActive };
+			map[this] = copy;
+			map[transform] = copy.transform;
+			copy.transform.localPosition = transform.localPosition;
+			copy.transform.localRotation = transform.localRotation;
+			copy.transform.localScale = transform.localScale;
+			foreach (Component c in components)
+				if (!(c is Transform) && !c.destroyed)
+				{
+					Component cc = (Component)Activator.CreateInstance(c.GetType(), true);
+					cc.go = copy;
+					copy.components.Add(cc);
+					map[c] = cc;
+				}
+			copy.isAsset = false;
+			EngineHost.objects.Add(copy);
+			if (parent != null)
+				copy.transform.SetParent(parent, false);
+			foreach (Transform child in transform.children)
+				child.gameObject.CloneTree(map, copy.transform);
+			return copy;
+		}
+	}
+}

@@ -1,0 +1,28 @@
+// Stand-in for UnityEngine.Mesh: vertices, triangles and texture coordinates, with their bounds.
+namespace UnityEngine
+{
+	public sealed class Mesh : Object
+	{
+		public Vector3[] vertices = new Vector3[0];
+		public int[] triangles = new int[0];
+		public Vector2[] uv = new Vector2[0];
+
+		public Bounds bounds
+		{
+			get
+			{
+				if (vertices.Length == 0)
+					return new Bounds(Vector3.zero, Vector3.zero);
+				Vector3 min = vertices[0], max = vertices[0];
+				foreach (Vector3 v in vertices)
+				{
+					min = Vector3.Min(min, v);
+					max = Vector3.Max(max, v);
+				}
+				return new Bounds((min + max) * 0.5f, max - min);
+			}
+		}
+
+		public void RecalculateBounds() { }
+	}
+}

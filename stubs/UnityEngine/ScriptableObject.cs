@@ -1,0 +1,12 @@
+// Stand-in for UnityEngine.ScriptableObject: a data asset of the game's own type, not in the scene.
+using System;
+
+namespace UnityEngine
+{
+	public class ScriptableObject : Object
+	{
+		public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
+
+		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
+	}
+}
