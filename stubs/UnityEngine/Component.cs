@@ -59,7 +59,7 @@ namespace UnityEngine
 		{
 			if (destroyed)
 				return;
-			if (this is Transform && !go.destroyed)
+			if (this is Transform)
 			{
 				Debug.LogError("Destroying the transform component is not allowed.");
 				return;

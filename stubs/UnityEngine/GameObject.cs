@@ -31,7 +31,8 @@ namespace UnityEngine
 			isAsset = asset;
 			if (!asset)
 				EngineHost.objects.Add(this);
-			transform = (Transform)Attach(new Transform());
+			transform = new Transform { go = this };
+			components.Add(transform);
 		}
 
 		public Transform transform { get; private set; }
@@ -219,10 +220,12 @@ namespace UnityEngine
 			foreach (Transform child in transform.children.ToArray())
 				child.gameObject.DestroyNow();
 			foreach (Component c in components.ToArray())
-				c.DestroyNow();
-			transform.SetParent(null, false);
+				if (c != transform)
+					c.DestroyNow();
+			if (transform.parent != null)
+				transform.parent.children.Remove(transform);
 			EngineHost.objects.Remove(this);
-			destroyed = true;
+			transform.destroyed = destroyed = true;
 		}
 
 		// Clones this object and its children with their components; Awake runs once the whole copy is built.
