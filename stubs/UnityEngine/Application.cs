@@ -13,12 +13,9 @@ namespace UnityEngine
 
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
 		public static string unityVersion { get { return "4.3.4f1"; } }
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
-		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
 
 		// The player's data folder: UNITY_STANDIN_DATA, else a folder under the temp dir (PlayerPrefs uses the same).
 		internal static string DataFolder
@@ -38,7 +35,6 @@ namespace UnityEngine
 
 		public static int loadedLevel { get; internal set; } = -1;
 		public static string loadedLevelName { get; internal set; } = "";
-		public static int levelCount { get { return EngineHost.LevelCount; } }
 		public static bool isLoadingLevel { get { return EngineHost.IsLoading; } }
 
 		public static void LoadLevel(string name) { EngineHost.RequestLoad(EngineHost.LevelIndex(name), false, null); }

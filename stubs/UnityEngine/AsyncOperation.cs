@@ -5,8 +5,6 @@ namespace UnityEngine
 	{
 		public bool isDone { get; private set; }
 		public float progress { get { return isDone ? 1f : 0f; } }
-		public int priority { get; set; }
-		public bool allowSceneActivation { get; set; } = true;
 
 		internal AsyncOperation Complete()
 		{

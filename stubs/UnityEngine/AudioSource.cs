@@ -5,12 +5,12 @@ namespace UnityEngine
 	public sealed class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f;
-		public bool loop, mute, playOnAwake = true;
+		public float volume = 1f;
+		public bool loop, playOnAwake = true;
 		[System.NonSerialized] bool ticking;
+		[System.NonSerialized] float time;
 
 		public bool isPlaying { get; private set; }
-		public float time { get; set; }
 
 		public void Play()
 		{
@@ -23,8 +23,6 @@ namespace UnityEngine
 			isPlaying = false;
 			time = 0f;
 		}
-
-		public void PlayOneShot(AudioClip clip) { }
 
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
 		{
@@ -53,7 +51,7 @@ namespace UnityEngine
 		{
 			if (!isPlaying)
 				return;
-			time += deltaTime * pitch;
+			time += deltaTime;
 			if (time >= clip.length)
 			{
 				if (loop && clip.length > 0f)

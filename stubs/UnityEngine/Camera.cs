@@ -16,7 +16,7 @@ namespace UnityEngine
 		float fixedAspect = -1f;
 		Matrix4x4? customProjection;
 
-		public static Camera main { get { return allCameras.FirstOrDefault(c => c.CompareTag("MainCamera")); } }
+		public static Camera main { get { return allCameras.FirstOrDefault(c => c.tag == "MainCamera"); } }
 
 		public static Camera mainCamera { get { return main; } }
 
@@ -51,8 +51,6 @@ namespace UnityEngine
 		}
 
 		public void ResetProjectionMatrix() { customProjection = null; }
-
-		public void ResetAspect() { fixedAspect = -1f; }
 
 		public void CopyFrom(Camera other)
 		{

@@ -4,7 +4,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 
 		public Bounds bounds { get { return WorldBounds(transform, LocalBounds); } }
 

@@ -29,12 +29,8 @@ namespace UnityEngine
 			set { go.tag = value; }
 		}
 
-		public bool CompareTag(string tag) { return go.tag == tag; }
-
 		public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public Component GetComponent(string type) { return go.GetComponent(type); }
-		public T[] GetComponents<T>() where T : Component { return go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() where T : Component { return go.GetComponentInChildren<T>(); }
 		public Component GetComponentInChildren(Type type) { return go.GetComponentInChildren(type); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return go.GetComponentsInChildren<T>(); }
@@ -45,11 +41,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName) { go.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { go.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object value) { go.BroadcastMessage(methodName, value); }
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { go.BroadcastMessage(methodName, value, options); }
-		public void SendMessageUpwards(string methodName) { go.SendMessageUpwards(methodName); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { go.SendMessageUpwards(methodName, value, options); }
 
 		// Called when the object becomes active in the hierarchy (or the component is added to an active object), and back.
 		internal virtual void Activate() { }

@@ -122,8 +122,6 @@ namespace UnityEngine
 			return index;
 		}
 
-		internal static int LevelCount { get { return levels.Count; } }
-
 		internal static bool IsLoading { get { return pendingLoads.Count > 0; } }
 
 		// Asks for a level load at the end of the frame; the operation, if any, is done then.

@@ -76,8 +76,6 @@ namespace UnityEngine
 			SetActive(state);
 		}
 
-		public bool CompareTag(string tag) { return this.tag == tag; }
-
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
 		public Component AddComponent(Type componentType)
@@ -97,10 +95,6 @@ namespace UnityEngine
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
 
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
-
-		public Component GetComponent(string type) { return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type); }
-
-		public T[] GetComponents<T>() where T : Component { return components.OfType<T>().Where(c => c).ToArray(); }
 
 		public T GetComponentInChildren<T>() where T : Component { return (T)GetComponentInChildren(typeof(T)); }
 

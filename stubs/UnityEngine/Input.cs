@@ -5,7 +5,6 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static int touchCount { get { return 0; } }
-		public static Touch[] touches { get { return new Touch[0]; } }
 		public static Vector3 acceleration { get { return Vector3.zero; } }
 		public static AccelerationEvent[] accelerationEvents { get { return new AccelerationEvent[0]; } }
 		public static Vector3 mousePosition { get { return Vector3.zero; } }

@@ -40,7 +40,6 @@ namespace UnityEngine
 		public Vector2 mainTextureOffset { get; set; }
 		public Vector2 mainTextureScale { get; set; } = Vector2.one;
 
-		public bool HasProperty(string propertyName) { return properties.ContainsKey(propertyName); }
 		public void SetColor(string propertyName, Color color) { properties[propertyName] = color; }
 		public Color GetColor(string propertyName) { return properties.TryGetValue(propertyName, out object v) ? (Color)v : Color.white; }
 		public void SetTexture(string propertyName, Texture texture) { properties[propertyName] = texture; }

@@ -1,11 +1,10 @@
-// Stand-in for UnityEngine.Mesh: vertices, triangles and texture coordinates, with their bounds.
+// Stand-in for UnityEngine.Mesh: vertices and triangles, with their bounds.
 namespace UnityEngine
 {
 	public sealed class Mesh : Object
 	{
 		public Vector3[] vertices = new Vector3[0];
 		public int[] triangles = new int[0];
-		public Vector2[] uv = new Vector2[0];
 
 		public Bounds bounds
 		{
@@ -22,7 +21,5 @@ namespace UnityEngine
 				return new Bounds((min + max) * 0.5f, max - min);
 			}
 		}
-
-		public void RecalculateBounds() { }
 	}
 }

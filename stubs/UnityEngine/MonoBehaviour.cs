@@ -12,8 +12,6 @@ namespace UnityEngine
 		[NonSerialized] internal bool awoken, onEnableSent, started;
 		[NonSerialized] internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
-		public bool useGUILayout { get; set; } = true;
-
 		public static void print(object message) { Debug.Log(message); }
 
 		internal override void Activate()
@@ -60,8 +58,6 @@ namespace UnityEngine
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 			return routine is IEnumerator e ? Run(e, methodName) : null;
 		}
-
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return Run(routine, null); }
 
 		Coroutine Run(IEnumerator routine, string methodName)
 		{

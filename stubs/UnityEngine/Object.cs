@@ -10,9 +10,9 @@ namespace UnityEngine
 	public class Object
 	{
 		static int nextId;
-		[NonSerialized] int id = ++nextId;
-		[NonSerialized] internal bool destroyed;
-		[NonSerialized] string objectName = "";
+		int id = ++nextId;
+		internal bool destroyed;
+		string objectName = "";
 
 		public virtual string name
 		{
@@ -21,8 +21,6 @@ namespace UnityEngine
 		}
 
 		public HideFlags hideFlags { get; set; }
-
-		public int GetInstanceID() { return id; }
 
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 

@@ -4,12 +4,11 @@ namespace UnityEngine
 	public sealed class ParticleSystem : Component
 	{
 		public bool loop = true, playOnAwake = true, enableEmission = true;
-		public float duration = 5f, startLifetime = 5f, startDelay, emissionRate = 10f;
+		public float duration = 5f, startLifetime = 5f, startDelay;
 		[System.NonSerialized] float time;
 		[System.NonSerialized] bool ticking;
 
 		public bool isPlaying { get; private set; }
-		public bool isStopped { get { return !isPlaying; } }
 
 		public void Play() { Play(true); }
 

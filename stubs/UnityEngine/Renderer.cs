@@ -8,7 +8,6 @@ namespace UnityEngine
 	{
 		public Material[] sharedMaterials = new Material[0];
 		public bool enabled = true;
-		public bool castShadows = true, receiveShadows = true;
 		bool instanced;
 
 		public Material sharedMaterial
@@ -41,8 +40,6 @@ namespace UnityEngine
 			}
 			set { sharedMaterials = new[] { value }; }
 		}
-
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 
 		public Bounds bounds
 		{

@@ -10,7 +10,6 @@ namespace UnityEngine
 
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static int frameCount { get; private set; }
 		public static float timeScale { get; set; } = 1f;
 		public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
@@ -18,7 +17,6 @@ namespace UnityEngine
 
 		internal static void Advance(float delta)
 		{
-			unscaledDeltaTime = delta;
 			deltaTime = delta * timeScale;
 			time += deltaTime;
 			frameCount++;
@@ -28,7 +26,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			time = deltaTime = unscaledDeltaTime = levelLoadTime = 0f;
+			time = deltaTime = levelLoadTime = 0f;
 			frameCount = 0;
 			timeScale = 1f;
 		}

@@ -162,7 +162,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
@@ -175,7 +174,6 @@ namespace UnityEngine
 
 		public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles, Space.Self); }
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-		public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
 
 		public void Rotate(Vector3 eulerAngles, Space relativeTo)
 		{
@@ -185,18 +183,9 @@ namespace UnityEngine
 				rotation = Quaternion.Euler(eulerAngles) * rotation;
 		}
 
-		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
-
-		public void Rotate(Vector3 axis, float angle, Space relativeTo)
-		{
-			if (relativeTo == Space.Self)
-				localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
-			else
-				rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-		}
+		public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
 
 		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-		public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
