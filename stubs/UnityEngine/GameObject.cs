@@ -222,8 +222,8 @@ namespace UnityEngine
 			transform.destroyed = destroyed = true;
 		}
 
-		// Clones this object and its children with their components; Awake runs once the whole copy is built.
-		internal GameObject Clone()
+		// Clones this object and its children with their components; Awake runs once the whole copy is built and placed.
+		internal GameObject Clone(Action<Transform> place)
 		{
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			GameObject copy = CloneTree(map, null);
@@ -231,6 +231,7 @@ namespace UnityEngine
 			foreach (KeyValuePair<Object, Object> pair in map)
 				if (pair.Key is Component c && !(c is Transform))
 					CopyFields(c, pair.Value, map);
+			place?.Invoke(copy.transform);
 			if (copy.activeInHierarchy)
 				copy.transform.HierarchyActiveChanged(true);
 			return copy;

@@ -62,12 +62,23 @@ namespace UnityEngine
 				go.transform.root.gameObject.keepOnLoad = true;
 		}
 
-		public static Object Instantiate(Object original)
+		public static Object Instantiate(Object original) { return Clone(original, null); }
+
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		{
+			return Clone(original, t =>
+			{
+				t.position = position;
+				t.rotation = rotation;
+			});
+		}
+
+		static Object Clone(Object original, Action<Transform> place)
 		{
 			if (original is GameObject go)
-				return go.Clone();
+				return go.Clone(place);
 			if (original is Component c)
-				return c.gameObject.Clone().components[c.gameObject.components.IndexOf(c)];
+				return c.gameObject.Clone(place).components[c.gameObject.components.IndexOf(c)];
 			Object copy = original.CloneAsset();
 			copy.id = ++nextId;
 			copy.name = original.name + "(Clone)";
@@ -76,15 +87,6 @@ namespace UnityEngine
 
 		// A copy of an asset for Instantiate; assets holding collections copy them.
 		internal virtual Object CloneAsset() { return (Object)MemberwiseClone(); }
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object copy = Instantiate(original);
-			Transform t = copy is GameObject go ? go.transform : ((Component)copy).transform;
-			t.position = position;
-			t.rotation = rotation;
-			return copy;
-		}
 
 		public static Object FindObjectOfType(Type type)
 		{
