@@ -84,7 +84,7 @@ namespace UnityEngine
 
 		public void PlayQueued(string animation, QueueMode queue)
 		{
-			if (queue == QueueMode.PlayNow || !isPlaying)
+			if (!isPlaying)
 				Play(animation);
 			else
 				queued.Enqueue(animation);

@@ -42,7 +42,6 @@ namespace UnityEngine
 			switch (wrapMode)
 			{
 				case WrapMode.Loop:
-				case WrapMode.PingPong:
 					time = length > 0f ? ((time % length) + length) % length : 0f;
 					return true;
 				case WrapMode.ClampForever:

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Application: the running player as an Android device would report it; levels load through
 // the scene table of EngineHost, the data paths lie under the player's data folder.
-using System;
 using System.IO;
 
 namespace UnityEngine
@@ -17,21 +16,11 @@ namespace UnityEngine
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
-		// The player's data folder: UNITY_STANDIN_DATA, else a folder under the temp dir (PlayerPrefs uses the same).
-		internal static string DataFolder
-		{
-			get
-			{
-				string dir = Environment.GetEnvironmentVariable("UNITY_STANDIN_DATA");
-				return string.IsNullOrEmpty(dir) ? Path.Combine(Path.GetTempPath(), "unity-standin") : dir;
-			}
-		}
-
 		public static string persistentDataPath { get { return Folder("files"); } }
 		public static string dataPath { get { return Folder("data"); } }
 		public static string temporaryCachePath { get { return Folder("cache"); } }
 
-		static string Folder(string name) { return Directory.CreateDirectory(Path.Combine(DataFolder, name)).FullName; }
+		static string Folder(string name) { return Directory.CreateDirectory(Path.Combine(StandInData.Folder, name)).FullName; }
 
 		public static int loadedLevel { get; internal set; } = -1;
 		public static string loadedLevelName { get; internal set; } = "";

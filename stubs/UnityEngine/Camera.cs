@@ -8,7 +8,7 @@ namespace UnityEngine
 	{
 		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth, orthographicSize = 5f;
 		public int cullingMask = -1;
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
+		public CameraClearFlags clearFlags;
 		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public bool orthographic;
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
@@ -46,8 +46,18 @@ namespace UnityEngine
 
 		public Matrix4x4 projectionMatrix
 		{
-			get { return customProjection ?? Matrix4x4.Perspective(fieldOfView, aspect, nearClipPlane, farClipPlane); }
+			get { return customProjection ?? Perspective(); }
 			set { customProjection = value; }
+		}
+
+		// The projection Unity computes from the settings (OpenGL convention).
+		Matrix4x4 Perspective()
+		{
+			float n = nearClipPlane, f = farClipPlane, h = 1f / HalfHeight(1f);
+			Matrix4x4 m = new Matrix4x4 { m00 = h / aspect, m11 = h, m22 = -(f + n) / (f - n), m23 = -2f * f * n / (f - n), m32 = -1f };
+			if (orthographic)
+				m = new Matrix4x4 { m00 = h / aspect, m11 = h, m22 = -2f / (f - n), m23 = -(f + n) / (f - n), m33 = 1f };
+			return m;
 		}
 
 		public void ResetProjectionMatrix() { customProjection = null; }

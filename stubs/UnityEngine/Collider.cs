@@ -1,4 +1,6 @@
 // Stand-in for UnityEngine.Collider: the shape physics would hit; here it gives world bounds only (Physics never hits).
+using System;
+
 namespace UnityEngine
 {
 	public class Collider : Component
@@ -17,10 +19,12 @@ namespace UnityEngine
 			{
 				Vector3 e = local.extents;
 				Vector3 p = t.TransformPoint(local.center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z));
-				min = i == 0 ? p : Vector3.Min(min, p);
-				max = i == 0 ? p : Vector3.Max(max, p);
+				min = i == 0 ? p : Extreme(min, p, Math.Min);
+				max = i == 0 ? p : Extreme(max, p, Math.Max);
 			}
 			return new Bounds((min + max) * 0.5f, max - min);
 		}
+
+		internal static Vector3 Extreme(Vector3 a, Vector3 b, Func<float, float, float> pick) { return new Vector3(pick(a.x, b.x), pick(a.y, b.y), pick(a.z, b.z)); }
 	}
 }

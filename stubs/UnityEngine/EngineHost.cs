@@ -91,7 +91,7 @@ namespace UnityEngine
 		public static void ApplicationFocus(bool focused) { SendToAll("OnApplicationFocus", focused); }
 		public static void ApplicationQuit() { SendToAll("OnApplicationQuit", null); }
 
-		// Destroys every object and clears the scene table, time, PlayerPrefs in memory and the loaded resources.
+		// Destroys every object and clears the scene table, time, the PlayerPrefs and the loaded resources.
 		public static void Reset()
 		{
 			foreach (GameObject go in objects.ToArray())
@@ -111,7 +111,7 @@ namespace UnityEngine
 			Application.loadedLevelName = "";
 			Time.Reset();
 			Resources.Reset();
-			PlayerPrefs.Reset();
+			PlayerPrefs.DeleteAll();
 		}
 
 		internal static int LevelIndex(string name)

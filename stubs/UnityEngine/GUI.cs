@@ -4,7 +4,7 @@ namespace UnityEngine
 {
 	public static class GUI
 	{
-		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
+		public static Matrix4x4 matrix { get; set; } = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, Vector3.one);
 
 		public static bool Button(Rect position, string text) { return false; }
 		public static void Label(Rect position, string text) { }

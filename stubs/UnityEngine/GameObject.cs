@@ -125,8 +125,8 @@ namespace UnityEngine
 				child.gameObject.Collect(type, includeInactive, found);
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName) { SendMessage(methodName, null, default(SendMessageOptions)); }
+		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, default(SendMessageOptions)); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
@@ -134,15 +134,15 @@ namespace UnityEngine
 			Deliver(new[] { this }, methodName, value, options);
 		}
 
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, default(SendMessageOptions)); }
+		public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, default(SendMessageOptions)); }
 
 		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
 		{
 			Deliver(GetComponentsInChildren<Transform>().Select(t => t.gameObject), methodName, value, options);
 		}
 
-		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
+		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, default(SendMessageOptions)); }
 
 		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
 		{
@@ -159,7 +159,7 @@ namespace UnityEngine
 				foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToArray())
 					if (mb && EngineHost.Call(mb, methodName, value))
 						received = true;
-			if (!received && options == SendMessageOptions.RequireReceiver)
+			if (!received && options == default(SendMessageOptions))
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
@@ -203,7 +203,7 @@ namespace UnityEngine
 			GameObject go = new GameObject(type.ToString());
 			go.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = type.ToString() };
 			go.AddComponent<MeshRenderer>();
-			go.AddComponent(type == PrimitiveType.Cube ? typeof(BoxCollider) : typeof(MeshCollider));
+			go.AddComponent<MeshCollider>();
 			return go;
 		}
 

@@ -23,8 +23,8 @@ namespace UnityEngine
 		{
 			if (camera.orthographic)
 				return new Plane(inward, a);
-			Plane p = new Plane(camera.transform.position, a, b);
-			return Vector3.Dot(p.normal, inward) >= 0f ? p : new Plane(-p.normal, a);
+			Vector3 n = Vector3.Cross(a - camera.transform.position, b - camera.transform.position);
+			return new Plane(Vector3.Dot(n, inward) >= 0f ? n : -n, a);
 		}
 
 		public static bool TestPlanesAABB(Plane[] planes, Bounds bounds)

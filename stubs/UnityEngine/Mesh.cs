@@ -15,8 +15,8 @@ namespace UnityEngine
 				Vector3 min = vertices[0], max = vertices[0];
 				foreach (Vector3 v in vertices)
 				{
-					min = Vector3.Min(min, v);
-					max = Vector3.Max(max, v);
+					min = Collider.Extreme(min, v, System.Math.Min);
+					max = Collider.Extreme(max, v, System.Math.Max);
 				}
 				return new Bounds((min + max) * 0.5f, max - min);
 			}

@@ -45,6 +45,8 @@ namespace UnityEngine
 
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 
+		static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
+
 		// Runs the activation callbacks over this object and the children that follow its state.
 		internal void HierarchyActiveChanged(bool nowActive)
 		{
@@ -92,22 +94,18 @@ namespace UnityEngine
 
 		public Vector3 lossyScale
 		{
-			get { return parentTransform != null ? Vector3.Scale(parentTransform.lossyScale, localScale) : localScale; }
+			get { return parentTransform != null ? Scale(parentTransform.lossyScale, localScale) : localScale; }
 		}
 
 		public Vector3 forward
 		{
 			get { return rotation * Vector3.forward; }
-			set { rotation = Quaternion.LookRotation(value); }
+			set { rotation = Quaternion.LookRotation(value, Vector3.up); }
 		}
 
 		public Matrix4x4 localToWorldMatrix
 		{
-			get
-			{
-				Matrix4x4 local = Matrix4x4.TRS(localPosition, localRotation, localScale);
-				return parentTransform != null ? parentTransform.localToWorldMatrix * local : local;
-			}
+			get { return Matrix4x4.TRS(position, rotation, lossyScale); }
 		}
 
 		public Vector3 right { get { return rotation * Vector3.right; } }
@@ -149,7 +147,7 @@ namespace UnityEngine
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
-			Vector3 q = localPosition + localRotation * Vector3.Scale(localScale, p);
+			Vector3 q = localPosition + localRotation * Scale(localScale, p);
 			return parentTransform != null ? parentTransform.TransformPoint(q) : q;
 		}
 
