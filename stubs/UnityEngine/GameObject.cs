@@ -165,28 +165,19 @@ namespace UnityEngine
 
 		public static GameObject Find(string name)
 		{
-			if (name.Contains("/"))
-			{
-				bool rooted = name.StartsWith("/");
-				string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-				foreach (GameObject go in EngineHost.objects.ToArray())
-					if (go.transform.parent == null && go.name == parts[0] && go.activeInHierarchy)
-					{
-						Transform found = parts.Length > 1 ? go.transform.Find(parts[1]) : go.transform;
-						if (found != null && found.gameObject.activeInHierarchy)
-							return found.gameObject;
-					}
-				if (rooted)
-					return null;
-				foreach (GameObject go in EngineHost.objects.ToArray())
+			if (!name.Contains("/"))
+				return EngineHost.objects.FirstOrDefault(go => go.name == name && go.activeInHierarchy);
+			// A path: from an object named by its first part (a root one if the path starts with '/').
+			bool rooted = name.StartsWith("/");
+			string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
+			foreach (GameObject go in EngineHost.objects.ToArray())
+				if (go.name == parts[0] && (!rooted || go.transform.parent == null) && go.activeInHierarchy)
 				{
-					Transform found = go.activeInHierarchy && go.name == parts[0] && parts.Length > 1 ? go.transform.Find(parts[1]) : null;
+					Transform found = parts.Length > 1 ? go.transform.Find(parts[1]) : go.transform;
 					if (found != null && found.gameObject.activeInHierarchy)
 						return found.gameObject;
 				}
-				return null;
-			}
-			return EngineHost.objects.FirstOrDefault(go => go.name == name && go.activeInHierarchy);
+			return null;
 		}
 
 		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
