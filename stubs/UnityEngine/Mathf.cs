@@ -59,5 +59,28 @@ namespace UnityEngine
 			float delta = Repeat(target - current, 360f);
 			return delta > 180f ? delta - 360f : delta;
 		}
+
+		// Moves current towards target like a critically damped spring reaching it in about smoothTime seconds, over this frame's Time.deltaTime.
+		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
+		{
+			float deltaTime = Time.deltaTime;
+			if (deltaTime <= 0f)
+				return current;
+			smoothTime = Max(0.0001f, smoothTime);
+			float omega = 2f / smoothTime;
+			float x = omega * deltaTime;
+			float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
+			float change = current - target;
+			float temp = (currentVelocity + omega * change) * deltaTime;
+			currentVelocity = (currentVelocity - omega * temp) * exp;
+			float output = target + (change + temp) * exp;
+			// No overshoot past the target.
+			if (target - current > 0f == output > target)
+			{
+				output = target;
+				currentVelocity = 0f;
+			}
+			return output;
+		}
 	}
 }
