@@ -1,0 +1,29 @@
+/*
+ * Stands in for NGUI's TweenRotation: tweens its transform's local rotation between two sets of
+ * Euler angles.
+ */
+using UnityEngine;
+
+public class TweenRotation : UITweener
+{
+	public Vector3 from;
+	public Vector3 to;
+
+	protected override void OnUpdate(float factor, bool isFinished)
+	{
+		transform.localRotation = Quaternion.Euler(from * (1f - factor) + to * factor);
+	}
+
+	public static TweenRotation Begin(GameObject go, float duration, Quaternion rot)
+	{
+		TweenRotation comp = Begin<TweenRotation>(go, duration);
+		comp.from = go.transform.localRotation.eulerAngles;
+		comp.to = rot.eulerAngles;
+
+		if (duration <= 0f)
+		{
+			comp.EndAtOnce();
+		}
+		return comp;
+	}
+}

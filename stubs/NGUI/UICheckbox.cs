@@ -1,0 +1,43 @@
+/*
+ * Stands in for NGUI's UICheckbox: a click (OnClick) toggles isChecked, and every change of
+ * isChecked sends functionName to eventReceiver with the new state. Like NGUI's, a checkbox
+ * starts checked.
+ */
+using UnityEngine;
+
+public class UICheckbox : MonoBehaviour
+{
+	public GameObject eventReceiver;
+	public string functionName = "OnActivate";
+
+	[SerializeField] bool mChecked = true;
+
+	public bool isChecked
+	{
+		get
+		{
+			return mChecked;
+		}
+		set
+		{
+			if (mChecked == value)
+			{
+				return;
+			}
+			mChecked = value;
+
+			if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
+			{
+				eventReceiver.SendMessage(functionName, mChecked, SendMessageOptions.DontRequireReceiver);
+			}
+		}
+	}
+
+	void OnClick()
+	{
+		if (enabled)
+		{
+			isChecked = !isChecked;
+		}
+	}
+}

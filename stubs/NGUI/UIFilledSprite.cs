@@ -1,0 +1,6 @@
+/*
+ * Stands in for NGUI's UIFilledSprite: a sprite drawn only up to its fillAmount.
+ */
+public class UIFilledSprite : UISprite
+{
+}
