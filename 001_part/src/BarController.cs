@@ -498,7 +498,7 @@ public class BarController : CityViewController
 	
 	
 	
-	UnityEngine.FingerGestures[] gestures;
+	FingerGestures[] gestures;
 	
 	/// <summary>
 	/// Static so other code can close the popup without a reference; with none open it does

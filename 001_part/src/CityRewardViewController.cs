@@ -3,7 +3,6 @@ using System.Collections;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using ArabicSupport;
-using HNLocalization;
 
 /**
  * CityRewardViewController - Controller for CityReward Popup

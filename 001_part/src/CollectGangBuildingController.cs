@@ -304,13 +304,13 @@ using UnityEngine;
             }
         }
         
-        private UnityEngine.FingerGestures[] gestures;
+        private FingerGestures[] gestures;
         public void Awake()
         {
             instance = this;
             
-            gestures=NGUITools.FindActive<UnityEngine.FingerGestures>();
-            foreach(UnityEngine.FingerGestures gest in gestures)
+            gestures=NGUITools.FindActive<FingerGestures>();
+            foreach(FingerGestures gest in gestures)
                 gest.enabled=false;
             UnityEngine.BoxCollider box=this.gameObject.GetComponent<UnityEngine.BoxCollider>();
         }
@@ -320,7 +320,7 @@ using UnityEngine;
             ScaleDestroy();
             instance=null;
             
-            foreach(UnityEngine.FingerGestures gest in NGUITools.FindActive<UnityEngine.FingerGestures>())
+            foreach(FingerGestures gest in NGUITools.FindActive<FingerGestures>())
                 gest.enabled=true;
             HNSceneManager.instance.currentScene.Unblock();
         }
@@ -449,7 +449,7 @@ public class CollectionReportController : CityViewController
 	    
 		private static readonly float TAB_LABEL_ALPHA_SELECTED = 1.0f;
 		private static readonly float TAB_LABEL_ALPHA_UNSELECTED = 0.6509804f; //166 255
-		private UnityEngine.FingerGestures[] gestures;
+		private FingerGestures[] gestures;
         
         public override void Start()
         {
@@ -522,8 +522,8 @@ public class CollectionReportController : CityViewController
 	    {
             instance = this;
             rowPrefab = (UnityEngine.Resources.Load("NGUI/LadderItem") as UnityEngine.Object);
-            gestures=NGUITools.FindActive<UnityEngine.FingerGestures>();
-            foreach(UnityEngine.FingerGestures gest in gestures)
+            gestures=NGUITools.FindActive<FingerGestures>();
+            foreach(FingerGestures gest in gestures)
                     gest.enabled=false;
             UnityEngine.BoxCollider box=this.gameObject.GetComponent<UnityEngine.BoxCollider>();
 	    }
@@ -533,7 +533,7 @@ public class CollectionReportController : CityViewController
 	        ScaleDestroy();
 	        instance=null;
 
-            foreach(UnityEngine.FingerGestures gest in NGUITools.FindActive<UnityEngine.FingerGestures>())
+            foreach(FingerGestures gest in NGUITools.FindActive<FingerGestures>())
     	        gest.enabled=true;
     	    HNSceneManager.instance.currentScene.Unblock();
 	    }

@@ -1,6 +1,3 @@
-using com.dalberex.message.data;
-using com.dalberex.message.models;
-using com.dalberex.message.dto;
 
 using System;
 using System.Collections;

@@ -544,7 +544,7 @@ public class GiftController : CityViewController
 	
 	
 	
-	UnityEngine.FingerGestures[] gestures;
+	FingerGestures[] gestures;
 	
 	/// <summary>
 	/// Closes the live popup from outside; instance is nulled here as well as in OnDestroy, and

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using TalesFromTheRift;
 using UnityEngine;
 using Random = UnityEngine.Random;
 
@@ -165,7 +164,7 @@ public class OpponentController : CharacterBaseController
         if (hpBar != null)
             hpBar.Begin();
 
-        item = TalesFromTheRift.ItemUtils.Create(context.opponentSecondaryItem, false);
+        item = ItemUtils.Create(context.opponentSecondaryItem, false);
         if (item != null)
             item.Begin();
 

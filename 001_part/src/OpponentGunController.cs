@@ -1,5 +1,4 @@
 using UnityEngine;
-using VALDENIA;
 using System.Collections.Generic;
 
 public class OpponentGunController : HNBaseBehaviour {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using HN;
 
 public class PlayerSheriff : MonoBehaviour
 {

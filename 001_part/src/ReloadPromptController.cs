@@ -1,5 +1,4 @@
 using UnityEngine;
-using HN;
 
 public class ReloadPromptController : HNViewController
 {

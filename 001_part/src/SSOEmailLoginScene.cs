@@ -1,7 +1,6 @@
 using ArabicSupport;
 using System.Collections;
 using UnityEngine;
-using HNLocalization;
 
 public class SSOEmailLoginScene : HNNGUIScene
 {

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using HNLocalization;
 
 // Controller for Login by Email View
 public class SSOEmailLoginViewController : HNViewController

@@ -2,7 +2,6 @@ using ArabicSupport;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using HNLocalization;
 
 public class SSOLoginSelectScene : HNNGUIScene
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using HNLocalization;
 
 public class SSOSignUpRecordScene : HNNGUIScene 
 {

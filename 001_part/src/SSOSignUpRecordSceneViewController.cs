@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using HNLocalization;
 
 public class SSOSignUpRecordSceneViewController : HNViewController
 {

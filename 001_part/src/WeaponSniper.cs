@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using HNFramework;
 
 public class WeaponSniper : WeaponRifle
 {

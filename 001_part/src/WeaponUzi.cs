@@ -440,7 +440,7 @@ public class WeaponUzi : Weapon
 	            if (effect.ContainsKey("UziRecoilEffect"))
 	            {
 	                Hashtable prop = (Hashtable)effect["UziRecoilEffect"];
-	                float exSpeed = (float)prop["points"];
+	                float exSpeed = (float)(double)prop["points"];
 
 	                this.expandSpeed = Mathf.Min(exSpeed, this.expandSpeed);
 	            }
@@ -448,7 +448,7 @@ public class WeaponUzi : Weapon
 	            if (effect.ContainsKey("UziReloadSpeedEffect"))
 	            {
 	                Hashtable prop = (Hashtable)effect["UziReloadSpeedEffect"];
-	                float exSpeed = (float)prop["points"];
+	                float exSpeed = (float)(double)prop["points"];
 	                exSpeed = 2.0f / exSpeed;
 
 	                this.additionalReloadSpeedUp = Mathf.Max(exSpeed, this.additionalReloadSpeedUp);

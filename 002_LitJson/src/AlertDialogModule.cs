@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using HNProtocols;
 using UnityEngine;
 
 public class AlertDialogModule

@@ -1,10 +1,8 @@
 using UnityEngine;
-using Eppz;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using JsonFx.Json;
 using System.Linq;
 
 public class AppController : MonoBehaviour, GameManagerDelegate {

@@ -9,7 +9,6 @@ using System;
 using System.Collections;
 using System.Net.Security;
 using System.Net.Sockets;
-using Com.Galvatix.Protos;
 using System.Threading;
 using System.Security.Cryptography.X509Certificates;
 

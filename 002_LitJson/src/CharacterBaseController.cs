@@ -1,4 +1,3 @@
-using HnD;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

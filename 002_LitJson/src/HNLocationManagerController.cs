@@ -1,5 +1,3 @@
-using JsonFx.Json;
-using P31RestKit;
 using UnityEngine;
 
 public class HNLocationManagerController

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using P31RestKit;
 
 public class ImageLoader : FileLoader
 {

@@ -6,7 +6,6 @@ using System.Collections;
 using System.Text;
 using System.Collections.Generic;
 using System.Linq;
-using P31RestKit;
 
 
 public class Misc
