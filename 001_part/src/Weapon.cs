@@ -18,6 +18,15 @@ public class Weapon : HNBaseBehaviour
 
     // realtime state
     public WeaponState state;
+    // The revolver and the rifle name the states of WeaponUtils' transition table after the gun's steps.
+    protected const WeaponState GunStateNormal = WeaponState.AIMING;
+    protected const WeaponState GunStateFire = WeaponState.FIRING;
+    protected const WeaponState GunStateReadyToLoad = WeaponState.AIMING_TO_RELOAD;
+    protected const WeaponState GunStateReload = WeaponState.RELOAD;
+    protected const WeaponState GunStateReloadSpin = WeaponState.RELOAD_ANIMATING;
+    protected const WeaponState GunStateFinishLoad = WeaponState.RELOAD_TO_AIMING;
+    protected const WeaponState GunStateGrip = WeaponState.HOLD;
+    protected const WeaponState GunStateReady = WeaponState.RIFLE_FIRING;
     public PlayerController player;
 
     public AudioClip gunCockHammerSound;
