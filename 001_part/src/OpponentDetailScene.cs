@@ -316,7 +316,7 @@ public class OpponentDetailScene : PlayerDetailScene
 		(viewController as OpponentDetailSceneViewController).EnableChallenge(enabled);
 	}
 	
-	public static void PrepareToOpen(long id, HNSceneManager.SCENE_TRANSITION transition)
+	public static void PrepareToOpen(long id, HNSceneManager.SCENE_TRANSITION transition = HNSceneManager.SCENE_TRANSITION.NONE)
 	{
 		//get cached player info
 		HNPlayer player = UserContext.instance.GetPlayer(id);
@@ -329,7 +329,7 @@ public class OpponentDetailScene : PlayerDetailScene
 		}
 	}
 	
-	public static OpponentDetailScene Open(HNPlayer player, HNSceneManager.SCENE_TRANSITION transition, bool isBossScene = false)
+	public static OpponentDetailScene Open(HNPlayer player, HNSceneManager.SCENE_TRANSITION transition = HNSceneManager.SCENE_TRANSITION.NONE, bool isBossScene = false)
 	{
 		GameObject obj = Instantiate(Resources.Load("NGUI/OpponentDetailScene")) as GameObject;
 		
