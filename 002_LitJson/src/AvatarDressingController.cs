@@ -639,7 +639,7 @@ public class AvatarDressingController : HNBaseBehaviour
 				rdTransform.localScale = Vector3.one;
 				
 				List<Transform> bonesTransformsList = new List<Transform>();
-				List<string> boneNames = secondary ? mesh.SecondaryBoneNames : mesh.BoneNames;
+				string[] boneNames = secondary ? mesh.SecondaryBoneNames : mesh.BoneNames;
 				
 				foreach(string boneName in boneNames)
 				{

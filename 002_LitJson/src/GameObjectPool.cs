@@ -20,7 +20,7 @@ public class GameObjectPool : MonoBehaviour
 	#endregion
 
 	#region Factory
-	public static GameObjectPool Create(GameObject prefab, int initCapacity, bool shouldSetActiveRecursively, InstantiatedCallBack instantiatedCallBack)
+	public static GameObjectPool Create(GameObject prefab, int initCapacity, bool shouldSetActiveRecursively, InstantiatedCallBack instantiatedCallBack = null)
 	{
 		if (PoolsManager.instance == null) 
 		{
