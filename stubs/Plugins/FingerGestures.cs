@@ -1,9 +1,11 @@
-// Stand-in for the FingerGestures touch-gesture plug-in: the FingerGestures component with the
-// static finger events the game listens to (finger down, finger up, tap, drag move), fed each frame
-// from the engine's touches while the component is enabled, and the SampleBase/SampleUI pair of the
-// plug-in's sample scenes. The finger index is the touch's index.
-using System.Collections.Generic;
+// Stand-in for the FingerGestures touch-gesture plug-in: the FingerGestures component (one per
+// scene, made on first use of Instance) with the static finger events the game listens to (finger
+// down, finger up, tap, drag move), and the SampleBase/SampleUI pair of the plug-in's sample
+// scenes. The engine stand-in has no touch input, so no gesture happens and the events are never
+// raised.
 using UnityEngine;
+
+#pragma warning disable 67
 
 public class FingerGestures : MonoBehaviour
 {
@@ -18,8 +20,6 @@ public class FingerGestures : MonoBehaviour
 	public static event FingerDragMoveEventHandler OnDragMove;
 
 	static FingerGestures instance;
-	readonly Dictionary<int, float> downTimes = new Dictionary<int, float>();
-	readonly HashSet<int> dragged = new HashSet<int>();
 
 	// The scene's FingerGestures object; one is made when the scene has none.
 	public static FingerGestures Instance
@@ -47,44 +47,6 @@ public class FingerGestures : MonoBehaviour
 		if (instance == this)
 		{
 			instance = null;
-		}
-	}
-
-	void Update()
-	{
-		for (int i = 0; i < Input.touchCount; i++)
-		{
-			Touch touch = Input.GetTouch(i);
-			if (touch.phase == TouchPhase.Began)
-			{
-				downTimes[i] = Time.time;
-				dragged.Remove(i);
-				if (OnFingerDown != null)
-				{
-					OnFingerDown(i, touch.position);
-				}
-			}
-			else if (touch.phase == TouchPhase.Moved)
-			{
-				dragged.Add(i);
-				if (OnDragMove != null)
-				{
-					OnDragMove(i, touch.position, touch.deltaPosition);
-				}
-			}
-			else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
-			{
-				float downTime;
-				downTimes.TryGetValue(i, out downTime);
-				if (OnFingerUp != null)
-				{
-					OnFingerUp(i, touch.position, Time.time - downTime);
-				}
-				if (touch.phase == TouchPhase.Ended && !dragged.Contains(i) && OnTap != null)
-				{
-					OnTap(i, touch.position, touch.tapCount);
-				}
-			}
 		}
 	}
 }

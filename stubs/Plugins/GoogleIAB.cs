@@ -1,6 +1,6 @@
-// Stand-in for the Prime31 Google in-app billing plug-in: only GoogleSkuInfo, the store's product
-// details, with the price the game shows. Billing is not available here, so the store never
-// lists a product and nothing is ever paid for.
+// Stand-in for the Prime31 Google in-app billing plug-in: only GoogleSkuInfo, a store product's
+// details, with the price the game shows. No billing service runs here: nothing makes a
+// GoogleSkuInfo, so the store lists no product and nothing is paid for.
 public class GoogleSkuInfo
 {
 	public string price { get; private set; }

@@ -1,16 +1,10 @@
-// Stand-in for the Tapjoy Unity plug-in (offer wall, ads and tap points). There is no Tapjoy
-// service here: a connect request fails at once, the offer wall and ads never show, and no points
-// are ever got, spent, awarded or earned, so the other events are never raised.
+// Stand-in for the Tapjoy Unity plug-in (offer wall, ads and tap points; the repo holds its
+// TapjoyViewType). There is no Tapjoy service here: a connect request fails at once, the offer
+// wall and ads never show, and no points are ever got, spent, awarded or earned, so the other
+// events are never raised.
 using System;
 
 #pragma warning disable 67
-
-public enum TapjoyViewType
-{
-	OFFERWALL,
-	FULLSCREEN_AD,
-	DAILY_REWARD_AD
-}
 
 public static class TapjoyPlugin
 {
