@@ -292,7 +292,7 @@ public class DebugGuiSocketManager : MonoBehaviour, GameManagerDelegate
 		
 		switch(msg.Result_code)
 		{
-		case SIGN_UP_CODE.SUCCESS:
+		case SIGN_UP_CODE.SUCCEED:
 			SendSSOChangeNameMessage();
 			break;
 		}

@@ -58,7 +58,7 @@ public class SimpleReSignIn : MonoBehaviour
 		SIGN_IN_CODE result = msg.Result_code;
 		switch (result)
 		{
-		case SIGN_IN_CODE.SUCCESS:
+		case SIGN_IN_CODE.SUCCEED:
 			if(UserContext.instance == null){
 				HNDebug.LogWarning("~current usercontext is null");
 			}
