@@ -1,0 +1,77 @@
+// Game-server stand-in: the accounts, sign-in sessions and players, kept in memory for the life of the server.
+using System;
+using System.Collections.Generic;
+
+namespace GameServerStandIn
+{
+	sealed class Accounts
+	{
+		static readonly TimeSpan SessionLife = TimeSpan.FromDays(30);
+
+		readonly List<Account> accounts = new List<Account>();
+		readonly Dictionary<string, Session> sessions = new Dictionary<string, Session>();
+		long lastPlayerId;
+
+		// Raised on every change of a player, so the client's player lists know what is newer.
+		public long Version { get; private set; }
+
+		public Account Create(string email, string password)
+		{
+			Account account = new Account(accounts.Count + 1, email, password);
+			accounts.Add(account);
+			return account;
+		}
+
+		public Account FindByEmail(string email)
+		{
+			return accounts.Find(a => a.Email != null && string.Equals(a.Email, email, StringComparison.OrdinalIgnoreCase));
+		}
+
+		public PlayerRecord FindPlayer(long id, int hnId)
+		{
+			Account owner = accounts.Find(a => a.Player != null && (a.Player.Player.Id == id || a.Player.Player.Hn_id == hnId));
+			return owner == null ? null : owner.Player;
+		}
+
+		public bool NameTaken(string name, PlayerRecord other)
+		{
+			return accounts.Exists(a => a.Player != null && a.Player != other && string.Equals(a.Player.Player.Name, name, StringComparison.OrdinalIgnoreCase));
+		}
+
+		public Session OpenSession(Account account, string method)
+		{
+			Session session = new Session(account, method, DateTime.UtcNow + SessionLife);
+			sessions[session.Id] = session;
+			return session;
+		}
+
+		// The session of that id, or null when it is unknown or has expired.
+		public Session FindSession(string id)
+		{
+			Session session;
+			if (id == null || !sessions.TryGetValue(id, out session))
+				return null;
+			if (session.Expires > DateTime.UtcNow)
+				return session;
+			sessions.Remove(id);
+			return null;
+		}
+
+		public bool CloseSession(string id)
+		{
+			return FindSession(id) != null && sessions.Remove(id);
+		}
+
+		public PlayerRecord CreatePlayer(Account account)
+		{
+			account.Player = new PlayerRecord(++lastPlayerId);
+			Changed();
+			return account.Player;
+		}
+
+		public void Changed()
+		{
+			Version++;
+		}
+	}
+}
