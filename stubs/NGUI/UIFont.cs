@@ -23,6 +23,15 @@ public class UIFont : MonoBehaviour
 	/// </summary>
 	public int size = 16;
 
+	public Font dynamicFont;
+	public int dynamicFontSize = 16;
+	public FontStyle dynamicFontStyle = FontStyle.Normal;
+
+	public bool isDynamic
+	{
+		get { return dynamicFont != null; }
+	}
+
 	public Vector2 CalculatePrintedSize(string text, bool encoding, SymbolStyle symbolStyle)
 	{
 		int lines = 1;
