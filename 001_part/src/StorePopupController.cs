@@ -552,7 +552,7 @@ public class StorePopupController : HNViewController {
     private void Reposition() {
         upperTable.Reposition();
         
-        if (LanguageStrategyManager.instance.GetReadDirection(HNLocalizationUtils.GetCurrentLanguage()) == EReadDirection.LEFT_TO_RIGHT) {
+        if (LanguageStrategyManager.instance.GetReadDirection(HNLocalizationUtils.GetCurrentLanguage()) == EReadDirection.ELeftToRight) {
             TransformUtils.IncrementLocalPositionX(nameLabel.transform,     -TEXT_LEFT_INDENT);
             TransformUtils.IncrementLocalPositionX(effectDescLabel.transform, -TEXT_LEFT_INDENT);
             TransformUtils.IncrementLocalPositionX(descLabel.transform,     -TEXT_LEFT_INDENT);
