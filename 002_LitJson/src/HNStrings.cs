@@ -31,6 +31,8 @@ public static class HNStrings
 
 	// The text for a status code of the account service: the key is the name of the StatusInfo
 	// constant holding that code; codes without a text of their own read as UNEXPECTED_ERROR.
+	// StatusInfo is found by name, so the table does not depend on the account-service code that
+	// calls this.
 	public static string GetForSSOError(int errorCode)
 	{
 		Type statusInfo = typeof(HNStrings).Assembly.GetType("StatusInfo");

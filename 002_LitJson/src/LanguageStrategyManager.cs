@@ -18,7 +18,7 @@ public class LanguageStrategyManager
 		strategies["English"] = defaultStrategy;
 	}
 
-	// The strategy of the current language, or the default one's for a language without one.
+	// The strategy of the current language, or the default one for a language without one.
 	public ILanguageStrategy Current
 	{
 		get
