@@ -4,9 +4,6 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The engine stand-in keeps static state, so the tests run one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 // The scene stack (HNSceneManager) and the view controllers' buttons (HNViewController), through
 // NGUI scenes as the game opens them.
 public class SceneStackTests
