@@ -1,0 +1,7 @@
+/*
+ * What a comic scene is to its mode controllers (ComicSceneModeNormalController,
+ * ComicSceneModeAnimatedController). They ask nothing of it yet.
+ */
+public interface IComicSceneModeDelegate
+{
+}
