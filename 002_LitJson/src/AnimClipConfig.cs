@@ -7,7 +7,7 @@ using UnityEngine;
 public class AnimClipConfig
 {
 	//note parameter name are case sensitive, works as implicit contracts between designers and programmers
-	public AnimClipConfig(string _key, WrapMode _wrapMode, AnimationBlendMode _blendMode, float _weight, int _layer, float _speed)
+	public AnimClipConfig(string _key, WrapMode _wrapMode, AnimationBlendMode _blendMode, float _weight, int _layer = -1, float _speed = -1)
 	{
 		key = _key;
 		wrapMode = _wrapMode;

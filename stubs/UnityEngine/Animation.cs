@@ -90,6 +90,8 @@ namespace UnityEngine
 				queued.Enqueue(animation);
 		}
 
+		public void CrossFadeQueued(string animation, float fadeLength, QueueMode queue, PlayMode mode) { PlayQueued(animation, queue); }
+
 		public void Stop()
 		{
 			queued.Clear();
