@@ -206,6 +206,9 @@ public class MissionManager
         Default,
         ReserveOldData, //预先保留一份旧的数据，用来持续对比任务的状态
         ClearOldData,  //清空老的任务数据，这种用于对比结束的情况
+        ForceUpdate,
+        Append,
+        AUTO_COMPLETE,
     }
 
     public void UpdateMissionInfo(List<TMissionInfo> tMissionInfoList,UpdateMissionOption option = UpdateMissionOption.Default)
