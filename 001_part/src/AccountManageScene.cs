@@ -517,7 +517,7 @@ public class AccountManageScene : HNNGUIScene, IAccountEventHandler {
 			HNDebug.Log("Who am I? " + uc.me.Name+ "; Am I Female? " + uc.me.Is_female);
 
 			LogSystem.LoadUnsentActivityLogs ();
-			LogSystem.SendLogToServer ();
+			LogSystem.SendLogToServer (null, false);
 
 			SocketsManager.instance.SendAllDelayedMessages ();
 

@@ -26,7 +26,9 @@ public class LogSystem
     
     public enum OPEN_CLIENT_STAGE
     {
-        OPEN_CLIENT
+        OPEN_CLIENT,
+        REQUIRE_SERVER_WIZARD,
+        DVA_LOAD
     }
     
     public enum OPEN_CLIENT_SUB_STAGE
@@ -34,7 +36,10 @@ public class LogSystem
         START,
         SSO_PAGE,
         SSON_PAGE_PASS,
-        ADS_INIT
+        ADS_INIT,
+        NONE,
+        DVA_LOAD_BEGIN,
+        DVA_LOAD_END
     }
     
     // close_client log
@@ -141,7 +146,30 @@ public class LogSystem
         FIRST_SHOT,
         
         DEATH_COMIC,
-        STEAL
+        STEAL,
+
+        // sign-in and sign-up
+        LEAVE, SERVER_AUTH_ANON, SERVER_AUTH, SERVER_REGISTER,
+        WELCOME_SIGN_UP, WELCOME_SIGN_UP_DONE, FORGET_PASSWORD, WELCOME_FB_REGISTER,
+        _45_SEE_2_CHARACTERS, _46_TYPE_NICK,
+        // practice and tutorial duels
+        AIMING, SHOTGUN_SHOOTING_STEP, RELOAD_ONE_BULLET_STEP, AIMING_FIRST_TAP, AIMING_COMIC,
+        PracticingDueling, PracticeMoreOrFinish, Aim,
+        TYPICAL_SHOT, RUN_COVERED, RUNNING_SHOT, KILLING_MODANS,
+        MODAN_RESPAWNED_3, MODAN_RESPAWNED_2, MODAN_RESPAWNED_1, LISTEN_DRUNKARD, MODAN_RELOAD,
+        COMIC_KILL, B_1, DUEL_SCENE, HOLSTER_SCENE_TO_DUEL,
+        // duel result
+        ADD_SHITLIST_SHOW, STEAL_MONEY_SHOW, FINISH_OPEN_URL, TELEGRAPH_SHOW, TELEGRAPH_FINISH, STEAL_MONEY_FINISH,
+        HUNT2_DUEL1_WIN_RESULT_SHOW, HUNT3_DUEL2_RESULT_SHOW, DUEL_HOLSTER_FINISH_DID_APPEAR, FINISH_SHOW,
+        DUEL_RESULT_FINISH_SHOW, POPUP_STEAL_MONEY_GOLD_01,
+        // saloon, missions, wildcat
+        SALOON_MISSION, WILDCAT_PREPARING, ACT1, FAME_BAR_HIGHLIGHTED, FRIEND_BAR_HIGHLIGHTED, DMD_BAR_HIGHLIGHTED,
+        DEVELOP_REVIEW_01_AUTOMATIC, DURING_FIGHT_5___MISSION_BASIC_FUNCTION, S5_FIRST_AUTO_COMPLETE, Substage56,
+        CHALLENGE_2_NPC_WELCOME, CHALLENGE_1_NPC_WELCOME, CHALLENGE_1_NPC_INTRODUCE, TUTORIAL_BLOCK_OPPONENT,
+        // store, purchase, exhausted, level up
+        PRESS_BUY_BUTTON, ENTER_STORE, PRESS_EXIT_BUTTON, PRESS_EXIT_BUTTON_AGAIN, BEFORE_BUY_BUTTON,
+        PRESS_CLOSE_BUTTON, PRESS_KNIFE_STORE, STORE_OPENED, _26_4th_time_outofwampumscene,
+        POPUP_RESURRECT_NO_DE_02, POPUP_GOT_JUICED_DE_IMAGE_02, POPUP, _32_wa_shows_up_then_androidback_btn
     }
     
     public enum TUTORIAL_STAGE
@@ -165,7 +193,25 @@ public class LogSystem
         STORE,
         
         GUYATTOP,
-        BOSS
+        BOSS,
+
+        // sign-in and sign-up
+        LOADING, START_GAME_POPUP, _12_CONFIRM_GENDER,
+        // practice and tutorial duels
+        FINISH_TUTORIAL, SherrifIntroducesRules, DUEL, DUEL_2, BANDIT_HUNTING, ENGAGE, S_015, S_013,
+        HOLSTER_SCENE, HOLSTER_SCENE2, MISSION_WILDCAT_INTEM_CHOOSE_ITEM_3, WILDCAT_INTEM_CHOOSE_ITEM_3,
+        // duel result
+        TUTORIAL_ADD_SHITLIST, TUTORIAL_STEAL_MONEY, TUTORIAL_FINISH, TUTORIAL_TELEGRAPH, HUNT2_JONES, HUNT3_BILLY,
+        DUEL_HOLSTER_FINISH, MISSION_WIN_DUEL3, BATTLE_YOU_WIN,
+        // saloon, missions, wildcat
+        SECONDARY_ON, TUTORIAL_CALLOUT_START, FTUE_CALLOUTS, PRACTICE_ON, EXPLORATION, TUTORIALSTAGE_07_DEVELOP_REVIEW,
+        BOSS_MISSION_TUTORIAL, Stage15, STAGE1_NOCHAR3_LOGIN, STAGE2_FIRST_LOGIN, STAGE3_FEATURE_EXPLAIN,
+        CHALLENGER_2, CHALLENGER_1, TUTORIAL,
+        // store, purchase, exhausted, level up
+        STORE_TUTORIAL, START_STORE_SCENE, TUT16_STORE, _1_BASIC, DIED, RESURRECT,
+        ELEVEN_TO_LVL_6, ELEVEN_LEVELUP_SCENE, DUEL_LEVELUP_SCENE,
+        _13_ch6_xp_screen_to_saloon_screen, _14_ch7_xp_screen_to_city_screen_and_cancel_by_android_back_button,
+        _15_ch8_xp_screen_to_grave
     }
     
     
@@ -214,6 +260,23 @@ public class LogSystem
         
         EMPTY_CLIP,
         KILL,
+
+        // sign-in and sign-up
+        UPDATE_TUTORIAL, LEAVE_FROM_ACCOUNT, CLICK_SERVER_AUTH_ANON, SERVER_AUTH_REQUEST,
+        GET_RESPONSE_SUCCESS, GET_RESPONSE_FAIL, UPDATE_TUTORIAL_SUCCESS,
+        REGISTE_LOGIN_SUCCESSFUL, SHOW, LOGIN_DIRECT, TOUCH, CONTINUE, NICK_ALREADY_EXISTS,
+        // practice and tutorial duels
+        TAP_DETECTED, RELOAD_STEP_PASSED, FIRST_TAP_DETECTED, FINISH_COMIC, START_BEGIN, Aim,
+        SHOOT_11, RESUME, ONE_BULLET, BEGIN, STAGE_BEGIN, TIME_OUT, DYNAMITE_CLICK_1_3,
+        // duel result
+        TUTORIAL_CLICK, TUTORIAL_BUTTON_CLICK, FINISH_TUTORIAL, NEXT,
+        // saloon, missions, wildcat
+        SHOW_COMIC, TUTORIAL_START, Action31, POPUP,
+        // store, purchase, exhausted, level up
+        PRESSED, BUTTON_CLICK, BUTTON, _2_ui_impression,
+
+        Click = CLICK,
+        Show = SHOW,
     }
     
     public enum TUTORIAL_CLICK_TYPE
@@ -222,7 +285,7 @@ public class LogSystem
         // Salon
         LEFT,
         RIGHT,
-        BACK,
+        BACK,    
         // Signup
         LOGIN_FACEBOOK,
         LOGIN_EMAIL,
@@ -292,7 +355,24 @@ public class LogSystem
         COLLECT_DUELRESULT,
         RETURN_DUELRESULT,
         CLICK_WILDCAT,
-        FIGHT_BOSS
+        FIGHT_BOSS,
+
+        // sign-in and sign-up
+        CLICK_OTHER, COMPLETE, RESET_PASSWORD, EMAIL_GAME, NOT_NOW,
+        BTN_SEND, NICK_NAME_BY_INSTRUCTION, CHARACTER_FEMALE, CHARACTER_MALE,
+        // practice and tutorial duels
+        FinishPractice, COMIC, BACK_TO_LEVEL, ITEM_ICON, WILDCAT_TUTORIAL_JUMP, ITEM,
+        // duel result
+        YES_BTN, FINISH_STEAL_MONEY, GOT_IT_BTN, ONWARD, COLLECT_REWARD, FINISH_RECEIVE_REWARD, FINISH_LOSE_COLLECT_REWARD,
+        // saloon, missions, wildcat
+        WILDCAT, WILDCAT_ARROW, SALOON_MISSION_LIST, FUTURE_SALOON_MISSION, CALLOUT, GOT_IT, FINE, NORMAL,
+        TAP_ON_ANY_EMPTY_MISSION, NEXT_ORANGE_BTN, MISSION_COLLECT_BTN_NO_TAG, BUTTON_CLICK, NEGATIVE, POSITIVE,
+        // store, purchase, exhausted, level up
+        BUY_BUTTON, WAMPUM_ICON, EXIT_BUTTON, DYNAMITE_SHOWN, CLOSE_BUTTON, CLOCK, TAP,
+        _18_purchase_wampums, _4_cancel, _NULL, DE_JUST_WAIT, DE_BUY_CHICKEN, SUBMIT, _41_continue_after_level_up,
+
+        PracticeMore = PRACTICE_MORE,
+        FORGOT_PASSWORD = FORGET_PASSWORD
     }
     
     // pay log
@@ -302,6 +382,9 @@ public class LogSystem
         BUY_PRODUCT,
         CONSUME_PRODUCTS,
         BACK,    
+        PURCHASE,
+        _1_BROWSE_WAMPUMS_PAGE,
+        _4_PURCHASE_CONFIRMED,
     }
     public enum PURCHASE_ACTION
     {
@@ -310,6 +393,10 @@ public class LogSystem
         FAIL,
         CANCEL,
         CLICK,
+        IMPRESSION,
+        _1_get_sku_ok,
+        _2_get_sku_failed,
+        _4_user_canceled,
     }
     public const string PURCHASE_TAG = "PURCHASE";
 
@@ -433,7 +520,7 @@ public class LogSystem
         LogTutorialStage(substage, TUTORIAL_ACTION.DISPLAY, TUTORIAL_CLICK_TYPE.NONE);
     }
     public static void LogTutorialStage(TUTORIAL_SUBSTAGE substage, TUTORIAL_ACTION action,
-                                        TUTORIAL_CLICK_TYPE clickType)
+                                        TUTORIAL_CLICK_TYPE clickType = TUTORIAL_CLICK_TYPE.NONE)
     {
         LogTutorialStage(substage, action, clickType, false);
     }
@@ -514,7 +601,7 @@ public class LogSystem
         HNDebug.Log ("--Tutorial--Log:-- " + stage+ " " + substage + " " + action+ " " + clickTypeStr);
     }
     
-    public static void LogPurchaseStage(PURCHASE_STAGE stage, PURCHASE_ACTION action, string pid)
+    public static void LogPurchaseStage(PURCHASE_STAGE stage, PURCHASE_ACTION action = PURCHASE_ACTION.START, string pid = null)
     {
         Hashtable ht = new Hashtable();
         ht["stage1"] = Enum.ToObject(typeof(PURCHASE_STAGE), stage).ToString().ToLower();
