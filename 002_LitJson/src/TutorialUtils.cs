@@ -23,6 +23,24 @@ public class TutorialUtils {
     INDIAN_TRADING,
     GANGS,
     EXPRESSION_SHOP,
+    // icons the level-up and city-reward screens localize
+    Race,
+    StoreControl,
+    BUTTON_BACK,
+    BUTTON_YEEHAW,
+
+    STORE_BUTTON = STORE,
+    ENERGY_BUTTON = ENERGY,
+    FEATURES = SHITLIST,
+    LOCKED_BUTTON_MISSION_BOARD_SHITLIST = SHITLIST,
+    BLOCK_OPPONENT = BLOCK_OPP,
+    MONEY = STEAL_GOLD,
+    VIEW_OPPONENT_RANK = VIEW_OPP_RANK,
+    GUN = GUN_SHOP,
+    INDIAN = INDIAN_TRADING,
+    INDIAN_TRADING_POST = INDIAN_TRADING,
+    EXPRESSION = EXPRESSION_SHOP,
+    EXPRESSITOIN_SCHOOL = EXPRESSION_SHOP,
   };
 
   public enum TUTORIAL_FIXED_STEPS {
@@ -55,7 +73,33 @@ public class TutorialUtils {
     GUY_AT_TOP2,
     FIRST_WIN,
     FIRST_LOSE,
-    END
+    END,
+
+    // A new player starts at the first step; at PICK_MALE_URL the character is created.
+    INIT = INTRO,
+    PICK_MALE_URL = SIGN_UP,
+    // The debug panel's first step of a level 2 player (level 1 players stay before it).
+    EAT = SIGN_UP,
+    // The two tutorial duels that end in DuelResult.
+    DUEL1_WIN_RESULT = WILDCAT,
+    DUEL2_RESULT = MISSION_3_WILDCAT,
+    // The step before END: going to the next one finishes the tutorial.
+    LAST = FIRST_LOSE,
+    // Players who need no tutorial (level >= LEVEL_NO_TUTORIAL) are past all steps.
+    EXPERT_SET_COMPLETE = END,
+    HNU_TUTORIAL_COMPLETED = END,
+    DUMMY_TUTORIAL_FIRST_STEP = END
+  }
+
+  // The store tutorial's steps as StoreScene names them; STORE_0 is the store without tutorial.
+  public enum FixedStep {
+    STORE_TUTORIAL_CLICK_KNIFE_STORE = (int) TUTORIAL_FIXED_STEPS.STORE_WAREHOUSE,
+    STORE_TUTORIAL_CLICK_PRICE_DYNAMITE = (int) TUTORIAL_FIXED_STEPS.STORE_DYNAMITE,
+    STORE_TUTORIAL_CLICK_BUY_DYNAMITE = (int) TUTORIAL_FIXED_STEPS.STORE_BUY,
+    STORE_TUTORIAL_CLICK_EXIT_SMALL_POPUP = (int) TUTORIAL_FIXED_STEPS.AFTERSTORE_CLOSE,
+    STORE_TUTORIAL_CLICK_BACK_BUTTON = (int) TUTORIAL_FIXED_STEPS.AFTERSTORE_BACKFROMCATEGORY,
+    STORE_TUTORIAL_CLICK_BACK_BUTTON_AGAIN = (int) TUTORIAL_FIXED_STEPS.AFTERSTORE_BACKTOSALOON,
+    STORE_0 = (int) TUTORIAL_FIXED_STEPS.END
   }
   
   public const string TUT_FIXED_STEPS_FINISHED = "TUTORIAL_FIXED_STEPS_FINISHED";
