@@ -18,7 +18,9 @@ public class ComicScene : HNNGUIScene, IComicSceneModeDelegate
 	{
 		Once,
 		PingPong,
-		Loop
+		Loop,
+		SCROLL_LEFT_THEN_SHOT_CLOSED = Once,
+		Pauser = Loop
 	}
 
 	public static ComicScene instance;

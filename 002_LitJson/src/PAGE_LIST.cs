@@ -2,5 +2,6 @@ public enum PAGE_LIST
 {
 	AIMING,
 	HOLSTER,
-	RELOAD
+	RELOAD,
+	DUEL_1 = RELOAD
 }

@@ -7,6 +7,8 @@ public class TutorialMask : HNBaseBehaviour
 		TOP,
 		CENTER,
 		BOTTOM,
+		TOP_LEFT,
+		RESET,
 	}
 
 	public enum ARROW_TYPE
@@ -16,6 +18,13 @@ public class TutorialMask : HNBaseBehaviour
 		READY_BTN,
 		STEAL_BTN,
 		COLLECT_REWARD_BTN,
+
+		// the arrow's direction, as the callers name the arrow for each of these buttons
+		OUT = QUICK_FIGHT,
+		DOWN_LEFT = STORE_ICON,
+		DRAGON = READY_BTN,
+		RIGHT = STEAL_BTN,
+		LEFT_UP_RIGHT_DOWN = COLLECT_REWARD_BTN,
 	}
 	
 	private static TutorialMask instance = null;
