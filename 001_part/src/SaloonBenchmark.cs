@@ -11,7 +11,7 @@ public class SaloonBenchmark : MonoBehaviour {
 	public static float cameraSpeed = 15;
 	public static SaloonBenchmark instance;
 	public static bool featureEnabled = true;
-	public static FpsAlgorithms fpsAlgorithm = FpsAlgorithms.Average;
+	public static FpsAlgorithms fpsAlgorithm = FpsAlgorithms.ARITHMETIC_AVERAGE;
 	private GUIStatus guiState = GUIStatus.INIT;
 	private GUIStatus lastGuiState = GUIStatus.INIT;
 	private WorkStatus workState = WorkStatus.IDLE;
@@ -236,7 +236,7 @@ public class SaloonBenchmark : MonoBehaviour {
 		// Sample end
 		if (lastWorkState == WorkStatus.SAMPLING && workState != lastWorkState) {
 			timeConsumed = Time.time - startTime;
-			if (fpsAlgorithm == FpsAlgorithms.Average) {
+			if (fpsAlgorithm == FpsAlgorithms.ARITHMETIC_AVERAGE) {
 				fps = frames == 0 ? 0 : accum / frames;
 			} else
 			{

@@ -19,7 +19,10 @@ public class GamePlayState
         ENTER_NGUI_SCENE,
         ENTER_POPUP,
         CLICK,
-        NONE
+        NONE,
+        POP_UP,
+        SEND,
+        BUTTON_CLICK = CLICK
     }
 
     public static bool isNewVersion = false;
