@@ -47,6 +47,35 @@ public partial class SplashPageController : HNViewController
 		}
 	}
 
+	public void EnableAllBullets(bool enable)
+	{
+		foreach (UISprite bullet in bullets)
+		{
+			NGUITools.SetActiveSelf(bullet.gameObject, enable);
+		}
+		currentBulletIndex = targetBulletIndex = enable ? bullets.Length - 1 : -1;
+		activeBulletsCount.Clear();
+	}
+
+	public void EnableBulletsForStep(LoadingProgressBar.STEPS step, float progress)
+	{
+		// A step owns GetStepLength(step) bullets, of which progress (0 to 1) are lit; the bullets
+		// of all steps light up one after another, and a step never gives bullets back.
+		int count = (int)(LoadingProgressBar.GetStepLength(step) * progress);
+		if (activeBulletsCount.ContainsKey(step) && (int)activeBulletsCount[step] >= count)
+		{
+			return;
+		}
+		activeBulletsCount[step] = count;
+
+		int total = 0;
+		foreach (int stepCount in activeBulletsCount.Values)
+		{
+			total += stepCount;
+		}
+		targetBulletIndex = Mathf.Min(total, bullets.Length) - 1;
+	}
+
 	public float TimeLeft()
 	{
 		// Estimates the time needed to reveal every bullet at one per frame. For example,

@@ -9,7 +9,14 @@ public class LoadingProgressBar
         GOT_SERVER_RESPONSE = 2,
         UPDATING_RESOURCE = 3,
         FINISH_UPDATING_RESOURCE = 4,
-        END = 5
+        END = 5,
+
+        HTTP_CONNECTION = CONNECTING_SERVER,
+        RECEIVE_SERVER_SETTINGS = CONNECTED_SERVER,
+        LOGIN = GOT_SERVER_RESPONSE,
+        RESOURCE_UPDATE = UPDATING_RESOURCE,
+        RESOURCE_UPDATE_COMPLETE = FINISH_UPDATING_RESOURCE,
+        READY = END
     }
 
     public static Hashtable progressBarStepLength;
