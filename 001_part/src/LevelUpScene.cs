@@ -8,7 +8,9 @@ public partial class LevelUpScene : HNNGUIScene
 	public enum YeeHawExit
 	{
 		PopSelf,
-		OpenNewScene
+		OpenNewScene,
+		NONE = PopSelf,
+		LOBBY = OpenNewScene
 	}
 	
 	private static List<TutorialUtils.LOCKED_BUTTONS> funcsToLocalize;

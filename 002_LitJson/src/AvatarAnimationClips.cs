@@ -30,7 +30,8 @@ public class AvatarAnimationClips
     {
         BASE,
         BODY,
-        FACE
+        FACE,
+        ATTACHEMENT
     }
 
     public const string WEAPON_PREFIX_SALOON_STANDSTILL = "Saloon_StandStill_";

@@ -7,4 +7,5 @@ public enum CHANGE_USERNAME_CODE
 	NAME_INVALID 	= 3,	// name is invalid
 	
 	FAILED			= 4,	// failded, try again
+	NAME_TAKEN		= NAME_EXISTED,
 }

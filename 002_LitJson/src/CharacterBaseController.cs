@@ -9,7 +9,14 @@ public class CharacterBaseController : HNBaseBehaviour
     {
         INITING,
         NORMAL,
-        AVATAR_FREED
+        AVATAR_FREED,
+        // "Ready" as the scenes and characters name it.
+        Normal = NORMAL,
+        S_LOADED = NORMAL,
+        AVATAR_NODE_SET = NORMAL,
+        Running = NORMAL,
+        ALIVE = NORMAL,
+        Idle = NORMAL
     }
 
     public long id { get; protected set; }

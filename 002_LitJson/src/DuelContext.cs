@@ -6,7 +6,8 @@ public class DuelContext
     public enum DuelType
     {
         Default,
-        Practice
+        Practice,
+        TUTORIAL = Practice
     };
 
 	public HNPlayer me;

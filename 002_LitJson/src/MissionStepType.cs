@@ -1,5 +1,6 @@
 public enum MissionStepType
 {
 	COMMON,
-	BOSS
+	BOSS,
+	NORMAL = COMMON
 }

@@ -1,5 +1,6 @@
 public enum PLAYER_DEVICE_TYPE
 {
 	NORMAL_DEVICE = 1,
-	IPHONE_3G
+	IPHONE_3G,
+	IOS
 }

@@ -1,5 +1,7 @@
 public enum PLAYER_STATUS
 {
 	NORMAL = 1,
-	WON_DUEL
+	WON_DUEL,
+	PS_IDLE = NORMAL,
+	STEALING = WON_DUEL
 }

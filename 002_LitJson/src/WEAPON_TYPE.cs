@@ -7,4 +7,5 @@ public enum WEAPON_TYPE
 	SHOTGUN = 2,
 	RIFLE = 3,
 	SCOPE = 4,
+	LASSO = 5,
 }
