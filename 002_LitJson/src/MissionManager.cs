@@ -206,9 +206,9 @@ public class MissionManager
         Default,
         ReserveOldData, //预先保留一份旧的数据，用来持续对比任务的状态
         ClearOldData,  //清空老的任务数据，这种用于对比结束的情况
-        ForceUpdate,
-        Append,
-        AUTO_COMPLETE,
+        ForceUpdate,   // update, leaving the old data already kept as it is
+        Append,        // as ReserveOldData: keep the old data, then update (a duel's progress is shown against it)
+        AUTO_COMPLETE, // as ReserveOldData: keep the old data before an auto-complete, to compare
     }
 
     public void UpdateMissionInfo(List<TMissionInfo> tMissionInfoList,UpdateMissionOption option = UpdateMissionOption.Default)
@@ -246,6 +246,8 @@ public class MissionManager
         switch(option)
         {
         case UpdateMissionOption.ReserveOldData:
+        case UpdateMissionOption.AUTO_COMPLETE:
+        case UpdateMissionOption.Append:
             ReserveOldMission();
             break;
 
