@@ -54,7 +54,7 @@ public class ChallengeScene : HN3DScene
 
         if (DuelContext.instance == null)
         {
-            AppController.instance.ReloadGame();
+            AppController.instance.ReloadGame(null, null, null);
             return;
         }
 

@@ -222,7 +222,7 @@ public class CityRewardScene : HNNGUIScene {
 		string fileName = unlockedDressesData[slug].ToString();
 		if (fileName.ToString() == string.Empty) {
 			AlertDialogModule.Alert(
-				buttonOk:HNStrings.Get(HNString._0_ok),
+				cancelButton:HNStrings.Get(HNString._0_ok),
 				title:HNStrings.Get(HNString._30_unavailable),
 				message:HNStrings.Get(HNString._31_its_on_final_steps)
 			);
@@ -239,7 +239,7 @@ public class CityRewardScene : HNNGUIScene {
 		string fileName = unlockedItemsData[slug].ToString();
 		if (fileName.ToString() == string.Empty) {
 			AlertDialogModule.Alert(
-				buttonOk:HNStrings.Get(HNString._0_ok),
+				cancelButton:HNStrings.Get(HNString._0_ok),
 				title:HNStrings.Get(HNString._30_unavailable),
 				message:HNStrings.Get(HNString._31_its_on_final_steps)
 			);

@@ -1330,7 +1330,7 @@ public class DuelResult : HNNGUIScene
         {
             ListItemMessage storeListItemMesg = new ListItemMessage();
             SocketsManager.instance.Send(storeListItemMesg);
-            StoreScene.Open("", instant : true, useScreenshot : false);
+            StoreScene.Open("");
         }
 
         if (go != null)

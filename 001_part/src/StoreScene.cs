@@ -1777,7 +1777,7 @@ public class StoreScene : HNNGUIScene
 		NGUITools.SetActive(mMyDetailTab.gameObject, enabled);
 	}
 
-	public static void Open(string newStoreItemLink, bool hidden = false, bool fromLevelUpPage = false)
+	public static void Open(string newStoreItemLink = "", bool hidden = false, bool fromLevelUpPage = false)
 	{
 		HNDebug.Log("StoreScene.Open : " + newStoreItemLink);
 

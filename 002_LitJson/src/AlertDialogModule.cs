@@ -38,7 +38,7 @@ public class AlertDialogModule
         Alert(title, message, cancelButton, otherButton, callbackMethod, callbackContext);
     }
 
-    public static void Alert(string title, string message, string cancelButton, string otherButton, ClickButtonDelegate callbackMethod, object callbackContext) 
+    public static void Alert(string title, string message, string cancelButton = null, string otherButton = null, ClickButtonDelegate callbackMethod = null, object callbackContext = null) 
     {
         HNDebug.Log(title + ", " + message);
         PushDataIntoAlertQueue(new AlertDialogData(callbackContext, callbackMethod) { title = title, message = message, cancelButtonTitle = cancelButton, confirmButtonTitle = otherButton });

@@ -23,7 +23,7 @@ public class LoseEnergyEffectController : MonoBehaviour
 		Destroy(transform.parent.gameObject);
 	}
 	
-	public static void Show(GameObject target, Vector3 offset, GameObject receiver, string methodName)
+	public static void Show(GameObject target, Vector3 offset, GameObject receiver = null, string methodName = null)
 	{
 		if( prefab == null )
 		{

@@ -203,9 +203,11 @@ public class PracticeSettings : HNNGUIiHud {
 
     /// <summary>
     /// Scales the "Flip" child relative to its scale at this call, so calling this again while a
-    /// pulse is running takes the current, already scaled size as the new base.
+    /// pulse is running takes the current, already scaled size as the new base. Left out, the
+    /// ratios and speed give the pulse BaseDuelItem.StartScaling gives an item: up to 1.05 and back
+    /// in half a second each way.
     /// </summary>
-    public void EnableScaleAnimation(float timeLength, float minRatio, float maxRatio, float speed)
+    public void EnableScaleAnimation(float timeLength, float minRatio = 1.0f, float maxRatio = 1.05f, float speed = 0.1f)
     {
         animObject = this.transform.Find("Flip");
 
