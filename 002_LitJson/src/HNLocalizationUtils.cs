@@ -48,6 +48,12 @@ public static class HNLocalizationUtils
 		}
 	}
 
+	// The same, called on the label (the purchase screens' label.SetText(text)).
+	public static void SetText(this UILabel label, string text)
+	{
+		SetUILabelText(label, text);
+	}
+
 	public static void SetUISpriteImage(UISprite sprite, string spriteName)
 	{
 		if (sprite != null)

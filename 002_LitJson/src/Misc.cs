@@ -8,7 +8,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 
-public class Misc
+public static class Misc
 {
 	private static Dictionary<string, char> HTML_ENTITIES_UNESCAPE = new Dictionary<string, char>
 	{
@@ -33,7 +33,7 @@ public class Misc
 			return (localDateTime.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
 	}
 
-	public static DateTime EpochToUniversalTime(double epoch)
+	public static DateTime EpochToUniversalTime(this double epoch)
 	{
 		DateTime time = new DateTime(1970,1,1,0,0,0,0);
 		time = time.AddSeconds(epoch);
@@ -139,7 +139,7 @@ public class Misc
 		}
 	}
 
-	public static string ToTitleCase(string str)
+	public static string ToTitleCase(this string str)
 	{
 		if (str.Length == 0)
 		{
