@@ -68,7 +68,7 @@ public class ChallengeScene : HN3DScene
         }
 
         SocketsManager.instance.RegisterMessageHandler(this);
-		challengeTimeout = DuelContext.instance.duelStartCountDown;
+		challengeTimeout = (float)DuelContext.instance.duelStartCountDown;
 		challengeStartTime = Time.time;
 
         HNVibrator.Vibrate();

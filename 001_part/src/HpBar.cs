@@ -78,13 +78,13 @@ public class HpBar : HNBaseBehaviour
         {
             this.transformRef.localScale = Vector3.one;
 
-            viewController.LoadData(DuelContext.instance.myData.Max_hp, DuelContext.instance.myGrantHp);
+            viewController.LoadData((float)DuelContext.instance.myData.Max_hp, (float)DuelContext.instance.myGrantHp);
         }
         else
         {
             this.transformRef.localScale = Vector3.one * 0.05f;
 
-            viewController.LoadData(DuelContext.instance.opponentData.Max_hp, DuelContext.instance.opponentGrantHp);
+            viewController.LoadData((float)DuelContext.instance.opponentData.Max_hp, (float)DuelContext.instance.opponentGrantHp);
         }
     }
 

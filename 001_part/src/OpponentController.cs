@@ -155,7 +155,7 @@ public class OpponentController : CharacterBaseController
     public override void Begin()
     {
         DuelContext context = DuelContext.instance;
-        currentHp = context.opponentData.Max_hp;
+        currentHp = (float)context.opponentData.Max_hp;
 
         ToggleWeapon(DuelContext.instance.opponentData.Weapon.Slug);
 
@@ -508,7 +508,7 @@ public class OpponentController : CharacterBaseController
 
     private void UpdateWaitToDie()
     {
-        if (Mathf.Ceil(DuelContext.instance.opponentData.Hp) > 1f)
+        if (Mathf.Ceil((float)DuelContext.instance.opponentData.Hp) > 1f)
         {
             this.JumpToStatus(STATUS_STANDING);
         }
@@ -581,7 +581,7 @@ public class OpponentController : CharacterBaseController
     public void ChangeHp(float val)
     {
         float oldHp = currentHp;
-        currentHp = Mathf.Clamp(currentHp + val, 0, DuelContext.instance.opponentData.Max_hp);
+        currentHp = Mathf.Clamp(currentHp + val, 0, (float)DuelContext.instance.opponentData.Max_hp);
 
         val = Mathf.Max(val, Mathf.Min(-(oldHp - 1), 0));
 

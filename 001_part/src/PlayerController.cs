@@ -519,7 +519,7 @@ public class PlayerController : HNBaseBehaviour {
 
     public void ChangeHp(float val){
         _LastHpChangeTime = Time.realtimeSinceStartup;
-        currentHp = Mathf.Clamp(currentHp + val, 0f, DuelContext.instance.myData.Max_hp);
+        currentHp = Mathf.Clamp(currentHp + val, 0f, (float)DuelContext.instance.myData.Max_hp);
     }
 
     public void OnShot(float damage, PLAYER_PART_COLOR hitPart){

@@ -134,7 +134,7 @@ public class WeaponUzi : Weapon
             gunAnimation.Play(AnimationFire);
             if (gunAnimation[AnimationFire].length > weaponDesc.Shoot_interval)
             {
-                gunAnimation[AnimationFire].speed = (float)gunAnimation[AnimationFire].length / weaponDesc.Shoot_interval;
+                gunAnimation[AnimationFire].speed = gunAnimation[AnimationFire].length / (float)weaponDesc.Shoot_interval;
             }
 
             float delay = (float)weaponDesc.Shoot_interval;
