@@ -43,7 +43,7 @@ public class RenderOffscreenParticles : MonoBehaviour
 		Shader shader = offscreenParticle.GetShader();
 		
 		if (!particleCamera) {
-			particleCamera = new GameObject("ParticleCamera", typeof(Camera));
+			this.particleCamera = new GameObject("ParticleCamera", typeof(Camera));
 			Camera particleCamera = this.particleCamera.camera;
 			particleCamera.CopyFrom(camera);
 			particleCamera.clearFlags = CameraClearFlags.SolidColor;

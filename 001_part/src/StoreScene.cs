@@ -324,7 +324,7 @@ public class StoreScene : HNNGUIScene
 
 	private void InitGUI(bool needClear)
 	{
-		safeBoxController.playerInfo = (TPlayer)UserContext.instance.me;
+		safeBoxController.playerInfo = (HNPlayer)UserContext.instance.me;
 
 		genderFreePageInfo = FetchPageInfo();
 

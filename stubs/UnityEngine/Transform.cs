@@ -109,7 +109,11 @@ namespace UnityEngine
 		}
 
 		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
+		public Vector3 up
+		{
+			get { return rotation * Vector3.up; }
+			set { rotation = Quaternion.FromToRotation(Vector3.up, value); }
+		}
 
 		public Transform root { get { return parentTransform != null ? parentTransform.root : this; } }
 		public int childCount { get { return children.Count; } }
@@ -182,6 +186,9 @@ namespace UnityEngine
 		}
 
 		public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
+
+		// Unity 4's older form: the axis in local space, the angle in radians.
+		public void RotateAroundLocal(Vector3 axis, float angle) { Rotate(axis, angle * Mathf.Rad2Deg); }
 
 		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
