@@ -267,6 +267,33 @@ public partial class DebugGuiPlayer : HNNGUIiHud, GameManagerDelegate {
 		}
 	}
 	
+	// What DebugGuiPlayerStatsViewController.LoadData shows: the player's fields, the item and
+	// gender choices, the tutorial steps and the help text.
+	Hashtable currentData {
+		get {
+			List<string> itemOptions = new List<string>();
+			foreach (DEBUG_SET_ITEMS_CODE eVal in Enum.GetValues(typeof(DEBUG_SET_ITEMS_CODE))) {
+				itemOptions.Add("" + Enum.ToObject(typeof(DEBUG_SET_ITEMS_CODE), eVal));
+			}
+
+			Hashtable data = new Hashtable();
+			data["itemOptions"] = itemOptions;
+			data["itemSelection"] = "" + Enum.ToObject(typeof(DEBUG_SET_ITEMS_CODE), itemOption);
+			data["genderSelection"] = player.Is_female ? "Female" : "Male";
+			data["name"] = player.Name ?? string.Empty;
+			data["level"] = player.Level;
+			data["reward"] = player.Bounty;
+			data["gold"] = player.Money;
+			data["wampum"] = player.Wampum;
+			data["resetPlayer"] = resetPlayer;
+			data["tutorialOptions"] = currentTutorialData;
+			data["tutorialSelection"] = currentTutorialStep;
+			data["showTutorialOptions"] = showTutorialOptions;
+			data["helpString"] = currentHelpMessage;
+			return data;
+		}
+	}
+	
 	public void ShowPopup(string varName, string currentValue) {
 		debugGui.debugGuiPopup.ShowPopup(varName, currentValue);
 	}

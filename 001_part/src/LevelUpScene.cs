@@ -244,6 +244,22 @@ public partial class LevelUpScene : HNNGUIScene
 
 		return unlockedDressesData;
 	}
+
+	// The functions whose unlock level (TutorialUtils.NEW_FUNC_UNLOCKED_LEVELS) is the level just
+	// reached, each with the text LevelUpFuncGroup shows for it.
+	private Hashtable InitUnlockedFuncsData(Hashtable data)
+	{
+		Hashtable unlockedFuncsData = new Hashtable();
+		int level = Convert.ToInt32(data["level"]);
+		foreach (TutorialUtils.LOCKED_BUTTONS func in TutorialUtils.NEW_FUNC_UNLOCKED_LEVELS.Keys)
+		{
+			if (Convert.ToInt32(TutorialUtils.NEW_FUNC_UNLOCKED_LEVELS[func]) == level)
+			{
+				unlockedFuncsData.Add(func, TutorialUtils.GetNewFuncDesc(func));
+			}
+		}
+		return unlockedFuncsData;
+	}
 	#endregion Initialization
 
 	#region YesHaw Button

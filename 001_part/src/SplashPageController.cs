@@ -1,6 +1,8 @@
 /*
  * Runs the splash screen: shows the version passed to LoadData, changes the progress text, and
- * reveals loading bullets one per frame until currentBulletIndex reaches targetBulletIndex.
+ * reveals loading bullets one per frame until currentBulletIndex reaches targetBulletIndex. Each
+ * loading step owns LoadingProgressBar.GetStepLength(step) bullets; activeBulletsCount keeps how
+ * many of them a step has earned so far, and their sum sets targetBulletIndex.
  */
 using System;
 using System.Collections;
@@ -45,6 +47,29 @@ public partial class SplashPageController : HNViewController
 			currentBulletIndex++;
 			NGUITools.SetActiveSelf(bullets[currentBulletIndex].gameObject, true);
 		}
+	}
+
+	// Shows or hides every bullet at once; shown, the reveal counts as finished.
+	public void EnableAllBullets(bool enable)
+	{
+		foreach (UISprite bullet in bullets)
+		{
+			NGUITools.SetActiveSelf(bullet.gameObject, enable);
+		}
+		currentBulletIndex = targetBulletIndex = enable ? bullets.Length - 1 : -1;
+	}
+
+	// Gives the step the given share (0 to 1) of its bullets; Update then reveals any new ones.
+	public void EnableBulletsForStep(LoadingProgressBar.STEPS step, float progress)
+	{
+		activeBulletsCount[step] = (int)(LoadingProgressBar.GetStepLength(step) * Mathf.Clamp01(progress));
+
+		int count = 0;
+		foreach (int stepCount in activeBulletsCount.Values)
+		{
+			count += stepCount;
+		}
+		targetBulletIndex = Mathf.Min(count, bullets.Length) - 1;
 	}
 
 	public float TimeLeft()
