@@ -1,6 +1,8 @@
 /*
  * Runs the splash screen: shows the version passed to LoadData, changes the progress text, and
- * reveals loading bullets one per frame until currentBulletIndex reaches targetBulletIndex.
+ * reveals loading bullets one per frame until currentBulletIndex reaches targetBulletIndex. Each
+ * loading step owns LoadingProgressBar.GetStepLength(step) bullets; activeBulletsCount keeps how
+ * many of them a step has earned so far, and their sum sets targetBulletIndex.
  */
 using System;
 using System.Collections;
@@ -47,6 +49,7 @@ public partial class SplashPageController : HNViewController
 		}
 	}
 
+	// Shows or hides every bullet at once; shown, the reveal counts as finished.
 	public void EnableAllBullets(bool enable)
 	{
 		foreach (UISprite bullet in bullets)
@@ -54,26 +57,19 @@ public partial class SplashPageController : HNViewController
 			NGUITools.SetActiveSelf(bullet.gameObject, enable);
 		}
 		currentBulletIndex = targetBulletIndex = enable ? bullets.Length - 1 : -1;
-		activeBulletsCount.Clear();
 	}
 
+	// Gives the step the given share (0 to 1) of its bullets; Update then reveals any new ones.
 	public void EnableBulletsForStep(LoadingProgressBar.STEPS step, float progress)
 	{
-		// A step owns GetStepLength(step) bullets, of which progress (0 to 1) are lit; the bullets
-		// of all steps light up one after another, and a step never gives bullets back.
-		int count = (int)(LoadingProgressBar.GetStepLength(step) * progress);
-		if (activeBulletsCount.ContainsKey(step) && (int)activeBulletsCount[step] >= count)
-		{
-			return;
-		}
-		activeBulletsCount[step] = count;
+		activeBulletsCount[step] = (int)(LoadingProgressBar.GetStepLength(step) * Mathf.Clamp01(progress));
 
-		int total = 0;
+		int count = 0;
 		foreach (int stepCount in activeBulletsCount.Values)
 		{
-			total += stepCount;
+			count += stepCount;
 		}
-		targetBulletIndex = Mathf.Min(total, bullets.Length) - 1;
+		targetBulletIndex = Mathf.Min(count, bullets.Length) - 1;
 	}
 
 	public float TimeLeft()
