@@ -1,0 +1,14 @@
+#!/usr/bin/env bash
+# Starts the game: the game-server stand-in in the background, then the player stand-in, which loads
+# the first level and runs frames (30 a second) until the game quits or the frame count is reached.
+# Usage: ./start.sh [frames]
+set -euo pipefail
+cd "$(dirname "$0")"
+dotnet build stubs/GameServer/GameServer.csproj -v:q -nologo >/dev/null
+dotnet build stubs/Player/Player.csproj -v:q -nologo >/dev/null
+export UNITY_STANDIN_DATA="${UNITY_STANDIN_DATA:-$(mktemp -d)}"
+sleep 3600 | dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll &
+server=$!
+trap 'kill $server 2>/dev/null || true' EXIT
+sleep 1
+dotnet stubs/Player/bin/Debug/net10.0/Player.dll "${1:-900}"
