@@ -1,5 +1,7 @@
 // Stand-in for UnityEngine.Application: the running player as an Android device would report it; levels load through
-// the scene table of EngineHost, the data paths lie under the player's data folder.
+// the scene table of EngineHost. The installed package (dataPath) is the folder Data beside the host program; the
+// player's own files lie under the player's data folder.
+using System;
 using System.IO;
 
 namespace UnityEngine
@@ -17,7 +19,9 @@ namespace UnityEngine
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
 		public static string persistentDataPath { get { return Folder("files"); } }
-		public static string dataPath { get { return Folder("data"); } }
+		// On Android, the path of the installed package (the APK); here a folder holding the package's files unpacked,
+		// its assets/ the game's streaming assets (the repo's StreamingAssets, copied there by the build).
+		public static string dataPath { get { return Path.Combine(AppContext.BaseDirectory, "Data"); } }
 		public static string temporaryCachePath { get { return Folder("cache"); } }
 
 		static string Folder(string name) { return Directory.CreateDirectory(Path.Combine(StandInData.Folder, name)).FullName; }

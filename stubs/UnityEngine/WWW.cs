@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine.WWW: a download over real HTTP (HttpClient) or from a file:// URL, running in the
-// background; coroutines wait for it. Its texture and asset bundle are blank placeholders made from the bytes.
+// Stand-in for UnityEngine.WWW: a download over real HTTP (HttpClient), from a file:// URL or from a file in the
+// installed package (jar:file://<package>!/<entry>, the package being a folder here), running in the background;
+// coroutines wait for it. Its texture and asset bundle are blank placeholders made from the bytes.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -36,6 +37,12 @@ namespace UnityEngine
 				if (url.StartsWith("file://"))
 				{
 					data = File.ReadAllBytes(new Uri(url).LocalPath);
+					return;
+				}
+				if (url.StartsWith("jar:file://"))
+				{
+					int entry = url.IndexOf("!/");
+					data = File.ReadAllBytes(Path.Combine(new Uri(url.Substring(4, entry - 4)).LocalPath, url.Substring(entry + 2)));
 					return;
 				}
 				HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
