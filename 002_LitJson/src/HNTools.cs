@@ -317,7 +317,7 @@ public class HNToolsController
         {
             if (_instance == null)
             {
-              _instance = new HNToolsAndroid();
+              _instance = new HNToolsDesktop();
             }
             return _instance;
         }
