@@ -1,24 +1,42 @@
-// Stand-in for UnityEngine.AndroidJavaObject: a Java object on Android. There is no Java side here: calls do nothing
-// and give back defaults (a Java object asked for is another such empty object).
+// Stand-in for UnityEngine.AndroidJavaObject: a Java object on Android. There is no Java side here: a Java class whose
+// plug-in has a stand-in (a C# class of the same full name, e.g. net.hockeyapp.android.CrashManager) answers static
+// calls and fields through its static members; every other call does nothing and gives back defaults (a Java object
+// asked for is another such empty object).
 using System;
+using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
 	public class AndroidJavaObject : IDisposable
 	{
-		public AndroidJavaObject(string className, params object[] args) { }
+		readonly Type standIn;
+
+		public AndroidJavaObject(string className, params object[] args)
+		{
+			if (!string.IsNullOrEmpty(className))
+				standIn = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className)).FirstOrDefault(t => t != null);
+		}
 
 		public void Call(string methodName, params object[] args) { }
 
 		public T Call<T>(string methodName, params object[] args) { return Default<T>(); }
 
-		public void CallStatic(string methodName, params object[] args) { }
+		public void CallStatic(string methodName, params object[] args) { CallStatic<object>(methodName, args); }
 
-		public T CallStatic<T>(string methodName, params object[] args) { return Default<T>(); }
+		public T CallStatic<T>(string methodName, params object[] args)
+		{
+			MethodInfo m = standIn?.GetMethod(methodName, BindingFlags.Public | BindingFlags.Static);
+			return m != null ? (T)m.Invoke(null, args) : Default<T>();
+		}
 
 		public T Get<T>(string fieldName) { return Default<T>(); }
 
-		public T GetStatic<T>(string fieldName) { return Default<T>(); }
+		public T GetStatic<T>(string fieldName)
+		{
+			FieldInfo f = standIn?.GetField(fieldName, BindingFlags.Public | BindingFlags.Static);
+			return f != null ? (T)f.GetValue(null) : Default<T>();
+		}
 
 		public void Set<T>(string fieldName, T val) { }
 
