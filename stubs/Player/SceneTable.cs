@@ -1,7 +1,9 @@
 // The host's part (stand-in for Unity's player): the build's scene table, each level with the
-// MonoBehaviour its root object carries, in build order (AppController.levelNames), then the
-// levels the game loads by name outside that list. The root behaviours are named, as some of
-// them are internal to the game's assembly.
+// MonoBehaviours its root object carries (the level's script, and its view where the script
+// uses one of its own), in build order (AppController.levelNames), then the levels the game
+// loads by name outside that list. The behaviours are named, as some of them are internal to
+// the game's assembly.
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -23,15 +25,15 @@ public static class SceneTable
 		Level("DuelSceneMerc", "DuelManager");
 		Level("StoreScene", "StoreScene");
 		Level("PreSaloonScene", "PreSaloonScene");
-		Level("AccountManageScene", "AccountManageScene");
+		Level("AccountManageScene", "AccountManageScene", "SplashPageController");
 		Level("DebugScene", "DebugGui");
 		Level("InstructionsScene", "InstructionsScene");
 		Level("CityScene", "CityScene");
 	}
 
-	static void Level(string name, string rootBehaviour)
+	static void Level(string name, params string[] rootBehaviours)
 	{
 		Assembly game = typeof(AppController).Assembly;
-		EngineHost.RegisterLevel(name, game.GetType(rootBehaviour, true));
+		EngineHost.RegisterLevel(name, rootBehaviours.Select(b => game.GetType(b, true)).ToArray());
 	}
 }

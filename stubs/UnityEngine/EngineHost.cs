@@ -23,7 +23,7 @@ namespace UnityEngine
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
 		internal static readonly List<Component> ticking = new List<Component>();
 		static readonly List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
-		static readonly List<KeyValuePair<string, Type>> levels = new List<KeyValuePair<string, Type>>();
+		static readonly List<KeyValuePair<string, Type[]>> levels = new List<KeyValuePair<string, Type[]>>();
 		static readonly List<KeyValuePair<int, bool>> pendingLoads = new List<KeyValuePair<int, bool>>();
 		static readonly List<AsyncOperation> pendingOps = new List<AsyncOperation>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
@@ -31,8 +31,8 @@ namespace UnityEngine
 		// True once the game called Application.Quit.
 		public static bool QuitRequested { get; internal set; }
 
-		// Adds a level to the scene table, in build order: its name and the MonoBehaviour its root object carries.
-		public static void RegisterLevel(string name, Type rootBehaviour) { levels.Add(new KeyValuePair<string, Type>(name, rootBehaviour)); }
+		// Adds a level to the scene table, in build order: its name and the MonoBehaviours its root object carries.
+		public static void RegisterLevel(string name, params Type[] rootBehaviours) { levels.Add(new KeyValuePair<string, Type[]>(name, rootBehaviours)); }
 
 		// Loads a level now, as Application.LoadLevel does: every object not kept by DontDestroyOnLoad is destroyed.
 		public static void LoadLevel(string name)
@@ -141,6 +141,7 @@ namespace UnityEngine
 
 		static void Load(int index, bool additive)
 		{
+			Debug.Log("[Player] loading level " + levels[index].Key + (additive ? " (additive)" : ""));
 			if (!additive)
 			{
 				foreach (GameObject go in objects.ToArray())
@@ -150,7 +151,12 @@ namespace UnityEngine
 				Application.loadedLevelName = levels[index].Key;
 				Time.LevelLoaded();
 			}
-			new GameObject(levels[index].Value.Name).AddComponent(levels[index].Value);
+			// As a scene file is read: the whole root object first, then Awake and OnEnable.
+			GameObject root = new GameObject(levels[index].Value[0].Name);
+			root.SetActive(false);
+			foreach (Component script in levels[index].Value.Select(root.AddComponent).ToArray())
+				Resources.Fill(script);
+			root.SetActive(true);
 			if (!additive)
 				SendToAll("OnLevelWasLoaded", index);
 		}
