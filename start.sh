@@ -7,8 +7,10 @@ cd "$(dirname "$0")"
 dotnet build stubs/GameServer/GameServer.csproj -v:q -nologo >/dev/null
 dotnet build stubs/Player/Player.csproj -v:q -nologo >/dev/null
 export UNITY_STANDIN_DATA="${UNITY_STANDIN_DATA:-$(mktemp -d)}"
-sleep 3600 | dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll &
+# The server stops at the end of its standard input: a pipe this script holds open until it ends.
+exec 3> >(dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll)
 server=$!
-trap 'kill $server 2>/dev/null || true' EXIT
 sleep 1
 dotnet stubs/Player/bin/Debug/net10.0/Player.dll "${1:-900}"
+exec 3>&-
+wait $server

@@ -1,6 +1,7 @@
 // The host's part (stand-in for Unity's player): registers the scene table, loads the first
 // level and runs frames at 30 a second, the log going to standard output, until the game quits
-// or the frame count given on the command line is reached.
+// or the frame count given on the command line is reached; a new player's login choice is made
+// for the player (NewPlayer).
 using System;
 using System.Diagnostics;
 using System.Threading;
@@ -19,6 +20,7 @@ public static class Program
 		for (int frame = 1; frame <= frames && !EngineHost.QuitRequested; frame++)
 		{
 			EngineHost.Step(FrameTime);
+			NewPlayer.Step();
 			int wait = (int)(frame * FrameTime * 1000 - clock.ElapsedMilliseconds);
 			if (wait > 0)
 				Thread.Sleep(wait);
