@@ -51,8 +51,5 @@ namespace UnityEngine
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
 
 		public static void RegisterLogCallback(LogCallback handler) { logCallback = handler; }
-
-		// Hands a log line to the game's log callback, if it registered one.
-		internal static void CallLogCallback(string condition, string stackTrace, LogType type) { logCallback?.Invoke(condition, stackTrace, type); }
 	}
 }
