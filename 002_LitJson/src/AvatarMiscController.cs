@@ -360,6 +360,10 @@ public class AvatarMiscController : HNBaseBehaviour {
 		base.CacheReferences();
 		shadowParentRef = transformRef.Find(SHADOW_PARENT_TRANSFORM_PATHS[name]);
 		handTransformRef = transformRef.Find(RIGHT_HAND_TRANSFORM_PATHS[name]);
+		bodypartColliders = new Dictionary<string, Collider>();
+		foreach (Collider bodypart in GetComponentsInChildren<Collider>(true)) {
+			bodypartColliders[bodypart.name] = bodypart;
+		}
 		this.referencesCached = true;
 	}
 

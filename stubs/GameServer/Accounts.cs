@@ -1,6 +1,11 @@
-// Game-server stand-in: the accounts, sign-in sessions and players, kept in memory for the life of the server.
+// Game-server stand-in: the accounts, sign-in sessions and players, kept in memory for the life of the server and,
+// where the server is given a data folder, in its file accounts.json between runs.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using System.Text.Json.Serialization;
 
 namespace GameServerStandIn
 {
@@ -72,6 +77,44 @@ namespace GameServerStandIn
 		public void Changed()
 		{
 			Version++;
+		}
+
+		// What the file holds: the accounts with their players, and the open sessions by their account's id.
+		sealed class Saved
+		{
+			public List<Account> Accounts = new List<Account>();
+			public List<SavedSession> Sessions = new List<SavedSession>();
+			public long LastPlayerId;
+		}
+
+		sealed class SavedSession
+		{
+			public string Id, Method;
+			public int Account;
+			public DateTime Expires;
+		}
+
+		static readonly JsonSerializerOptions FileFormat = new JsonSerializerOptions {
+			IncludeFields = true,
+			PreferredObjectCreationHandling = JsonObjectCreationHandling.Populate
+		};
+
+		public void Load(string file)
+		{
+			if (!File.Exists(file))
+				return;
+			Saved saved = JsonSerializer.Deserialize<Saved>(File.ReadAllText(file), FileFormat);
+			accounts.AddRange(saved.Accounts);
+			foreach (SavedSession s in saved.Sessions)
+				sessions[s.Id] = new Session(accounts.Find(a => a.Id == s.Account), s.Method, s.Expires, s.Id);
+			lastPlayerId = saved.LastPlayerId;
+		}
+
+		public void Save(string file)
+		{
+			Saved saved = new Saved { Accounts = accounts, LastPlayerId = lastPlayerId };
+			saved.Sessions.AddRange(sessions.Values.Select(s => new SavedSession { Id = s.Id, Method = s.Method, Account = s.Account.Id, Expires = s.Expires }));
+			File.WriteAllText(file, JsonSerializer.Serialize(saved, FileFormat));
 		}
 	}
 }

@@ -1,7 +1,9 @@
 // Game-server stand-in: the server the client reaches through LocalSettings, on 127.0.0.1. Over HTTP it serves the
 // broker list (at the path of LocalSettings.ServerListUrl) and the account service (under /sso); on its socket port
-// the game's protocol. Accounts and players live in memory. In-process: GameServer.Start(), then Stop() or Dispose().
+// the game's protocol. Accounts and players live in memory, and in a file of the data folder it is given between runs.
+// In-process: GameServer.Start(), then Stop() or Dispose().
 using System;
+using System.IO;
 
 namespace GameServerStandIn
 {
@@ -18,14 +20,17 @@ namespace GameServerStandIn
 		internal readonly MessageHandlers Handlers;
 		internal readonly SocketService Sockets;
 		readonly HttpService http;
+		readonly string accountsFile;
 
 		public int HttpPort { get; private set; }
 		public int SocketPort { get; private set; }
 
-		GameServer(int httpPort, int socketPort)
+		GameServer(int httpPort, int socketPort, string dataFolder)
 		{
 			HttpPort = httpPort;
 			SocketPort = socketPort;
+			if (dataFolder != null)
+				Accounts.Load(accountsFile = Path.Combine(dataFolder, "accounts.json"));
 			Handlers = new MessageHandlers(this);
 			Sockets = new SocketService(this);
 			http = new HttpService(this);
@@ -36,9 +41,10 @@ namespace GameServerStandIn
 			return Start(DefaultHttpPort, DefaultHttpPort + 1);
 		}
 
-		public static GameServer Start(int httpPort, int socketPort)
+		// dataFolder: where the accounts and players are kept between runs; none, in memory only.
+		public static GameServer Start(int httpPort, int socketPort, string dataFolder = null)
 		{
-			GameServer server = new GameServer(httpPort, socketPort);
+			GameServer server = new GameServer(httpPort, socketPort, dataFolder);
 			server.Sockets.Start();
 			server.http.Start();
 			Log("broker list on " + server.BaseUrl + ServerListUrl.AbsolutePath + ", game socket on " + server.SocketAddress);
@@ -49,6 +55,9 @@ namespace GameServerStandIn
 		{
 			http.Stop();
 			Sockets.Stop();
+			if (accountsFile != null)
+				lock (Gate)
+					Accounts.Save(accountsFile);
 			Log("stopped");
 		}
 

@@ -3,6 +3,7 @@
 // no money, full energy of 10, no name until SSOChangeName.
 using System;
 using System.Collections.Generic;
+using System.Text.Json.Serialization;
 
 namespace GameServerStandIn
 {
@@ -12,6 +13,10 @@ namespace GameServerStandIn
 		// A name of TutorialUtils.TUTORIAL_FIXED_STEPS, as SetHNUTutorialFixedStep sends it; a new player starts the tutorial.
 		public string TutorialStep = "INTRO";
 		public readonly List<long> Shitlist = new List<long>();
+
+		// For the accounts file, which fills the fields in.
+		[JsonConstructor]
+		PlayerRecord() : this(0) { }
 
 		public PlayerRecord(long id)
 		{

@@ -5,13 +5,14 @@ namespace GameServerStandIn
 {
 	sealed class Session
 	{
-		public readonly string Id = Guid.NewGuid().ToString("N");
+		public readonly string Id;
 		public readonly Account Account;
 		public readonly string Method;
 		public readonly DateTime Expires;
 
-		public Session(Account account, string method, DateTime expires)
+		public Session(Account account, string method, DateTime expires, string id = null)
 		{
+			Id = id ?? Guid.NewGuid().ToString("N");
 			Account = account;
 			Method = method;
 			Expires = expires;

@@ -1,8 +1,10 @@
 /*
  * Stands in for NGUI's UICamera, which in NGUI turns touches and clicks into events sent to the
- * touched object. There is no input here, so it keeps the shared state (the selected and hovered
- * objects) and offers Notify, the way NGUI delivers an event: SendMessage to the object, which
- * does nothing when no component there has the method. Notify(go, "OnClick", null) is a click.
+ * touched object. It keeps the shared state (the selected and hovered objects) and offers Notify,
+ * the way NGUI delivers an event: SendMessage to the object, which does nothing when no component
+ * there has the method. The touches are the host's play (Play in the Player), which sends a tap
+ * on a UI object as this camera does: hovered and selected, OnPress(true), then OnPress(false)
+ * and OnClick.
  */
 using UnityEngine;
 

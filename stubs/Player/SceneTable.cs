@@ -1,8 +1,9 @@
 // The host's part (stand-in for Unity's player): the build's scene table, each level with the
 // MonoBehaviours its root object carries (the level's script, and its view where the script
 // uses one of its own), in build order (AppController.levelNames), then the levels the game
-// loads by name outside that list. The behaviours are named, as some of them are internal to
-// the game's assembly.
+// loads by name outside that list, and the values a level file saves on its root's behaviours
+// where the code shows them. The behaviours are named, as some of them are internal to the
+// game's assembly.
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -13,7 +14,8 @@ public static class SceneTable
 	{
 		Level("LoadingScene", "ObbDownloaderControllor");
 		Level("SignUpScene", "SignUp3DScene");
-		Level("SaloonScene", "SaloonSceneManager");
+		// The saloon's main camera with its controller: SaloonScene.Start (SaloonScene.cs:230) uses SaloonCameraController.instance.
+		Level("SaloonScene", SaloonCamera, "SaloonSceneManager");
 		Level("WildcatScene", "WildcatScene");
 		Level("ChallengeScene", "ChallengeScene");
 		Level("HolsterScene", "HolsterScene");
@@ -25,15 +27,28 @@ public static class SceneTable
 		Level("DuelSceneMerc", "DuelManager");
 		Level("StoreScene", "StoreScene");
 		Level("PreSaloonScene", "PreSaloonScene");
-		Level("AccountManageScene", "AccountManageScene", "SplashPageController");
+		// A base scene: on the scene stack from its Awake (HNScene.Awake), as AccountManageScene.IsTopScene expects.
+		Level("AccountManageScene", BaseScene, "AccountManageScene", "SplashPageController");
 		Level("DebugScene", "DebugGui");
 		Level("InstructionsScene", "InstructionsScene");
 		Level("CityScene", "CityScene");
 	}
 
-	static void Level(string name, params string[] rootBehaviours)
+	static void Level(string name, params string[] rootBehaviours) { Level(name, null, rootBehaviours); }
+
+	static void Level(string name, System.Action<GameObject> saved, params string[] rootBehaviours)
 	{
 		Assembly game = typeof(AppController).Assembly;
-		EngineHost.RegisterLevel(name, rootBehaviours.Select(b => game.GetType(b, true)).ToArray());
+		EngineHost.RegisterLevel(name, saved ?? (root => { }), rootBehaviours.Select(b => game.GetType(b, true)).ToArray());
+	}
+
+	static void BaseScene(GameObject root) { root.GetComponent<HNScene>().isBaseScene = true; }
+
+	static void SaloonCamera(GameObject root)
+	{
+		GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
+		camera.transform.parent = root.transform;
+		camera.AddComponent<Camera>();
+		camera.AddComponent<SaloonCameraController>();
 	}
 }

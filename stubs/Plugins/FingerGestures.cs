@@ -1,11 +1,10 @@
 // Stand-in for the FingerGestures touch-gesture plug-in: the FingerGestures component (one per
 // scene, made on first use of Instance) with the static finger events the game listens to (finger
 // down, finger up, tap, drag move), and the SampleBase/SampleUI pair of the plug-in's sample
-// scenes. The engine stand-in has no touch input, so no gesture happens and the events are never
-// raised.
+// scenes. The engine stand-in's touch screen is the host's play (Play in the Player), which raises
+// the events for a finger tap or swipe through its Raise methods; as the plug-in only raises them from an
+// enabled FingerGestures component, none is raised while the scene's one is disabled.
 using UnityEngine;
-
-#pragma warning disable 67
 
 public class FingerGestures : MonoBehaviour
 {
@@ -32,6 +31,44 @@ public class FingerGestures : MonoBehaviour
 			}
 			return instance;
 		}
+	}
+
+	// The host's part: a finger event as the plug-in raises it (finger up, then tap, when a finger lifts).
+	public static void RaiseFingerDown(int finger, Vector2 pos)
+	{
+		if (Raising && OnFingerDown != null)
+		{
+			OnFingerDown(finger, pos);
+		}
+	}
+
+	public static void RaiseFingerUp(int finger, Vector2 pos, float timeHeldDown)
+	{
+		if (Raising && OnFingerUp != null)
+		{
+			OnFingerUp(finger, pos, timeHeldDown);
+		}
+	}
+
+	public static void RaiseTap(int finger, Vector2 pos)
+	{
+		if (Raising && OnTap != null)
+		{
+			OnTap(finger, pos, 1);
+		}
+	}
+
+	public static void RaiseDragMove(int finger, Vector2 pos, Vector2 delta)
+	{
+		if (Raising && OnDragMove != null)
+		{
+			OnDragMove(finger, pos, delta);
+		}
+	}
+
+	static bool Raising
+	{
+		get { return instance == null || instance.enabled; }
 	}
 
 	void Awake()

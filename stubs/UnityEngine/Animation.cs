@@ -32,7 +32,13 @@ namespace UnityEngine
 
 		public AnimationState this[string name]
 		{
-			get { return States.TryGetValue(name, out AnimationState state) ? state : null; }
+			get
+			{
+				// A blank part's animation (see GameObject.blank) holds the clip asked for, blank.
+				if (!States.ContainsKey(name) && go != null && go.blank)
+					AddClip(new AnimationClip { name = name }, name);
+				return States.TryGetValue(name, out AnimationState state) ? state : null;
+			}
 		}
 
 		public IEnumerator GetEnumerator() { return States.Values.ToList().GetEnumerator(); }

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Application: the running player as an Android device would report it; levels load through
-// the scene table of EngineHost. The installed package (dataPath) is the folder Data beside the host program; the
-// player's own files lie under the player's data folder.
+// the scene table of EngineHost; the network is there unless the host takes it away (EngineHost.NetworkOff). The
+// installed package (dataPath) is the folder Data beside the host program; the player's own files lie under the
+// player's data folder.
 using System;
 using System.IO;
 
@@ -16,7 +17,11 @@ namespace UnityEngine
 		public static bool isEditor { get { return false; } }
 		public static string unityVersion { get { return "4.3.4f1"; } }
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+		// Without network: 0, NotReachable.
+		public static NetworkReachability internetReachability
+		{
+			get { return EngineHost.NetworkOff ? 0 : NetworkReachability.ReachableViaLocalAreaNetwork; }
+		}
 
 		public static string persistentDataPath { get { return Folder("files"); } }
 		// On Android, the path of the installed package (the APK); here a folder holding the package's files unpacked,

@@ -16,7 +16,8 @@ namespace UnityEngine
 		float fixedAspect = -1f;
 		Matrix4x4? customProjection;
 
-		public static Camera main { get { return allCameras.FirstOrDefault(c => c.tag == "MainCamera"); } }
+		// The level's main camera; a blank one where the level holds none that the game made (GameObject.FindWithTag).
+		public static Camera main { get { return allCameras.FirstOrDefault(c => c.tag == "MainCamera") ?? GameObject.FindWithTag("MainCamera").camera; } }
 
 		public static Camera mainCamera { get { return main; } }
 

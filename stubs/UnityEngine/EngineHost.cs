@@ -1,5 +1,6 @@
 // The host side of the engine stand-in, used by the player program and the tests in place of Unity's player:
-// the scene table, level loading, the player loop (one frame per Step) and a reset to a clean state.
+// the scene table, level loading, the player loop (one frame per Step), a reset to a clean state, the log as it is
+// written and the device's network.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -24,6 +25,7 @@ namespace UnityEngine
 		internal static readonly List<Component> ticking = new List<Component>();
 		static readonly List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
 		static readonly List<KeyValuePair<string, Type[]>> levels = new List<KeyValuePair<string, Type[]>>();
+		static readonly Dictionary<string, Action<GameObject>> savedValues = new Dictionary<string, Action<GameObject>>();
 		static readonly List<KeyValuePair<int, bool>> pendingLoads = new List<KeyValuePair<int, bool>>();
 		static readonly List<AsyncOperation> pendingOps = new List<AsyncOperation>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
@@ -33,6 +35,13 @@ namespace UnityEngine
 
 		// Adds a level to the scene table, in build order: its name and the MonoBehaviours its root object carries.
 		public static void RegisterLevel(string name, params Type[] rootBehaviours) { levels.Add(new KeyValuePair<string, Type[]>(name, rootBehaviours)); }
+
+		// The same, with the values the level file saves on its root's behaviours, set before their Awake.
+		public static void RegisterLevel(string name, Action<GameObject> saved, params Type[] rootBehaviours)
+		{
+			RegisterLevel(name, rootBehaviours);
+			savedValues[name] = saved;
+		}
 
 		// Loads a level now, as Application.LoadLevel does: every object not kept by DontDestroyOnLoad is destroyed.
 		public static void LoadLevel(string name)
@@ -91,7 +100,8 @@ namespace UnityEngine
 		public static void ApplicationFocus(bool focused) { SendToAll("OnApplicationFocus", focused); }
 		public static void ApplicationQuit() { SendToAll("OnApplicationQuit", null); }
 
-		// Destroys every object and clears the scene table, time, the PlayerPrefs and the loaded resources.
+		// Destroys every object and clears the scene table, time and the loaded resources; the PlayerPrefs are read again
+		// from the player's data folder, as at a new start.
 		public static void Reset()
 		{
 			foreach (GameObject go in objects.ToArray())
@@ -104,6 +114,7 @@ namespace UnityEngine
 			ticking.Clear();
 			destroys.Clear();
 			levels.Clear();
+			savedValues.Clear();
 			pendingLoads.Clear();
 			pendingOps.Clear();
 			QuitRequested = false;
@@ -111,7 +122,7 @@ namespace UnityEngine
 			Application.loadedLevelName = "";
 			Time.Reset();
 			Resources.Reset();
-			PlayerPrefs.DeleteAll();
+			PlayerPrefs.Unload();
 		}
 
 		internal static int LevelIndex(string name)
@@ -121,6 +132,9 @@ namespace UnityEngine
 				Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
 			return index;
 		}
+
+		// Whether the name is that of a level's root object (named after its first behaviour).
+		internal static bool IsLevelRoot(string name) { return levels.Any(l => l.Value[0].Name == name); }
 
 		internal static bool IsLoading { get { return pendingLoads.Count > 0; } }
 
@@ -152,10 +166,12 @@ namespace UnityEngine
 				Time.LevelLoaded();
 			}
 			// As a scene file is read: the whole root object first, then Awake and OnEnable.
-			GameObject root = new GameObject(levels[index].Value[0].Name);
+			GameObject root = new GameObject(levels[index].Value[0].Name) { blank = true };
 			root.SetActive(false);
 			foreach (Component script in levels[index].Value.Select(root.AddComponent).ToArray())
 				Resources.Fill(script);
+			if (savedValues.TryGetValue(levels[index].Key, out Action<GameObject> saved))
+				saved(root);
 			root.SetActive(true);
 			if (!additive)
 				SendToAll("OnLevelWasLoaded", index);
@@ -222,6 +238,19 @@ namespace UnityEngine
 				found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
 					.FirstOrDefault(m => m.Name == name && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition);
 			return methods[key] = found;
+		}
+
+		// The host's part of the device: the log as it is written (each line Debug writes, from any thread), and the
+		// network: while NetworkOff, Application.internetReachability is NotReachable and WWW's HTTP requests fail (the
+		// host closes the game's sockets itself).
+		public static event Action<string> Logged;
+
+		public static bool NetworkOff { get; set; }
+
+		internal static void Write(string line)
+		{
+			Console.WriteLine(line);
+			Logged?.Invoke(line);
 		}
 	}
 }

@@ -10,6 +10,9 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> components = new List<Component>();
 		internal bool isAsset, keepOnLoad;
+		// A blank part of a level or prefab, which are not here: it holds what the game looks up in it (a component by
+		// type, a child by name), made blank on first use, as the saved level or prefab would hold it.
+		internal bool blank;
 		bool selfActive = true;
 
 		public string tag = "Untagged";
@@ -83,22 +86,37 @@ namespace UnityEngine
 			return Attach((Component)Activator.CreateInstance(componentType, true));
 		}
 
-		internal Component Attach(Component c)
+		internal Component Attach(Component c, bool activate = true)
 		{
 			c.go = this;
 			components.Add(c);
-			if (activeInHierarchy)
+			if (activate && activeInHierarchy)
 				c.Activate();
 			return c;
 		}
 
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
 
-		public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
+		public Component GetComponent(Type type) { return Own(type) ?? Blank(type); }
+
+		internal Component Own(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
+
+		// On a blank part, a component it lacks: a blank one of the type (the engine's colliders and renderers as boxes
+		// and meshes), filled like a prefab's.
+		Component Blank(Type type)
+		{
+			if (!blank || destroyed)
+				return null;
+			if (type == typeof(Collider) || type == typeof(Renderer))
+				type = type == typeof(Collider) ? typeof(BoxCollider) : typeof(MeshRenderer);
+			if (type.IsAbstract || !typeof(Component).IsAssignableFrom(type))
+				return null;
+			return Resources.AddBlank(this, type);
+		}
 
 		public T GetComponentInChildren<T>() where T : Component { return (T)GetComponentInChildren(typeof(T)); }
 
-		public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type, false).FirstOrDefault(); }
+		public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type, false).FirstOrDefault() ?? Blank(type); }
 
 		public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
 
@@ -163,7 +181,19 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
+		// An object that is not there is a blank part of the level, but for a level's root object, which is there only
+		// while its level is loaded.
 		public static GameObject Find(string name)
+		{
+			GameObject found = Search(name);
+			string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
+			if (found != null || EngineHost.IsLevelRoot(parts[0]))
+				return found;
+			GameObject part = new GameObject(parts[0]) { blank = true };
+			return parts.Length > 1 ? part.transform.Find(parts[1]).gameObject : part;
+		}
+
+		static GameObject Search(string name)
 		{
 			if (!name.Contains("/"))
 				return EngineHost.objects.FirstOrDefault(go => go.name == name && go.activeInHierarchy);
@@ -182,7 +212,10 @@ namespace UnityEngine
 
 		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 
-		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
+		public static GameObject FindGameObjectWithTag(string tag)
+		{
+			return FindGameObjectsWithTag(tag).FirstOrDefault() ?? new GameObject(tag) { blank = true, tag = tag };
+		}
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
@@ -230,7 +263,7 @@ namespace UnityEngine
 
 		GameObject CloneTree(Dictionary<Object, Object> map, Transform parent)
 		{
-			GameObject copy = new GameObject(name, true) { tag = tag, layer = layer, selfActive = selfActive };
+			GameObject copy = new GameObject(name, true) { tag = tag, layer = layer, selfActive = selfActive, blank = blank };
 			map[this] = copy;
 			map[transform] = copy.transform;
 			copy.transform.localPosition = transform.localPosition;

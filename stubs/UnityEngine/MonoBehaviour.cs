@@ -20,6 +20,8 @@ namespace UnityEngine
 			{
 				awoken = true;
 				EngineHost.behaviours.Add(this);
+				if (gameObject.blank)
+					Resources.FillOnWake(this);
 				EngineHost.Call(this, "Awake", null);
 			}
 			if (enabled && !onEnableSent && !destroyed && gameObject.activeInHierarchy)

@@ -109,6 +109,16 @@ namespace UnityEngine
 			}
 		}
 
+		// Forgets the values read, so the next use reads them from the player's data folder (a new start of the player).
+		internal static void Unload()
+		{
+			lock (gate)
+			{
+				values = null;
+				dirty = false;
+			}
+		}
+
 		public static void DeleteAll()
 		{
 			lock (gate)

@@ -1,8 +1,8 @@
 // Stand-in for UnityEngine.Resources: the game's resources are not here, so Load gives blank placeholders: a prefab
 // (a GameObject asset named after the path's last part, carrying the game's MonoBehaviour of that exact name where
-// the game has one, and the screen's view, <name>ViewController, where there is one; their references to parts and
-// art filled with blank ones, see Fill), or a blank asset of the asked type (texture, sound, material ...). The same
-// path gives the same asset.
+// the game has one, and the screen's view, <name>ViewController or a view <name>Controller, where there is one; their references to parts and
+// art filled with blank ones, see Fill), or a blank asset of the asked type (texture, sound, material ...), or of the
+// type of the placeholder file at that path (ArtType) where none is asked. The same path gives the same asset.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,7 +16,21 @@ namespace UnityEngine
 		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 		static Dictionary<string, Type> scripts;
 
-		public static Object Load(string path) { return Load(path, typeof(GameObject)); }
+		public static Object Load(string path) { return Load(path, ArtType(path) ?? typeof(GameObject)); }
+
+		// The type of the art at the path: a placeholder file Resources/<path>.<ext> in the package (Data/Resources beside
+		// the host program, the repo's Resources/ copied there by the build): a sound (.wav) or a texture (.png).
+		static Type ArtType(string path)
+		{
+			string folder = Path.Combine(Application.dataPath, "Resources", Path.GetDirectoryName(path));
+			string file = Directory.Exists(folder) ? Directory.GetFiles(folder, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
+			switch (file == null ? null : Path.GetExtension(file))
+			{
+				case ".wav": return typeof(AudioClip);
+				case ".png": return typeof(Texture2D);
+				default: return null;
+			}
+		}
 
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
@@ -39,7 +53,7 @@ namespace UnityEngine
 		{
 			if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 			{
-				GameObject go = new GameObject(name, true);
+				GameObject go = new GameObject(name, true) { blank = true };
 				Type script = Script(name);
 				if (script != null)
 					AddScript(go, script, 2);
@@ -50,50 +64,94 @@ namespace UnityEngine
 			return asset;
 		}
 
-		// Fills the fields a saved prefab or scene sets (public or [SerializeField]) that name an engine object and are
-		// empty, with blank ones: a component the object carries itself, else a component (with its view) or GameObject on
+		// Fills the fields a saved prefab or scene sets (public or [SerializeField]) that are empty: a string with "", and
+		// one that names an engine object with a blank one: a component the object carries itself, else a component (with its view) or GameObject on
 		// a child object named after the field, else an asset of the field's type; arrays and lists of them are empty.
-		// The children's scripts are filled in turn, two levels down.
+		// The children's scripts are filled in turn, two levels down; the parts below those are made blank, unfilled.
 		internal static void Fill(Component script) { Fill(script, 2); }
 
 		static void Fill(Component script, int depth)
 		{
+			if (depth < 0)
+				return;
 			for (Type t = script.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || f.GetValue(script) != null)
+					if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false))
 						continue;
 					Type ft = f.FieldType;
-					if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()))
+					// An array the script makes of a fixed length: its empty places hold parts, as the saved ones do.
+					if (f.GetValue(script) is Array parts && (ft.GetElementType() == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft.GetElementType())))
+						for (int i = 0; i < parts.Length; i++)
+							if (parts.GetValue(i) == null)
+								parts.SetValue(Part(script, f.Name + i, ft.GetElementType(), depth), i);
+					if (f.GetValue(script) != null)
+						continue;
+					// A saved string is never null.
+					if (ft == typeof(string))
+						f.SetValue(script, "");
+					else if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()))
 						f.SetValue(script, Array.CreateInstance(ft.GetElementType(), 0));
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && typeof(Object).IsAssignableFrom(ft.GetGenericArguments()[0]))
 						f.SetValue(script, Activator.CreateInstance(ft));
-					else if (typeof(Component).IsAssignableFrom(ft) && script.GetComponent(ft) != null)
-						f.SetValue(script, script.GetComponent(ft));
+					else if (typeof(Component).IsAssignableFrom(ft) && script.gameObject.Own(ft) != null)
+						f.SetValue(script, script.gameObject.Own(ft));
 					else if (ft.IsAbstract || !typeof(Object).IsAssignableFrom(ft))
 						continue;
+					else if (waking.Contains(ft))
+						continue;
 					else if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
-					{
-						if (depth == 0)
-							continue;
-						GameObject child = new GameObject(f.Name, script.gameObject.isAsset);
-						child.transform.SetParent(script.transform, false);
-						f.SetValue(script, ft == typeof(GameObject) ? (object)child : AddScript(child, ft, depth - 1));
-					}
+						f.SetValue(script, Part(script, f.Name, ft, depth));
 					else
 						f.SetValue(script, Placeholder(f.Name, ft));
 				}
 		}
 
-		// Adds a script with its view (the game's <script>ViewController, where there is one), both filled.
+		// A blank child part of the script's object, named, as a GameObject or carrying a component of the type.
+		static object Part(Component script, string name, Type type, int depth)
+		{
+			GameObject child = new GameObject(name, script.gameObject.isAsset) { blank = true };
+			child.transform.SetParent(script.transform, false);
+			return type == typeof(GameObject) ? (object)child : AddScript(child, type, depth - 1);
+		}
+
+		// Adds a script with its view (the game's <script>ViewController, or its <script>Controller that is a view, where
+		// there is one), both filled.
 		static Component AddScript(GameObject go, Type script, int depth)
 		{
-			Type view = Script(script.Name + "ViewController");
-			Component added = go.AddComponent(script);
-			if (view != null)
-				Fill(go.AddComponent(view), depth);
-			Fill(added, depth);
-			return added;
+			// As a saved object is read: both there and filled before their Awake.
+			Type view = Script(script.Name + "ViewController") ?? View(Script(script.Name + "Controller"));
+			Component[] added = (view != null ? new[] { script, view } : new[] { script }).Select(t => go.Attach((Component)Activator.CreateInstance(t, true), false)).ToArray();
+			foreach (Component c in added)
+				Fill(c, depth);
+			if (go.activeInHierarchy)
+				foreach (Component c in added)
+					c.Activate();
+			return added[0];
+		}
+
+		// A blank part's script that wakes with fields still empty (a part made below the levels Fill goes down) gets
+		// them filled then, but for parts carrying a script of a type that is waking up the chain, which stay empty.
+		static readonly HashSet<Type> waking = new HashSet<Type>();
+
+		internal static void FillOnWake(Component script)
+		{
+			bool added = waking.Add(script.GetType());
+			Fill(script, 0);
+			if (added)
+				waking.Remove(script.GetType());
+		}
+
+		// A blank component added to a blank part that lacks it (GameObject.GetComponent), filled as a prefab's script.
+		internal static Component AddBlank(GameObject go, Type type) { return AddScript(go, type, 2); }
+
+		// The type if it is a screen's view (the game's HNViewController or one derived from it).
+		static Type View(Type type)
+		{
+			for (Type t = type; t != null; t = t.BaseType)
+				if (t.Name == "HNViewController")
+					return type;
+			return null;
 		}
 
 		static Type Script(string name)

@@ -121,13 +121,19 @@ namespace UnityEngine
 		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
+		// A blank part (see GameObject.blank) holds what is looked up in it: a missing child there is made, blank.
 		public Transform Find(string name)
 		{
 			Transform t = this;
 			foreach (string part in name.Split('/'))
 			{
-				t = t.children.Find(c => c.name == part);
-				if (t == null)
+				Transform child = t.children.Find(c => c.name == part);
+				if (child == null && t.go.blank)
+				{
+					child = new GameObject(part, t.go.isAsset) { blank = true }.transform;
+					child.SetParent(t, false);
+				}
+				if ((t = child) == null)
 					return null;
 			}
 			return t;

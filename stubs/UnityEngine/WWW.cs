@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.WWW: a download over real HTTP (HttpClient), from a file:// URL or from a file in the
 // installed package (jar:file://<package>!/<entry>, the package being a folder here), running in the background;
-// coroutines wait for it. Its texture and asset bundle are blank placeholders made from the bytes.
+// coroutines wait for it; while the device has no network (EngineHost.NetworkOff) an HTTP request fails. Its texture
+// and asset bundle are blank placeholders made from the bytes.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -43,6 +44,11 @@ namespace UnityEngine
 				{
 					int entry = url.IndexOf("!/");
 					data = File.ReadAllBytes(Path.Combine(new Uri(url.Substring(4, entry - 4)).LocalPath, url.Substring(entry + 2)));
+					return;
+				}
+				if (EngineHost.NetworkOff)
+				{
+					failure = "Could not resolve host: " + new Uri(url).Host;
 					return;
 				}
 				HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);

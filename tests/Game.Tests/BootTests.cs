@@ -3,35 +3,71 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Threading;
 using GameServerStandIn;
 using UnityEngine;
 using Xunit;
 
 // The boot to the lobby as ./start.sh runs it, in one process: the server stand-in, the engine
-// stand-in with the player's scene table, and a new player who answers the login choice Later.
+// stand-in with the player's scene table, and a new player who answers the login choice Later;
+// then a player starting again, on the data the player and the server kept.
 public class BootTests
 {
 	[Fact]
 	public void NewPlayerBootsThroughSignUpToTheSaloon()
 	{
-		Environment.SetEnvironmentVariable("UNITY_STANDIN_DATA", Directory.CreateTempSubdirectory().FullName);
+		Boot(Directory.CreateTempSubdirectory().FullName);
+		Assert.Equal(AccountUtils.SITUATION.NEED_GENDER_PICK, AccountManageScene.situation);
 		EngineHost.Reset();
-		using (GameServer.Start(GameServer.DefaultHttpPort, FreePort()))
+	}
+
+	[Fact]
+	public void ReturningPlayerSignsInToTheSaloon()
+	{
+		string folder = Directory.CreateTempSubdirectory().FullName;
+		int socketPort = FreePort();
+		Assert.Contains("OnSSOSignUpResponseMessage=======SUCCEED", StartPlayer(folder, socketPort));
+		string second = StartPlayer(folder, socketPort);
+		Assert.Contains("OnSSOSignInResponseMessage=======SUCCEED", second);
+		Assert.Contains("loading level SaloonScene", second);
+		Assert.DoesNotContain("SSOSignUp", second);
+	}
+
+	// A start as ./start.sh runs it, on the data folder: the server stand-in here, the Player program in its own
+	// process (a new start of the game), on the server's same ports, which the game keeps; the player's log.
+	static string StartPlayer(string folder, int socketPort)
+	{
+		using (GameServer.Start(GameServer.DefaultHttpPort, socketPort, folder))
+		{
+			ProcessStartInfo player = new ProcessStartInfo("dotnet", "Player.dll 300") { WorkingDirectory = AppContext.BaseDirectory, RedirectStandardOutput = true };
+			player.Environment["UNITY_STANDIN_DATA"] = folder;
+			using (Process process = Process.Start(player))
+			{
+				string log = process.StandardOutput.ReadToEnd();
+				process.WaitForExit();
+				return log;
+			}
+		}
+	}
+
+	// Starts the server and the player on the data folder and runs frames until the saloon; then the player quits and
+	// the server stops.
+	internal static void Boot(string folder)
+	{
+		Environment.SetEnvironmentVariable("UNITY_STANDIN_DATA", folder);
+		EngineHost.Reset();
+		using (GameServer.Start(GameServer.DefaultHttpPort, FreePort(), folder))
 		{
 			SceneTable.Register();
-			EngineHost.LoadLevel("LoadingScene");
-			Stopwatch clock = Stopwatch.StartNew();
-			while (SaloonScene.instance == null && clock.Elapsed < TimeSpan.FromSeconds(60))
+			Play play = new Play(1800);
+			play.Start("LoadingScene");
+			while (SaloonScene.instance == null && !play.Ended)
 			{
-				EngineHost.Step(1f / 30f);
+				play.Frame();
 				NewPlayer.Step();
-				Thread.Sleep(30);
 			}
 			Assert.True(SaloonScene.instance != null, "SaloonScene not reached");
-			Assert.Equal(AccountUtils.SITUATION.NEED_GENDER_PICK, AccountManageScene.situation);
+			EngineHost.ApplicationQuit();
 		}
-		EngineHost.Reset();
 	}
 
 	static int FreePort()
