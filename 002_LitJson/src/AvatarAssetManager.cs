@@ -5,7 +5,8 @@
  * copy of the base under the three avatar controllers and dresses it; the meshes, element
  * textures and animation packages they ask for are registered here once by name, loaded in the
  * background each frame (except while Pause holds it) and counted by the users' references.
- * Without a catalogue nothing is known; without a base bundle an avatar is an empty object.
+ * Without a catalogue nothing is known; without a base bundle an avatar is an empty object. An
+ * avatar without body-part colliders gets them on their bones.
  */
 using UnityEngine;
 using System.Collections;
@@ -26,7 +27,6 @@ public class AvatarAssetManager : HNBaseBehaviour
 	public bool basePrepared { get; private set; }
 
 	GameDatabase database = new GameDatabase("<database/>");
-	Dictionary<string, Dictionary<string, List<string>>> meshesOfAvatar = new Dictionary<string, Dictionary<string, List<string>>>();
 	Dictionary<string, AvatarElement> elements = new Dictionary<string, AvatarElement>();
 	Dictionary<string, BaseAsset> bases = new Dictionary<string, BaseAsset>();
 
@@ -80,7 +80,6 @@ public class AvatarAssetManager : HNBaseBehaviour
 		{
 			HNDebug.LogError("Avatar catalogue failed to load: " + www.error);
 		}
-		meshesOfAvatar.Clear();
 		while (!bases.Values.All(b => b.status == BaseAsset.Status.WWW_SUCCEED || b.status == BaseAsset.Status.WWW_FAILED))
 		{
 			yield return null;
@@ -100,6 +99,13 @@ public class AvatarAssetManager : HNBaseBehaviour
 		}
 	}
 
+	// The bones of the body parts a duel hits, each holding its collider (PlayerController's hit table names them), which
+	// an avatar whose base holds none (a blank one) gets.
+	static readonly string[] BODY_PARTS = {
+		"g_Head", "g_Hair", "g_Neck", "g_Root", "g_Chest", "g_Scapula_L", "g_Elbow_L", "g_Shoulder_L",
+		"g_Scapula_R", "g_Elbow_R", "g_Shoulder_R", "g_Hip_L", "g_Knee_L", "g_Ankle_L", "g_Hip_R", "g_Knee_R", "g_Ankle_R"
+	};
+
 	public AvatarComponents CreateAvatar(string avatarType, string weaponSlug, Hashtable dressing, Vector3 shadowParams, Color mainColor, params string[] animPackages)
 	{
 		BaseAsset avatarBase;
@@ -109,6 +115,15 @@ public class AvatarAssetManager : HNBaseBehaviour
 			prefab = avatarBase.assetBundle.Load(avatarType, typeof(GameObject)) as GameObject;
 		}
 		GameObject avatar = prefab != null ? (GameObject)Instantiate(prefab) : new GameObject();
+		if (avatar.GetComponentsInChildren<Collider>().Length == 0)
+		{
+			foreach (string bodyPart in BODY_PARTS)
+			{
+				GameObject bone = new GameObject(bodyPart);
+				bone.transform.parent = avatar.transform;
+				new GameObject(bodyPart + "_collider", typeof(BoxCollider)).transform.parent = bone.transform;
+			}
+		}
 		avatar.name = avatarType;
 		avatarObjectsInUse.Add(avatar);
 
@@ -147,25 +162,11 @@ public class AvatarAssetManager : HNBaseBehaviour
 		return mesh;
 	}
 
-	// The registered mesh of that name, registered now if the catalogue knows it; null otherwise.
+	// The registered mesh of that name, registered now if it is not yet: the dressing asks for a mesh by the name its
+	// element gives, and uses it as it is.
 	public AvatarMesh FetchAvatarMesh(string meshName)
 	{
-		AvatarMesh mesh = BaseAsset.Find(BaseAsset.Type.Mesh, meshName) as AvatarMesh;
-		if (mesh == null && IsMeshInCatalogue(meshName))
-		{
-			mesh = RegisterMesh(meshName, true);
-		}
-		return mesh;
-	}
-
-	bool IsMeshInCatalogue(string meshName)
-	{
-		string avatarType = meshName.Split('_')[0];
-		if (!meshesOfAvatar.ContainsKey(avatarType))
-		{
-			meshesOfAvatar[avatarType] = database.ListAllMeshesAndElementsOfAvatar(avatarType);
-		}
-		return meshesOfAvatar[avatarType] != null && meshesOfAvatar[avatarType].ContainsKey(meshName);
+		return RegisterMesh(meshName, true);
 	}
 
 	public AvatarElement RegisterElement(string elementName)

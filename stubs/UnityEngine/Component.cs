@@ -6,6 +6,8 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		[NonSerialized] internal GameObject go;
+		// A blank part's script made below the levels Resources.Fill goes down: its fields are filled when it wakes.
+		internal bool fillOnWake;
 
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }

@@ -20,7 +20,7 @@ namespace UnityEngine
 			{
 				awoken = true;
 				EngineHost.behaviours.Add(this);
-				if (gameObject.blank)
+				if (fillOnWake)
 					Resources.FillOnWake(this);
 				EngineHost.Call(this, "Awake", null);
 			}

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 
 namespace UnityEngine
 {
@@ -98,7 +99,7 @@ namespace UnityEngine
 						f.SetValue(script, script.gameObject.Own(ft));
 					else if (ft.IsAbstract || !typeof(Object).IsAssignableFrom(ft))
 						continue;
-					else if (waking.Contains(ft))
+					else if (waking.Contains(ft) || SetByCode(f))
 						continue;
 					else if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
 						f.SetValue(script, Part(script, f.Name, ft, depth));
@@ -123,11 +124,51 @@ namespace UnityEngine
 			Type view = Script(script.Name + "ViewController") ?? View(Script(script.Name + "Controller"));
 			Component[] added = (view != null ? new[] { script, view } : new[] { script }).Select(t => go.Attach((Component)Activator.CreateInstance(t, true), false)).ToArray();
 			foreach (Component c in added)
+			{
+				c.fillOnWake = depth < 0;
 				Fill(c, depth);
+			}
 			if (go.activeInHierarchy)
 				foreach (Component c in added)
 					c.Activate();
 			return added[0];
+		}
+
+		// Whether the game's code sets the field to a value (outside a constructor, whose values the saved ones replace;
+		// clearing it is no setting): such a reference is the code's, not the file's, and starts empty.
+		static HashSet<FieldInfo> setByCode;
+
+		static bool SetByCode(FieldInfo field)
+		{
+			if (setByCode == null)
+			{
+				setByCode = new HashSet<FieldInfo>();
+				Dictionary<short, OpCode> codes = typeof(OpCodes).GetFields().Select(o => (OpCode)o.GetValue(null)).ToDictionary(o => o.Value);
+				foreach (Type t in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic && a.GetReferencedAssemblies().Any(n => n.Name == "UnityEngine")).SelectMany(Types))
+					foreach (MethodBase m in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						byte[] il = m.GetMethodBody()?.GetILAsByteArray();
+						OpCode op = OpCodes.Nop;
+						for (int i = 0; il != null && !m.IsConstructor && i < il.Length;)
+						{
+							OpCode previous = op;
+							op = codes[il[i] == 0xFE ? (short)(0xFE00 | il[i + 1]) : il[i]];
+							i += op.Size;
+							if (op == OpCodes.Stfld && previous != OpCodes.Ldnull)
+								try
+								{
+									setByCode.Add(m.Module.ResolveField(BitConverter.ToInt32(il, i), t.IsGenericType ? t.GetGenericArguments() : null, m.IsGenericMethod ? m.GetGenericArguments() : null));
+								}
+								catch (ArgumentException) { }
+							i += op.OperandType == OperandType.InlineNone ? 0
+								: op.OperandType == OperandType.ShortInlineBrTarget || op.OperandType == OperandType.ShortInlineI || op.OperandType == OperandType.ShortInlineVar ? 1
+								: op.OperandType == OperandType.InlineVar ? 2
+								: op.OperandType == OperandType.InlineI8 || op.OperandType == OperandType.InlineR ? 8
+								: op.OperandType == OperandType.InlineSwitch ? 4 + 4 * BitConverter.ToInt32(il, i) : 4;
+						}
+					}
+			}
+			return setByCode.Contains(field);
 		}
 
 		// A blank part's script that wakes with fields still empty (a part made below the levels Fill goes down) gets
@@ -136,6 +177,7 @@ namespace UnityEngine
 
 		internal static void FillOnWake(Component script)
 		{
+			script.fillOnWake = false;
 			bool added = waking.Add(script.GetType());
 			Fill(script, 0);
 			if (added)
