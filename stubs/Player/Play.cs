@@ -23,31 +23,12 @@ public sealed class Play
 		typeof(UIWidget), typeof(UIPanel), typeof(UIRoot), typeof(UIEventListener), typeof(UIButton), typeof(UIInput), typeof(UICheckbox),
 		typeof(HNViewController), typeof(HNNGUIScene)
 	};
-	// The loaded levels, as the engine logs their loading.
-	static readonly List<string> levels = new List<string>();
 
 	readonly int maxFrames;
 	readonly System.Diagnostics.Stopwatch sinceFrame = System.Diagnostics.Stopwatch.StartNew();
 	string command, aim;
 	GameObject touched;
 	volatile bool heard;
-
-	static Play()
-	{
-		const string loading = "[Player] loading level ";
-		EngineHost.Logged += line =>
-		{
-			if (!line.StartsWith(loading))
-				return;
-			string level = line.Substring(loading.Length);
-			lock (levels)
-			{
-				if (!level.EndsWith(" (additive)"))
-					levels.Clear();
-				levels.Add(level.Replace(" (additive)", ""));
-			}
-		};
-	}
 
 	public Play(int maxFrames = int.MaxValue)
 	{
@@ -195,8 +176,7 @@ public sealed class Play
 	public string[] Look()
 	{
 		List<string> seen = new List<string>();
-		lock (levels)
-			seen.Add("levels: " + string.Join(", ", levels));
+		seen.Add("levels: " + string.Join(", ", EngineHost.LoadedLevels));
 		HNSceneManager manager = HNSceneManager.instance;
 		HNScene[] scenes = manager != null ? manager.sceneList.Where(s => s).Reverse().ToArray() : new HNScene[0];
 		seen.Add("scenes: " + string.Join(", ", scenes.Select(s => s.name)));
@@ -276,13 +256,10 @@ public sealed class Play
 			Raise(() => FingerGestures.RaiseFingerUp(0, pos, FrameTime));
 			Raise(() => FingerGestures.RaiseTap(0, pos));
 		}
-		Step(new Touch { position = pos, phase = Lifted, tapCount = 1 }, null, null);
+		Step(new Touch { position = pos, phase = TouchPhase.Ended, tapCount = 1 }, null, null);
 		touched = null;
 		Point();
 	}
-
-	// TouchPhase 3, Ended, as the engine numbers it.
-	const TouchPhase Lifted = (TouchPhase)3;
 
 	// A UI object: NGUI's, or in a view or an NGUI scene.
 	static bool IsUI(Transform t)
@@ -386,7 +363,7 @@ public sealed class Play
 			Step(new Touch { position = pos, deltaPosition = step, phase = TouchPhase.Moved, tapCount = 1 }, null, null);
 		}
 		Raise(() => FingerGestures.RaiseFingerUp(0, pos, 6 * FrameTime));
-		Step(new Touch { position = pos, phase = Lifted, tapCount = 1 }, null, null);
+		Step(new Touch { position = pos, phase = TouchPhase.Ended, tapCount = 1 }, null, null);
 	}
 
 	// A push notification's data, as the push plug-in sends it to its receiver object (GCMController's).

@@ -17,10 +17,9 @@ namespace UnityEngine
 		public static bool isEditor { get { return false; } }
 		public static string unityVersion { get { return "4.3.4f1"; } }
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-		// Without network: 0, NotReachable.
 		public static NetworkReachability internetReachability
 		{
-			get { return EngineHost.NetworkOff ? 0 : NetworkReachability.ReachableViaLocalAreaNetwork; }
+			get { return EngineHost.NetworkOff ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; }
 		}
 
 		public static string persistentDataPath { get { return Folder("files"); } }

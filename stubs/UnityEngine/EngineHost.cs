@@ -30,6 +30,9 @@ namespace UnityEngine
 		static readonly List<AsyncOperation> pendingOps = new List<AsyncOperation>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
+		// The levels loaded now: the last one loaded alone and those added to it.
+		public static readonly List<string> LoadedLevels = new List<string>();
+
 		// True once the game called Application.Quit.
 		public static bool QuitRequested { get; internal set; }
 
@@ -114,6 +117,7 @@ namespace UnityEngine
 			ticking.Clear();
 			destroys.Clear();
 			levels.Clear();
+			LoadedLevels.Clear();
 			savedValues.Clear();
 			pendingLoads.Clear();
 			pendingOps.Clear();
@@ -156,6 +160,9 @@ namespace UnityEngine
 		static void Load(int index, bool additive)
 		{
 			Debug.Log("[Player] loading level " + levels[index].Key + (additive ? " (additive)" : ""));
+			if (!additive)
+				LoadedLevels.Clear();
+			LoadedLevels.Add(levels[index].Key);
 			if (!additive)
 			{
 				foreach (GameObject go in objects.ToArray())

@@ -67,6 +67,7 @@ namespace UnityEngine
 	{
 		Began = 0,
 		Moved = 1,
+		Ended = 3,
 	}
 
 	public enum LogType
@@ -76,6 +77,7 @@ namespace UnityEngine
 
 	public enum NetworkReachability
 	{
+		NotReachable = 0,
 		ReachableViaCarrierDataNetwork = 1,
 		ReachableViaLocalAreaNetwork = 2,
 	}

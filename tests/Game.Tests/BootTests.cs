@@ -8,15 +8,25 @@ using UnityEngine;
 using Xunit;
 
 // The boot to the lobby as ./start.sh runs it, in one process: the server stand-in, the engine
-// stand-in with the player's scene table, and a new player who answers the login choice Later;
-// then a player starting again, on the data the player and the server kept.
+// stand-in with the player's scene table, and a new player's play who taps Later at the login
+// choice; then a player starting again, on the data the player and the server kept.
 public class BootTests
 {
 	[Fact]
 	public void NewPlayerBootsThroughSignUpToTheSaloon()
 	{
-		Boot(Directory.CreateTempSubdirectory().FullName);
-		Assert.Equal(AccountUtils.SITUATION.NEED_GENDER_PICK, AccountManageScene.situation);
+		Environment.SetEnvironmentVariable("UNITY_STANDIN_DATA", Directory.CreateTempSubdirectory().FullName);
+		EngineHost.Reset();
+		using (GameServer.Start(GameServer.DefaultHttpPort, FreePort()))
+		{
+			SceneTable.Register();
+			Play play = new Play(1800);
+			play.Start("LoadingScene");
+			foreach (string line in new[] { "until ProceedSSO", "wait 5", "tap LoginLater", "until loading level SaloonScene" })
+				Assert.True(play.Do(line), line);
+			Assert.True(SaloonScene.instance != null, "SaloonScene not reached");
+			Assert.Equal(AccountUtils.SITUATION.NEED_GENDER_PICK, AccountManageScene.situation);
+		}
 		EngineHost.Reset();
 	}
 
@@ -46,27 +56,6 @@ public class BootTests
 				process.WaitForExit();
 				return log;
 			}
-		}
-	}
-
-	// Starts the server and the player on the data folder and runs frames until the saloon; then the player quits and
-	// the server stops.
-	internal static void Boot(string folder)
-	{
-		Environment.SetEnvironmentVariable("UNITY_STANDIN_DATA", folder);
-		EngineHost.Reset();
-		using (GameServer.Start(GameServer.DefaultHttpPort, FreePort(), folder))
-		{
-			SceneTable.Register();
-			Play play = new Play(1800);
-			play.Start("LoadingScene");
-			while (SaloonScene.instance == null && !play.Ended)
-			{
-				play.Frame();
-				NewPlayer.Step();
-			}
-			Assert.True(SaloonScene.instance != null, "SaloonScene not reached");
-			EngineHost.ApplicationQuit();
 		}
 	}
 
