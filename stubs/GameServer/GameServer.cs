@@ -1,6 +1,7 @@
 // Game-server stand-in: the server the client reaches through LocalSettings, on 127.0.0.1. Over HTTP it serves the
 // broker list (at the path of LocalSettings.ServerListUrl) and the account service (under /sso); on its socket port
-// the game's protocol. Accounts and players live in memory, and in a file of the data folder it is given between runs.
+// the game's protocol. Accounts and players live in memory, and in a file of the data folder it is given between runs;
+// the game content comes from content.json.
 // In-process: GameServer.Start(), then Stop() or Dispose().
 using System;
 using System.IO;
@@ -17,6 +18,7 @@ namespace GameServerStandIn
 		// Every request, over HTTP or the socket, is answered under this lock.
 		internal readonly object Gate = new object();
 		internal readonly Accounts Accounts = new Accounts();
+		internal readonly Content Content = Content.Load();
 		internal readonly MessageHandlers Handlers;
 		internal readonly SocketService Sockets;
 		readonly HttpService http;

@@ -1,7 +1,10 @@
 // Game-server stand-in: the answers to the client's socket requests, one handler per request type, over the records
 // in memory. A handler returns the response message the client waits for, or null where the client waits for none.
-// Requests other than settings, ping, log and sign-in need a player signed in on the connection. The stand-in holds
-// no game content: the mission list, the store catalogue and the player's guns and duration items are empty.
+// Requests other than settings, ping, log and sign-in need a player signed in on the connection. The store, the guns
+// and the wampum products come from the server's content (Content): the item list tells each item's price and what the
+// player owns of it; buying takes the price in money or wampum, as the item asks, and gives the item, or is refused with
+// the code and dialog the client shows; the gun list is the player's guns and duel items. Blocked players are kept per
+// player. The mission list and duration items are still empty.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,12 +17,14 @@ namespace GameServerStandIn
 	{
 		readonly GameServer server;
 		readonly Accounts accounts;
+		readonly Content content;
 		readonly Dictionary<Type, Func<Connection, TBase, TBase>> table = new Dictionary<Type, Func<Connection, TBase, TBase>>();
 
 		public MessageHandlers(GameServer server)
 		{
 			this.server = server;
 			accounts = server.Accounts;
+			content = server.Content;
 			On<GetServerSettingsMessage>((c, m) => ServerSettings());
 			On<PingMessage>((c, m) => new PongMessage { Flag = m.Flag, Ping_time = m.Ping_time, Pong_time = GameServer.Epoch(DateTime.UtcNow) });
 			On<LogMessage>((c, m) => null);
@@ -41,8 +46,16 @@ namespace GameServerStandIn
 				return new ShitlistRemovePlayerResponseMessage { Code = GENERIC_CODE.SUCCESS, Player_id = m.Player_id };
 			});
 			OnPlayer<GetMissionInfoListMessage>((c, m) => new GetMissionInfoListResponseMessage { Mission_info_list = new List<TMissionInfo>() });
-			OnPlayer<ListItemMessage>((c, m) => new ListItemResponseMessage { Items = new List<TItem>() });
-			OnPlayer<ListGunMessage>((c, m) => Guns());
+			OnPlayer<ListItemMessage>((c, m) => new ListItemResponseMessage { Items = content.Items.Select(i => StoreItem(c.Player, i)).ToList() });
+			OnPlayer<ListGunMessage>((c, m) => Guns(c.Player));
+			OnPlayer<ItemTransactionMessage>(Buy);
+			OnPlayer<GetProductsMessage>((c, m) => new GetProductsResponseMessage { Result_code = GET_PRODUCTS_CODE.SUCCESS, Wampums = content.Wampums });
+			OnPlayer<BlockPlayerMessage>(Block);
+			OnPlayer<UnblockPlayerMessage>((c, m) => {
+				Change(() => c.Player.Blocked.Remove(m.Player_id));
+				return new UnblockPlayerResponseMessage { Code = GENERIC_CODE.SUCCESS, Player_id = m.Player_id };
+			});
+			OnPlayer<RegisterPlayerStateMessage>((c, m) => PlayerState(m.Player_id));
 			OnPlayer<ListDurationItemsMessage>((c, m) => new ListDurationItemsResponseMessage {
 				Duration_items = new List<ExpiredItem>(), Duration_guns = new List<Gun>(), Duration_items_version = m.Duration_items_version
 			});
@@ -129,6 +142,7 @@ namespace GameServerStandIn
 			}
 			else {
 				SignedIn(c, accounts.CreatePlayer(session.Account));
+				c.Player.Guns.Add(content.StartingGun);
 				reply.Result_code = SIGN_UP_CODE.SUCCEED;
 				reply.Get_my_info_resp = MyInfo(c.Player);
 			}
@@ -200,9 +214,9 @@ namespace GameServerStandIn
 			return new GetMyInfoResponseMessage {
 				Player = me.Player,
 				Shitlist_ids_resp = new List<long>(me.Shitlist),
-				Blocked_players_resp = new GetBlockedPlayersResponseMessage { Players = new List<TPlayer>() },
+				Blocked_players_resp = new GetBlockedPlayersResponseMessage { Players = Players(me.Blocked) },
 				List_players_resp = ListPlayers(),
-				List_gun_resp = Guns(),
+				List_gun_resp = Guns(me),
 				Hnu_tutorial_fixed_step = me.TutorialStep
 			};
 		}
@@ -212,9 +226,114 @@ namespace GameServerStandIn
 			return new ListPlayersResponseMessage { Version = accounts.Version, Players = server.Sockets.OnlinePlayers().Select(p => p.Player).ToList() };
 		}
 
-		static ListGunResponseMessage Guns()
+		List<TPlayer> Players(List<long> ids)
 		{
-			return new ListGunResponseMessage { Guns = new List<Gun>(), Secondary_items = new List<TItemDesc>() };
+			return ids.Select(id => accounts.FindPlayer(id, -1)).Where(p => p != null).Select(p => p.Player).ToList();
+		}
+
+		// The player's guns, and its duel items with how many it has.
+		ListGunResponseMessage Guns(PlayerRecord me)
+		{
+			return new ListGunResponseMessage {
+				Guns = me.Guns.Select(content.FindGun).Where(g => g != null).ToList(),
+				Secondary_items = content.Items.Where(i => i.Secondary && Owned(me, i.Slug) > 0).Select(i => DuelItem(me, i)).ToList()
+			};
+		}
+
+		static int Owned(PlayerRecord me, string slug)
+		{
+			int qty;
+			return me.Guns.Contains(slug) ? 1 : me.Items.TryGetValue(slug, out qty) ? qty : 0;
+		}
+
+		static TItem StoreItem(PlayerRecord me, Content.Item item)
+		{
+			return new TItem {
+				Slug = item.Slug, Consume_type = item.Consume_type, Required_level = item.Required_level, Price = item.Price,
+				Wampum = item.Wampum, Max_owned_qty = item.Max_owned_qty, Owned_qty = Owned(me, item.Slug)
+			};
+		}
+
+		static TItemDesc DuelItem(PlayerRecord me, Content.Item item)
+		{
+			return new TItemDesc { Slug = item.Slug, Qty = Owned(me, item.Slug), Apply_interval = item.Apply_interval, Is_passive = item.Is_passive };
+		}
+
+		// Qty 0 asks for the item's details (StorePopupController: the gun's statistics). Otherwise the price is the
+		// content's, in wampum where the item has one, else in money; the client's prices in the request are not trusted.
+		TBase Buy(Connection c, ItemTransactionMessage m)
+		{
+			PlayerRecord me = c.Player;
+			TPlayer player = me.Player;
+			Content.Item item = content.FindItem(m.Slug);
+			ItemTransactionResponseMessage reply = new ItemTransactionResponseMessage { Slug = m.Slug, Qty = 0, Balance = player.Money, Wampum = player.Wampum };
+			if (item == null)
+				return Refuse(reply, ITEM_TRANSACTION_CODE.ITEM_INACTIVE, "item-inactive", "This item is not for sale.");
+			Gun gun = content.FindGun(item.Slug);
+			if (gun != null)
+				reply.Gun = gun;
+			if (m.Qty <= 0) {
+				reply.Result_code = ITEM_TRANSACTION_CODE.SUCCESS;
+				return reply;
+			}
+			int wampum = item.Wampum * m.Qty, money = item.Wampum > 0 ? 0 : item.Price * m.Qty;
+			if (player.Level < item.Required_level)
+				return Refuse(reply, ITEM_TRANSACTION_CODE.NOT_REACH_REQUIRED_LEVEL, "not-reach-required-level", "You need level " + item.Required_level + " for this item.");
+			if (Owned(me, item.Slug) + m.Qty > item.Max_owned_qty)
+				return Refuse(reply, ITEM_TRANSACTION_CODE.EXCEED_MAX_OWNED_QTY, "exceed-max-owned-qty", "You cannot own more of this item.");
+			if (player.Wampum < wampum)
+				return Refuse(reply, ITEM_TRANSACTION_CODE.OUT_OF_WAMPUM, "out-of-wampum", "You do not have enough wampum.");
+			if (player.Money < money)
+				return Refuse(reply, ITEM_TRANSACTION_CODE.NO_ENOUGH_BALANCE, "no-enough-balance", "You do not have enough money.");
+			Change(() => {
+				player.Wampum -= wampum;
+				player.Money -= money;
+				if (gun != null)
+					me.Guns.Add(item.Slug);
+				else if (item.Consume_type != ITEM_CONSUME_TYPE.IMMEDIATE_CONSUMABLE)
+					me.Items[item.Slug] = Owned(me, item.Slug) + m.Qty;
+			});
+			reply.Is_success = true;
+			reply.Result_code = ITEM_TRANSACTION_CODE.SUCCESS;
+			reply.Qty = m.Qty;
+			reply.Balance = player.Money;
+			reply.Wampum = player.Wampum;
+			if (item.Secondary)
+				reply.Secondary_item = DuelItem(me, item);
+			return reply;
+		}
+
+		static TBase Refuse(ItemTransactionResponseMessage reply, ITEM_TRANSACTION_CODE code, string slug, string text)
+		{
+			reply.Is_success = false;
+			reply.Result_code = code;
+			reply.Dialog = new TDialog { Slug = slug, Title = "Store", Desc = text, Yes_btn = "OK", Show_now = true };
+			return reply;
+		}
+
+		TBase Block(Connection c, BlockPlayerMessage m)
+		{
+			PlayerRecord target = accounts.FindPlayer(m.Player_id, -1);
+			if (target == null || target == c.Player)
+				return new BlockPlayerResponseMessage { Code = GENERIC_CODE.FAILED };
+			if (!c.Player.Blocked.Contains(target.Player.Id))
+				Change(() => c.Player.Blocked.Add(target.Player.Id));
+			return new BlockPlayerResponseMessage { Code = GENERIC_CODE.SUCCESS, Blocked_player = target.Player };
+		}
+
+		// The client watches a player's state: registered, with the state now (OFFLINE for one not signed in).
+		TBase PlayerState(long id)
+		{
+			PlayerRecord target = accounts.FindPlayer(id, -1);
+			TPlayer player = target == null ? null : target.Player;
+			bool online = server.Sockets.OnlinePlayers().Any(p => p.Player.Id == id);
+			return new PlayerStateChangeMessage {
+				Player_id = id, Is_registered = true, Version = accounts.Version,
+				State = online ? player.State : PLAYER_STATE.OFFLINE,
+				In_duel_start_time = player == null ? 0 : player.In_duel_start_time,
+				Away_start_time = player == null ? 0 : player.Away_start_time,
+				Opp_name_in_duel = player == null ? string.Empty : player.Opp_name_in_duel ?? string.Empty
+			};
 		}
 
 		TBase Change(Action change)

@@ -1,6 +1,7 @@
-// Game-server stand-in: a player kept in memory: the TPlayer the client reads, its tutorial step and its hit list.
+// Game-server stand-in: a player kept in memory: the TPlayer the client reads, its tutorial step, its hit list, the
+// players it blocked, and what it owns of the content (items by slug with their quantity, guns by slug).
 // A new player starts as the client's own blank detail tab shows one (MyDetailTab.DisplayDefaults): level 1,
-// no money, full energy of 10, no name until SSOChangeName.
+// no money, full energy of 10, no name until SSOChangeName; sign-up gives it the content's starting gun.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Serialization;
@@ -13,6 +14,9 @@ namespace GameServerStandIn
 		// A name of TutorialUtils.TUTORIAL_FIXED_STEPS, as SetHNUTutorialFixedStep sends it; a new player starts the tutorial.
 		public string TutorialStep = "INTRO";
 		public readonly List<long> Shitlist = new List<long>();
+		public readonly List<long> Blocked = new List<long>();
+		public readonly Dictionary<string, int> Items = new Dictionary<string, int>();
+		public readonly List<string> Guns = new List<string>();
 
 		// For the accounts file, which fills the fields in.
 		[JsonConstructor]

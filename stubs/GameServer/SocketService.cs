@@ -60,7 +60,7 @@ namespace GameServerStandIn
 				try {
 					client = listener.AcceptTcpClient();
 				}
-				catch (Exception e) when (e is SocketException || e is ObjectDisposedException) {
+				catch (Exception e) when (e is SocketException || e is ObjectDisposedException || e is InvalidOperationException) {
 					return;
 				}
 				Connection connection;

@@ -32,6 +32,13 @@ public static class SceneTable
 		Level("DebugScene", "DebugGui");
 		Level("InstructionsScene", "InstructionsScene");
 		Level("CityScene", "CityScene");
+
+		// The saloon's scene is the base scene on the stack once the account scene has gone (SaloonScene.cs:347), and its
+		// wildcat carries the tag its tap is told by (SaloonScene.cs:946).
+		EngineHost.RegisterPrefab("Saloon/SaloonScene", prefab => {
+			BaseScene(prefab);
+			prefab.GetComponent<SaloonScene>().wildcatPrefab.tag = "Wildcat";
+		});
 	}
 
 	static void Level(string name, params string[] rootBehaviours) { Level(name, null, rootBehaviours); }

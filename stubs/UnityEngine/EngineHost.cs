@@ -46,6 +46,11 @@ namespace UnityEngine
 			savedValues[name] = saved;
 		}
 
+		// Values a prefab file saves, set on its blank placeholder when Resources first loads it (its path).
+		public static void RegisterPrefab(string path, Action<GameObject> saved) { savedPrefabs[path] = saved; }
+
+		internal static readonly Dictionary<string, Action<GameObject>> savedPrefabs = new Dictionary<string, Action<GameObject>>();
+
 		// Loads a level now, as Application.LoadLevel does: every object not kept by DontDestroyOnLoad is destroyed.
 		public static void LoadLevel(string name)
 		{
@@ -119,6 +124,7 @@ namespace UnityEngine
 			levels.Clear();
 			LoadedLevels.Clear();
 			savedValues.Clear();
+			savedPrefabs.Clear();
 			pendingLoads.Clear();
 			pendingOps.Clear();
 			QuitRequested = false;

@@ -41,7 +41,11 @@ namespace UnityEngine
 				systemTypeInstance = typeof(GameObject);
 			string key = systemTypeInstance.FullName + ":" + path;
 			if (!loaded.TryGetValue(key, out Object asset))
+			{
 				loaded[key] = asset = Placeholder(path.Substring(path.LastIndexOf('/') + 1), systemTypeInstance);
+				if (asset is GameObject prefab && EngineHost.savedPrefabs.TryGetValue(path, out Action<GameObject> saved))
+					saved(prefab);
+			}
 			return asset;
 		}
 
