@@ -1,8 +1,9 @@
 // Stand-in for UnityEngine.Resources: the game's resources are not here, so Load gives blank placeholders: a prefab
 // (a GameObject asset named after the path's last part, carrying the game's MonoBehaviour of that exact name where
-// the game has one, and the screen's view, <name>ViewController or a view <name>Controller, where there is one; their references to parts and
-// art filled with blank ones, see Fill), or a blank asset of the asked type (texture, sound, material ...), or of the
-// type of the placeholder file at that path (ArtType) where none is asked. The same path gives the same asset.
+// the game has one, and the screen's view, <name>ViewController or a view <name>Controller, where there is one;
+// their references to parts and art filled with blank ones, see Fill), or a blank asset of the asked type (texture,
+// sound, material ...), or of the type of the placeholder file at that path (ArtType) where none is asked. The same
+// path gives the same asset.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -70,9 +71,10 @@ namespace UnityEngine
 		}
 
 		// Fills the fields a saved prefab or scene sets (public or [SerializeField]) that are empty: a string with "", and
-		// one that names an engine object with a blank one: a component the object carries itself, else a component (with its view) or GameObject on
-		// a child object named after the field, else an asset of the field's type; arrays and lists of them are empty.
-		// The children's scripts are filled in turn, two levels down; the parts below those are made blank, unfilled.
+		// one that names an engine object with a blank one: a component the object carries itself, else a component
+		// (with its view) or GameObject on a child object named after the field, else an asset of the field's type;
+		// arrays and lists of them are empty. The children's scripts are filled in turn, two levels down; the parts below
+		// those are made blank, unfilled.
 		internal static void Fill(Component script) { Fill(script, 2); }
 
 		static void Fill(Component script, int depth)
