@@ -1,6 +1,6 @@
 // Game-server stand-in: the game content the answers come from, read at start from content.json beside the program:
 // the store items (the slugs of the client's catalogue, StreamingAssets/StoreItems), the guns with their duel
-// statistics, the gun a new player starts with, and the wampum products.
+// statistics, the gun a new player starts with, the wampum products, and the opponents the server plays.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,7 +9,7 @@ using System.Text.Json.Serialization;
 
 namespace GameServerStandIn
 {
-	sealed class Content
+	sealed partial class Content
 	{
 #pragma warning disable CS0649 // The file fills the fields in.
 		// One item of the store, as TItem tells it the client; a secondary item is a duel item (ListGun's Secondary_items).
@@ -22,10 +22,20 @@ namespace GameServerStandIn
 			public double Apply_interval;
 		}
 
+		// A player the server plays itself: in the player lists, in quick fights and challenges, and as a mission's boss.
+		public sealed class Opponent
+		{
+			public long Id;
+			public string Name, Gun;
+			public int Level, Hp, Money;
+			public bool Is_female, Boss;
+		}
+
 		public string StartingGun;
 		public List<Item> Items = new List<Item>();
 		public List<Gun> Guns = new List<Gun>();
 		public List<TWampum> Wampums = new List<TWampum>();
+		public List<Opponent> Opponents = new List<Opponent>();
 #pragma warning restore CS0649
 
 		static readonly JsonSerializerOptions FileFormat = new JsonSerializerOptions {

@@ -13,7 +13,7 @@ using Thrift.Protocol;
 
 namespace GameServerStandIn
 {
-	sealed class MessageHandlers
+	sealed partial class MessageHandlers
 	{
 		readonly GameServer server;
 		readonly Accounts accounts;
@@ -59,7 +59,21 @@ namespace GameServerStandIn
 			OnPlayer<ListDurationItemsMessage>((c, m) => new ListDurationItemsResponseMessage {
 				Duration_items = new List<ExpiredItem>(), Duration_guns = new List<Gun>(), Duration_items_version = m.Duration_items_version
 			});
+			Duels();
+			Missions();
+			City();
+			Social();
 		}
+
+		// The handlers of each part of the game, in MessageHandlers.<part>.cs.
+		partial void Duels();
+		partial void Missions();
+		partial void City();
+		partial void Social();
+
+		// A duel's end, for what the other parts keep of it: the mission progress in the result, and the journal.
+		partial void MissionsAfterDuel(PlayerRecord me, PlayerRecord opponent, bool won, DuelResult2Message result);
+		partial void JournalAfterDuel(PlayerRecord me, PlayerRecord opponent, bool won);
 
 		void On<T>(Func<Connection, T, TBase> handler) where T : TBase
 		{

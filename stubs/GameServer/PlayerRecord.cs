@@ -8,7 +8,7 @@ using System.Text.Json.Serialization;
 
 namespace GameServerStandIn
 {
-	sealed class PlayerRecord
+	sealed partial class PlayerRecord
 	{
 		public readonly TPlayer Player;
 		// A name of TutorialUtils.TUTORIAL_FIXED_STEPS, as SetHNUTutorialFixedStep sends it; a new player starts the tutorial.
