@@ -125,6 +125,8 @@ public class AvatarAssetManager : HNBaseBehaviour
 			}
 		}
 		avatar.name = avatarType;
+		// As the base prefabs are tagged: a tap's ray tells an avatar by it (SaloonScene.OnTap), and a level's unload keeps it.
+		avatar.tag = GameUtils.AVATAR_TAG;
 		avatarObjectsInUse.Add(avatar);
 
 		if (avatar.animation == null)
@@ -163,10 +165,10 @@ public class AvatarAssetManager : HNBaseBehaviour
 	}
 
 	// The registered mesh of that name, registered now if it is not yet: the dressing asks for a mesh by the name its
-	// element gives, and uses it as it is.
+	// element gives, and uses it as it is. A name without a category (AvatarMesh) is no avatar mesh's renderer: none.
 	public AvatarMesh FetchAvatarMesh(string meshName)
 	{
-		return RegisterMesh(meshName, true);
+		return meshName.Contains("_") ? RegisterMesh(meshName, true) : null;
 	}
 
 	public AvatarElement RegisterElement(string elementName)

@@ -1,9 +1,9 @@
 /*
  * The scene stack: AppController adds it to its own object (kept across level loads) and it
  * keeps the open HNScenes in sceneList, the last one on top (currentScene, with prevScene under
- * it). Nothing is drawn, so a transition takes one frame, and the scenes hear of it in order:
- * the scene leaving the top gets SceneWillDisappear, the one coming to the top SceneWillAppear
- * and the stack changes; on the next frame (a new scene has had its Start) the leaving scene gets
+ * it). Nothing is drawn, so a transition takes one frame (a push without transition none), and the
+ * scenes hear of it in order: the scene leaving the top gets SceneWillDisappear, the one coming to
+ * the top SceneWillAppear and the stack changes; then the leaving scene gets
  * SceneDidDisappear and the coming one SceneDidAppear (HNScene turns Enable off and on in these,
  * so only the top scene is enabled). A popped scene gets SceneWillClose first of all, and
  * SceneDidClose, then SceneClosed (OnClose for a 3D scene), after its SceneDidDisappear. Levels
@@ -151,7 +151,7 @@ public class HNSceneManager : MonoBehaviour
 		List<HNScene> scenes = new List<HNScene>(sceneList);
 		scenes.Remove(scene);
 		scenes.Add(scene);
-		Change(scenes, null);
+		Change(scenes, null, transition <= SCENE_TRANSITION.IMMEDIATE);
 	}
 
 	public void PopScene(HNScene scene)
@@ -205,7 +205,7 @@ public class HNSceneManager : MonoBehaviour
 
 	// Makes `scenes` the stack, telling the scene that leaves the top, the one that comes to it
 	// and the popped scene `closing` (if any), in the order given at the top of this file.
-	void Change(List<HNScene> scenes, HNScene closing)
+	void Change(List<HNScene> scenes, HNScene closing, bool immediate = false)
 	{
 		Prune();
 		scenes.RemoveAll(s => !s);
@@ -230,13 +230,25 @@ public class HNSceneManager : MonoBehaviour
 			to.SceneWillAppear();
 		}
 		sceneList = scenes;
-		StartCoroutine(Changed(from, to, closing));
+		if (immediate)
+		{
+			Changed(from, to, closing);
+		}
+		else
+		{
+			StartCoroutine(ChangedLater(from, to, closing));
+		}
 	}
 
-	// The second half of a transition, on the next frame: a new scene has had its Start by then.
-	IEnumerator Changed(HNScene from, HNScene to, HNScene closing)
+	IEnumerator ChangedLater(HNScene from, HNScene to, HNScene closing)
 	{
 		yield return null;
+		Changed(from, to, closing);
+	}
+
+	// The second half of a transition: at once for a push without transition, else on the next frame.
+	void Changed(HNScene from, HNScene to, HNScene closing)
+	{
 		if (from)
 		{
 			from.SceneDidDisappear();

@@ -232,7 +232,9 @@ public sealed class Play
 		if (go == null)
 			return;
 		bool ui = IsUI(go.transform);
-		bool live = go.collider == null || go.collider.enabled;
+		// Looked at without making a blank part hold one.
+		Collider collider = (Collider)go.GetComponents(typeof(Collider)).FirstOrDefault();
+		bool live = collider == null || collider.enabled;
 		Vector2 pos = ScreenPoint(go);
 		touched = go;
 		Point();
@@ -264,7 +266,7 @@ public sealed class Play
 	// A UI object: NGUI's, or in a view or an NGUI scene.
 	static bool IsUI(Transform t)
 	{
-		return t != null && (UITypes.Any(type => t.GetComponent(type) != null) || IsUI(t.parent));
+		return t != null && (UITypes.Any(type => t.gameObject.GetComponents(type).Length > 0) || IsUI(t.parent));
 	}
 
 	// Calls OnGUI on the enabled behaviours, as the engine's GUI pass does, with the player's finger on the button of

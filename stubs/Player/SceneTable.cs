@@ -39,6 +39,8 @@ public static class SceneTable
 			BaseScene(prefab);
 			prefab.GetComponent<SaloonScene>().wildcatPrefab.tag = "Wildcat";
 		});
+		// The practice stand holds its target, whose collider a tap hits (SaloonScene.cs:940 tells it by its parent).
+		EngineHost.RegisterPrefab("Saloon/Practice", prefab => prefab.transform.Find("Target").gameObject.AddComponent<BoxCollider>());
 	}
 
 	static void Level(string name, params string[] rootBehaviours) { Level(name, null, rootBehaviours); }

@@ -101,6 +101,8 @@ namespace UnityEngine
 
 		internal Component Own(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
 
+		public Component[] GetComponents(Type type) { return components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray(); }
+
 		// On a blank part, a component it lacks: a blank one of the type (the engine's colliders and renderers as boxes
 		// and meshes), filled like a prefab's.
 		Component Blank(Type type)

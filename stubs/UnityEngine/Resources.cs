@@ -71,7 +71,7 @@ namespace UnityEngine
 		}
 
 		// Fills the fields a saved prefab or scene sets (public or [SerializeField]) that are empty: a string with "", and
-		// one that names an engine object with a blank one: a component the object carries itself, else a component
+		// one that names an engine object with a blank one: a component the object or one above it carries, else a component
 		// (with its view) or GameObject on a child object named after the field, else an asset of the field's type;
 		// arrays and lists of them are empty. The children's scripts are filled in turn, two levels down; the parts below
 		// those are made blank, unfilled.
@@ -101,8 +101,8 @@ namespace UnityEngine
 						f.SetValue(script, Array.CreateInstance(ft.GetElementType(), 0));
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && typeof(Object).IsAssignableFrom(ft.GetGenericArguments()[0]))
 						f.SetValue(script, Activator.CreateInstance(ft));
-					else if (typeof(Component).IsAssignableFrom(ft) && script.gameObject.Own(ft) != null)
-						f.SetValue(script, script.gameObject.Own(ft));
+					else if (typeof(Component).IsAssignableFrom(ft) && Carried(script.transform, ft) != null)
+						f.SetValue(script, Carried(script.transform, ft));
 					else if (ft.IsAbstract || !typeof(Object).IsAssignableFrom(ft))
 						continue;
 					else if (waking.Contains(ft) || SetByCode(f))
@@ -112,6 +112,12 @@ namespace UnityEngine
 					else
 						f.SetValue(script, Placeholder(f.Name, ft));
 				}
+		}
+
+		// The component of the type that the object or one above it carries.
+		static Component Carried(Transform t, Type type)
+		{
+			return t == null ? null : t.gameObject.Own(type) ?? Carried(t.parent, type);
 		}
 
 		// A blank child part of the script's object, named, as a GameObject or carrying a component of the type.
