@@ -38,6 +38,11 @@ namespace GameServerStandIn
 			return owner == null ? null : owner.Player;
 		}
 
+		public IEnumerable<PlayerRecord> Players()
+		{
+			return accounts.Where(a => a.Player != null).Select(a => a.Player);
+		}
+
 		public bool NameTaken(string name, PlayerRecord other)
 		{
 			return accounts.Exists(a => a.Player != null && a.Player != other && string.Equals(a.Player.Player.Name, name, StringComparison.OrdinalIgnoreCase));

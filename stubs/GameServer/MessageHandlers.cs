@@ -4,7 +4,7 @@
 // and the wampum products come from the server's content (Content): the item list tells each item's price and what the
 // player owns of it; buying takes the price in money or wampum, as the item asks, and gives the item, or is refused with
 // the code and dialog the client shows; the gun list is the player's guns and duel items. Blocked players are kept per
-// player. The mission list and duration items are still empty.
+// player; a duration item bought lasts its time. The requests of each part of the game are in MessageHandlers.<part>.cs.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -56,9 +56,6 @@ namespace GameServerStandIn
 				return new UnblockPlayerResponseMessage { Code = GENERIC_CODE.SUCCESS, Player_id = m.Player_id };
 			});
 			OnPlayer<RegisterPlayerStateMessage>((c, m) => PlayerState(m.Player_id));
-			OnPlayer<ListDurationItemsMessage>((c, m) => new ListDurationItemsResponseMessage {
-				Duration_items = new List<ExpiredItem>(), Duration_guns = new List<Gun>(), Duration_items_version = m.Duration_items_version
-			});
 			Duels();
 			Missions();
 			City();
@@ -302,6 +299,8 @@ namespace GameServerStandIn
 			Change(() => {
 				player.Wampum -= wampum;
 				player.Money -= money;
+				if (StartDuration(me, item.Slug, m.Qty))
+					return;
 				if (gun != null)
 					me.Guns.Add(item.Slug);
 				else if (item.Consume_type != ITEM_CONSUME_TYPE.IMMEDIATE_CONSUMABLE)

@@ -48,6 +48,11 @@ namespace GameServerStandIn
 			return connections.Where(c => c.Player != null).Select(c => c.Player).Distinct().ToList();
 		}
 
+		public IEnumerable<Connection> ConnectionsOf(PlayerRecord player)
+		{
+			return connections.Where(c => c.Player == player).ToList();
+		}
+
 		public void Closed(Connection connection)
 		{
 			connections.Remove(connection);
