@@ -45,7 +45,6 @@ namespace GameServerStandIn
 				c.Player.Shitlist.Remove(m.Player_id);
 				return new ShitlistRemovePlayerResponseMessage { Code = GENERIC_CODE.SUCCESS, Player_id = m.Player_id };
 			});
-			OnPlayer<GetMissionInfoListMessage>((c, m) => new GetMissionInfoListResponseMessage { Mission_info_list = new List<TMissionInfo>() });
 			OnPlayer<ListItemMessage>((c, m) => new ListItemResponseMessage { Items = content.Items.Select(i => StoreItem(c.Player, i)).ToList() });
 			OnPlayer<ListGunMessage>((c, m) => Guns(c.Player));
 			OnPlayer<ItemTransactionMessage>(Buy);
