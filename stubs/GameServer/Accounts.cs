@@ -17,6 +17,9 @@ namespace GameServerStandIn
 		readonly Dictionary<string, Session> sessions = new Dictionary<string, Session>();
 		long lastPlayerId;
 
+		// The players the server plays itself (MessageHandlers.Duels): found by id, never saved.
+		public readonly List<PlayerRecord> Played = new List<PlayerRecord>();
+
 		// Raised on every change of a player, so the client's player lists know what is newer.
 		public long Version { get; private set; }
 
@@ -35,7 +38,7 @@ namespace GameServerStandIn
 		public PlayerRecord FindPlayer(long id, int hnId)
 		{
 			Account owner = accounts.Find(a => a.Player != null && (a.Player.Player.Id == id || a.Player.Player.Hn_id == hnId));
-			return owner == null ? null : owner.Player;
+			return owner != null ? owner.Player : Played.Find(p => p.Player.Id == id || p.Player.Hn_id == hnId);
 		}
 
 		public IEnumerable<PlayerRecord> Players()

@@ -1,5 +1,5 @@
 // Game-server stand-in: the game socket on 127.0.0.1. Each client gets a Connection on its own thread; a player is
-// online while a connection of it is signed in.
+// online while a connection of it is signed in, and the players the server plays always are.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -45,7 +45,7 @@ namespace GameServerStandIn
 
 		public List<PlayerRecord> OnlinePlayers()
 		{
-			return connections.Where(c => c.Player != null).Select(c => c.Player).Distinct().ToList();
+			return connections.Where(c => c.Player != null).Select(c => c.Player).Concat(server.Accounts.Played).Distinct().ToList();
 		}
 
 		public IEnumerable<Connection> ConnectionsOf(PlayerRecord player)
