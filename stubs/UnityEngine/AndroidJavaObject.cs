@@ -15,7 +15,7 @@ namespace UnityEngine
 		public AndroidJavaObject(string className, params object[] args)
 		{
 			if (!string.IsNullOrEmpty(className))
-				standIn = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className)).FirstOrDefault(t => t != null);
+				standIn = EngineHost.Assemblies().Select(a => a.GetType(className)).FirstOrDefault(t => t != null);
 		}
 
 		public void Call(string methodName, params object[] args) { }

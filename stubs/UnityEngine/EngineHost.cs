@@ -6,11 +6,19 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Loader;
 
 namespace UnityEngine
 {
 	public static class EngineHost
 	{
+		// The assemblies loaded beside the engine: a test may run several games, each in its own load context.
+		internal static IEnumerable<Assembly> Assemblies()
+		{
+			AssemblyLoadContext world = AssemblyLoadContext.GetLoadContext(typeof(EngineHost).Assembly);
+			return AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic && AssemblyLoadContext.GetLoadContext(a) == world);
+		}
+
 		internal sealed class Invocation
 		{
 			public MonoBehaviour target;

@@ -156,7 +156,7 @@ namespace UnityEngine
 			{
 				setByCode = new HashSet<FieldInfo>();
 				Dictionary<short, OpCode> codes = typeof(OpCodes).GetFields().Select(o => (OpCode)o.GetValue(null)).ToDictionary(o => o.Value);
-				foreach (Type t in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic && a.GetReferencedAssemblies().Any(n => n.Name == "UnityEngine")).SelectMany(Types))
+				foreach (Type t in EngineHost.Assemblies().Where(a => a.GetReferencedAssemblies().Any(n => n.Name == "UnityEngine")).SelectMany(Types))
 					foreach (MethodBase m in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
 						byte[] il = m.GetMethodBody()?.GetILAsByteArray();
@@ -213,7 +213,7 @@ namespace UnityEngine
 			if (scripts == null)
 			{
 				scripts = new Dictionary<string, Type>();
-				foreach (Type t in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(Types))
+				foreach (Type t in EngineHost.Assemblies().SelectMany(Types))
 					if (typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition && (t.Namespace == null || !scripts.ContainsKey(t.Name)))
 						scripts[t.Name] = t;
 			}

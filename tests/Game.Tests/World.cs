@@ -1,0 +1,85 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.Loader;
+using GameServerStandIn;
+using Xunit;
+
+// A game as ./start.sh starts it, in this process: the server stand-in on the data folder, and the game with the
+// engine and player stand-ins loaded anew in a load context of their own (so the game's statics start empty, as at
+// a launch), playing its play through the Player's own runner. The same folder again is a player starting again.
+sealed class World : IDisposable
+{
+	// What a new player plays to the lobby (README, Play).
+	public static readonly string[] NewPlayer = { "until ProceedSSO", "wait 5", "tap LoginLater", "until loading level SaloonScene" };
+
+	// The game keeps the socket address it was given, so every game of the run finds its server on the same port.
+	static readonly int SocketPort = FreePort();
+
+	sealed class Context : AssemblyLoadContext
+	{
+		static readonly string[] Own = { "Player", "UnityEngine", "Game", "LitJSON", "DotNetZip" };
+
+		public Context() : base(true) { }
+
+		protected override Assembly Load(AssemblyName name)
+		{
+			return Own.Contains(name.Name) ? LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll")) : null;
+		}
+	}
+
+	public readonly string Folder;
+	public readonly GameServer Server;
+	readonly Context context = new Context();
+	readonly Assembly player;
+	readonly dynamic play;
+
+	public World(string folder = null, params string[] lines)
+	{
+		Folder = folder ?? Directory.CreateTempSubdirectory().FullName;
+		Environment.SetEnvironmentVariable("UNITY_STANDIN_DATA", Folder);
+		Server = GameServer.Start(GameServer.DefaultHttpPort, SocketPort, Folder);
+		player = context.LoadFromAssemblyName(new AssemblyName("Player"));
+		player.GetType("SceneTable").GetMethod("Register").Invoke(null, null);
+		play = Activator.CreateInstance(player.GetType("Play"), 3600);
+		play.Start("LoadingScene");
+		Play(lines);
+	}
+
+	public void Play(params string[] lines)
+	{
+		foreach (string line in lines)
+			Assert.True((bool)play.Do(line), line);
+	}
+
+	// The screen as the play's `screen` logs it: levels, scenes, buttons, labels.
+	public string Screen { get { return string.Join("\n", (string[])play.Look()); } }
+
+	// A static property or field of the game, e.g. Static("UserContext", "instance").
+	public dynamic Static(string type, string member)
+	{
+		Type t = context.Assemblies.Select(a => a.GetType(type)).First(found => found != null);
+		PropertyInfo property = t.GetProperty(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
+		return property != null ? property.GetValue(null) : t.GetField(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+	}
+
+	public void Dispose()
+	{
+		Type host = context.Assemblies.Select(a => a.GetType("UnityEngine.EngineHost")).First(t => t != null);
+		host.GetMethod("Reset").Invoke(null, null);
+		Server.Dispose();
+		context.Unload();
+	}
+
+	static int FreePort()
+	{
+		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		return port;
+	}
+}
