@@ -49,6 +49,22 @@ sealed class World : IDisposable
 		Play(lines);
 	}
 
+	// A player past the tutorial in the saloon: a new player's first game, its record then given the tutorial's end
+	// (and what the test changes), and a second game, in which the player signs in to the saloon.
+	public static World Veteran(Action<PlayerRecord> change = null)
+	{
+		string folder;
+		using (World first = new World(null, NewPlayer))
+		{
+			folder = first.Folder;
+			PlayerRecord me = first.Server.Accounts.Players().Single();
+			me.TutorialStep = "END";
+			if (change != null)
+				change(me);
+		}
+		return new World(folder, "until loading level SaloonScene", "wait 30");
+	}
+
 	public void Play(params string[] lines)
 	{
 		foreach (string line in lines)
