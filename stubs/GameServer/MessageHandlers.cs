@@ -32,7 +32,7 @@ namespace GameServerStandIn
 			On<SSOSignUpMessage>(SignUp);
 			On<ReplaceSSOAccountMessage>((c, m) => ReplaceAccount(m));
 			OnPlayer<SSOChangeNameMessage>(ChangeName);
-			OnPlayer<SetPlayerStateMessage>((c, m) => Change(() => c.Player.Player.State = (PLAYER_STATE)m.State));
+			OnPlayer<SetPlayerStateMessage>((c, m) => Change(() => c.Player.Player.State = Presence[m.State]));
 			OnPlayer<ConnectionLostMessage>((c, m) => Change(() => c.Player.Player.State = PLAYER_STATE.OFFLINE));
 			OnPlayer<ChangeDressingMessage>((c, m) => Change(() => c.Player.Player.Dressing = m.Dressing));
 			OnPlayer<SetHNUTutorialFixedStepMessage>((c, m) => Change(() => c.Player.TutorialStep = m.Hnu_tutorial_fixed_step));
@@ -70,6 +70,9 @@ namespace GameServerStandIn
 		// A duel's end, for what the other parts keep of it: the mission progress in the result, and the journal.
 		partial void MissionsAfterDuel(PlayerRecord me, PlayerRecord opponent, bool won, DuelResult2Message result);
 		partial void JournalAfterDuel(PlayerRecord me, PlayerRecord opponent, bool won);
+
+		// The presence the client tells (PRESENCE_STATE: none, free, away, in battle, expired) as the lists tell a player's state.
+		static readonly PLAYER_STATE[] Presence = { PLAYER_STATE.NONE, PLAYER_STATE.FREE, PLAYER_STATE.AWAY, PLAYER_STATE.IN_DUEL, PLAYER_STATE.OFFLINE };
 
 		void On<T>(Func<Connection, T, TBase> handler) where T : TBase
 		{
