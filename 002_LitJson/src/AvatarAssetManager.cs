@@ -121,7 +121,9 @@ public class AvatarAssetManager : HNBaseBehaviour
 			{
 				GameObject bone = new GameObject(bodyPart);
 				bone.transform.parent = avatar.transform;
-				new GameObject(bodyPart + "_collider", typeof(BoxCollider)).transform.parent = bone.transform;
+				// Tagged as the base prefabs' colliders are: a shot tells a body part by it (PlayerController.cs:826).
+				GameObject part = new GameObject(bodyPart + "_collider", typeof(BoxCollider)) { tag = GameUtils.AVATAR_COLLIDER_TAG };
+				part.transform.parent = bone.transform;
 			}
 		}
 		avatar.name = avatarType;

@@ -1,7 +1,8 @@
 /*
  * The scene stack: AppController adds it to its own object (kept across level loads) and it
  * keeps the open HNScenes in sceneList, the last one on top (currentScene, with prevScene under
- * it). Nothing is drawn, so a transition takes one frame (a push without transition none), and the
+ * it). Nothing is drawn, so a transition takes one frame (a base scene's push without transition, from its
+ * Awake as its level loads, none), and the
  * scenes hear of it in order: the scene leaving the top gets SceneWillDisappear, the one coming to
  * the top SceneWillAppear and the stack changes; then the leaving scene gets
  * SceneDidDisappear and the coming one SceneDidAppear (HNScene turns Enable off and on in these,
@@ -151,7 +152,7 @@ public class HNSceneManager : MonoBehaviour
 		List<HNScene> scenes = new List<HNScene>(sceneList);
 		scenes.Remove(scene);
 		scenes.Add(scene);
-		Change(scenes, null, transition <= SCENE_TRANSITION.IMMEDIATE);
+		Change(scenes, null, scene.isBaseScene && transition <= SCENE_TRANSITION.IMMEDIATE);
 	}
 
 	public void PopScene(HNScene scene)
@@ -246,7 +247,8 @@ public class HNSceneManager : MonoBehaviour
 		Changed(from, to, closing);
 	}
 
-	// The second half of a transition: at once for a push without transition, else on the next frame.
+	// The second half of a transition: at once for a base scene's push without transition, else on the next frame
+	// (a new scene has had its Start by then).
 	void Changed(HNScene from, HNScene to, HNScene closing)
 	{
 		if (from)

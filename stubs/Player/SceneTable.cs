@@ -16,8 +16,9 @@ public static class SceneTable
 		Level("SignUpScene", "SignUp3DScene");
 		// The saloon's main camera with its controller: SaloonScene.Start (SaloonScene.cs:230) uses SaloonCameraController.instance.
 		Level("SaloonScene", SaloonCamera, "SaloonSceneManager");
-		Level("WildcatScene", "WildcatScene");
-		Level("ChallengeScene", "ChallengeScene");
+		// Base scenes: a challenge is taken only while the scene is enabled (WildcatScene.cs:244), which its place on the stack gives.
+		Level("WildcatScene", BaseScene, "WildcatScene");
+		Level("ChallengeScene", ChallengeButtons, "ChallengeScene");
 		Level("HolsterScene", "HolsterScene");
 		Level("DuelScene", "DuelManager");
 		Level("DuelSceneHK", "DuelManager");
@@ -39,8 +40,60 @@ public static class SceneTable
 			BaseScene(prefab);
 			prefab.GetComponent<SaloonScene>().wildcatPrefab.tag = "Wildcat";
 		});
+		// The saloon's sounds hold the store's music, one tune of which it plays (SaloonAudioController.cs:53).
+		EngineHost.RegisterPrefab("Saloon/SaloonAudioController", prefab => prefab.GetComponent<SaloonAudioController>().storeBgm = new[] { prefab.AddComponent<AudioSource>() });
+		// The defeat comic holds four panels, each shown by its camera's render texture (ComicScript.cs:16, 72).
+		EngineHost.RegisterPrefab("DeathComic", prefab => {
+			ComicScript comic = prefab.GetComponent<ComicScript>();
+			for (int i = 0; i < 4; i++)
+			{
+				new GameObject("Panel" + i, typeof(MeshRenderer)).transform.parent = comic.ComicPanels.transform;
+				Camera camera = new GameObject("Camera" + i).AddComponent<Camera>();
+				camera.transform.parent = prefab.transform;
+				camera.targetTexture = new RenderTexture(512, 256, 24);
+				comic.RenderCameras.Add(camera);
+			}
+		});
+		// The winning shot's bullet hole plays its clip, whose length it waits (WinBulletScript.cs:30).
+		foreach (string bullet in new[] { "Duel/WinBulletPrefab", "Duel/WinBulletPrefab_Shotgun", "Duel/WinBulletPrefab_Uzi" })
+			EngineHost.RegisterPrefab(bullet, prefab => prefab.GetComponent<WinBulletScript>().hole.animation.clip = new AnimationClip());
+		// The result screens' buttons are named after their handlers (DuelResult.cs:831-1054, called On<name> by
+		// HNNGUIScene.HandleUIEventWithObject); the win screen has two dividing lines with the points above and below
+		// them (DuelResultViewController.cs:51, 158).
+		foreach (string result in new[] { "Win", "Lost", "Draw" })
+			EngineHost.RegisterPrefab("NGUI/DuelResult/DuelResult" + result + "_Prefab", prefab => {
+				DuelResultViewController view = prefab.GetComponent<DuelResult>().GetComponentInChildren<DuelResultViewController>();
+				view.collectRewardBtn.name = "CollectRewardBtn";
+				view.returnSaloonBtn.name = "ReturnBtn";
+				view.stealGoldBtn.name = "StealGoldBtn";
+				view.sendTelegramBtn.name = "SendTelegramBtn";
+				view.shitlist.name = "Shitlist";
+				view.devideLines = Parts(prefab, "devideLine");
+				view.devideLineUpRefPoints = Parts(prefab, "devideLineUp");
+				view.devideLineDownRefPoints = Parts(prefab, "devideLineDown");
+			});
 		// The practice stand holds its target, whose collider a tap hits (SaloonScene.cs:940 tells it by its parent).
 		EngineHost.RegisterPrefab("Saloon/Practice", prefab => prefab.transform.Find("Target").gameObject.AddComponent<BoxCollider>());
+		// The social scenes' prefabs carry their views, which are not named "<prefab>ViewController": each scene takes its view
+		// as its own (HNNGUIScene.Awake; AddFriendScene.cs:32, ShitlistScene.cs:47, OpponentShitlistScene.cs:16).
+		foreach (string[] view in new[] { new[] { "NGUI/Social/AddFriendScene", "AddFriendViewController" },
+			new[] { "NGUI/Social/ShitlistScene", "ShitlistViewController" },
+			new[] { "NGUI/OpponentShitlist/OpponentShitlistScene", "OpponentShitlistViewController" } })
+			EngineHost.RegisterPrefab(view[0], prefab => prefab.GetComponent(typeof(AppController).Assembly.GetType(view[1], true)));
+		// The top HUD's buttons hold their colliders, named as MyDetailTab's handlers tell them ("On" + name, MyDetailTab.cs:111,
+		// 129, 170): the profile's part of the bar, the wampum and the energy button; the store button's badge holds its label,
+		// which Refresh shows and hides by its parent (MyDetailTabViewController.cs:97-99).
+		EngineHost.RegisterPrefab("NGUI/MyDetailTab", prefab => {
+			MyDetailTabViewController view = prefab.GetComponent<MyDetailTabViewController>();
+			view.storeBadgeLabel.transform.parent = new GameObject("StoreBadge").transform;
+			view.storeBadgeLabel.transform.parent.parent = view.storeButton.transform;
+			GameObject personal = new GameObject("PersonalDetail");
+			personal.transform.parent = view.transform;
+			view.getMoreWampumButton.name = "GetMoreWampum";
+			view.energyButton.name = "Energy";
+			foreach (GameObject button in new[] { personal, view.getMoreWampumButton.gameObject, view.energyButton.gameObject })
+				button.AddComponent<BoxCollider>();
+		});
 	}
 
 	static void Level(string name, params string[] rootBehaviours) { Level(name, null, rootBehaviours); }
@@ -52,6 +105,35 @@ public static class SceneTable
 	}
 
 	static void BaseScene(GameObject root) { root.GetComponent<HNScene>().isBaseScene = true; }
+
+	// The challenge screen is the level's UI root, to which its fight button reports (FightButton.cs:37 sends GoToFight to
+	// uiRoot); its buttons and candidates carry the names and colliders its clicks are told by (ChallengeScene.cs:138, 186).
+	static void ChallengeButtons(GameObject root)
+	{
+		BaseScene(root);
+		root.AddComponent<UIRoot>();
+		ChallengeScene scene = root.GetComponent<ChallengeScene>();
+		scene.fightButton.uiRoot = root;
+		Button(scene.fightButton, "Button - Fight");
+		Button(scene.runButton, "Button - Run");
+		Button(scene.openWeaponSelector, "Button - OpenWeaponSelector");
+		Button(scene.openItemSelector, "Button - OpenItemSelector");
+		scene.candidateSelector.candidatePrefab.AddComponent<BoxCollider>();
+	}
+
+	static void Button(Component button, string name)
+	{
+		button.gameObject.name = name;
+		button.gameObject.AddComponent<BoxCollider>();
+	}
+
+	static Transform[] Parts(GameObject parent, string name)
+	{
+		Transform[] parts = { new GameObject(name + "0").transform, new GameObject(name + "1").transform };
+		foreach (Transform part in parts)
+			part.parent = parent.transform;
+		return parts;
+	}
 
 	static void SaloonCamera(GameObject root)
 	{

@@ -12,7 +12,13 @@ namespace UnityEngine
 
 		public Material sharedMaterial
 		{
-			get { return sharedMaterials.Length > 0 ? sharedMaterials[0] : null; }
+			// A blank renderer holds a material, as a saved one does.
+			get
+			{
+				if (sharedMaterials.Length == 0)
+					sharedMaterials = new[] { new Material(Shader.Find("Diffuse")) };
+				return sharedMaterials[0];
+			}
 			set { sharedMaterials = new[] { value }; }
 		}
 
