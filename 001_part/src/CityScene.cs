@@ -135,6 +135,7 @@ public class CityScene : SaloonBaseScene
 	{
 		instance = this;
 		base.Awake ();
+		SocketsManager.instance.RegisterMessageHandler(this);
 		PrepareToShow ();
 	}	
 	
@@ -143,6 +144,7 @@ public class CityScene : SaloonBaseScene
         base.OnDestroy();
 
 		instance = null;
+		SocketsManager.instance.UnregisterMessageHandler(this);
 
         if (navBar != null)
         {

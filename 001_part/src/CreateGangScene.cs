@@ -54,16 +54,17 @@ public class CreateGangScene : HNNGUIScene
 
 	public void OnGangCreationResponseMessage(GangCreationResponseMessage msg)
 	{
-		if (msg.Result_code == GANG_CREATION_CODE.GANG_CREATION_CODE_SUCCEED)
+		// The game's answer to a gang made or not: the saloon, or the server's text (with its get-more button for wampum).
+		HNMessageHandler.instance.OnGangCreateOrReviveResponse(0, msg.Result_code, msg.Dialog.Desc, OnGetMoreWampum);
+		Enable = true;
+	}
+
+	void OnGetMoreWampum(string buttonIdentifier, string inputText, object context)
+	{
+		if (buttonIdentifier == HNStrings.Get(HNString.GET_MORE))
 		{
-			OnBack();
+			PurchaseScene.Open(true);
 		}
-		else
-		{
-			AlertDialogModule.Alert(msg.Dialog);
-			Enable = true;
-		}
-  
 	}
 
 	public static CreateGangScene Open()

@@ -1099,7 +1099,12 @@ public class DuelResult : HNNGUIScene
 
         TutorialMask.Instance.Hide();
 
-        if (NeedToGoToLevelUpScene())
+        // A duel that gave city rewards shows them first; CityRewardScene's exit goes on as below.
+        if (data != null && data.cachedDuelResultMessage != null && data.cachedDuelResultMessage.Reward_creds + data.cachedDuelResultMessage.Reward_products > 0)
+        {
+            CityRewardScene.Open();
+        }
+        else if (NeedToGoToLevelUpScene())
         {
             if (UserContext.instance == null || UserContext.instance.cachedDuelResultMessage == null)
             {

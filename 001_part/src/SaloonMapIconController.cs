@@ -15,6 +15,7 @@ public class SaloonMapIconController : HNViewController
             break;
         case "gang-hideout":
             GameUtils.MockGangContext();
+            CityScene.Open();
             break;
         default:
             if (DuelContext.instance == null)

@@ -126,8 +126,8 @@ public abstract class BaseSocketGameManager
 	public bool DispatchMessage (object msg)
 	{
 		// Handlers are tried in chain order, and the first that reports handling the message ends
-		// the search.
-		foreach (object handler in SocketsManager.instance.messageHandlerChain) {
+		// the search. A copy: a handler may join or leave the chain (a scene opening, a level unloading) meanwhile.
+		foreach (object handler in SocketsManager.instance.messageHandlerChain.ToArray()) {
 			if (MessageHandler.Dispatch (msg, handler, this))
 				return true;
 		}

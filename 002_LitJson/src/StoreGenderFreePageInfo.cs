@@ -1,7 +1,8 @@
 /*
  * A store page as one gender sees it: the page's categories, from its male or female child
  * element (genderName says which) or, for a page that is the same for both, from the page element
- * itself (genderName empty). The category bar shows only when there is more than one category.
+ * itself (genderName empty). Its categories are named, so the category bar shows them (the bar's first
+ * one is the one selected: StoreCategoriesViewController.LoadDataCo).
  */
 using System.Collections.Generic;
 using System.Xml;
@@ -30,6 +31,6 @@ public class StoreGenderFreePageInfo
 	public string name { get; private set; }
 	public string genderName { get; private set; }
 	public List<StoreCategoryInfo> categories { get; private set; }
-	public bool needCategories { get { return categories.Count > 1; } }
+	public bool needCategories { get { return categories.Count > 0; } }
 	public bool needColors { get { return categories.Exists(category => category.needColors); } }
 }

@@ -26,19 +26,28 @@ public static class SceneTable
 		Level("DuelScene1920s", "DuelManager");
 		Level("DuelSceneBikers", "DuelManager");
 		Level("DuelSceneMerc", "DuelManager");
-		Level("StoreScene", "StoreScene");
+		// The store is a base scene, on the scene stack as StoreScene.Open finds it (StoreScene.cs:1788), and its view
+		// is the level root's StoreViewController (StoreScene.cs:92).
+		Level("StoreScene", Store, "StoreScene", "StoreViewController");
 		Level("PreSaloonScene", "PreSaloonScene");
 		// A base scene: on the scene stack from its Awake (HNScene.Awake), as AccountManageScene.IsTopScene expects.
 		Level("AccountManageScene", BaseScene, "AccountManageScene", "SplashPageController");
 		Level("DebugScene", "DebugGui");
 		Level("InstructionsScene", "InstructionsScene");
-		Level("CityScene", "CityScene");
+		// A base scene, as the saloon's (CityScene.BeginCoroutine blocks HNSceneManager's currentScene); its top bar, a hud, holds
+		// a view (HNNGUIiHud.Enable sets viewController.ShouldResponse), in the level and in its prefab (CityTopBar.Open).
+		Level("CityScene", root => { BaseScene(root); HudView(root.GetComponent<CityScene>().cityTopBar.gameObject); }, "CityScene");
+		EngineHost.RegisterPrefab("NGUI/MyCity/CityTopBar", HudView);
+		// The city's dialogs hold the buttons their OnClick tells by name (TakingBuildings_newController.cs:546).
+		EngineHost.RegisterPrefab("NGUI/MyCity/TakingBuildings_new", prefab => Buttons(prefab, "CloseButton", "InstantButton", "UpgradeButton"));
 
 		// The saloon's scene is the base scene on the stack once the account scene has gone (SaloonScene.cs:347), and its
 		// wildcat carries the tag its tap is told by (SaloonScene.cs:946).
 		EngineHost.RegisterPrefab("Saloon/SaloonScene", prefab => {
 			BaseScene(prefab);
 			prefab.GetComponent<SaloonScene>().wildcatPrefab.tag = "Wildcat";
+			// Its ATM holds "atm", with the collider a tap hits (SaloonScene.cs:959 tells it by name).
+			prefab.GetComponent<SaloonScene>().atmPrefab.transform.Find("atm").gameObject.AddComponent<BoxCollider>();
 		});
 		// The saloon's sounds hold the store's music, one tune of which it plays (SaloonAudioController.cs:53).
 		EngineHost.RegisterPrefab("Saloon/SaloonAudioController", prefab => prefab.GetComponent<SaloonAudioController>().storeBgm = new[] { prefab.AddComponent<AudioSource>() });
@@ -93,6 +102,45 @@ public static class SceneTable
 			view.energyButton.name = "Energy";
 			foreach (GameObject button in new[] { personal, view.getMoreWampumButton.gameObject, view.energyButton.gameObject })
 				button.AddComponent<BoxCollider>();
+			// The store button's collider "Store", whose click reaches MyDetailTab.OnStore (MyDetailTab.cs:145).
+			view.storeButton.transform.Find("Store").gameObject.AddComponent<BoxCollider>();
+		});
+		// A dialog's button holds its collider, by which the dialog hears it (AlertDialogController.InitUIEventListener).
+		EngineHost.RegisterPrefab("NGUI/StandardButtonPrefab", prefab => prefab.AddComponent<BoxCollider>());
+		// The email log-in's text fields, which hand their text to the view (SSOEmailLoginViewController.OnEmailSubmit,
+		// OnPasswordSubmit: the typed text GetEmail and GetPassword give outside the editor).
+		EngineHost.RegisterPrefab("NGUI/SSO/SSOEmailLoginScene", prefab => {
+			SSOEmailLoginViewController view = prefab.GetComponent<SSOEmailLoginViewController>();
+			TextField(view.emailLabel, view.gameObject, "OnEmailSubmit");
+			TextField(view.passwordLabel, view.gameObject, "OnPasswordSubmit");
+		});
+		// The saloon's mission board carries SaloonMissionMap at its root (SaloonMissionMap.cs:24), not the board HUD named
+		// like the prefab; its slots are parts of the saloon that its camera's ray hits, tagged and named by their slot
+		// number (SaloonScene.cs:953, SaloonMissionListMap.OnClickMissionSlot), beside the board's list.
+		EngineHost.RegisterPrefab("NGUI/MissionSystem/SaloonMissionBoard", prefab => {
+			Object.DestroyImmediate(prefab.GetComponent<SaloonMissionBoardController>());
+			Object.DestroyImmediate(prefab.GetComponent<SaloonMissionBoard>());
+			GameObject[] slots = prefab.GetComponent<SaloonMissionMap>().missionlistMap.GetComponent<SaloonMissionListMapController>().missionSlotGo;
+			for (int i = 0; i < slots.Length; i++) {
+				slots[i].name = "MissionSlot" + (i + 1);
+				slots[i].tag = "SaloonMission";
+				slots[i].AddComponent<BoxCollider>();
+				slots[i].transform.SetParent(prefab.transform, false);
+			}
+		});
+		// A mission slot's dialog carries MissionDialogController (SaloonMissionListMap.cs:171); its buttons are the parts
+		// it shows and hides, with their colliders, named as its OnClick tells them (MissionDialogController.cs:96-108).
+		EngineHost.RegisterPrefab("NGUI/MissionSystem/MissionDialogPrefab_new", prefab => {
+			MissionDialogController dialog = prefab.GetComponent<MissionDialogController>();
+			Button(dialog.fightButtonGo, "ChallengeButton");
+			Button(dialog.autocompleteGO1, "AutoCompleteStep1-Button");
+			Button(dialog.autocompleteGO2, "AutoCompleteStep2-Button");
+			Button(prefab.transform.Find("CloseButton").gameObject, "CloseButton");
+		});
+		// The mission results' buttons with their colliders, which its view listens to (MissionSceneViewController.cs:62-63).
+		EngineHost.RegisterPrefab("NGUI/MissionSystem/MissionScene", prefab => {
+			prefab.transform.Find("Panel/Anchor-Bottom/CollectRewardBtn").gameObject.AddComponent<BoxCollider>();
+			prefab.transform.Find("Panel/Anchor-Bottom/ContinueBtn").gameObject.AddComponent<BoxCollider>();
 		});
 	}
 
@@ -121,11 +169,7 @@ public static class SceneTable
 		scene.candidateSelector.candidatePrefab.AddComponent<BoxCollider>();
 	}
 
-	static void Button(Component button, string name)
-	{
-		button.gameObject.name = name;
-		button.gameObject.AddComponent<BoxCollider>();
-	}
+	static void Button(Component button, string name) { Button(button.gameObject, name); }
 
 	static Transform[] Parts(GameObject parent, string name)
 	{
@@ -133,6 +177,73 @@ public static class SceneTable
 		foreach (Transform part in parts)
 			part.parent = parent.transform;
 		return parts;
+	}
+
+	// The store's index page: each page's button is named Index_<page> (StoreScene.cs:525 takes the page from it), holds
+	// its lock "Lock" (StoreScene.cs:569 takes the page from the lock's parent) and its badge, in which the badge label
+	// sits (StoreViewController.cs:245 hides the badge).
+	static void Store(GameObject root)
+	{
+		BaseScene(root);
+		StoreViewController view = root.GetComponent<StoreViewController>();
+		IndexButton(view.gunShopIndexButton, "gun-shop", view.gunShopIndexBadgesLabel, view.gunShopIndexLock);
+		IndexButton(view.generalStoreIndexButton, "general-store", view.generalStoreIndexBadgesLabel, null);
+		IndexButton(view.westernWearIndexButton, "western-wear", view.westernWearIndexBadgesLabel, null);
+		IndexButton(view.barberShopIndexButton, "barber-shop", view.barberShopIndexBadgesLabel, null);
+		IndexButton(view.indianTradingIndexButton, "indian-trading-post", view.indianTradingIndexBadgesLabel, view.indianTradingIndexLock);
+		IndexButton(view.wampumIndexButton, "wampum", null, null);
+		IndexButton(view.expressionIndexButton, "expression", null, view.expressionIndexLock);
+		// The scene and its view share the one item popup (StoreScene.OnBuyBtn acts on what the view's popup shows),
+		// whose buttons' names are the scene's handlers' (StoreScene.cs:538, OnBuyBtn, OnUseBtn, OnCloseBtn, OnBackBtn)
+		// and whose price label has its font (StorePopupController.cs:415 measures with it).
+		StorePopupController popup = root.GetComponent<StoreScene>().popupController;
+		view.popupController = popup;
+		Button(popup.buyButton.gameObject, "BuyBtn");
+		Button(popup.useButton.gameObject, "UseBtn");
+		Button(popup.closeButton.gameObject, "CloseBtn");
+		Button(view.backBtn, "BackBtn");
+		popup.priceLabel.font = popup.priceLabel.gameObject.AddComponent<UIFont>();
+	}
+
+	static void Button(GameObject button, string name)
+	{
+		button.name = name;
+		button.AddComponent<BoxCollider>();
+	}
+
+	static void IndexButton(Component button, string page, Component badgeLabel, GameObject lockObject)
+	{
+		Button(button.gameObject, "Index_" + page);
+		if (badgeLabel != null)
+			badgeLabel.transform.parent = button.transform.Find("Badge");
+		if (lockObject != null)
+		{
+			lockObject.name = "Lock";
+			lockObject.transform.parent = button.transform;
+			lockObject.AddComponent<BoxCollider>();
+		}
+	}
+
+	// A text field on its label, submitting to the receiver's function.
+	static void TextField(UILabel label, GameObject receiver, string function)
+	{
+		UIInput input = label.gameObject.AddComponent<UIInput>();
+		input.label = label;
+		input.eventReceiver = receiver;
+		input.functionName = function;
+	}
+
+	static void Buttons(GameObject prefab, params string[] names)
+	{
+		foreach (string name in names)
+			new GameObject(name).AddComponent<BoxCollider>().transform.parent = prefab.transform;
+	}
+
+	static void HudView(GameObject hud)
+	{
+		HNViewController view = new GameObject("View").AddComponent<HNViewController>();
+		view.transform.parent = hud.transform;
+		hud.GetComponent<HNNGUIScene>().viewController = view;
 	}
 
 	static void SaloonCamera(GameObject root)

@@ -237,11 +237,12 @@ namespace UnityEngine
 		{
 			if (destroyed)
 				return;
-			foreach (Transform child in transform.children.ToArray())
-				child.gameObject.DestroyNow();
+			// As Unity does, the object's own OnDestroy comes first, its children still there.
 			foreach (Component c in components.ToArray())
 				if (c != transform)
 					c.DestroyNow();
+			foreach (Transform child in transform.children.ToArray())
+				child.gameObject.DestroyNow();
 			if (transform.parent != null)
 				transform.parent.children.Remove(transform);
 			EngineHost.objects.Remove(this);
