@@ -302,7 +302,7 @@ public class AlertDialogModule
         else if (buttonIdentifier == data.No_btn)
         {
             GenericUrlHandler.HandleUrl(data.No_action, "AlertDialog");
-            slug = data.No_btn;
+            slug = data.No_slug;
         }
         else if (string.IsNullOrEmpty(data.No_btn))
         {

@@ -617,7 +617,8 @@ public class AppController : MonoBehaviour, GameManagerDelegate {
 	 * 
 	 */
 	public void ReloadGame(string identifier, string inputText, object obj) {
-		if(AlertDialogModule.CurrentDialog != null) {
+		// A dialog already popping off (its retry button reconnected) has left the queue.
+		if(AlertDialogModule.CurrentDialog != null && AlertDialogModule.CurrentDialog.state != AlertDialogController.Status.POPING_OFF) {
 			AlertDialogModule.CurrentDialog.PopOff();
 		}
 
@@ -627,7 +628,7 @@ public class AppController : MonoBehaviour, GameManagerDelegate {
 	}
 	
 	public void ReconnectFromAlertDialog(string identifier, string inputText, object obj) {
-		if(socketsManager.IsConnected()) {
+		if(!socketsManager.IsConnected()) {
 			HNDebug.Log("AppController.Reconnect is called.");
 			ReconnectToServer();
 		}

@@ -609,6 +609,7 @@ public class LogSystem
         ht["product_id"] = pid;
 
         TLog log = GenServerLog(PURCHASE_TAG, ht);
+        SendLogToServer(log, false);
     }
     
     //通用route

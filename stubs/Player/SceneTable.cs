@@ -33,7 +33,8 @@ public static class SceneTable
 		// A base scene: on the scene stack from its Awake (HNScene.Awake), as AccountManageScene.IsTopScene expects.
 		Level("AccountManageScene", BaseScene, "AccountManageScene", "SplashPageController");
 		Level("DebugScene", "DebugGui");
-		Level("InstructionsScene", "InstructionsScene");
+		// A base scene: the back key reaches its OnBack as the scene stack's current scene (HardwareInputHandler.cs:24).
+		Level("InstructionsScene", BaseScene, "InstructionsScene");
 		// A base scene, as the saloon's (CityScene.BeginCoroutine blocks HNSceneManager's currentScene); its top bar, a hud, holds
 		// a view (HNNGUIiHud.Enable sets viewController.ShouldResponse), in the level and in its prefab (CityTopBar.Open).
 		Level("CityScene", root => { BaseScene(root); HudView(root.GetComponent<CityScene>().cityTopBar.gameObject); }, "CityScene");
@@ -141,6 +142,16 @@ public static class SceneTable
 		EngineHost.RegisterPrefab("NGUI/MissionSystem/MissionScene", prefab => {
 			prefab.transform.Find("Panel/Anchor-Bottom/CollectRewardBtn").gameObject.AddComponent<BoxCollider>();
 			prefab.transform.Find("Panel/Anchor-Bottom/ContinueBtn").gameObject.AddComponent<BoxCollider>();
+		});
+		// The settings' screens hold their views: MainSettingsScene.SceneDidAppear (MainSettingsScene.cs:121) and
+		// NotiSettingsScene.Start (NotiSettingsScene.cs:26) use them as theirs; a notification's checkbox tells its item
+		// (NotiItemController.OnCheckboxActivate, NotiItemController.cs:25).
+		EngineHost.RegisterPrefab("NGUI/Settings/MainSettings", prefab => prefab.GetComponent<MainSettingsViewController>());
+		EngineHost.RegisterPrefab("NGUI/Settings/NotiSettings", prefab => prefab.GetComponent<NotiSettingsViewController>());
+		EngineHost.RegisterPrefab("NGUI/Settings/Notification/Item", prefab => {
+			UICheckbox checkbox = prefab.GetComponent<NotiItemController>().checkbox;
+			checkbox.eventReceiver = prefab;
+			checkbox.functionName = "OnCheckboxActivate";
 		});
 	}
 

@@ -1,0 +1,114 @@
+using System.Collections;
+using System.Linq;
+using GameServerStandIn;
+using Xunit;
+
+// The game's services: the connection (network lost and found, pause and resume), server dialogs, notifications,
+// help, the debug screen and the background services.
+public class ServicesTests
+{
+	[Fact]
+	public void RetryAfterTheNetworkCameBackSignsInAgainAndAShortPauseResumes()
+	{
+		using (World world = World.Veteran())
+		{
+			world.Play("network off", "until Server unavailable", "wait 15", "network on", "tap Button_Retry now",
+				"until AppController.OnConnected is called.  True", "until loading level SaloonScene", "wait 10");
+			Assert.Equal("SaloonScene", world.Static("AppController", "instance").currentLevel);
+			Assert.True((bool)world.Static("SocketsManager", "instance").IsConnected());
+			world.Play("pause", "wait 30", "resume", "wait 5");
+			Assert.Equal("SaloonScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
+			Assert.True((bool)world.Static("HNPlayerStateManager", "ForceBusy"));
+		}
+	}
+
+	[Fact]
+	public void SettingsKeepTheSoundAndOpenThePushSettingsFromTheServer()
+	{
+		using (World world = World.Veteran())
+		{
+			world.Play("tap male", "wait 30", "tap ChangeSettings", "wait 20", "tap soundEffectsCheckbox", "wait 5",
+				"tap PushNotifications", "wait 30");
+			Assert.Equal(0f, (float)world.Static("UserContext", "instance").soundEffectsSetting);
+			Assert.Equal("NotiSettingsScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
+		}
+	}
+
+	[Fact]
+	public void TheFaqOpensTheHelpPageAndBackReturnsToTheSaloon()
+	{
+		using (World world = World.Veteran())
+		{
+			world.Play("tap male", "wait 30", "tap ChangeSettings", "wait 20", "tap FAQ", "wait 30");
+			Assert.Equal("InstructionsScene", world.Static("AppController", "instance").currentLevel);
+			world.Play("back", "until loading level SaloonScene", "wait 10");
+			Assert.Equal("SaloonScene", world.Static("AppController", "instance").currentLevel);
+		}
+	}
+
+	[Fact]
+	public void APushInTheSaloonShowsItsAlertUntilTapped()
+	{
+		using (World world = World.Veteran())
+		{
+			world.Play("push {\"type\":11,\"title\":\"Robbed\",\"aps\":{\"alert\":\"Black Bart stole $50 from you.\"}}", "wait 15");
+			Assert.True((bool)world.Static("AlertDialogModule", "CurrentAlerting"));
+			world.Play("tap Button_OK", "wait 15");
+			Assert.False((bool)world.Static("AlertDialogModule", "Alerting"));
+			Assert.Equal("SaloonScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
+		}
+	}
+
+	[Fact]
+	public void PresenceGoesAwayInTheBackgroundAndFreeBackInTheSaloon()
+	{
+		using (World world = World.Veteran())
+		{
+			PlayerRecord me = world.Server.Accounts.Players().Single();
+			world.Play("pause", "wait 5");
+			Assert.Equal(PLAYER_STATE.AWAY, me.Player.State);
+			world.Play("resume", "wait 30");
+			Assert.Equal(PLAYER_STATE.AWAY, me.Player.State);
+			world.Play("until SetPlayerState: FREE", "wait 5");
+			Assert.Equal(PLAYER_STATE.FREE, me.Player.State);
+		}
+	}
+
+	// A push's type decides the level and the page it navigates to (NotificationHandler.ExtractNavigationParameters), the
+	// type coming as a number or a string; without a type there is nowhere to go.
+	[Fact]
+	public void PushDataNavigatesByItsType()
+	{
+		APNS_TYPE type;
+		string level, page;
+		NotificationHandler.ExtractNavigationParameters(new Hashtable { { "type", 9.0 } }, out type, out level, out page);
+		Assert.Equal(("StoreScene", "gun-shop"), (level, page));
+		NotificationHandler.ExtractNavigationParameters(new Hashtable { { "type", "11" } }, out type, out level, out page);
+		Assert.Equal((APNS_TYPE.BE_STOLEN_MONEY, "SaloonScene", "journal"), (type, level, page));
+		NotificationHandler.ExtractNavigationParameters(new Hashtable { { "type", 12 } }, out type, out level, out page);
+		Assert.Equal(("SaloonScene", "telegramCompose"), (level, page));
+		NotificationHandler.ExtractNavigationParameters(new Hashtable { { "type", 18 } }, out type, out level, out page);
+		Assert.Equal(("SaloonScene", ""), (level, page));
+		NotificationHandler.ExtractNavigationParameters(new Hashtable(), out type, out level, out page);
+		Assert.Equal((APNS_TYPE.INVALID, null, null), (type, level, page));
+	}
+
+	// A server dialog that need not show now waits while the player is not signed in; the delayed ones come out in their
+	// order once the game pops them up, and the same dialog is queued once.
+	[Fact]
+	public void ServerDialogsWaitUntilTheyArePoppedUp()
+	{
+		TDialog first = new TDialog { Slug = "notice", Title = "News", Desc = "First", Yes_btn = "OK" };
+		AlertDialogModule.Alert(first);
+		AlertDialogModule.Alert(new TDialog { Slug = "notice", Title = "News", Desc = "First", Yes_btn = "OK" });
+		AlertDialogModule.Alert(new TDialog { Slug = "notice", Title = "News", Desc = "Second", Yes_btn = "OK" });
+		Assert.False(AlertDialogModule.Alerting);
+		AlertDialogModule.PopupDelayedDialogs();
+		Assert.True(AlertDialogModule.Alerting);
+		Assert.Equal("First", AlertDialogModule.GetNext().message);
+		AlertDialogModule.RemoveData();
+		Assert.Equal("Second", AlertDialogModule.GetNext().message);
+		AlertDialogModule.RemoveData();
+		Assert.False(AlertDialogModule.Alerting);
+	}
+}
