@@ -8,6 +8,10 @@ public class DuelTests
 	static readonly string[] ToChallenge = { "tap wildcatPrefab(Clone)", "until loading level ChallengeScene", "wait 70" };
 	static readonly string[] ToDuel = { "tap Button - Fight", "until Duel scheduled to start NOW", "wait 10" };
 
+	// Four shots at the opponent's head, until the won duel's result opens the store under it.
+	static readonly string[] HeadShots = { "aim g_Head_collider", "tap g_Head_collider", "wait 30", "tap g_Head_collider", "wait 30",
+		"tap g_Head_collider", "wait 30", "tap g_Head_collider", "until StoreScene.Open" };
+
 	[Fact]
 	public void QuickFightFindsAnOpponentTheServerPlaysAndOpensTheChallengeScreen()
 	{
@@ -58,8 +62,7 @@ public class DuelTests
 		{
 			world.Play(ToChallenge);
 			world.Play(ToDuel);
-			world.Play("aim g_Head_collider", "tap g_Head_collider", "wait 30", "tap g_Head_collider", "wait 30",
-				"tap g_Head_collider", "wait 30", "tap g_Head_collider", "until StoreScene.Open");
+			world.Play(HeadShots);
 			dynamic result = world.Static("DuelContext", "instance").cachedDuelResultMessage;
 			Assert.Equal(1L, (long)result.Winner.Id);
 			Assert.True(world.Server.Accounts.Players().Single().Player.Money > 0);
@@ -73,8 +76,8 @@ public class DuelTests
 		{
 			world.Play(ToChallenge);
 			world.Play(ToDuel);
-			world.Play("aim g_Head_collider", "tap g_Head_collider", "wait 30", "tap g_Head_collider", "wait 30",
-				"tap g_Head_collider", "wait 30", "tap g_Head_collider", "until StoreScene.Open", "wait 90");
+			world.Play(HeadShots);
+			world.Play("wait 90");
 			string screen = world.Screen;
 			Assert.Contains("scenes: DuelResultWin_Prefab(Clone)", screen);
 			Assert.Contains("CollectRewardBtn", screen);
