@@ -189,6 +189,8 @@ public class CityScene : SaloonBaseScene
 		// Enable the main camera rendering and scene
 		mainCamera.enabled = true;
 		Enable = true;
+		// Nothing else begins the city (the saloon is begun by its load procedure): its bars start listening here.
+		Begin();
 		
 		// Ask for the city status
 		CityStateMessage cs = new CityStateMessage();

@@ -270,7 +270,7 @@ public class LadderSceneViewController : HNViewController
           entryGO.transform.localPosition = Vector3.zero;
           entryGO.name = (dataCell == "ladder" ? "999" : string.Empty) 
                          + string.Format("{0:000}", currentCount)
-                         + "-PlayerDetailsButton";
+                         + "-PlayerDetails";
           
           if (entry.Id == myLocalRankIndex) {
             focusedPlayer = entryGO;

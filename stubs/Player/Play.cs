@@ -432,8 +432,11 @@ public sealed class Play
 		return found != null ? found.gameObject : null;
 	}
 
+	// The object's whole name (which may hold '/', as a journal entry's link does), else a path suffix.
 	static bool Named(Transform t, string path)
 	{
+		if (t.name == path)
+			return true;
 		string[] parts = path.Split('/');
 		for (int i = parts.Length - 1; i >= 0; i--, t = t.parent)
 			if (t == null || t.name != parts[i])

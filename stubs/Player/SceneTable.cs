@@ -41,6 +41,23 @@ public static class SceneTable
 		EngineHost.RegisterPrefab("NGUI/MyCity/CityTopBar", HudView);
 		// The city's dialogs hold the buttons their OnClick tells by name (TakingBuildings_newController.cs:546).
 		EngineHost.RegisterPrefab("NGUI/MyCity/TakingBuildings_new", prefab => Buttons(prefab, "CloseButton", "InstantButton", "UpgradeButton"));
+		EngineHost.RegisterPrefab("NGUI/MyCity/UpgradeBuiding", prefab => Buttons(prefab, "CloseButton", "InstantButton", "UpgradeButton")); // UpgradeBuidingController.cs:575
+		EngineHost.RegisterPrefab("NGUI/MyCity/Bar", prefab => Buttons(prefab, "CloseButton", "FinishButton")); // BarController.cs:412
+		EngineHost.RegisterPrefab("NGUI/MyCity/CollectionReport", prefab => Buttons(prefab, "CloseButton", "CollectButton")); // CollectGangBuildingController.cs:565
+		EngineHost.RegisterPrefab("NGUI/MyCity/ExpansionsReport", prefab => Buttons(prefab, "CloseButton")); // ExpansionsReportController.cs:155
+		EngineHost.RegisterPrefab("NGUI/MyCity/TakingGangBuilding_Instant", prefab => Buttons(prefab, "CloseButton", "InstantButton", "TakeButton")); // TakingGangBuilding_InstantController.cs:394
+		EngineHost.RegisterPrefab("NGUI/MyCity/TakingGangBuilding_Ongoing", prefab => Buttons(prefab, "CloseButton", "FinishButton", "DoneButton",
+			"Sprite - AvatarBgLeft", "Sprite - AvatarBgRight")); // TakingGangBuilding_OngoingController.cs:322-388
+		EngineHost.RegisterPrefab("NGUI/MyCity/NotEnoughResouces", prefab => Buttons(prefab, "CloseButton", "FinishButton")); // NotEnoughResoucesController.cs:358
+		EngineHost.RegisterPrefab("NGUI/MyCity/UnlockDistrictPreview", prefab => Buttons(prefab, "CloseButton", "UnlockButton")); // UnlockDistrictPreviewController.cs:395
+		// The city's detail tab holds its collect-all and expansions buttons, heard as "On" + name (MyCityDetailTab.cs:155, 161).
+		EngineHost.RegisterPrefab("NGUI/MyCity/MyCityDetailTab", prefab => Buttons(prefab.GetComponent<MyCityDetailTabController>().gameObject, "Collect", "Expansions"));
+		// The city reward carries its view, which tells its button's event by the name's part after " - "
+		// (CityRewardViewController.cs:104; CityRewardScene.cs:47 hears "OK").
+		EngineHost.RegisterPrefab("NGUI/CityReward/CityRewardPrefab", prefab => {
+			prefab.GetComponent<CityRewardViewController>();
+			Buttons(prefab, "Button - OK");
+		});
 
 		// The saloon's scene is the base scene on the stack once the account scene has gone (SaloonScene.cs:347), and its
 		// wildcat carries the tag its tap is told by (SaloonScene.cs:946).
@@ -87,9 +104,60 @@ public static class SceneTable
 		// The social scenes' prefabs carry their views, which are not named "<prefab>ViewController": each scene takes its view
 		// as its own (HNNGUIScene.Awake; AddFriendScene.cs:32, ShitlistScene.cs:47, OpponentShitlistScene.cs:16).
 		foreach (string[] view in new[] { new[] { "NGUI/Social/AddFriendScene", "AddFriendViewController" },
-			new[] { "NGUI/Social/ShitlistScene", "ShitlistViewController" },
 			new[] { "NGUI/OpponentShitlist/OpponentShitlistScene", "OpponentShitlistViewController" } })
 			EngineHost.RegisterPrefab(view[0], prefab => prefab.GetComponent(typeof(AppController).Assembly.GetType(view[1], true)));
+		// The hit list's view; its instruction is a part of its own, shown only for an empty list (ShitlistViewController.cs:73;
+		// before, it was the view's own transform and hid the scene).
+		EngineHost.RegisterPrefab("NGUI/Social/ShitlistScene", prefab => {
+			ShitlistViewController view = prefab.GetComponent<ShitlistViewController>();
+			view.instruction = new GameObject("instruction").transform;
+			view.instruction.parent = view.transform;
+		});
+		// A hit list's row carries its view and a collider on the row and on its checkbox, which the list listens to
+		// (ShitlistViewController.MakeAnItem) and knows by the names the row gives them (ShitlistItemBaseViewController.LoadData).
+		foreach (string[] row in new[] { new[] { "MyShitlistItem", "MyShitlistItemViewController" }, new[] { "ReverseShitlistItem", "ReverseShitlistItemViewController" } })
+			EngineHost.RegisterPrefab("NGUI/Social/" + row[0], prefab => {
+				prefab.AddComponent<BoxCollider>();
+				((ShitlistItemBaseViewController)prefab.GetComponent(typeof(AppController).Assembly.GetType(row[1], true))).shitlistCheckbox.gameObject.AddComponent<BoxCollider>();
+			});
+		// Telegrams: the compose and list prefabs carry their scenes and views (TelegramComposeScene.OpenScene,
+		// TelegramListScene.OpenScene take the scene by type). The compose view's buttons are told by name
+		// (TelegramComposeViewController.OnClickEvent), the send button's collider being sendButtonCollider; its text field
+		// submits to OnInputSubmit. The list's back button sits in fixedUIPart (TelegramListViewController.AddUIEventListeners).
+		EngineHost.RegisterPrefab("NGUI/Telegram/ComposePrefab", prefab => {
+			prefab.GetComponent<TelegramComposeScene>();
+			TelegramComposeViewController view = prefab.GetComponent<TelegramComposeViewController>();
+			view.sendButtonCollider.name = "Button - Send";
+			Buttons(view.gameObject, "Button - Back");
+			view.input.eventReceiver = view.gameObject;
+			view.input.functionName = "OnInputSubmit";
+		});
+		EngineHost.RegisterPrefab("NGUI/Telegram/ListPrefab", prefab => {
+			prefab.GetComponent<TelegramListScene>();
+			Buttons(prefab.GetComponent<TelegramListViewController>().fixedUIPart, "Button - Back");
+		});
+		// A telegram's cell: its buttons are told by name (TelegramCellController.OnClickEvent); the opponent's button holds
+		// opponentButtonCollider, the reply button holds the reply sprite (TelegramCellController.cs:89 takes its parent).
+		foreach (string cell in new[] { "ReceivedMessagePrefab", "SentMessagePrefab" })
+			EngineHost.RegisterPrefab("NGUI/Telegram/" + cell, prefab => {
+				TelegramCellController view = prefab.GetComponent<TelegramCellController>();
+				view.opponentButton = view.opponentButtonCollider.transform;
+				view.opponentButton.name = "Button - Opponent";
+				Buttons(prefab, "Button - Reply", "Button - Delete");
+				view.replyButtonBg.transform.parent = prefab.transform.Find("Button - Reply");
+			});
+		// The ladder's table lies in a scrolling panel of its own under the scene's root (LadderSceneViewController.Awake takes
+		// the table's parent as the draggable panel, CenterOnSelected that panel's parent); a row holds its collider, by which
+		// the view hears it (LadderSceneViewController.GenerateRowsForSection).
+		EngineHost.RegisterPrefab("NGUI/LadderScene", prefab => prefab.GetComponent<LadderSceneViewController>().ladderTable.transform.parent = prefab.transform.Find("Panel"));
+		EngineHost.RegisterPrefab("NGUI/LadderItem", prefab => prefab.AddComponent<BoxCollider>());
+		// The journal's example entry is a part of its own (hidden at Start, copied for each entry: JournalSceneViewController.cs:27,
+		// 71; before, it was the view's own transform and hid the scene), with the collider an entry is tapped by (:104).
+		EngineHost.RegisterPrefab("NGUI/JournalScene", prefab => {
+			JournalSceneViewController view = prefab.GetComponent<JournalSceneViewController>();
+			view.journalItemExample = prefab.transform.Find("JournalItem");
+			view.journalItemExample.gameObject.AddComponent<BoxCollider>();
+		});
 		// The top HUD's buttons hold their colliders, named as MyDetailTab's handlers tell them ("On" + name, MyDetailTab.cs:111,
 		// 129, 170): the profile's part of the bar, the wampum and the energy button; the store button's badge holds its label,
 		// which Refresh shows and hides by its parent (MyDetailTabViewController.cs:97-99).

@@ -73,7 +73,7 @@ namespace UnityEngine
 		// Fills the fields a saved prefab or scene sets (public or [SerializeField]) that are empty: a string with "", and
 		// one that names an engine object with a blank one: a component the object or one above it carries, else a component
 		// (with its view) or GameObject on a child object named after the field, else an asset of the field's type;
-		// arrays and lists of them, and arrays of values, are empty. The children's scripts are filled in turn, two levels down; the parts below
+		// arrays and lists of them, and arrays and lists of values, are empty. The children's scripts are filled in turn, two levels down; the parts below
 		// those are made blank, unfilled.
 		internal static void Fill(Component script) { Fill(script, 2); }
 
@@ -99,7 +99,7 @@ namespace UnityEngine
 						f.SetValue(script, "");
 					else if (ft.IsArray && (typeof(Object).IsAssignableFrom(ft.GetElementType()) || ft.GetElementType().IsValueType))
 						f.SetValue(script, Array.CreateInstance(ft.GetElementType(), 0));
-					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && typeof(Object).IsAssignableFrom(ft.GetGenericArguments()[0]))
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && (typeof(Object).IsAssignableFrom(ft.GetGenericArguments()[0]) || ft.GetGenericArguments()[0].IsValueType))
 						f.SetValue(script, Activator.CreateInstance(ft));
 					else if (typeof(Component).IsAssignableFrom(ft) && Carried(script.transform, ft) != null)
 						f.SetValue(script, Carried(script.transform, ft));

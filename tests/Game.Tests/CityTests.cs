@@ -1,9 +1,14 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using GameServerStandIn;
+using UnityEngine;
 using Xunit;
 
-// The city's jobs, played from the saloon: my city (taking a building) and creating a gang.
+// The city's jobs: my city (taking, upgrading, speeding up and collecting buildings, unlocking a district), gang buildings,
+// the city reward after a won duel and creating a gang; then the rules they rest on.
 public class CityTests
 {
 	// Calls a static method of the game's, e.g. CityScene.Open, as the screen that opens it does.
@@ -27,6 +32,96 @@ public class CityTests
 		}
 	}
 
+	// The saloon producing (ready to upgrade) for a minute yet, and the general store's yield waiting to be collected.
+	static void Producing(PlayerRecord r)
+	{
+		r.Player.Money = 500;
+		r.Player.Wampum = 10;
+		r.CityBuildings[1] = new PlayerRecord.CityBuildingRecord { State = CITYBUILDING_STATE.UPGRADE_READY, Start = GameServer.Epoch(DateTime.UtcNow) + 60 };
+		r.CityBuildings[2] = new PlayerRecord.CityBuildingRecord { State = CITYBUILDING_STATE.TAKEN };
+	}
+
+	[Fact]
+	public void MyCityUpgradesSpeedsUpAndCollectsAll()
+	{
+		using (World world = World.Veteran(Producing))
+		{
+			Call(world, "CityScene", "Open");
+			world.Play("wait 30", "tap saloon", "wait 10", "tap UpgradeButton", "wait 10", "tap Expansions", "wait 10");
+			// The expansions report lists the one building at work.
+			Assert.Single(((dynamic)world.Static("ExpansionsReportController", "instance")).clippingPanel.GetComponentsInChildren(
+				((object)world.Static("CityScene", "instance")).GetType().Assembly.GetType("ExpansionsReportItemController")));
+			world.Play("tap CloseButton", "wait 10", "tap saloon", "wait 10", "tap FinishButton", "wait 10");
+			PlayerRecord me = world.Server.Accounts.Players().Single();
+			Assert.Equal(2, me.CityBuildings[1].Level);
+			Assert.Equal(470, me.Player.Money);
+			Assert.Equal(9, me.Player.Wampum);
+			world.Play("tap Collect", "wait 10", "tap CollectButton", "wait 10");
+			Assert.Equal("UPGRADE_READY", me.CityBuildings[2].State.ToString());
+			Assert.Equal(510, me.Player.Money);
+			Assert.Equal(510, (int)world.Static("UserContext", "instance").City_state.Creds);
+		}
+	}
+
+	[Fact]
+	public void MyCitySwipesToTheLockedDistrictAndUnlocksIt()
+	{
+		using (World world = World.Veteran(r => {
+			r.Player.Money = 500;
+			r.GangName = "Daltons";
+			r.CityBuildings[3] = new PlayerRecord.CityBuildingRecord { State = CITYBUILDING_STATE.TAKEN };
+		}))
+		{
+			Call(world, "CityScene", "Open");
+			world.Play("wait 30", "swipe down", "wait 10", "tap UnlockButton", "wait 10");
+			PlayerRecord me = world.Server.Accounts.Players().Single();
+			Assert.Equal(1, me.CityLayer);
+			Assert.Equal(300, me.Player.Money);
+			Assert.Equal(1, (int)world.Static("UserContext", "instance").City_state.Layer_level);
+			Assert.Equal(1, (int)world.Static("CityScene", "instance").Layer);
+		}
+	}
+
+	[Fact]
+	public void GangBuildingTakenOverTimeIsBoostedSpedUpAndCollected()
+	{
+		using (World world = World.Veteran(r => { r.Player.Money = 500; r.Player.Wampum = 10; r.GangName = "Daltons"; }))
+		{
+			Call(world, "CityScene", "Open");
+			world.Play("wait 30", "tap gang_hideout", "wait 10", "tap TakeButton", "wait 10");
+			PlayerRecord me = world.Server.Accounts.Players().Single();
+			Assert.Equal("TAKING", me.CityBuildings[3].State.ToString());
+			Assert.Equal(400, me.Player.Money);
+			// Tapped while taking: the gang's dialog, where the second boost is chosen, then its speed-up for wampum; taken, it
+			// reopens and collects its yield with the boost's points.
+			world.Play("tap gang_hideout", "wait 10", "tap Sprite - AvatarBgRight", "tap DoneButton", "wait 10");
+			Assert.Equal("boost_dealers", me.CityBuildings[3].Boost);
+			world.Play("tap gang_hideout", "wait 10", "tap FinishButton", "wait 20");
+			Assert.Equal("UPGRADE_READY", me.CityBuildings[3].State.ToString());
+			Assert.Equal(8, me.Player.Wampum);
+			Assert.Equal(485, me.Player.Money);
+			Assert.Equal(485, (int)world.Static("UserContext", "instance").City_state.Creds);
+		}
+	}
+
+	[Fact]
+	public void AWonDuelShowsItsCityRewardAndOkGoesOn()
+	{
+		using (World world = World.Veteran())
+		{
+			world.Play("tap wildcatPrefab(Clone)", "until loading level ChallengeScene", "wait 70", "tap Button - Fight",
+				"until Duel scheduled to start NOW", "wait 10", "aim g_Head_collider", "tap g_Head_collider", "wait 30",
+				"tap g_Head_collider", "wait 30", "tap g_Head_collider", "wait 30", "tap g_Head_collider", "until StoreScene.Open",
+				"wait 90", "tap ReturnBtn", "wait 10", "tap Button - OK", "wait 5");
+			int creds = world.Server.Accounts.Players().Single().Player.Money;
+			Assert.True(creds > 0);
+			Assert.Contains("labels: \"" + creds + "\", \"SWEET!\"", world.Screen);
+			// The duel won the first mission's step: OK goes on to the mission's result, as DuelResult would.
+			world.Play("tap Button - OK", "wait 10");
+			Assert.Equal("MissionScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
+		}
+	}
+
 	[Fact]
 	public void CreatingAGangReturnsToTheSaloon()
 	{
@@ -41,5 +136,94 @@ public class CityTests
 			Assert.Equal(3, me.Player.Wampum);
 			Assert.Equal("DAL", (string)world.Static("GangContext", "Instance").tag);
 		}
+	}
+
+	[Fact]
+	public void CreatingAGangWithTooLittleWampumGetsTheServersAnswerAndItsGetMoreButton()
+	{
+		using (World world = World.Veteran(r => r.Player.Wampum = 2))
+		{
+			Call(world, "CreateGangScene", "Open");
+			world.Play("wait 10", "type gangNameInput Daltons", "type gangTagInput DAL", "tap CreateGangButton",
+				"until The gang cannot be founded: NOT_ENOUGH_WAMPUM.", "wait 10", "tap Button_Get more", "wait 20");
+			Assert.Null(world.Server.Accounts.Players().Single().GangName);
+			Assert.Contains("scenes: PurchaseScene(Clone), CreateGang_Prefab(Clone)", world.Screen);
+		}
+	}
+
+	// Rules: a tap acts by the building's state (a taken one collects at once, one being upgraded offers its speed-up, the
+	// gang's own for a gang building, one on a locked district opens nothing), and creds too few are bought out with wampum.
+	[Fact]
+	public void BuildingTapsActByTheirStates()
+	{
+		using (World world = World.Veteran(r => {
+			r.Player.Money = 10;
+			r.Player.Wampum = 10;
+			r.GangName = "Daltons";
+			r.CityBuildings[1] = new PlayerRecord.CityBuildingRecord { State = CITYBUILDING_STATE.TAKEN };
+			r.CityBuildings[3] = new PlayerRecord.CityBuildingRecord { State = CITYBUILDING_STATE.UPGRADING, Start = GameServer.Epoch(DateTime.UtcNow) + 60 };
+		}))
+		{
+			Call(world, "CityScene", "Open");
+			PlayerRecord me = world.Server.Accounts.Players().Single();
+			world.Play("wait 30", "tap saloon", "wait 10");
+			Assert.Equal(30, me.Player.Money);
+			world.Play("tap gang_hideout", "wait 10");
+			Assert.NotNull(world.Static("TakingGangBuilding_OngoingController", "instance"));
+			Assert.Null(world.Static("BarController", "instance"));
+			world.Play("tap CloseButton", "wait 10", "tap bank", "wait 10");
+			Assert.Null(world.Static("TakingBuildings_newController", "instance"));
+			Assert.False(me.CityBuildings.ContainsKey(4));
+			// The general store costs 50 creds: 20 missing are bought out for 2 wampum.
+			world.Play("tap general_store", "wait 10", "tap UpgradeButton", "wait 10", "tap FinishButton", "wait 10");
+			Assert.Equal("TAKING", me.CityBuildings[2].State.ToString());
+			Assert.Equal(0, me.Player.Money);
+			Assert.Equal(8, me.Player.Wampum);
+		}
+	}
+
+	// Rules: a district whose requirements are not met is not unlocked (its unlock button takes the view back a district),
+	// and the view goes no higher than the first district.
+	[Fact]
+	public void ALockedDistrictWithRequirementsUnmetStaysLocked()
+	{
+		using (World world = World.Veteran(r => r.Player.Money = 500))
+		{
+			Call(world, "CityScene", "Open");
+			world.Play("wait 30", "swipe down", "wait 10");
+			dynamic city = world.Static("CityScene", "instance");
+			Assert.Equal(1, (int)city.Layer);
+			world.Play("tap UnlockButton", "wait 10");
+			Assert.Equal(0, (int)city.Layer);
+			Assert.Equal(0, world.Server.Accounts.Players().Single().CityLayer);
+			Assert.Equal(500, world.Server.Accounts.Players().Single().Player.Money);
+			world.Play("swipe up", "wait 10");
+			Assert.Equal(0, (int)city.Layer);
+		}
+	}
+
+	// Rules: the collection report adds up the ready buildings' yields by resource (creds, products, followers), one row
+	// each, and leaves out a yield of another kind.
+	[Fact]
+	public void TheCollectionReportSumsTheYieldsByResource()
+	{
+		Environment.SetEnvironmentVariable("UNITY_STANDIN_DATA", Path.Combine(Path.GetTempPath(), "city-tests"));
+		EngineHost.Reset();
+		new GameObject("AppController").AddComponent<SocketsManager>();
+		new GameObject("SceneManager").AddComponent<HNSceneManager>();
+		GameObject dialog = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("NGUI/MyCity/CollectionReport"));
+		CollectionReportController report = dialog.GetComponent<CollectionReportController>();
+		report.LoadData(new Hashtable { { "nReady", "4 BUILDINGS READY" }, { "buidingCollectStates", new List<BuildingCollectState> {
+			new BuildingCollectState { Icon = "cred", Value = 20, Building_id = 1, Slug = "saloon" },
+			new BuildingCollectState { Icon = "cred", Value = 40, Building_id = 2, Slug = "general_store" },
+			new BuildingCollectState { Icon = "product", Value = 5, Building_id = 3, Slug = "gang_hideout" },
+			new BuildingCollectState { Icon = "follower", Value = 3, Building_id = 4, Slug = "bank" },
+			new BuildingCollectState { Icon = "diamond", Value = 9, Building_id = 5, Slug = "gang_casino" } } } });
+		Assert.Equal("60", report.labelCreds.text);
+		Assert.Equal("5", report.labelProducts.text);
+		Assert.Equal("3", report.labelFollowers.text);
+		Assert.Equal("4 BUILDINGS READY", report.labelBuildingReady.text);
+		Assert.Equal(5, report.clippingPanel.GetComponentsInChildren<CollectionReportItemController>().Length);
+		EngineHost.Reset();
 	}
 }

@@ -38,4 +38,200 @@ public class SocialTests
 			Assert.Equal("ShitlistScene", Top(world));
 		}
 	}
+	// The saloon shows the opponents the server plays; `female` is Calamity Rose (1000000002). Stealing, the hit list and
+	// blocking open at level 2 (TutorialUtils.NEW_FUNC_UNLOCKED_LEVELS); the buttons are tapped by their handlers' names
+	// (OnStealGold...); each second tap undoes the first.
+	[Fact]
+	public void OpponentProfileStealsGoldAndTogglesHitListAndBlock()
+	{
+		using (World world = World.Veteran(r => { r.Player.Level = 3; r.Player.Money = 500; }))
+		{
+			GameServerStandIn.PlayerRecord me = world.Server.Accounts.Players().Single();
+			GameServerStandIn.PlayerRecord rose = world.Server.Accounts.Played.Single(p => p.Player.Id == 1000000002L);
+			world.Play("tap female", "wait 20", "tap StealGold", "wait 20");
+			Assert.Equal("OpponentDetailScene", Top(world));
+			Assert.Equal(54, rose.Player.Money);
+			Assert.Equal(506, me.Player.Money);
+			// The client learns its own money from the saloon's next poll of the players (ListPlayers).
+			world.Play("until Sending message to server: ListPlayersMessage", "wait 5");
+			Assert.Equal(506, (int)world.Static("UserContext", "instance").me.Money);
+			Assert.Contains("\"$54\"", world.Screen);
+			world.Play("tap Shitlist", "wait 10");
+			Assert.Equal(new[] { 1000000002L }, me.Shitlist);
+			world.Play("tap Block", "wait 10");
+			Assert.Equal(new[] { 1000000002L }, me.Blocked);
+			world.Play("tap Button_OK", "wait 5", "tap Shitlist", "wait 10", "tap Block", "wait 10");
+			Assert.Empty(me.Shitlist);
+			Assert.Empty(me.Blocked);
+			Assert.False((bool)world.Static("HNSceneManager", "instance").currentScene.shitlisted);
+		}
+	}
+	// Two opponents on the player's hit list, and an account with the player on its own (the reverse tab); an unknown
+	// id in add friend gets the server's refusal. A row is named after its player (ShitlistItemBaseViewController).
+	[Fact]
+	public void HitListTabsListTheirPlayersAndARowOpensTheProfile()
+	{
+		using (World world = World.Veteran(r => { r.Player.Hn_id = 1000000099; r.Shitlist.AddRange(new[] { 1000000001L, 1000000002L }); }))
+		{
+			GameServerStandIn.PlayerRecord me = world.Server.Accounts.Players().Single(), fan;
+			lock (world.Server.Gate)
+			{
+				fan = world.Server.Accounts.CreatePlayer(world.Server.Accounts.Create(null, null));
+				fan.Player.Name = "Wes";
+				fan.Shitlist.Add(me.Player.Id);
+			}
+			world.Play("tap PersonalDetail", "wait 10", "tap ViewShitlist", "wait 20");
+			Assert.Contains("\"Dusty Pete\", \"1\", \"$0\", \"Calamity Rose\"", world.Screen);
+			world.Play("tap AddToShitlist", "wait 10", "type input 1000000077", "tap AddToShitlistBtn", "wait 10");
+			dynamic dialog = world.Static("AlertDialogModule", "CurrentDialog");
+			System.Type label = ((object)dialog).GetType().Assembly.GetType("UILabel");
+			Assert.Contains("No such player.", ((System.Collections.IEnumerable)dialog.GetComponentsInChildren(label, true)).Cast<dynamic>().Select(l => (string)l.text));
+			Assert.Equal(2, me.Shitlist.Count);
+			world.Play("tap Button_OK", "wait 5", "tap Back", "wait 10", "tap ReverseShitlist", "wait 20");
+			Assert.Contains("\"Wes\"", world.Screen);
+			Assert.DoesNotContain("Dusty Pete", world.Screen);
+			world.Play("tap " + fan.Player.Id + "-ShitlistItem", "wait 20");
+			Assert.Equal("OpponentDetailScene", Top(world));
+			Assert.Equal("Wes", (string)world.Static("HNSceneManager", "instance").currentScene.playerInfo.Name);
+		}
+	}
+	// A telegram to Calamity Rose from her profile: the send button does nothing while the text is empty; a sent one is
+	// kept by the server for her and shows in the player's list, whose opponent button opens her profile again.
+	[Fact]
+	public void TelegramFromAProfileShowsInTheListAndAnEmptyOneIsNotSent()
+	{
+		using (World world = World.Veteran())
+		{
+			GameServerStandIn.PlayerRecord rose = world.Server.Accounts.Played.Single(p => p.Player.Id == 1000000002L);
+			world.Play("tap female", "wait 20", "tap SendTelegram", "wait 20", "tap Button - Send", "wait 10");
+			Assert.Equal("TelegramComposeScene", Top(world));
+			Assert.Empty(rose.Telegrams);
+			world.Play("type input Howdy partner", "tap Button - Send", "wait 30");
+			Assert.Equal("TelegramListScene", Top(world));
+			Assert.Equal("HOWDY PARTNER", rose.Telegrams.Single().Text);
+			Assert.Contains("\"Calamity Rose\"", world.Screen);
+			Assert.Contains("\"HOWDY PARTNER\"", world.Screen);
+			world.Play("tap Button - Opponent", "wait 20");
+			Assert.Equal("OpponentDetailScene", Top(world));
+		}
+	}
+	// The ladder around Calamity Rose from her profile, by wealth: the rows in the server's order (its top ten, then the
+	// ladder, rows "999NNN-PlayerDetails", which LadderScene.HandleUIEventWithObject turns into OnPlayerDetails); the last row, Dusty Pete, opens his profile.
+	[Fact]
+	public void LadderFromAProfileListsTheServersRankingAndARowOpensTheProfile()
+	{
+		using (World world = World.Veteran(r => { r.Player.Name = "Tex"; r.Player.Level = 3; r.Player.Money = 500; }))
+		{
+			world.Play("tap female", "wait 20", "tap ViewRanking", "wait 30", "tap MostWealthy", "wait 20");
+			Assert.Equal("LadderScene", Top(world));
+			Assert.Contains("\"Tex\", \"500\", \"1\", \"Lv. 3\", \"Belle Starr\", \"250\", \"2\", \"Lv. 2\", \"Black Bart\", \"150\", \"3\", "
+				+ "\"Lv. 2\", \"Calamity Rose\", \"60\", \"4\", \"Lv. 1\", \"Dusty Pete\", \"40\", \"5\"", world.Screen);
+			world.Play("tap 999010-PlayerDetails", "wait 20");
+			Assert.Equal("Dusty Pete", (string)world.Static("HNSceneManager", "instance").currentScene.playerInfo.Name);
+		}
+	}
+	// The player's journal, newest first, with a link to another account's profile (the server's own opponents and
+	// bosses are not linked: JournalScene.isNotBossOrNPC); an entry is named after its link.
+	[Fact]
+	public void JournalListsTheEntriesAndALinkOpensTheProfile()
+	{
+		using (World world = World.Veteran())
+		{
+			GameServerStandIn.PlayerRecord me = world.Server.Accounts.Players().Single(), wes;
+			lock (world.Server.Gate)
+			{
+				wes = world.Server.Accounts.CreatePlayer(world.Server.Accounts.Create(null, null));
+				wes.Player.Name = "Wes";
+				long now = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+				me.Journal.Add(new TJournal { Timestamp = now - 60, Desc = "You beat <a href=\"redirect://opp_detail/player_id=" + wes.Player.Id + "\">Wes</a> in a duel." });
+				me.Journal.Add(new TJournal { Timestamp = now - 7200, Desc = "You lost a duel to an outlaw." });
+			}
+			world.Play("tap PersonalDetail", "wait 10", "tap ViewJournal", "wait 20");
+			Assert.Equal("JournalScene", Top(world));
+			Assert.Contains("\"You beat Wes in a duel.\", \"a minute ago\", \"You lost a duel to an outlaw.\", \"2 hours ago\"", world.Screen);
+			world.Play("tap Content_000_\"redirect://opp_detail/player_id=" + wes.Player.Id + "\"", "wait 20");
+			Assert.Equal("Wes", (string)world.Static("HNSceneManager", "instance").currentScene.playerInfo.Name);
+		}
+	}
+	// The ladder's ranges and filters (LadderScene, LadderSceneViewController): the filter tabs check one of the two; the
+	// hit list range has no top section and only the subject's hit list (Calamity Rose has nobody on hers); the
+	// worldwide tab shows the subject's world rank.
+	[Fact]
+	public void LadderRangesAndFiltersCheckTheirTabsAndShowTheirRows()
+	{
+		using (World world = World.Veteran(r => { r.Player.Level = 3; r.Player.Money = 500; }))
+		{
+			world.Play("tap female", "wait 20", "tap ViewRanking", "wait 30");
+			dynamic view = world.Static("HNSceneManager", "instance").currentScene.viewController;
+			Assert.True((bool)view.nearbyButton.isChecked);
+			Assert.True((bool)view.mostWantedButton.isChecked);
+			world.Play("tap MostWealthy", "wait 20");
+			Assert.True((bool)view.mostWealthyButton.isChecked);
+			Assert.False((bool)view.mostWantedButton.isChecked);
+			Assert.Equal("Reward", (string)view.topRewardText.text);
+			world.Play("tap Shitlist", "wait 20");
+			Assert.True((bool)view.shitlistButton.isChecked);
+			Assert.False((bool)view.topTitle.activeSelf);
+			Assert.Contains("buttons: 999001-PlayerDetails, MostWealthy", world.Screen);
+			world.Play("tap Worldwide", "wait 20");
+			Assert.True((bool)view.worldwideButton.isChecked);
+			Assert.Contains("\"4th\"", world.Screen);
+			Assert.Contains("999009-PlayerDetails", world.Screen);
+		}
+	}
+
+	// The hit list's paging (ShitlistScene, server pages of ten): Dusty Pete and twelve outlaws show ten and "view more"
+	// for three, which adds the other three; unchecking Dusty Pete's box takes him off the list.
+	[Fact]
+	public void HitListPagesByTenAndARowsBoxTakesThePlayerOff()
+	{
+		using (World world = World.Veteran(r => r.Shitlist.Add(1000000001L)))
+		{
+			GameServerStandIn.PlayerRecord me = world.Server.Accounts.Players().Single();
+			lock (world.Server.Gate)
+				for (int i = 1; i <= 12; i++)
+				{
+					GameServerStandIn.PlayerRecord p = world.Server.Accounts.CreatePlayer(world.Server.Accounts.Create(null, null));
+					p.Player.Name = "Outlaw " + i;
+					me.Shitlist.Add(p.Player.Id);
+				}
+			world.Play("tap PersonalDetail", "wait 10", "tap ViewShitlist", "wait 20");
+			Assert.Contains("\"Outlaw 9\"", world.Screen);
+			Assert.DoesNotContain("\"Outlaw 10\"", world.Screen);
+			Assert.Contains("ViewMorePeopleBtn", world.Screen);
+			world.Play("tap ViewMorePeopleBtn", "wait 20");
+			Assert.Contains("\"Outlaw 12\"", world.Screen);
+			Assert.Contains("\"Outlaw 1\"", world.Screen);
+			Assert.DoesNotContain("ViewMorePeopleBtn", world.Screen);
+			world.Play("tap 1000000001-ShitlistCheckbox", "wait 10");
+			Assert.Equal(12, me.Shitlist.Count);
+			Assert.DoesNotContain(1000000001L, (System.Collections.Generic.HashSet<long>)world.Static("UserContext", "instance").shitlistIdSet);
+		}
+	}
+	// The telegram list's states: with a telegram push pending (type 12, CHAT), a telegram sent from a profile first
+	// fetches the player's telegrams (marked fetched and unread on the server, TelegramComposeScene.GoToTelegramListScene);
+	// the list shows the general ones (not the postmaster's), and the received one seen there is marked read on the
+	// server when the list closes.
+	[Fact]
+	public void TelegramListShowsTheGeneralTelegramsAndMarksTheSeenOnesRead()
+	{
+		int now = (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		using (World world = World.Veteran(r => {
+			r.Telegrams.Add(new GameServerStandIn.PlayerRecord.Telegram { Id = 1, From = 1000000001, Name = "Dusty Pete", Text = "HI TEX", Timestamp = now - 60 });
+			r.Telegrams.Add(new GameServerStandIn.PlayerRecord.Telegram { Id = 2, Name = "POSTMASTER", Text = "NEWS", Timestamp = now - 30 });
+		}))
+		{
+			GameServerStandIn.PlayerRecord me = world.Server.Accounts.Players().Single();
+			world.Play("push {\"type\": 12, \"aps\": {\"alert\": \"Dusty Pete: HI TEX\"}}", "tap female", "wait 20", "tap SendTelegram",
+				"wait 20", "type input Howdy", "tap Button - Send", "wait 30");
+			Assert.All(me.Telegrams, t => Assert.Equal("FETCHED_AND_UNREAD", t.State.ToString()));
+			Assert.Equal("TelegramListScene", Top(world));
+			Assert.Contains("\"HI TEX\"", world.Screen);
+			Assert.Contains("\"HOWDY\"", world.Screen);
+			Assert.DoesNotContain("NEWS", world.Screen);
+			world.Play("tap Button - Back", "wait 20");
+			Assert.Equal("READ", me.Telegrams[0].State.ToString());
+			Assert.Equal("FETCHED_AND_UNREAD", me.Telegrams[1].State.ToString());
+		}
+	}
 }
