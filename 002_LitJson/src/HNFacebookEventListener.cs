@@ -1,9 +1,22 @@
 /*
- * Receives the Facebook Android plug-in's callbacks. The plug-in is a stand-in that signs nobody in
- * and never calls back, so there is nothing to handle.
+ * Receives the Facebook Android plug-in's callbacks: a failed login goes to AppController.DidFBLoginFailed.
  */
 using UnityEngine;
 
 public class HNFacebookEventListener : MonoBehaviour
 {
+	void OnEnable()
+	{
+		FacebookManager.loginFailedEvent += OnLoginFailed;
+	}
+
+	void OnDisable()
+	{
+		FacebookManager.loginFailedEvent -= OnLoginFailed;
+	}
+
+	void OnLoginFailed(string error)
+	{
+		AppController.instance.DidFBLoginFailed();
+	}
 }

@@ -29,6 +29,7 @@ namespace GameServerStandIn
 			OnPlayer<DialogResultMessage>((c, m) => {
 				if (m.Slug == SurpriseSlug)
 					TakeSurprise(c.Player);
+				NoticeAnswered(c.Player, m);
 				return null;
 			});
 		}

@@ -70,6 +70,9 @@ namespace GameServerStandIn
 		// A duel's end, for what the other parts keep of it: the mission progress in the result, and the journal.
 		partial void MissionsAfterDuel(PlayerRecord me, PlayerRecord opponent, bool won, DuelResult2Message result);
 		partial void JournalAfterDuel(PlayerRecord me, PlayerRecord opponent, bool won);
+		// The server's own dialogs at a sign-in, and the answers to them (MessageHandlers.Services.cs).
+		partial void AfterSignIn(Connection c, PlayerRecord player);
+		partial void NoticeAnswered(PlayerRecord player, DialogResultMessage m);
 
 		// The presence the client tells (PRESENCE_STATE: none, free, away, in battle, expired) as the lists tell a player's state.
 		static readonly PLAYER_STATE[] Presence = { PLAYER_STATE.NONE, PLAYER_STATE.FREE, PLAYER_STATE.AWAY, PLAYER_STATE.IN_DUEL, PLAYER_STATE.OFFLINE };
@@ -166,6 +169,7 @@ namespace GameServerStandIn
 		{
 			c.Player = player;
 			Change(() => player.Player.State = PLAYER_STATE.FREE);
+			AfterSignIn(c, player);
 		}
 
 		// Moves the player of an anonymous session to the account of the new session; RELOGIN when that one has a player.

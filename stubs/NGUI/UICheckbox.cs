@@ -1,7 +1,7 @@
 /*
  * Stands in for NGUI's UICheckbox: a click (OnClick) toggles isChecked, and every change of
  * isChecked sends functionName to eventReceiver with the new state. Like NGUI's, a checkbox
- * starts checked.
+ * starts checked, changes before its Start are silent, and its Start sends its state once.
  */
 using UnityEngine;
 
@@ -11,6 +11,7 @@ public class UICheckbox : MonoBehaviour
 	public string functionName = "OnActivate";
 
 	[SerializeField] bool mChecked = true;
+	bool mStarted;
 
 	public bool isChecked
 	{
@@ -26,10 +27,19 @@ public class UICheckbox : MonoBehaviour
 			}
 			mChecked = value;
 
-			if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
+			if (mStarted && eventReceiver != null && !string.IsNullOrEmpty(functionName))
 			{
 				eventReceiver.SendMessage(functionName, mChecked, SendMessageOptions.DontRequireReceiver);
 			}
+		}
+	}
+
+	void Start()
+	{
+		mStarted = true;
+		if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
+		{
+			eventReceiver.SendMessage(functionName, mChecked, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 

@@ -33,4 +33,96 @@ public class AccountTests
 			Assert.Single(world.Server.Accounts.Players());
 		}
 	}
+	// No email gets the scene's own check, a malformed one the service's refusal; a password reset for an account.
+	[Fact]
+	public void EmailChecksThenPasswordReset()
+	{
+		using (World world = new World(null, "until ProceedSSO", "wait 5", "tap LoginEmail", "wait 5", "tap LoginOrRegister"))
+		{
+			world.Server.Accounts.Create("joe@example.com", "secret");
+			world.Play("wait 30", "tap Button_Got it", "wait 10", "type emailLabel joe", "type passwordLabel secret", "tap LoginOrRegister",
+				"until There is no account", "wait 15", "tap Button_Got it", "until The email address is not valid", "wait 30", "tap Button_Got it",
+				"wait 10", "tap ForgotPassword", "wait 30", "type Input joe@example.com", "tap Button_Reset password", "until Check your e-mail",
+				"wait 30", "tap Button_Got it", "wait 10");
+			dynamic scene = world.Static("HNSceneManager", "instance").currentScene;
+			Assert.Equal("SSOEmailLoginScene", scene.GetType().Name);
+			Assert.True((bool)scene.Enable);
+			Assert.Null(world.Server.Accounts.FindByEmail("joe"));
+		}
+	}
+
+	// The Facebook stand-in signs nobody in: the game says so and the choice is usable again.
+	[Fact]
+	public void FacebookLogInFailsAndStaysAtTheChoice()
+	{
+		using (World world = new World(null, "until ProceedSSO", "wait 5", "tap LoginFacebook", "wait 30", "tap Button_OK", "wait 10"))
+		{
+			dynamic scene = world.Static("HNSceneManager", "instance").currentScene;
+			Assert.Equal("SSOLoginSelectScene", scene.GetType().Name);
+			Assert.True((bool)scene.Enable);
+			Assert.Empty(world.Server.Accounts.Players());
+		}
+	}
+	// An anonymous player saves the character from the profile: the email is linked to its account, and another
+	// device logs in with it to the same player.
+	[Fact]
+	public void AnonymousPlayerSavesCharacterFromProfile()
+	{
+		string folder;
+		long id;
+		using (World world = World.Veteran())
+		{
+			world.Play("tap PersonalDetail", "wait 30", "tap SaveCharacter", "wait 40", "tap LoginEmail", "wait 5", "type emailLabel ann@example.com",
+				"type passwordLabel secret", "tap LoginOrRegister", "until Linked", "wait 30", "tap Continue", "wait 30");
+			Assert.Contains("SaloonScene", world.Screen);
+			folder = world.Folder;
+			id = world.Static("UserContext", "instance").me.Id;
+			Assert.Equal(id, world.Server.Accounts.FindByEmail("ann@example.com").Player.Player.Id);
+		}
+		File.Delete(Path.Combine(folder, "PlayerPrefs.txt"));
+		using (World world = new World(folder, "until ProceedSSO", "wait 5", "tap LoginEmail", "wait 5", "type emailLabel ann@example.com",
+			"type passwordLabel secret", "tap LoginOrRegister", "until loading level SaloonScene"))
+		{
+			Assert.Equal(id, (long)world.Static("UserContext", "instance").me.Id);
+			Assert.Single(world.Server.Accounts.Players());
+		}
+	}
+	// Saving to an email that another account holds logs in to it and replaces it: the record screen, then
+	// SSO_REPLACE_SUCCESS, the player now that account's.
+	[Fact]
+	public void SaveCharacterToAnotherAccountReplacesIt()
+	{
+		using (World world = World.Veteran())
+		{
+			world.Server.Accounts.Create("bob@example.com", "secret");
+			world.Play("tap PersonalDetail", "wait 30", "tap SaveCharacter", "wait 40", "tap LoginEmail", "wait 5", "type emailLabel bob@example.com",
+				"type passwordLabel secret", "tap LoginOrRegister", "until OnReplaceSSOAccountResponseMessage", "wait 30", "tap Continue", "wait 60");
+			Assert.Equal("SSO_REPLACE_SUCCESS", world.Static("AccountManageScene", "situation").ToString());
+			Assert.Equal((long)world.Static("UserContext", "instance").me.Id, world.Server.Accounts.FindByEmail("bob@example.com").Player.Player.Id);
+		}
+	}
+
+	// The saved session's kind, on which AccountManageScene.HandleSSOSession branches, and the flow step each
+	// opening reason starts at.
+	[Fact]
+	public void SessionKindsAndOpeningReasons()
+	{
+		System.Environment.SetEnvironmentVariable("UNITY_STANDIN_DATA", Directory.CreateTempSubdirectory().FullName);
+		AccountUtils.ResetAccount(true);
+		Assert.Equal(AccountUtils.SSO_SESSION_STATUS.NONE, AccountUtils.GetSSOSessionStatus());
+		UnityEngine.PlayerPrefs.SetString("ACCOUNT_SESSION_ID", "s1");
+		UnityEngine.PlayerPrefs.SetInt("ACCOUNT_SESSION_IS_ANON", 1);
+		Assert.True(AccountUtils.HaveAnonymousSession());
+		UnityEngine.PlayerPrefs.DeleteKey("ACCOUNT_SESSION_IS_ANON");
+		Assert.Equal(AccountUtils.SSO_SESSION_STATUS.NORMAL, AccountUtils.GetSSOSessionStatus());
+		AccountUtils.ResetAccount(false);
+		Assert.Equal(AccountUtils.SSO_SESSION_STATUS.NONE, AccountUtils.GetSSOSessionStatus());
+
+		Assert.Equal(AccountUtils.SITUATION.LOGIN_MAIN, AccountUtils.SITUATION.AFTER_CONFIRM_SIGNUP);
+		Assert.Equal(AccountUtils.SITUATION.NEED_LOGIN_MAIN, AccountUtils.SITUATION.RE_SIGNIN);
+		foreach (AccountUtils.SITUATION fromGame in new[] { AccountUtils.SITUATION.HOME_PAGE, AccountUtils.SITUATION.DETAIL,
+			AccountUtils.SITUATION.NO_NAME_ACCOUNT_ACCESS, AccountUtils.SITUATION.REWARD, AccountUtils.SITUATION.MISSION,
+			AccountUtils.SITUATION.AFTER_FIRST_DUEL_WON, AccountUtils.SITUATION.CROSS_PLATFORM_NOTICE_AFTER_DUEL_RESULTS })
+			Assert.Equal(AccountUtils.SITUATION.NEED_SSO_LOGIN, fromGame);
+	}
 }

@@ -23,7 +23,7 @@ public class ServicesTests
 	}
 
 	[Fact]
-	public void SettingsKeepTheSoundAndOpenThePushSettingsFromTheServer()
+	public void SettingsKeepTheSoundAndSwitchAPushSettingOffOnTheServer()
 	{
 		using (World world = World.Veteran())
 		{
@@ -31,6 +31,8 @@ public class ServicesTests
 				"tap PushNotifications", "wait 30");
 			Assert.Equal(0f, (float)world.Static("UserContext", "instance").soundEffectsSetting);
 			Assert.Equal("NotiSettingsScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
+			world.Play("tap checkbox", "wait 10");
+			Assert.Equal(APNS_TYPE.APN_FRIEND_REQUEST, world.Server.Accounts.Players().Single().PushOff.Single());
 		}
 	}
 
@@ -71,6 +73,18 @@ public class ServicesTests
 			Assert.Equal(PLAYER_STATE.AWAY, me.Player.State);
 			world.Play("until SetPlayerState: FREE", "wait 5");
 			Assert.Equal(PLAYER_STATE.FREE, me.Player.State);
+		}
+	}
+
+	[Fact]
+	public void TheServersNoticeShowsInTheSaloonAndItsButtonOpensTheUrl()
+	{
+		using (World world = World.Veteran(r => r.Player.Level = 10))
+		{
+			Assert.True((bool)world.Static("AlertDialogModule", "CurrentAlerting"));
+			Assert.Equal("notice-new-town", world.Static("AlertDialogModule", "CurrentDialog").slug);
+			world.Play("tap Button_Read", "wait 5");
+			Assert.Equal("read", world.Server.Accounts.Players().Single().Notices["notice-new-town"]);
 		}
 	}
 
