@@ -1,7 +1,8 @@
 /*
  * Follows a link from a server dialog or a telegram. The game's own links have the scheme
  * "redirect": redirect://opp_detail/player_id=<id> opens that player's profile (as the journal
- * reads it); any other redirect link carries in its query the parameters of a push notification
+ * reads it); redirect://get_wampum opens the purchase screen for a player short of wampum (the opener
+ * LoadingScene registers in HNSceneDelegates); any other redirect link carries in its query the parameters of a push notification
  * (type=<APNS_TYPE>, ...) and goes where that notification would, through
  * AppController.DoNavigate. Any other link opens in the browser.
  */
@@ -34,6 +35,10 @@ public static class GenericUrlHandler
 			{
 				OpponentDetailScene.PrepareToOpen(Convert.ToInt64(segments[1].Substring(PLAYER_ID_PREFIX.Length)), HNSceneManager.SCENE_TRANSITION.NORMAL);
 			}
+		}
+		else if (uri.Host == "get_wampum")
+		{
+			HNSceneDelegates.openGetWampumScene(true);
 		}
 		else if (uri.Query.Length > 1)
 		{

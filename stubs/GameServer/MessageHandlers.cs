@@ -298,13 +298,24 @@ namespace GameServerStandIn
 				return Refuse(reply, ITEM_TRANSACTION_CODE.NOT_REACH_REQUIRED_LEVEL, "not-reach-required-level", "You need level " + item.Required_level + " for this item.");
 			if (Owned(me, item.Slug) + m.Qty > item.Max_owned_qty)
 				return Refuse(reply, ITEM_TRANSACTION_CODE.EXCEED_MAX_OWNED_QTY, "exceed-max-owned-qty", "You cannot own more of this item.");
-			if (player.Wampum < wampum)
-				return Refuse(reply, ITEM_TRANSACTION_CODE.OUT_OF_WAMPUM, "out-of-wampum", "You do not have enough wampum.");
+			if (player.Wampum < wampum) {
+				// The not-enough prompt: its Yes leads to the purchase screen (GenericUrlHandler's get_wampum link).
+				Refuse(reply, ITEM_TRANSACTION_CODE.OUT_OF_WAMPUM, "out-of-wampum", "You do not have enough wampum.");
+				reply.Dialog.Yes_btn = "Get wampum";
+				reply.Dialog.Yes_action = "redirect://get_wampum";
+				reply.Dialog.No_btn = "Cancel";
+				return reply;
+			}
 			if (player.Money < money)
 				return Refuse(reply, ITEM_TRANSACTION_CODE.NO_ENOUGH_BALANCE, "no-enough-balance", "You do not have enough money.");
 			Change(() => {
 				player.Wampum -= wampum;
 				player.Money -= money;
+				// The special items act at once: a change of gender, a full energy.
+				if (item.Slug == "change_gender")
+					player.Is_female = !player.Is_female;
+				else if (item.Slug == "energy_refill")
+					player.Energy = player.Max_energy;
 				if (StartDuration(me, item.Slug, m.Qty))
 					return;
 				if (gun != null)

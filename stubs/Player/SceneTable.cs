@@ -95,12 +95,28 @@ public static class SceneTable
 				view.stealGoldBtn.name = "StealGoldBtn";
 				view.sendTelegramBtn.name = "SendTelegramBtn";
 				view.shitlist.name = "Shitlist";
+				// Each holds its collider, by which the view hears it (DuelResultViewController.cs:272).
+				foreach (MonoBehaviour button in new MonoBehaviour[] { view.collectRewardBtn, view.returnSaloonBtn, view.stealGoldBtn, view.sendTelegramBtn, view.shitlist })
+					button.gameObject.AddComponent<BoxCollider>();
 				view.devideLines = Parts(prefab, "devideLine");
 				view.devideLineUpRefPoints = Parts(prefab, "devideLineUp");
 				view.devideLineDownRefPoints = Parts(prefab, "devideLineDown");
 			});
+		// A blood spatter holds its fade, which it plays as soon as it is made (BloodSpatterManager.cs:14, 113), before its Start.
+		EngineHost.RegisterPrefab("Duel/BloodSpatterManager", prefab => {
+			GameObject spatter = prefab.GetComponent<BloodSpatterManager>().spatterPrefab;
+			spatter.GetComponent<BloodSpatter>().anim = spatter.GetComponent<TweenAlpha>();
+		});
 		// The practice stand holds its target, whose collider a tap hits (SaloonScene.cs:940 tells it by its parent).
 		EngineHost.RegisterPrefab("Saloon/Practice", prefab => prefab.transform.Find("Target").gameObject.AddComponent<BoxCollider>());
+		// A cardboard target holds its head's collider, tagged as an avatar's part, by whose parent the shot finds the target
+		// (PlayerController.cs:826-828, PracticeDuelScene.GetOpponentForHit).
+		EngineHost.RegisterPrefab("Duel/CardboardOpponent", prefab => {
+			GameObject head = new GameObject("g_Head_collider");
+			head.tag = "AvatarCollider";
+			head.AddComponent<BoxCollider>();
+			head.transform.SetParent(prefab.transform, false);
+		});
 		// The social scenes' prefabs carry their views, which are not named "<prefab>ViewController": each scene takes its view
 		// as its own (HNNGUIScene.Awake; AddFriendScene.cs:32, ShitlistScene.cs:47, OpponentShitlistScene.cs:16).
 		foreach (string[] view in new[] { new[] { "NGUI/Social/AddFriendScene", "AddFriendViewController" },
@@ -173,6 +189,10 @@ public static class SceneTable
 				button.AddComponent<BoxCollider>();
 			// The store button's collider "Store", whose click reaches MyDetailTab.OnStore (MyDetailTab.cs:145).
 			view.storeButton.transform.Find("Store").gameObject.AddComponent<BoxCollider>();
+			// The top bar is a part of its own, which a tab outside the saloon destroys (MyDetailTab.cs:29,
+			// MyDetailTabViewController.RemoveTopBar); a blank Transform reference was the tab's own, so that destroyed the tab.
+			view.topBar = new GameObject("topBar").transform;
+			view.topBar.parent = view.transform;
 		});
 		// A dialog's button holds its collider, by which the dialog hears it (AlertDialogController.InitUIEventListener).
 		EngineHost.RegisterPrefab("NGUI/StandardButtonPrefab", prefab => prefab.AddComponent<BoxCollider>());

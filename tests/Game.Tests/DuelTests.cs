@@ -1,4 +1,5 @@
 using System.Linq;
+using GameServerStandIn;
 using Xunit;
 
 // The lobby's duel jobs played from the saloon: the quick fight, the challenge screen, the holster, the duel and its
@@ -85,6 +86,77 @@ public class DuelTests
 		}
 	}
 
+	// A veteran who has had today's daily surprise, so that the result screens lead straight on.
+	static World Surprised()
+	{
+		return World.Veteran(r => r.SurpriseDate = System.DateTime.UtcNow.ToString("yyyy-MM-dd"));
+	}
+
+	[Fact]
+	public void CollectingTheRewardGoesOnThroughTheCityRewardAndTheMissionsToTheSaloon()
+	{
+		using (World world = Surprised())
+		{
+			world.Play(ToChallenge);
+			world.Play(ToDuel);
+			world.Play(HeadShots);
+			world.Play("wait 90", "tap CollectRewardBtn", "wait 60", "tap Button - OK", "wait 20", "tap Button - OK", "wait 60",
+				"tap ContinueBtn", "wait 40");
+			Assert.True(world.Static("SaloonScene", "instance") != null, world.Screen);
+			Assert.Equal(world.Server.Accounts.Players().Single().Player.Money, (int)world.Static("UserContext", "instance").me.Money);
+		}
+	}
+
+	[Fact]
+	public void APlayerWhoDoesNotFireLosesAndReturnsToTheSaloon()
+	{
+		using (World world = Surprised())
+		{
+			world.Play(ToChallenge);
+			world.Play(ToDuel);
+			world.Play("until StoreScene.Open", "wait 90");
+			Assert.Contains("scenes: DuelResultLost_Prefab(Clone)", world.Screen);
+			Assert.NotEqual(1L, (long)world.Static("DuelContext", "instance").cachedDuelResultMessage.Winner.Id);
+			world.Play("tap ReturnBtn", "wait 40");
+			Assert.True(world.Static("SaloonScene", "instance") != null, "SaloonScene not reached");
+			Assert.Equal(0, world.Server.Accounts.Players().Single().Player.Money);
+		}
+	}
+
+	[Fact]
+	public void TheWinnerPutsTheLoserOnTheHitListAndRobsHim()
+	{
+		// Stealing opens at level 2 (TutorialUtils.NEW_FUNC_UNLOCKED_LEVELS).
+		using (World world = World.Veteran(r => r.Player.Level = 2))
+		{
+			world.Play(ToChallenge);
+			world.Play(ToDuel);
+			world.Play(HeadShots);
+			long opponent = (long)world.Static("DuelContext", "instance").opponent.Id;
+			int before = world.Server.Accounts.Players().Single().Player.Money;
+			world.Play("wait 90", "tap Shitlist", "wait 20", "tap StealGoldBtn", "wait 20");
+			PlayerRecord me = world.Server.Accounts.Players().Single();
+			Assert.Contains(opponent, me.Shitlist);
+			Assert.True(me.Player.Money > before);
+			Assert.Contains(opponent, (System.Collections.Generic.IEnumerable<long>)world.Static("UserContext", "instance").shitlistIdSet);
+		}
+	}
+
+	[Fact]
+	public void WithNoEnergyTheQuickFightOpensExhaustedWhereWaitingReturnsAndJuiceOpensTheRefill()
+	{
+		using (World world = World.Veteran(r => r.Player.Energy = 0))
+		{
+			world.Play("tap wildcatPrefab(Clone)", "wait 90");
+			Assert.Contains("scenes: ExhaustedScene(Clone), SaloonScene(Clone)", world.Screen);
+			world.Play("tap JustWait", "wait 30");
+			Assert.Contains("scenes: SaloonScene(Clone)\n", world.Screen);
+			world.Play("tap wildcatPrefab(Clone)", "wait 90", "tap GetJuiced", "wait 60");
+			Assert.Contains("levels: StoreScene", world.Screen);
+			Assert.Null(world.Static("DuelContext", "instance"));
+		}
+	}
+
 	[Fact]
 	public void PracticeTargetOpensTheShootingRange()
 	{
@@ -93,6 +165,40 @@ public class DuelTests
 			world.Play("tap Practice(Clone)", "until PracticeDuelScene Start");
 			Assert.Equal("PracticeDuelScene", world.Static("DuelManager", "duelScene").GetType().Name);
 			Assert.Contains("levels: DuelSceneMerc", world.Screen);
+		}
+	}
+
+	[Fact]
+	public void AShotAtACardboardTargetKnocksItDown()
+	{
+		using (World world = World.Veteran())
+		{
+			world.Play("tap Practice(Clone)", "until PracticeDuelScene Start", "wait 60", "aim CardboardOpponent/g_Head_collider",
+				"tap CardboardOpponent/g_Head_collider", "wait 30");
+			System.Collections.IEnumerable targets = world.Static("PracticeDuelScene", "cardboards");
+			Assert.Equal(1, targets.Cast<dynamic>().Count(t => (bool)t.isDead));
+		}
+	}
+
+	// The result screen a DuelResult2 opens: a draw for the codes that name no winner, else by the player's id.
+	[Fact]
+	public void TheResultCodeAndTheWinnerChooseTheResultScreen()
+	{
+		System.Reflection.MethodInfo type = typeof(DuelResult).GetMethod("GetResultType", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+		new DuelContext { me = new HNPlayer { Id = 7 } };
+		try
+		{
+			System.Func<DUEL_RESULT_CODE, long, string> of = (code, winner) => (string)type.Invoke(null, new object[] {
+				new DuelResult2Message { Result = code, Winner = new TPlayer { Id = winner }, Loser = new TPlayer { Id = winner == 7 ? 1000000001L : 7 } } });
+			Assert.Equal("win", of(DUEL_RESULT_CODE.DUEL_FINISHED, 7));
+			Assert.Equal("lost", of(DUEL_RESULT_CODE.DUEL_FINISHED, 1000000001L));
+			Assert.Equal("win", of(DUEL_RESULT_CODE.ESCAPE_IN_DUEL, 7));
+			Assert.Equal("draw", of(DUEL_RESULT_CODE.NO_ONE_WINS, 7));
+			Assert.Equal("draw", of(DUEL_RESULT_CODE.CLIENT_DID_NOT_RESPOND, 1000000001L));
+		}
+		finally
+		{
+			DuelContext.instance = null;
 		}
 	}
 }
