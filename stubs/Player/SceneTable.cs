@@ -194,6 +194,14 @@ public static class SceneTable
 			view.topBar = new GameObject("topBar").transform;
 			view.topBar.parent = view.transform;
 		});
+		// The level-up screen carries its view, not named after the prefab (LevelUpScene.cs:387-388), which hears its buttons
+		// ("Button - OK", "Button - StoreDress - <slug>": LevelUpViewController.OnClickWithParam); its hint is a part of the
+		// view, hidden when nothing is unlocked (LevelUpViewController.cs:63), not the view itself.
+		EngineHost.RegisterPrefab("NGUI/LevelUp/LevelUpPrefab", prefab => {
+			LevelUpViewController view = prefab.GetComponent<LevelUpViewController>();
+			view.hintLabelTrans = new GameObject("Hint").transform;
+			view.hintLabelTrans.parent = view.transform;
+		});
 		// A dialog's button holds its collider, by which the dialog hears it (AlertDialogController.InitUIEventListener).
 		EngineHost.RegisterPrefab("NGUI/StandardButtonPrefab", prefab => prefab.AddComponent<BoxCollider>());
 		// The email log-in's text fields, which hand their text to the view (SSOEmailLoginViewController.OnEmailSubmit,
