@@ -54,6 +54,12 @@ public class OpponentShitlistScene : HNNGUIScene
 		HNSceneManager.instance.PopScene(this);
 	}
 
+	// A row is named after its tab, "OpponentShitlistItem_opp" or "_reverse" (OpponentShitlistViewController.LoadData), which ChangeTab reads.
+	public override void HandleUIEventWithObject(string eventName, GameObject sender)
+	{
+		base.HandleUIEventWithObject(eventName.Split('_')[0], sender);
+	}
+
 	public void OnOpponentShitlistItem(GameObject sender)
 	{
 		Enable = false;

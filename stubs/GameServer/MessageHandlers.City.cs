@@ -1,7 +1,9 @@
 // Game-server stand-in: the city's requests (CityScene, Building and the city's dialogs) and founding a gang. A building
 // the player has not taken is USURPED (DISABLED on a layer still locked); taking it (creds, or wampum at once) makes it
 // TAKING for its taking time, then TAKEN: its yield waits to be collected into the player's money, after which it
-// produces (UPGRADE_READY) for its producing time and is TAKEN again. Upgrading (creds, or wampum at once) makes it
+// produces (UPGRADE_READY; a gang building UPGRADING_REQUESTING, whose boost dialog the client asks for with the flag
+// "BoostPopup": READY_FOR_BOOST_SELECT until a boost is chosen, then IDLE, the reselect) for its producing time and is
+// TAKEN again. Upgrading (creds, or wampum at once) makes it
 // UPGRADING for its upgrading time, then a level higher. States are computed from the stored start time when asked; the
 // client asks again when its countdown ends. A speed-up finishes the time for wampum. A request that cannot be done
 // (wrong state, too little money or wampum, no worker free, no gang) answers the building's state unchanged, its
@@ -69,7 +71,7 @@ namespace GameServerStandIn
 		static int Duration(Content.CityBuilding b, CITYBUILDING_STATE state)
 		{
 			return state == CITYBUILDING_STATE.TAKING ? b.TakeTime : state == CITYBUILDING_STATE.UPGRADING ? b.UpgradeTime
-				: state == CITYBUILDING_STATE.UPGRADE_READY ? b.ProduceTime : 0;
+				: state == CITYBUILDING_STATE.UPGRADE_READY || state == CITYBUILDING_STATE.UPGRADING_REQUESTING ? b.ProduceTime : 0;
 		}
 
 		int Yield(Content.CityBuilding b, PlayerRecord.CityBuildingRecord r)
@@ -200,6 +202,8 @@ namespace GameServerStandIn
 			CityBuildingState state = BuildingState(me, b);
 			if (!done)
 				state.Prev_state = state.State;
+			if (flag == "BoostPopup" && state.State == CITYBUILDING_STATE.UPGRADING_REQUESTING)
+				state.State = state.Boost_items.Count == 0 ? CITYBUILDING_STATE.READY_FOR_BOOST_SELECT : CITYBUILDING_STATE.IDLE;
 			return new CityBuildingStateMessageResponseMessage { City_state = Town(me), Building_state = state, Flag = flag };
 		}
 
@@ -214,7 +218,7 @@ namespace GameServerStandIn
 		void Collect(PlayerRecord me, Content.CityBuilding b, PlayerRecord.CityBuildingRecord r)
 		{
 			me.Player.Money += Yield(b, r);
-			Set(me, b, r, CITYBUILDING_STATE.UPGRADE_READY, Now());
+			Set(me, b, r, b.Gang ? CITYBUILDING_STATE.UPGRADING_REQUESTING : CITYBUILDING_STATE.UPGRADE_READY, Now());
 		}
 
 		// The dialogs' actions by the building's state: taking (TAKE, UPGRADE, or COLLECT from the gang dialog; INSTANT or

@@ -48,6 +48,8 @@ public static class SceneTable
 		EngineHost.RegisterPrefab("NGUI/MyCity/TakingGangBuilding_Instant", prefab => Buttons(prefab, "CloseButton", "InstantButton", "TakeButton")); // TakingGangBuilding_InstantController.cs:394
 		EngineHost.RegisterPrefab("NGUI/MyCity/TakingGangBuilding_Ongoing", prefab => Buttons(prefab, "CloseButton", "FinishButton", "DoneButton",
 			"Sprite - AvatarBgLeft", "Sprite - AvatarBgRight")); // TakingGangBuilding_OngoingController.cs:322-388
+		EngineHost.RegisterPrefab("NGUI/MyCity/CollectGangBuilding", prefab => Buttons(prefab, "CloseButton", "ChangeButton", "DoneButton",
+			"Sprite - AvatarBgLeft", "Sprite - AvatarBgRight")); // CollectGangBuildingController.cs:341-399
 		EngineHost.RegisterPrefab("NGUI/MyCity/NotEnoughResouces", prefab => Buttons(prefab, "CloseButton", "FinishButton")); // NotEnoughResoucesController.cs:358
 		EngineHost.RegisterPrefab("NGUI/MyCity/UnlockDistrictPreview", prefab => Buttons(prefab, "CloseButton", "UnlockButton")); // UnlockDistrictPreviewController.cs:395
 		// The city's detail tab holds its collect-all and expansions buttons, heard as "On" + name (MyCityDetailTab.cs:155, 161).
@@ -119,9 +121,9 @@ public static class SceneTable
 		});
 		// The social scenes' prefabs carry their views, which are not named "<prefab>ViewController": each scene takes its view
 		// as its own (HNNGUIScene.Awake; AddFriendScene.cs:32, ShitlistScene.cs:47, OpponentShitlistScene.cs:16).
-		foreach (string[] view in new[] { new[] { "NGUI/Social/AddFriendScene", "AddFriendViewController" },
-			new[] { "NGUI/OpponentShitlist/OpponentShitlistScene", "OpponentShitlistViewController" } })
-			EngineHost.RegisterPrefab(view[0], prefab => prefab.GetComponent(typeof(AppController).Assembly.GetType(view[1], true)));
+		EngineHost.RegisterPrefab("NGUI/Social/AddFriendScene", prefab => prefab.GetComponent(typeof(AppController).Assembly.GetType("AddFriendViewController", true)));
+		// The opponent's hit lists' row holds the collider the view listens to (OpponentShitlistViewController.cs:151).
+		EngineHost.RegisterPrefab("NGUI/OpponentShitlist/OpponentShitlistScene", prefab => prefab.GetComponent<OpponentShitlistViewController>().itemPrefab.AddComponent<BoxCollider>());
 		// The hit list's view; its instruction is a part of its own, shown only for an empty list (ShitlistViewController.cs:73;
 		// before, it was the view's own transform and hid the scene).
 		EngineHost.RegisterPrefab("NGUI/Social/ShitlistScene", prefab => {

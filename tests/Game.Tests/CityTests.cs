@@ -97,10 +97,37 @@ public class CityTests
 			world.Play("tap gang_hideout", "wait 10", "tap Sprite - AvatarBgRight", "tap DoneButton", "wait 10");
 			Assert.Equal("boost_dealers", me.CityBuildings[3].Boost);
 			world.Play("tap gang_hideout", "wait 10", "tap FinishButton", "wait 20");
-			Assert.Equal("UPGRADE_READY", me.CityBuildings[3].State.ToString());
+			Assert.Equal("UPGRADING_REQUESTING", me.CityBuildings[3].State.ToString());
 			Assert.Equal(8, me.Player.Wampum);
 			Assert.Equal(485, me.Player.Money);
 			Assert.Equal(485, (int)world.Static("UserContext", "instance").City_state.Creds);
+		}
+	}
+
+	// A collected gang building produces as UPGRADING_REQUESTING: a tap asks for its boost dialog (CollectGangBuilding), ready
+	// for the boost's choice while none is chosen; once chosen, the answer is IDLE and the dialog reselects for wampum.
+	[Fact]
+	public void GangBuildingBoostIsChosenInItsDialogThenReselected()
+	{
+		using (World world = World.Veteran(r => {
+			r.Player.Wampum = 10;
+			r.GangName = "Daltons";
+			r.CityBuildings[3] = new PlayerRecord.CityBuildingRecord { State = CITYBUILDING_STATE.UPGRADING_REQUESTING, Start = GameServer.Epoch(DateTime.UtcNow) };
+		}))
+		{
+			Call(world, "CityScene", "Open");
+			world.Play("wait 30", "tap gang_hideout", "wait 10");
+			// Ready for the choice: the dialog shows its done button in place of its close button.
+			Assert.True((bool)world.Static("CollectGangBuildingController", "instance").ojDiamondButton.activeSelf);
+			world.Play("tap Sprite - AvatarBgLeft", "tap DoneButton", "wait 10");
+			PlayerRecord me = world.Server.Accounts.Players().Single();
+			Assert.Equal("boost_guards", me.CityBuildings[3].Boost);
+			world.Play("tap gang_hideout", "wait 10");
+			Assert.Equal("boost_guards", (string)world.Static("CollectGangBuildingController", "instance").remsg.Boost_items);
+			world.Play("tap Sprite - AvatarBgRight", "tap ChangeButton", "wait 10");
+			Assert.Equal("boost_dealers", me.CityBuildings[3].Boost);
+			Assert.Equal(8, me.Player.Wampum);
+			Assert.Equal("UPGRADING_REQUESTING", me.CityBuildings[3].State.ToString());
 		}
 	}
 

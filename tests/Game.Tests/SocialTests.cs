@@ -234,4 +234,86 @@ public class SocialTests
 			Assert.Equal("FETCHED_AND_UNREAD", me.Telegrams[1].State.ToString());
 		}
 	}
+	// Calamity Rose's hit lists from her profile: hers (Wes, an account) first, then the players who have her on theirs
+	// (the player); a row is named after its tab (OpponentShitlistItem_opp/_reverse) and opens its player's profile.
+	[Fact]
+	public void OpponentsHitListsShowTheirRowsAndARowOpensTheProfile()
+	{
+		using (World world = World.Veteran(r => { r.Player.Name = "Tex"; r.Player.Level = 3; r.Shitlist.Add(1000000002L); }))
+		{
+			GameServerStandIn.PlayerRecord wes;
+			lock (world.Server.Gate)
+			{
+				wes = world.Server.Accounts.CreatePlayer(world.Server.Accounts.Create(null, null));
+				wes.Player.Name = "Wes";
+				world.Server.Accounts.Played.Single(p => p.Player.Id == 1000000002L).Shitlist.Add(wes.Player.Id);
+			}
+			world.Play("tap female", "wait 20", "tap ViewShitlist", "wait 20");
+			Assert.Equal("OpponentShitlistScene", Top(world));
+			Assert.Contains("\"Wes\"", world.Screen);
+			Assert.DoesNotContain("\"Tex\"", world.Screen);
+			world.Play("tap OnTheShitlistOf", "wait 5");
+			Assert.Contains("\"Tex\", \"3\"", world.Screen);
+			Assert.DoesNotContain("\"Wes\"", world.Screen);
+			world.Play("tap Shitlist", "wait 5", "tap OpponentShitlistItem_opp", "wait 20");
+			Assert.Equal("OpponentDetailScene", Top(world));
+			Assert.Equal("Wes", (string)world.Static("HNSceneManager", "instance").currentScene.playerInfo.Name);
+		}
+	}
+	// A telegram from Dusty Pete waits on the server; with its push pending, the telegram to Calamity Rose fetches it, and
+	// the list shows both. His cell's reply sends him one and comes back to the list; its delete, confirmed by "Delete and
+	// block", takes the cell out, and leaving the list marks it read on the server.
+	[Fact]
+	public void TelegramListRepliesToACellAndDeletesIt()
+	{
+		int now = (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		using (World world = World.Veteran(r => r.Telegrams.Add(new GameServerStandIn.PlayerRecord.Telegram { Id = 1, From = 1000000001, Name = "Dusty Pete", Text = "HI TEX", Timestamp = now - 60 })))
+		{
+			GameServerStandIn.PlayerRecord me = world.Server.Accounts.Players().Single();
+			GameServerStandIn.PlayerRecord pete = world.Server.Accounts.Played.Single(p => p.Player.Id == 1000000001L);
+			world.Play("push {\"type\": 12, \"aps\": {\"alert\": \"Dusty Pete: HI TEX\"}}", "tap female", "wait 20", "tap SendTelegram",
+				"wait 20", "type input Howdy", "tap Button - Send", "wait 30", "tap ReceivedMessagePrefab(Clone)/Button - Reply", "wait 20");
+			Assert.Equal("TelegramComposeScene", Top(world));
+			world.Play("type input Thanks", "tap Button - Send", "wait 30");
+			Assert.Equal("THANKS", pete.Telegrams.Single().Text);
+			Assert.Equal("TelegramListScene", Top(world));
+			Assert.Contains("\"THANKS\"", world.Screen);
+			world.Play("tap ReceivedMessagePrefab(Clone)/Button - Delete", "wait 10", "tap Button_Delete and block", "wait 10");
+			Assert.DoesNotContain("\"HI TEX\"", world.Screen);
+			Assert.DoesNotContain(((System.Collections.IEnumerable)world.Static("UserContext", "instance").chatLog).Cast<dynamic>(), c => (string)c.Content == "HI TEX");
+			world.Play("tap Button - Back", "wait 20");
+			Assert.Equal("READ", me.Telegrams.Single().State.ToString());
+		}
+	}
+	// The profile's challenge: the server pairs the player with Calamity Rose (Challenged), and the challenge screen opens
+	// for her duel.
+	[Fact]
+	public void ProfileChallengeOpensTheChallengeScreenForThatOpponent()
+	{
+		using (World world = World.Veteran(r => r.Player.Level = 3))
+		{
+			world.Play("tap female", "wait 20", "tap Challenge", "until loading level ChallengeScene", "wait 10");
+			Assert.Equal("ChallengeScene", Top(world));
+			dynamic duel = world.Static("DuelContext", "instance");
+			Assert.Equal(1000000002L, (long)duel.opponent.Id);
+			Assert.False((bool)duel.fromWildcat);
+		}
+	}
+	// After a won duel with Calamity Rose challenged from her profile, the result's telegram button composes one to her;
+	// sent, the list's opponent button opens her profile.
+	[Fact]
+	public void DuelResultTelegramGoesToTheOpponentAndTheListOpensHerProfile()
+	{
+		using (World world = World.Veteran(r => r.Player.Level = 3))
+		{
+			GameServerStandIn.PlayerRecord rose = world.Server.Accounts.Played.Single(p => p.Player.Id == 1000000002L);
+			world.Play("tap female", "wait 20", "tap Challenge", "until loading level ChallengeScene", "wait 70", "tap Button - Fight",
+				"until Duel scheduled to start NOW", "wait 10", "aim g_Head_collider", "tap g_Head_collider", "wait 30", "tap g_Head_collider",
+				"wait 30", "tap g_Head_collider", "wait 30", "tap g_Head_collider", "until StoreScene.Open", "wait 90", "tap SendTelegramBtn", "wait 20");
+			Assert.Equal("TelegramComposeScene", Top(world));
+			world.Play("type input Good duel", "tap Button - Send", "wait 30", "tap Button - Opponent", "wait 20");
+			Assert.Equal("GOOD DUEL", rose.Telegrams.Single().Text);
+			Assert.Equal("Calamity Rose", (string)world.Static("HNSceneManager", "instance").currentScene.playerInfo.Name);
+		}
+	}
 }
