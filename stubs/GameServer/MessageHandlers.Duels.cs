@@ -406,7 +406,10 @@ namespace GameServerStandIn
 			else if (m.Scenario == STEAL_MONEY_SCENARIO.DUEL && (!robbable.TryGetValue(me, out loser) || loser != target))
 				reply.Dialog.Desc = "You can rob only the loser of your last duel, once.";
 			else if (m.Scenario != STEAL_MONEY_SCENARIO.DUEL && me.Player.Energy <= 0) {
-				reply.Dialog.Slug = "out-of-energy"; // AlertDialogModule.OUT_OF_ENERGY_SLUG
+				// The exhausted screen comes as Dialog2 (HNMessageHandler.OnStealMoneyResponseMessage); the first time out of
+				// energy it is the free refill (AlertDialogModule.FREE_ENERGY_SLUG), shown once.
+				reply.Dialog2 = new TDialog { Slug = me.Notices.ContainsKey("free-energy-refill") ? "out-of-energy" : "free-energy-refill", Show_now = true };
+				Change(() => me.Notices["free-energy-refill"] = "");
 				reply.Dialog.Desc = "You have no energy left.";
 			}
 			else {

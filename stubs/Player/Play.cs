@@ -293,6 +293,9 @@ public sealed class Play
 	GameObject BlankButton(string name)
 	{
 		HNScene top = HNSceneManager.instance != null ? HNSceneManager.instance.currentScene : null;
+		// A level whose scene stays off the scene stack (DebugGui, whose Awake pushes nothing) holds it as its screen.
+		if (top == null)
+			top = (HNScene)UnityEngine.Object.FindObjectOfType(typeof(HNScene));
 		if (top == null)
 		{
 			Fail("nothing named " + name + " on the screen");

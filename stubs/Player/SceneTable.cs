@@ -109,6 +109,11 @@ public static class SceneTable
 			GameObject spatter = prefab.GetComponent<BloodSpatterManager>().spatterPrefab;
 			spatter.GetComponent<BloodSpatter>().anim = spatter.GetComponent<TweenAlpha>();
 		});
+		// The feature comics' prefab carries the comic scene and its view (ComicScene.cs:286 takes its instance from it).
+		EngineHost.RegisterPrefab("NGUI/Comic/Comic_GetEnergizedHitlistMessagingPickPocketing", prefab => {
+			prefab.GetComponent<ComicViewController>();
+			prefab.GetComponent<ComicScene>();
+		});
 		// The practice stand holds its target, whose collider a tap hits (SaloonScene.cs:940 tells it by its parent).
 		EngineHost.RegisterPrefab("Saloon/Practice", prefab => prefab.transform.Find("Target").gameObject.AddComponent<BoxCollider>());
 		// A cardboard target holds its head's collider, tagged as an avatar's part, by whose parent the shot finds the target

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.AndroidJavaObject: a Java object on Android. There is no Java side here: a Java class whose
 // plug-in has a stand-in (a C# class of the same full name, e.g. net.hockeyapp.android.CrashManager) answers static
-// calls and fields through its static members; every other call does nothing and gives back defaults (a Java object
-// asked for is another such empty object).
+// calls and fields, and the calls on an object of that class, through its static members; every other call does nothing
+// and gives back defaults (a Java object asked for is another such empty object).
 using System;
 using System.Linq;
 using System.Reflection;
@@ -18,9 +18,9 @@ namespace UnityEngine
 				standIn = EngineHost.Assemblies().Select(a => a.GetType(className)).FirstOrDefault(t => t != null);
 		}
 
-		public void Call(string methodName, params object[] args) { }
+		public void Call(string methodName, params object[] args) { CallStatic<object>(methodName, args); }
 
-		public T Call<T>(string methodName, params object[] args) { return Default<T>(); }
+		public T Call<T>(string methodName, params object[] args) { return CallStatic<T>(methodName, args); }
 
 		public void CallStatic(string methodName, params object[] args) { CallStatic<object>(methodName, args); }
 

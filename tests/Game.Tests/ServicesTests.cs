@@ -88,6 +88,62 @@ public class ServicesTests
 		}
 	}
 
+	// Out of energy for the first time, the server's free refill opens the exhausted screen; getting juiced shows the
+	// comic, tapped through to its end, and the game goes back to the opponent's page.
+	[Fact]
+	public void TheFirstTimeOutOfEnergyShowsTheComicToItsEnd()
+	{
+		using (World world = World.Veteran(r => { r.Player.Level = 2; r.Player.Energy = 0; }))
+		{
+			world.Play("tap female", "wait 20", "tap StealGold", "wait 60", "tap GetJuiced", "wait 30");
+			Assert.Contains("\"Exhausted!\"", world.Screen);
+			world.Play("tap Next", "wait 10");
+			Assert.Equal("OpponentDetailScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
+			Assert.True(world.Server.Accounts.Players().Single().Notices.ContainsKey("free-energy-refill"));
+		}
+	}
+
+	// At the start GCM registers (the notification plug-in gives its registration id) and the game sends it to the server
+	// once signed in (PNRegister), which keeps it.
+	[Fact]
+	public void GcmRegistrationReachesTheServer()
+	{
+		using (World world = World.Veteran())
+		{
+			Assert.StartsWith("gcm-", world.Server.Accounts.Players().Single().PushId);
+		}
+	}
+
+	// The debug screen, played as the editor plays its level: its player panel signs the device's player in on its own,
+	// and Start goes on to the game (LoadingScene, then the saloon).
+	[Fact]
+	public void TheDebugScreenSignsInAndStartGoesToTheGame()
+	{
+		string folder;
+		using (World veteran = World.Veteran())
+			folder = veteran.Folder;
+		using (World world = new World(folder, "start DebugScene", "until OnSSOSignInResponseMessage SUCCEED", "wait 5"))
+		{
+			world.Play("tap Start", "until loading level SaloonScene", "wait 5");
+			Assert.False((bool)world.Static("Settings", "debugGui"));
+			Assert.Equal("SaloonScene", world.Static("AppController", "instance").currentLevel);
+		}
+	}
+
+	// Analytics logs made without a connection are kept and go out in one LogMessage once the game is connected again.
+	[Fact]
+	public void LogsMadeOfflineAreSentTogetherOnceReconnected()
+	{
+		using (World world = World.Veteran())
+		{
+			world.Play("network off", "until Server unavailable", "pause", "wait 5", "resume", "wait 5");
+			int kept = world.Static("LogSystem", "activityLogs").Count;
+			Assert.True(kept >= 2, "kept " + kept);
+			world.Play("network on", "tap Button_Retry now", "until Send packed logs", "wait 5");
+			Assert.Equal(0, (int)world.Static("LogSystem", "activityLogs").Count);
+		}
+	}
+
 	// A push's type decides the level and the page it navigates to (NotificationHandler.ExtractNavigationParameters), the
 	// type coming as a number or a string; without a type there is nowhere to go.
 	[Fact]
