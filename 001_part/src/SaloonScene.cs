@@ -318,6 +318,9 @@ public class SaloonScene : SaloonBaseScene
 		{
 			practice = Practice.Open();
 		}
+
+		// The map's icons (store, purchase, gang hideout) lie in the saloon; OnTap hands them its hits
+		SaloonMap.Open().UpdateMap();
 		
 		if (navBar)
 		{
@@ -962,6 +965,10 @@ public class SaloonScene : SaloonBaseScene
 						MoveCameraToATM();
 						
 						ShowFreeDiamondsDialog();
+					}
+					else
+					{
+						SaloonMap.Open().HitIcon(hit.transform);
 					}
 				}
 			}

@@ -4,7 +4,8 @@
 // player's Shitlist; a profile is a player's or a server opponent's; push settings and location are kept per player.
 // The store's name change costs the content's change_username wampum. Duration items last the content's hours from
 // purchase; the list the client polls with ListPlayers is sent when its version is not the player's. A wampum
-// purchase is started only for a product of the content (the client's billing never pays, so none is finished).
+// purchase is started only for a product of the content; a paid one, finished with the start's payload for this
+// player, credits the product's wampum.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -56,6 +57,7 @@ namespace GameServerStandIn
 			OnPlayer<IABv3StartTransactionMessage>((c, m) => content.Wampums.Exists(w => w.Wid == m.Wid)
 				? new IABv3StartTransactionResponseMessage { Result_code = IAB_START_TRANS_CODE.SUCCESS, Payload = c.Player.Player.Id + ":" + m.Wid + ":" + Guid.NewGuid().ToString("N") }
 				: new IABv3StartTransactionResponseMessage { Result_code = IAB_START_TRANS_CODE.FAILURE, Desc = "This product is not for sale." });
+			OnPlayer<IABv3FinishTransactionMessage>(FinishTransaction);
 			OnPlayer<ListDurationItemsMessage>((c, m) => DurationItems(c.Player));
 			// The client asks for its duration items inside ListPlayers: they go first, when the player's have changed.
 			Func<Connection, TBase, TBase> listPlayers = table[typeof(ListPlayersMessage)];
@@ -208,6 +210,19 @@ namespace GameServerStandIn
 			reply.Money = player.Money;
 			reply.Wampum = player.Wampum;
 			return reply;
+		}
+
+		// The purchase's signed data holds the payload IABv3StartTransaction gave: "<player id>:<wid>:<nonce>".
+		TBase FinishTransaction(Connection c, IABv3FinishTransactionMessage m)
+		{
+			string[] payload = (JsonDocument.Parse(m.Signed_data ?? "{}").RootElement.TryGetProperty("developerPayload", out JsonElement p)
+				? p.GetString() : string.Empty).Split(':');
+			TWampum pack = payload.Length == 3 && payload[0] == c.Player.Player.Id.ToString() ? content.Wampums.Find(w => w.Wid == payload[1]) : null;
+			if (pack != null)
+				Change(() => c.Player.Player.Wampum += pack.Quantity);
+			return new IABv3FinishTransactionResponseMessage {
+				Result_code = pack != null ? IAB_FINISH_TRANS_CODE.SUCCESS : IAB_FINISH_TRANS_CODE.FAILURE, Wampum = c.Player.Player.Wampum
+			};
 		}
 
 		// Starts (or lengthens) a bought duration item; false for an item that does not last a time. For Buy.

@@ -108,7 +108,8 @@ namespace GameServerStandIn
 			}
 		}
 
-		// The configs the client reads (AppController.Get*Config): the account service and help pages on this server.
+		// The configs the client reads (AppController.Get*Config): the account service and help pages on this server; the
+		// free-wampum offers (SponsorPay video and offer wall, Tapjoy's) are on.
 		TBase ServerSettings()
 		{
 			Dictionary<string, object> settings = new Dictionary<string, object> {
@@ -118,7 +119,10 @@ namespace GameServerStandIn
 				{ "logsConfigure", "{}" },
 				{ "pingInterval", 6 },
 				{ "listPlayersInterval", 5 },
-				{ "enableKochava", false }
+				{ "enableKochava", false },
+				{ "enableSponsorpay", true },
+				{ "enableTapjoy", true },
+				{ "enableTapjoyOffers", true }
 			};
 			return new GetServerSettingsResponseMessage { Server_settings = JsonSerializer.Serialize(settings) };
 		}

@@ -263,10 +263,19 @@ public sealed class Play
 		Point();
 	}
 
-	// A UI object: NGUI's, or in a view or an NGUI scene.
+	// A UI object: NGUI's, or in a view or an NGUI scene, but not in the world of a 3D scene.
 	static bool IsUI(Transform t)
 	{
-		return t != null && (UITypes.Any(type => t.gameObject.GetComponents(type).Length > 0) || IsUI(t.parent));
+		return t != null && !InWorld(t) && (UITypes.Any(type => t.gameObject.GetComponents(type).Length > 0) || IsUI(t.parent));
+	}
+
+	// In an NGUI scene that the game laid into a 3D scene's own object (SaloonMap.Open adds the map to the saloon, on its
+	// layer), where the scene camera's rays hit it, and NGUI's camera does not.
+	static bool InWorld(Transform t)
+	{
+		return t != null && t.parent != null && (t.gameObject.GetComponents(typeof(HNNGUIScene)).Length > 0
+			&& t.parent.gameObject.GetComponents(typeof(HN3DScene)).Length > 0 && t.parent.gameObject.GetComponents(typeof(UIRoot)).Length == 0
+			|| InWorld(t.parent));
 	}
 
 	// Calls OnGUI on the enabled behaviours, as the engine's GUI pass does, with the player's finger on the button of

@@ -209,6 +209,20 @@ public static class SceneTable
 			view.hintLabelTrans = new GameObject("Hint").transform;
 			view.hintLabelTrans.parent = view.transform;
 		});
+		// The purchase screen: Open adds its billing's scene (PurchaseScene.cs:317), so the prefab carries no PurchaseScene of its
+		// own; the free-wampum and back buttons sit in the product list with colliders (PurchaseSceneViewController.
+		// ResetClickEventHandler), named after their handlers (PurchaseScene.OnGetFree, OnWait), as each product is.
+		EngineHost.RegisterPrefab("NGUI/PurchaseScene", prefab => {
+			Object.DestroyImmediate(prefab.GetComponent<PurchaseScene>());
+			PurchaseSceneViewController view = prefab.GetComponent<PurchaseSceneViewController>();
+			view.freeWampumBtn.name = "GetFree";
+			view.backBtn.name = "Wait";
+			foreach (GameObject button in new[] { view.freeWampumBtn, view.backBtn }) {
+				button.transform.parent = view.clippingGo.transform;
+				button.AddComponent<BoxCollider>();
+			}
+		});
+		EngineHost.RegisterPrefab("NGUI/PurchaseProductButton", prefab => prefab.AddComponent<BoxCollider>());
 		// A dialog's button holds its collider, by which the dialog hears it (AlertDialogController.InitUIEventListener).
 		EngineHost.RegisterPrefab("NGUI/StandardButtonPrefab", prefab => prefab.AddComponent<BoxCollider>());
 		// The email log-in's text fields, which hand their text to the view (SSOEmailLoginViewController.OnEmailSubmit,
@@ -230,6 +244,23 @@ public static class SceneTable
 				slots[i].tag = "SaloonMission";
 				slots[i].AddComponent<BoxCollider>();
 				slots[i].transform.SetParent(prefab.transform, false);
+			}
+		});
+		// The saloon's map: its icons are children of its view, each with SaloonMapIconController (SaloonMapController.cs:19
+		// keys them by name, SaloonScene.GetStorePath takes the name as the store path, SaloonMapIconController.cs:12-23)
+		// and a collider the saloon camera's ray hits (SaloonScene.OnTap); the three lockable ones are the view's buttons
+		// (SaloonMapController.cs:30-41), each holding its "Lock", hit when the button's collider is off (SaloonMapController.cs:58).
+		EngineHost.RegisterPrefab("NGUI/SaloonMap", prefab => {
+			SaloonMapController view = prefab.GetComponent<SaloonMapController>();
+			foreach (UIButton button in new[] { view.gunShop, view.indianTrading, view.expressionShop })
+				new GameObject("Lock", typeof(BoxCollider)).transform.parent = button.transform;
+			string[] names = { "gun-shop", "indian-trading-post", "expression", "wampum", "gang-hideout" };
+			GameObject[] icons = { view.gunShop.gameObject, view.indianTrading.gameObject, view.expressionShop.gameObject,
+				new GameObject(), new GameObject() };
+			for (int i = 0; i < icons.Length; i++) {
+				Button(icons[i], names[i]);
+				icons[i].AddComponent<SaloonMapIconController>();
+				icons[i].transform.parent = view.transform;
 			}
 		});
 		// A mission slot's dialog carries MissionDialogController (SaloonMissionListMap.cs:171); its buttons are the parts

@@ -1,7 +1,7 @@
 // Stand-in for the Tapjoy Unity plug-in (offer wall, ads and tap points; the repo holds its
 // TapjoyViewType). There is no Tapjoy service here: a connect request fails at once, the offer
-// wall and ads never show, and no points are ever got, spent, awarded or earned, so the other
-// events are never raised.
+// wall opens empty and closes at once, ads never show, and no points are ever got, spent, awarded
+// or earned, so the other events are never raised.
 using System;
 
 #pragma warning disable 67
@@ -51,6 +51,8 @@ public static class TapjoyPlugin
 
 	public static void ShowOffers()
 	{
+		viewOpened?.Invoke(TapjoyViewType.OFFERWALL);
+		viewClosed?.Invoke(TapjoyViewType.OFFERWALL);
 	}
 
 	public static void ShowDefaultEarnedCurrencyAlert()

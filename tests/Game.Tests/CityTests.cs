@@ -23,8 +23,7 @@ public class CityTests
 	{
 		using (World world = World.Veteran(r => r.Player.Money = 500))
 		{
-			Call(world, "CityScene", "Open");
-			world.Play("wait 30", "tap general_store", "wait 10", "tap UpgradeButton", "wait 10");
+			world.Play("tap gang-hideout", "until loading level CityScene", "wait 30", "tap general_store", "wait 10", "tap UpgradeButton", "wait 10");
 			PlayerRecord me = world.Server.Accounts.Players().Single();
 			Assert.Equal("TAKING", me.CityBuildings[2].State.ToString());
 			Assert.Equal(450, me.Player.Money);
