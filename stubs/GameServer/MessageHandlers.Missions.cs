@@ -99,7 +99,7 @@ namespace GameServerStandIn
 				step.Step = 2;
 			else {
 				MissionRankUpRewardMessage rankUp;
-				reply.Mission_progress = new MissionProgressMessageList { Mission_reward = Complete(me, mission, out rankUp) };
+				reply.Mission_progress = new MissionProgressMessageList { Mission_reward = Complete(me, mission, out rankUp), Level_info = MissionLevelUp(me) };
 				if (rankUp != null)
 					reply.Mission_rankup_reward = rankUp;
 			}
@@ -140,6 +140,15 @@ namespace GameServerStandIn
 				Mission_id = mission.Id, Mission_curstep_reward_bounty = mission.Exp, Mission_curstep_reward_money = mission.Money,
 				Mission_curstep_reward_wampum = mission.Wampum
 			};
+		}
+
+		// The level that the owed experience reaches, raised now (the experience itself is paid with the other rewards).
+		LevelUpMessage MissionLevelUp(PlayerRecord me)
+		{
+			me.Player.Collected_level_bounty += me.DueExp;
+			LevelUpMessage level = LevelUp(me);
+			me.Player.Collected_level_bounty -= me.DueExp;
+			return level;
 		}
 
 		// The player's rank; a player without one starts at the first.

@@ -13,7 +13,9 @@ public static class SceneTable
 	public static void Register()
 	{
 		Level("LoadingScene", "ObbDownloaderControllor");
-		Level("SignUpScene", "SignUp3DScene");
+		// The name input's hud carries its view, which is not named after it (SignUp2DScene.cs:46 uses it as
+		// SignUp2DViewController), with the confirm button whose collider it listens to (SignUp2DViewController.cs:24, 78).
+		Level("SignUpScene", root => Buttons(root.GetComponent<SignUp3DScene>().guiHud.GetComponent<SignUp2DViewController>().gameObject, "Button - Confirm"), "SignUp3DScene");
 		// The saloon's main camera with its controller: SaloonScene.Start (SaloonScene.cs:230) uses SaloonCameraController.instance.
 		Level("SaloonScene", SaloonCamera, "SaloonSceneManager");
 		// Base scenes: a challenge is taken only while the scene is enabled (WildcatScene.cs:244), which its place on the stack gives.
@@ -71,6 +73,8 @@ public static class SceneTable
 		});
 		// The saloon's sounds hold the store's music, one tune of which it plays (SaloonAudioController.cs:53).
 		EngineHost.RegisterPrefab("Saloon/SaloonAudioController", prefab => prefab.GetComponent<SaloonAudioController>().storeBgm = new[] { prefab.AddComponent<AudioSource>() });
+		// The challenge's sound for a challenged player holds its clip, whose length it waits (ChallengeAudioController.cs:79).
+		EngineHost.RegisterPrefab("Duel/ChallengeAudioController", prefab => prefab.GetComponent<ChallengeAudioController>().getsChallengedSound.clip = new AudioClip());
 		// The defeat comic holds four panels, each shown by its camera's render texture (ComicScript.cs:16, 72).
 		EngineHost.RegisterPrefab("DeathComic", prefab => {
 			ComicScript comic = prefab.GetComponent<ComicScript>();
@@ -104,6 +108,19 @@ public static class SceneTable
 				view.devideLineUpRefPoints = Parts(prefab, "devideLineUp");
 				view.devideLineDownRefPoints = Parts(prefab, "devideLineDown");
 			});
+		// A duel weapon's prefab (named as WeaponUtils.GetWeaponNameBySlug; the content's two guns) carries its gun's script,
+		// which Weapon.CreateWeapon takes as GetComponent<Weapon> (Weapon.cs:197), and in a part of its own the gun's reload
+		// indicator, which reloads its bullets (RevolverReloadIndicatorManager.cs:90, ShotgunReloadIndicatorManager.cs:120).
+		foreach (System.Type[] gun in new[] { new[] { typeof(WeaponRevolver), typeof(RevolverReloadIndicatorManager) },
+			new[] { typeof(WeaponShotgun), typeof(ShotgunReloadIndicatorManager) } })
+			EngineHost.RegisterPrefab("DuelWeapon/" + gun[0].Name.Substring(6) + "Prefab", prefab => {
+				Weapon weapon = (Weapon)prefab.GetComponent(gun[0]);
+				weapon.reloadIndicatorManager = (BaseReloadIndicatorManager)prefab.transform.Find("ReloadIndicator").gameObject.GetComponent(gun[1]);
+				// The shotgun's model holds its barrel with its two shells (WeaponShotgun.cs:44-66).
+				if (weapon is WeaponShotgun)
+					foreach (string shell in new[] { "left", "right" })
+						((WeaponShotgun)weapon).logicObject.transform.Find("Shotgun/shotgun_barrel/shotgun_shell_" + shell);
+			});
 		// A blood spatter holds its fade, which it plays as soon as it is made (BloodSpatterManager.cs:14, 113), before its Start.
 		EngineHost.RegisterPrefab("Duel/BloodSpatterManager", prefab => {
 			GameObject spatter = prefab.GetComponent<BloodSpatterManager>().spatterPrefab;
@@ -114,6 +131,13 @@ public static class SceneTable
 			prefab.GetComponent<ComicViewController>();
 			prefab.GetComponent<ComicScene>();
 		});
+		// The avatar bases' animation holds the sign-up's step forward with its length, which SignUpCharacter waits before
+		// the name input slides in (SignUpCharacter.cs:101; SignUp3DScene.cs:126 goes on only for a length above 0).
+		foreach (string gender in new[] { "male", "female" })
+			EngineHost.RegisterPrefab(gender + "_avatarbase/" + gender, prefab => prefab.AddComponent<Animation>().AddClip(new AnimationClip { name = "Gender_Choosen", length = 1f }, "Gender_Choosen"));
+		// The full-screen comic carries its view, which is not named after the scene (ComicFullScreenScene.cs:87 uses it as
+		// ComicFullScreenViewController).
+		EngineHost.RegisterPrefab("NGUI/Comic/ComicFullScreenScene", prefab => prefab.GetComponent<ComicFullScreenViewController>());
 		// The practice stand holds its target, whose collider a tap hits (SaloonScene.cs:940 tells it by its parent).
 		EngineHost.RegisterPrefab("Saloon/Practice", prefab => prefab.transform.Find("Target").gameObject.AddComponent<BoxCollider>());
 		// A cardboard target holds its head's collider, tagged as an avatar's part, by whose parent the shot finds the target
@@ -223,6 +247,13 @@ public static class SceneTable
 			}
 		});
 		EngineHost.RegisterPrefab("NGUI/PurchaseProductButton", prefab => prefab.AddComponent<BoxCollider>());
+		// The daily surprise carries its scene and its view, which the scene holds before its Awake enables it (DailySurpriseScene.cs:23);
+		// the view's button is heard as OnSurprise by its name, with its collider (HNViewController.AddUIEventListeners).
+		EngineHost.RegisterPrefab("NGUI/DailySurprise/DailyDeputy_Prefab", prefab => {
+			DailySurpriseViewController view = prefab.GetComponent<DailySurpriseViewController>();
+			prefab.GetComponent<DailySurpriseScene>().viewController = view;
+			Button(view.surprise.gameObject, "Surprise");
+		});
 		// A dialog's button holds its collider, by which the dialog hears it (AlertDialogController.InitUIEventListener).
 		EngineHost.RegisterPrefab("NGUI/StandardButtonPrefab", prefab => prefab.AddComponent<BoxCollider>());
 		// The email log-in's text fields, which hand their text to the view (SSOEmailLoginViewController.OnEmailSubmit,

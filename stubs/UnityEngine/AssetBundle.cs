@@ -8,7 +8,14 @@ namespace UnityEngine
 
 		public Object Load(string name) { return Load(name, typeof(GameObject)); }
 
-		public Object Load(string name, Type type) { return Resources.Placeholder(name, type); }
+		// A prefab holds what it saves, given as EngineHost.RegisterPrefab("<bundle>/<name>").
+		public Object Load(string name, Type type)
+		{
+			Object asset = Resources.Placeholder(name, type);
+			if (asset is GameObject prefab && EngineHost.savedPrefabs.TryGetValue(this.name + "/" + name, out Action<GameObject> saved))
+				saved(prefab);
+			return asset;
+		}
 
 		public AssetBundleRequest LoadAsync(string name, Type type) { return new AssetBundleRequest(Load(name, type)); }
 

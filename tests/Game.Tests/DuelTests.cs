@@ -42,6 +42,40 @@ public class DuelTests
 		}
 	}
 
+	// The saloon's back key asks to leave town: No stays, Yes tells the server and quits (the play ends with the tap).
+	[Fact]
+	public void TheSaloonsBackKeyAsksToQuitAndYesQuits()
+	{
+		using (World world = World.Veteran())
+		{
+			world.Play("back", "wait 20", "tap Button_No", "wait 10");
+			Assert.False((bool)world.Static("UnityEngine.EngineHost", "QuitRequested"));
+			world.Play("back", "wait 20");
+			Assert.Throws<Xunit.Sdk.TrueException>(() => world.Play("tap Button_Yes"));
+			Assert.True((bool)world.Static("UnityEngine.EngineHost", "QuitRequested"));
+			Assert.True(System.Threading.SpinWait.SpinUntil(() =>
+				world.Server.Accounts.Players().Single().Player.State == PLAYER_STATE.OFFLINE, 2000));
+		}
+	}
+
+	// Challenging an opponent from its profile (level 2: the challenge is open), then running from the challenge screen.
+	[Fact]
+	public void AChallengeFromAProfileThenRunningLosesTheDuelBeforeItStarts()
+	{
+		using (World world = World.Veteran(r => { r.Player.Level = 2; r.Guns.Add("rusty-shotgun"); r.Items["dynamite_1"] = 2; }))
+		{
+			world.Play("tap female", "wait 60", "tap Challenge", "until loading level ChallengeScene", "wait 70");
+			Assert.Contains(" challenges Calamity Rose!", world.Screen);
+			world.Play("tap Button - OpenWeaponSelector", "tap Candidate - Weapon 1", "tap Button - OpenItemSelector",
+				"tap Candidate - Item 1", "tap Button - Run", "until StoreScene.Open", "wait 90");
+			Assert.Contains("scenes: DuelResultLost_Prefab(Clone)", world.Screen);
+			dynamic result = world.Static("DuelContext", "instance").cachedDuelResultMessage;
+			Assert.Equal("ESCAPE_BEFORE_DUEL", result.Result.ToString());
+			Assert.Equal("Calamity Rose", (string)result.Winner.Name);
+			Assert.False((bool)world.Static("DuelContext", "instance").fromWildcat);
+		}
+	}
+
 	[Fact]
 	public void HolsterLoadsTheDuelAndDuelStartBeginsItWithoutAFault()
 	{
@@ -83,6 +117,22 @@ public class DuelTests
 			Assert.Contains("scenes: DuelResultWin_Prefab(Clone)", screen);
 			Assert.Contains("CollectRewardBtn", screen);
 			Assert.Contains("shot " + (string)world.Static("DuelContext", "instance").opponent.Name + " down.", screen);
+		}
+	}
+
+	// The shotgun holds two shells: two shots at the sky empty it, and a third at the head is a dry shot that hurts no one.
+	[Fact]
+	public void AnEmptyGunFiresNoMoreUntilReloaded()
+	{
+		using (World world = World.Veteran(r => r.Guns.Add("rusty-shotgun")))
+		{
+			world.Play(ToChallenge);
+			world.Play("tap Button - OpenWeaponSelector", "tap Candidate - Weapon 1", "tap Button - Fight", "until Duel scheduled to start NOW",
+				"wait 10", "tap sky", "wait 40", "tap sky", "wait 40", "aim g_Head_collider", "tap g_Head_collider", "wait 5");
+			dynamic scene = world.Static("DuelManager", "duelScene");
+			Assert.Equal("WeaponShotgun", scene.player.weapon.GetType().Name);
+			Assert.Equal(0, (int)scene.player.weapon.currentBulletNumber);
+			Assert.Equal((float)(double)world.Static("DuelContext", "instance").opponentData.Max_hp, (float)scene.opponent.currentHp);
 		}
 	}
 
@@ -178,6 +228,51 @@ public class DuelTests
 			System.Collections.IEnumerable targets = world.Static("PracticeDuelScene", "cardboards");
 			Assert.Equal(1, targets.Cast<dynamic>().Count(t => (bool)t.isDead));
 		}
+	}
+
+	// The guns' state table (WeaponUtils.GetDefaultStateTransitions through Weapon.ToState): a gun reloads only by way of
+	// its reload steps, fires only from aiming, and a transition's callback may refuse the move.
+	[Fact]
+	public void TheWeaponStateTableAllowsOnlyItsMoves()
+	{
+		Weapon gun = new UnityEngine.GameObject("gun").AddComponent<Weapon>();
+		gun.stateTransitions = WeaponUtils.GetDefaultStateTransitions();
+		gun.state = gun.GetStartState();
+		Assert.False(gun.ToState(WeaponState.RELOAD));
+		Assert.Equal(WeaponState.AIMING, gun.state);
+		foreach (WeaponState step in new[] { WeaponState.AIMING_TO_RELOAD, WeaponState.RELOAD, WeaponState.RELOAD_ANIMATING,
+			WeaponState.RELOAD, WeaponState.RELOAD_TO_AIMING, WeaponState.AIMING, WeaponState.FIRING })
+			Assert.True(gun.ToState(step), step.ToString());
+		Assert.False(gun.ToState(WeaponState.AIMING_TO_RELOAD));
+		Assert.True(gun.ToState(WeaponState.AIMING));
+		((System.Collections.Hashtable)gun.stateTransitions[WeaponState.AIMING])[WeaponState.HOLD] = new WeaponUtils.StateTranstionCallback(() => false);
+		Assert.False(gun.ToState(WeaponState.HOLD));
+		Assert.Equal(WeaponState.AIMING, gun.state);
+		Assert.True(gun.ToState(WeaponState.FIRING));
+	}
+
+	// A hit's part by its collider's name (PlayerController.ConvertColliderNameToPartColor) and its damage by the part
+	// (CalculateOppDamageByPart): head, neck and hair take the head shot's damage, a limb the shot's, a pellet its share.
+	[Fact]
+	public void AHitsPartAndDamageFollowTheColliderAndTheGun()
+	{
+		PlayerController player = new UnityEngine.GameObject("player").AddComponent<PlayerController>();
+		player.weapon = new UnityEngine.GameObject("gun").AddComponent<Weapon>();
+		System.Reflection.BindingFlags own = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+		System.Func<string, float> damage = collider => {
+			object part = System.Enum.ToObject(typeof(PLAYER_PART_COLOR), (int)typeof(PlayerController).GetMethod("ConvertColliderNameToPartColor", own).Invoke(player, new object[] { collider }));
+			return (float)typeof(PlayerController).GetMethod("CalculateOppDamageByPart", own).Invoke(player, new[] { part });
+		};
+		player.weapon.weaponDesc = new Gun { Damage_shoot = 20, Damage_head_shoot = 40, Pellets_per_bullet = 1, Effects = new byte[0] };
+		Assert.Equal(40f, damage("g_Head_collider"));
+		Assert.Equal(40f, damage("g_Neck_M_collider"));
+		Assert.Equal(20f, damage("g_Knee_L_collider"));
+		Assert.Equal(20f, damage("g_Elbow_R_collider"));
+		Assert.Equal(20f, damage("g_Chest_collider"));
+		Assert.Equal(0f, damage("sky"));
+		player.weapon.weaponDesc = new Gun { Damage_shoot = 8, Damage_head_shoot = 16, Pellets_per_bullet = 4, Effects = new byte[0] };
+		Assert.Equal(4f, damage("g_Hair_collider"));
+		Assert.Equal(2f, damage("g_Root_collider"));
 	}
 
 	// The result screen a DuelResult2 opens: a draw for the codes that name no winner, else by the player's id.
