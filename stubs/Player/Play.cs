@@ -29,6 +29,8 @@ public sealed class Play
 	string command, aim;
 	GameObject touched;
 	volatile bool heard;
+	// The lines logged during the last tap, which an until right after it also hears (an answer may come within the tap's frames).
+	readonly List<string> tapLog = new List<string>();
 
 	public Play(int maxFrames = int.MaxValue)
 	{
@@ -78,6 +80,9 @@ public sealed class Play
 		command = c;
 		string[] words = c.Split(new[] { ' ' }, 2);
 		string arg = words.Length > 1 ? words[1].Trim() : "";
+		if (words[0] != "until")
+			lock (tapLog)
+				tapLog.Clear();
 		switch (words[0])
 		{
 			case "wait":
@@ -90,7 +95,15 @@ public sealed class Play
 				Until(arg);
 				break;
 			case "tap":
-				Tap(arg);
+				EngineHost.Logged += KeepTapLog;
+				try
+				{
+					Tap(arg);
+				}
+				finally
+				{
+					EngineHost.Logged -= KeepTapLog;
+				}
 				break;
 			case "aim":
 				aim = arg.Length > 0 ? arg : null;
@@ -188,9 +201,19 @@ public sealed class Play
 		return seen.ToArray();
 	}
 
+	void KeepTapLog(string line)
+	{
+		lock (tapLog)
+			tapLog.Add(line);
+	}
+
 	void Until(string text)
 	{
-		heard = false;
+		lock (tapLog)
+		{
+			heard = tapLog.Any(line => line.Contains(text));
+			tapLog.Clear();
+		}
 		Action<string> hear = line =>
 		{
 			if (line.Contains(text))
@@ -269,11 +292,11 @@ public sealed class Play
 		return t != null && !InWorld(t) && (UITypes.Any(type => t.gameObject.GetComponents(type).Length > 0) || IsUI(t.parent));
 	}
 
-	// In an NGUI scene that the game laid into a 3D scene's own object (SaloonMap.Open adds the map to the saloon, on its
-	// layer), where the scene camera's rays hit it, and NGUI's camera does not.
+	// In an NGUI scene that the game laid into a 3D scene's own object on its layer (SaloonMap.Open adds the map to the
+	// saloon), where the scene camera's rays hit it, and NGUI's camera does not.
 	static bool InWorld(Transform t)
 	{
-		return t != null && t.parent != null && (t.gameObject.GetComponents(typeof(HNNGUIScene)).Length > 0
+		return t != null && t.parent != null && (t.gameObject.GetComponents(typeof(HNNGUIScene)).Length > 0 && t.gameObject.layer == t.parent.gameObject.layer
 			&& t.parent.gameObject.GetComponents(typeof(HN3DScene)).Length > 0 && t.parent.gameObject.GetComponents(typeof(UIRoot)).Length == 0
 			|| InWorld(t.parent));
 	}

@@ -13,9 +13,9 @@ public static class SceneTable
 	public static void Register()
 	{
 		Level("LoadingScene", "ObbDownloaderControllor");
-		// The name input's hud carries its view, which is not named after it (SignUp2DScene.cs:46 uses it as
-		// SignUp2DViewController), with the confirm button whose collider it listens to (SignUp2DViewController.cs:24, 78).
-		Level("SignUpScene", root => Buttons(root.GetComponent<SignUp3DScene>().guiHud.GetComponent<SignUp2DViewController>().gameObject, "Button - Confirm"), "SignUp3DScene");
+		// The name input's hud, on the NGUI overlay's layer, carries its view, which is not named after it (SignUp2DScene.cs:46
+		// uses it as SignUp2DViewController), with the confirm button whose collider it listens to (SignUp2DViewController.cs:24, 78).
+		Level("SignUpScene", root => NameHud(root.GetComponent<SignUp3DScene>().guiHud.gameObject), "SignUp3DScene");
 		// The saloon's main camera with its controller: SaloonScene.Start (SaloonScene.cs:230) uses SaloonCameraController.instance.
 		Level("SaloonScene", SaloonCamera, "SaloonSceneManager");
 		// Base scenes: a challenge is taken only while the scene is enabled (WildcatScene.cs:244), which its place on the stack gives.
@@ -329,6 +329,12 @@ public static class SceneTable
 	}
 
 	static void BaseScene(GameObject root) { root.GetComponent<HNScene>().isBaseScene = true; }
+
+	static void NameHud(GameObject hud)
+	{
+		hud.layer = LayerMask.NameToLayer(GameUtils.OVERLAY_NGUI_LAYER);
+		Buttons(hud.GetComponent<SignUp2DViewController>().gameObject, "Button - Confirm");
+	}
 
 	// The challenge screen is the level's UI root, to which its fight button reports (FightButton.cs:37 sends GoToFight to
 	// uiRoot); its buttons and candidates carry the names and colliders its clicks are told by (ChallengeScene.cs:138, 186).

@@ -102,6 +102,31 @@ public class AccountTests
 		}
 	}
 
+	// A new player at the gender pick: an empty name gets the scene's check; the female avatar and a name go to the server
+	// (SSOChangeName), then the story comic, the save choice (later) and the saloon.
+	[Fact]
+	public void CharacterCreationNamesTheNewPlayer()
+	{
+		string folder;
+		using (World first = new World(null, World.NewPlayer))
+		{
+			folder = first.Folder;
+			first.Server.Accounts.Players().Single().TutorialStep = "PICK_MALE_URL";
+		}
+		using (World world = new World(folder, "until loading level SignUpScene", "wait 30", "aim female", "tap female", "wait 60",
+			"tap Button - Confirm", "wait 30"))
+		{
+			Assert.Equal("", world.Server.Accounts.Players().Single().Player.Name);
+			world.Play("tap Button_OK", "type inputScript Ann", "tap Button - Confirm", "until OnSSOChangeNameResponseMessage", "wait 60",
+				"tap Continue", "until ProceedSSO", "wait 30", "tap LoginLater", "wait 60");
+			Assert.Contains("SaloonScene", world.Screen);
+			GameServerStandIn.PlayerRecord me = world.Server.Accounts.Players().Single();
+			Assert.Equal("Ann", me.Player.Name);
+			Assert.True(me.Player.Is_female);
+			Assert.Equal("MISSION_1", me.TutorialStep.ToString());
+		}
+	}
+
 	// The saved session's kind, on which AccountManageScene.HandleSSOSession branches, and the flow step each
 	// opening reason starts at.
 	[Fact]
