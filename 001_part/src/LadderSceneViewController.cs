@@ -203,6 +203,7 @@ public class LadderSceneViewController : HNViewController
             HNLocalizationUtils.SetUILabelText(nearbyBottomButtonLabel, HNStrings.Get(HNString.LB_NEARBY_RANKING));
         }
         HNLocalizationUtils.SetUILabelText(shitlistButtonLabel, getANumberToDisplay(theShitlistRank));
+        NGUITools.SetActive(nearbyBottomButton.gameObject, showNearbyButton);
         
         LADDER_RANGE theLadderRange = (LADDER_RANGE)data["range"];
         if (theLadderRange == LADDER_RANGE.LADDER_RANGE_WORLD) {

@@ -14,6 +14,11 @@ public class SaloonMapIconController : HNViewController
             PurchaseScene.Open(false);
             break;
         case "gang-hideout":
+            // A player in no gang (no GangInfoResponseMessage yet) founds one first.
+            if (GangContext.Instance.name == null) {
+                CreateGangScene.Open();
+                break;
+            }
             GameUtils.MockGangContext();
             CityScene.Open();
             break;

@@ -345,7 +345,8 @@ namespace GameServerStandIn
 			return BuildingAnswer(c.Player, b, null, done);
 		}
 
-		// Founds the player's gang for wampum; the gang's details follow as GangInfoResponseMessage (HNMessageHandler keeps them).
+		// Founds the player's gang for wampum; the gang's details follow as GangInfoResponseMessage (HNMessageHandler keeps them;
+		// the saloon's gang-hideout icon opens the city only then, else CreateGangScene).
 		TBase CreateGang(Connection c, GangCreationMessage m)
 		{
 			PlayerRecord me = c.Player;
@@ -374,12 +375,18 @@ namespace GameServerStandIn
 					me.GangName = name;
 					me.GangTag = tag;
 				});
-				c.Send(new GangInfoResponseMessage {
-					Result_code = GANG_INFO_CODE.SUCCESS, Desc = text,
-					Gang_data = new TGang { Id = me.Player.Id, Name = name, Tag = tag, Motto = string.Empty, Gold_bars = 0, Members = new List<TPlayer> { me.Player } }
-				});
+				c.Send(GangInfo(me));
 			}
 			return new GangCreationResponseMessage { Result_code = code, Dialog = new TDialog { Slug = "gang-creation", Title = "Gang", Desc = text, Yes_btn = "OK", Show_now = true } };
+		}
+
+		// The player's gang, sent once founded and at each sign-in of a player in a gang (MessageHandlers.SignedIn).
+		GangInfoResponseMessage GangInfo(PlayerRecord me)
+		{
+			return new GangInfoResponseMessage {
+				Result_code = GANG_INFO_CODE.SUCCESS, Desc = me.GangName,
+				Gang_data = new TGang { Id = me.Player.Id, Name = me.GangName, Tag = me.GangTag, Motto = string.Empty, Gold_bars = 0, Members = new List<TPlayer> { me.Player } }
+			};
 		}
 	}
 }

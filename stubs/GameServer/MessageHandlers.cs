@@ -173,6 +173,8 @@ namespace GameServerStandIn
 		{
 			c.Player = player;
 			Change(() => player.Player.State = PLAYER_STATE.FREE);
+			if (player.GangName != null)
+				c.Send(GangInfo(player));
 			AfterSignIn(c, player);
 		}
 

@@ -196,7 +196,13 @@ public static class SceneTable
 		// The ladder's table lies in a scrolling panel of its own under the scene's root (LadderSceneViewController.Awake takes
 		// the table's parent as the draggable panel, CenterOnSelected that panel's parent); a row holds its collider, by which
 		// the view hears it (LadderSceneViewController.GenerateRowsForSection).
-		EngineHost.RegisterPrefab("NGUI/LadderScene", prefab => prefab.GetComponent<LadderSceneViewController>().ladderTable.transform.parent = prefab.transform.Find("Panel"));
+		// The nearby tab's switch between the national and the local ranking (shown for those ranges, LadderSceneViewController.UpdateTopSection)
+		// is named after its handler (LadderScene.OnNearbyBottom).
+		EngineHost.RegisterPrefab("NGUI/LadderScene", prefab => {
+			LadderSceneViewController view = prefab.GetComponent<LadderSceneViewController>();
+			view.ladderTable.transform.parent = prefab.transform.Find("Panel");
+			Button(view.nearbyBottomButton, "NearbyBottom");
+		});
 		EngineHost.RegisterPrefab("NGUI/LadderItem", prefab => prefab.AddComponent<BoxCollider>());
 		// The journal's example entry is a part of its own (hidden at Start, copied for each entry: JournalSceneViewController.cs:27,
 		// 71; before, it was the view's own transform and hid the scene), with the collider an entry is tapped by (:104).
@@ -204,6 +210,13 @@ public static class SceneTable
 			JournalSceneViewController view = prefab.GetComponent<JournalSceneViewController>();
 			view.journalItemExample = prefab.transform.Find("JournalItem");
 			view.journalItemExample.gameObject.AddComponent<BoxCollider>();
+		});
+		// The player's profile: the save-character button, shown to a player without an account (MyDetailSceneViewController.cs:44),
+		// and the purchase button, named after their handlers (MyDetailScene.OnSaveCharacter, OnGetMoreWampum); the top HUD
+		// under it has a purchase button of the same name, which a tap would take if the profile had none.
+		EngineHost.RegisterPrefab("NGUI/MyDetailScene", prefab => {
+			Button(prefab.GetComponent<MyDetailSceneViewController>().saveCharaterButton, "SaveCharacter");
+			Buttons(prefab, "GetMoreWampum");
 		});
 		// The top HUD's buttons hold their colliders, named as MyDetailTab's handlers tell them ("On" + name, MyDetailTab.cs:111,
 		// 129, 170): the profile's part of the bar, the wampum and the energy button; the store button's badge holds its label,

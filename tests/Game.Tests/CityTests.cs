@@ -18,16 +18,38 @@ public class CityTests
 		t.GetMethods().First(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(null, args);
 	}
 
+	// A player in a gang (the server tells the gang at sign-in): the saloon's hideout opens the city. Once the building's
+	// countdown runs out the client asks the server for its state again.
 	[Fact]
 	public void MyCityTakesABuilding()
 	{
-		using (World world = World.Veteran(r => r.Player.Money = 500))
+		using (World world = World.Veteran(r => { r.Player.Money = 500; r.GangName = "Daltons"; r.GangTag = "DAL"; }))
 		{
 			world.Play("tap gang-hideout", "until loading level CityScene", "wait 30", "tap general_store", "wait 10", "tap UpgradeButton", "wait 10");
 			PlayerRecord me = world.Server.Accounts.Players().Single();
 			Assert.Equal("TAKING", me.CityBuildings[2].State.ToString());
 			Assert.Equal(450, me.Player.Money);
 			Assert.Equal(450, (int)world.Static("UserContext", "instance").City_state.Creds);
+			dynamic store = ((IEnumerable)world.Static("CityScene", "instance").buildings).Cast<dynamic>().Single(b => (string)b.state.Slug == "general_store");
+			Assert.Equal("TAKING", store.state.State.ToString());
+			// Taken, the store reopens as the take left it (CityScene.ReopenDialogId), which collects its yield: it produces.
+			world.Play("until CityBuildingStateMessage(Building_id: 2", "wait 10");
+			Assert.Equal("UPGRADE_READY", store.state.State.ToString());
+			Assert.Equal(490, me.Player.Money);
+			Assert.Equal(490, (int)world.Static("UserContext", "instance").City_state.Creds);
+		}
+	}
+
+	// Too few creds and too little wampum to buy them out: the dialog's finish opens the purchase screen.
+	[Fact]
+	public void MyCityWithTooLittleToTakeOpensThePurchaseScreen()
+	{
+		using (World world = World.Veteran(r => { r.Player.Money = 10; r.Player.Wampum = 1; }))
+		{
+			Call(world, "CityScene", "Open");
+			world.Play("wait 30", "tap general_store", "wait 10", "tap UpgradeButton", "wait 10", "tap FinishButton", "wait 20");
+			Assert.StartsWith("scenes: PurchaseScene(Clone)", world.Screen.Split('\n').First(l => l.StartsWith("scenes:")));
+			Assert.False(world.Server.Accounts.Players().Single().CityBuildings.ContainsKey(2));
 		}
 	}
 
@@ -103,6 +125,22 @@ public class CityTests
 		}
 	}
 
+	[Fact]
+	public void GangBuildingTakenInstantlyForWampum()
+	{
+		using (World world = World.Veteran(r => { r.Player.Wampum = 10; r.GangName = "Daltons"; }))
+		{
+			Call(world, "CityScene", "Open");
+			world.Play("wait 30", "tap gang_hideout", "wait 10", "tap InstantButton", "wait 10");
+			PlayerRecord me = world.Server.Accounts.Players().Single();
+			Assert.Equal("TAKEN", me.CityBuildings[3].State.ToString());
+			Assert.Equal(7, me.Player.Wampum);
+			dynamic hideout = ((IEnumerable)world.Static("CityScene", "instance").buildings).Cast<dynamic>().Single(b => (string)b.state.Slug == "gang_hideout");
+			Assert.Equal("TAKEN", hideout.state.State.ToString());
+			Assert.Equal(7, (int)world.Static("UserContext", "instance").City_state.Diamonds);
+		}
+	}
+
 	// A collected gang building produces as UPGRADING_REQUESTING: a tap asks for its boost dialog (CollectGangBuilding), ready
 	// for the boost's choice while none is chosen; once chosen, the answer is IDLE and the dialog reselects for wampum.
 	[Fact]
@@ -153,14 +191,15 @@ public class CityTests
 	{
 		using (World world = World.Veteran(r => r.Player.Wampum = 8))
 		{
-			Call(world, "CreateGangScene", "Open");
-			world.Play("wait 10", "type gangNameInput Daltons", "tap CreateGangButton", "wait 5");
+			// In no gang, the saloon's hideout opens the gang's creation; in one, the city.
+			world.Play("tap gang-hideout", "wait 30", "type gangNameInput Daltons", "tap CreateGangButton", "wait 5");
 			Assert.Null(world.Server.Accounts.Players().Single().GangName);
 			world.Play("type gangTagInput DAL", "tap CreateGangButton", "until loading level SaloonScene", "wait 5");
 			PlayerRecord me = world.Server.Accounts.Players().Single();
 			Assert.Equal("Daltons", me.GangName);
 			Assert.Equal(3, me.Player.Wampum);
 			Assert.Equal("DAL", (string)world.Static("GangContext", "Instance").tag);
+			world.Play("wait 30", "tap gang-hideout", "until loading level CityScene");
 		}
 	}
 
@@ -169,8 +208,7 @@ public class CityTests
 	{
 		using (World world = World.Veteran(r => r.Player.Wampum = 2))
 		{
-			Call(world, "CreateGangScene", "Open");
-			world.Play("wait 10", "type gangNameInput Daltons", "type gangTagInput DAL", "tap CreateGangButton",
+			world.Play("tap gang-hideout", "wait 30", "type gangNameInput Daltons", "type gangTagInput DAL", "tap CreateGangButton",
 				"until The gang cannot be founded: NOT_ENOUGH_WAMPUM.", "wait 10", "tap Button_Get more", "wait 20");
 			Assert.Null(world.Server.Accounts.Players().Single().GangName);
 			Assert.Contains("scenes: PurchaseScene(Clone), CreateGang_Prefab(Clone)", world.Screen);

@@ -11,7 +11,8 @@ public class SaloonTests
 	[Fact]
 	public void MapIconsOpenTheStorePageAndTheCity()
 	{
-		using (World world = World.Veteran(r => r.Player.Money = 1000))
+		// In a gang: the hideout opens the city (in none, the gang's creation; CityTests).
+		using (World world = World.Veteran(r => { r.Player.Money = 1000; r.GangName = "Daltons"; }))
 		{
 			world.Play("tap gun-shop", "until StoreScene.Open : gun-shop", "wait 30");
 			dynamic store = world.Static("StoreScene", "instance");

@@ -21,6 +21,12 @@ public class SocialTests
 			Assert.Equal("AddFriendScene", Top(world));
 			world.Play("tap Back", "wait 10", "tap ViewJournal", "wait 10");
 			Assert.Equal("JournalScene", Top(world));
+			world.Play("back", "wait 20", "tap ChangeSettings", "wait 20");
+			Assert.Equal("MainSettingsScene", Top(world));
+			world.Play("back", "wait 20", "tap GetMoreWampum", "wait 20");
+			Assert.Equal("GoogleIABScene", Top(world));
+			world.Play("back", "wait 20", "tap SaveCharacter", "wait 20");
+			Assert.Equal("SSOLoginSelectScene", Top(world));
 		}
 	}
 
@@ -165,6 +171,12 @@ public class SocialTests
 			dynamic view = world.Static("HNSceneManager", "instance").currentScene.viewController;
 			Assert.True((bool)view.nearbyButton.isChecked);
 			Assert.True((bool)view.mostWantedButton.isChecked);
+			Assert.False((bool)view.nearbyBottomButton.gameObject.activeSelf);
+			// Nearby takes the national range, whose switch below (shown for the national and local ranges) turns to the local one and back.
+			world.Play("tap Nearby", "until Range: NATIONAL", "wait 20", "tap NearbyBottom", "until Range: AREA", "wait 20");
+			Assert.Contains("\"3rd\", \"Nearby\"", world.Screen);
+			world.Play("tap NearbyBottom", "until Range: NATIONAL", "wait 20");
+			Assert.Contains("\"3rd\", \"Local\"", world.Screen);
 			world.Play("tap MostWealthy", "wait 20");
 			Assert.True((bool)view.mostWealthyButton.isChecked);
 			Assert.False((bool)view.mostWantedButton.isChecked);
@@ -172,9 +184,11 @@ public class SocialTests
 			world.Play("tap Shitlist", "wait 20");
 			Assert.True((bool)view.shitlistButton.isChecked);
 			Assert.False((bool)view.topTitle.activeSelf);
-			Assert.Contains("buttons: 999001-PlayerDetails, MostWealthy", world.Screen);
+			Assert.Contains("buttons: 999001-PlayerDetails, ", world.Screen);
+			Assert.DoesNotContain("999002", world.Screen);
 			world.Play("tap Worldwide", "wait 20");
 			Assert.True((bool)view.worldwideButton.isChecked);
+			Assert.False((bool)view.nearbyBottomButton.gameObject.activeSelf);
 			Assert.Contains("\"4th\"", world.Screen);
 			Assert.Contains("999009-PlayerDetails", world.Screen);
 		}
@@ -314,6 +328,33 @@ public class SocialTests
 			world.Play("type input Good duel", "tap Button - Send", "wait 30", "tap Button - Opponent", "wait 20");
 			Assert.Equal("GOOD DUEL", rose.Telegrams.Single().Text);
 			Assert.Equal("Calamity Rose", (string)world.Static("HNSceneManager", "instance").currentScene.playerInfo.Name);
+		}
+	}
+	// A second player's telegram reaches the player in the saloon by the telegram updater's poll (ListChat every 30 s,
+	// TelegramUpdater): Wes's telegram gets to the server after the player's game has started (into the server's record,
+	// so no push brings it); the poll fetches it (marked fetched and unread on the server, one unread in the game), and
+	// the player's list shows it after a telegram of the player's own.
+	[Fact]
+	public void TelegramUpdaterBringsATelegramTheServerGotWhileThePlayerIsInTheSaloon()
+	{
+		using (World world = World.Veteran())
+		{
+			GameServerStandIn.PlayerRecord me = world.Server.Accounts.Players().Single();
+			lock (world.Server.Gate)
+			{
+				GameServerStandIn.PlayerRecord wes = world.Server.Accounts.CreatePlayer(world.Server.Accounts.Create(null, null));
+				wes.Player.Name = "Wes";
+				me.Telegrams.Add(new GameServerStandIn.PlayerRecord.Telegram { Id = ++me.LastTelegramId, From = wes.Player.Id, Name = "Wes", Text = "HOWDY TEX",
+					Timestamp = (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() });
+			}
+			world.Play("until list chat messages: msg.Chats.Count = 1", "wait 5");
+			Assert.Equal("FETCHED_AND_UNREAD", me.Telegrams.Single().State.ToString());
+			dynamic user = world.Static("UserContext", "instance");
+			Assert.Equal(1, (int)user.localUnreadChatMsgCount);
+			world.Play("tap female", "wait 20", "tap SendTelegram", "wait 20", "type input Howdy", "tap Button - Send", "wait 30");
+			Assert.Equal("TelegramListScene", Top(world));
+			Assert.Contains("\"Wes\"", world.Screen);
+			Assert.Contains("\"HOWDY TEX\"", world.Screen);
 		}
 	}
 }
