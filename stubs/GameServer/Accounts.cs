@@ -41,6 +41,12 @@ namespace GameServerStandIn
 			return owner != null ? owner.Player : Played.Find(p => p.Player.Id == id || p.Player.Hn_id == hnId);
 		}
 
+		// A player whose account has no email yet (an anonymous session's).
+		public bool Anonymous(PlayerRecord player)
+		{
+			return accounts.Exists(a => a.Player == player && a.Email == null);
+		}
+
 		public IEnumerable<PlayerRecord> Players()
 		{
 			return accounts.Where(a => a.Player != null).Select(a => a.Player);

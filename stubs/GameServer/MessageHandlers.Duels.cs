@@ -371,6 +371,8 @@ namespace GameServerStandIn
 				if (won && level != null)
 					result.NewLevel = level;
 				MissionsAfterDuel(s.Record, d.Other(s).Record, won, result);
+				if (content.SaveCharacter != null && s.Record.Player.Level >= content.SaveCharacter.Level && accounts.Anonymous(s.Record))
+					result.Save_character_info = new SaveCharacterInfo { Dialog = content.SaveCharacter.Dialog };
 				Push(s, result);
 				JournalAfterDuel(s.Record, d.Other(s).Record, won);
 			}

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -79,13 +80,43 @@ public class AccountTests
 			id = world.Static("UserContext", "instance").me.Id;
 			Assert.Equal(id, world.Server.Accounts.FindByEmail("ann@example.com").Player.Player.Id);
 		}
+		LogsInOnAnotherDevice(folder, "ann@example.com", id);
+	}
+
+	// Another device (no saved session) logs in with the email to the player of that id, the only one.
+	static void LogsInOnAnotherDevice(string folder, string email, long id)
+	{
 		File.Delete(Path.Combine(folder, "PlayerPrefs.txt"));
-		using (World world = new World(folder, "until ProceedSSO", "wait 5", "tap LoginEmail", "wait 5", "type emailLabel ann@example.com",
+		using (World world = new World(folder, "until ProceedSSO", "wait 5", "tap LoginEmail", "wait 5", "type emailLabel " + email,
 			"type passwordLabel secret", "tap LoginOrRegister", "until loading level SaloonScene"))
 		{
 			Assert.Equal(id, (long)world.Static("UserContext", "instance").me.Id);
 			Assert.Single(world.Server.Accounts.Players());
 		}
+	}
+
+	// From level 5 an anonymous player's duel result carries the server's offer to save the character; the saloon that
+	// follows opens the save screen (SaloonLoadProcedureManager.TryToGoSSO, HOME_PAGE), and the email is linked.
+	[Fact]
+	public void AnonymousPlayerSavesCharacterFromTheSaloonAfterADuel()
+	{
+		string folder;
+		long id;
+		using (World world = World.Veteran(r => { r.Player.Level = 5; r.SurpriseDate = DateTime.UtcNow.ToString("yyyy-MM-dd"); }))
+		{
+			world.Play("tap wildcatPrefab(Clone)", "until loading level ChallengeScene", "wait 70", "tap Button - Fight", "until Duel scheduled to start NOW",
+				"wait 10", "aim g_Head_collider", "tap g_Head_collider", "wait 30", "tap g_Head_collider", "wait 30", "tap g_Head_collider", "wait 30",
+				"tap g_Head_collider", "until StoreScene.Open", "wait 90", "tap CollectRewardBtn", "wait 60", "tap Button - OK", "wait 20",
+				"tap Button - OK", "wait 60", "tap ContinueBtn", "until loading level AccountManageScene", "until ProceedSSO",
+				"wait 40", "tap LoginEmail", "wait 5", "type emailLabel cy@example.com", "type passwordLabel secret", "tap LoginOrRegister", "until Linked",
+				"wait 30", "tap Continue", "until loading level SaloonScene", "wait 30");
+			Assert.True(world.Static("SaloonScene", "instance") != null, world.Screen);
+			Assert.Null(world.Static("UserContext", "instance").saveCharacterInfo);
+			folder = world.Folder;
+			id = world.Static("UserContext", "instance").me.Id;
+			Assert.Equal(id, world.Server.Accounts.FindByEmail("cy@example.com").Player.Player.Id);
+		}
+		LogsInOnAnotherDevice(folder, "cy@example.com", id);
 	}
 	// Saving to an email that another account holds logs in to it and replaces it: the record screen, then
 	// SSO_REPLACE_SUCCESS, the player now that account's.
@@ -124,6 +155,86 @@ public class AccountTests
 			Assert.Equal("Ann", me.Player.Name);
 			Assert.True(me.Player.Is_female);
 			Assert.Equal("MISSION_1", me.TutorialStep.ToString());
+		}
+	}
+
+	// What the account scene does on the sign-in and sign-up result codes (most of which the server stand-in never sends:
+	// handed to its handlers directly), and on the session kinds the job tests do not play (HandleSSOSession): a saved
+	// session the server does not know gets NEW_SIGNIN's warning, is forgotten and the login choice opens; a retried
+	// error resends its request.
+	[Fact]
+	public void SignInResultCodesAndSessionStates()
+	{
+		string folder = Directory.CreateTempSubdirectory().FullName;
+		File.WriteAllText(Path.Combine(folder, "PlayerPrefs.txt"), "s\tACCOUNT_SESSION_ID\tgone\ni\tACCOUNT_SESSION_IS_ANON\t1\n");
+		using (World world = new World(folder, "until OnSSOSignInResponseMessage", "wait 30"))
+		{
+			dynamic scene = world.Static("AccountManageScene", "instance");
+			Type type = ((object)scene).GetType(), prefs = type;
+			while (prefs.Assembly.GetName().Name != "UnityEngine")
+				prefs = prefs.BaseType;
+			prefs = prefs.Assembly.GetType("UnityEngine.PlayerPrefs");
+			Action<string, int> session = (id, anonymous) => {
+				prefs.GetMethod("SetString", new[] { typeof(string), typeof(string) }).Invoke(null, new object[] { "ACCOUNT_SESSION_ID", id });
+				prefs.GetMethod("SetInt", new[] { typeof(string), typeof(int) }).Invoke(null, new object[] { "ACCOUNT_SESSION_IS_ANON", anonymous });
+			};
+			Func<string> status = () => type.Assembly.GetType("AccountUtils").GetMethod("GetSSOSessionStatus").Invoke(null, null).ToString();
+			Func<int> choices = () => world.Static("SSOLoginSelectScene", "ssoLoginSelectScenes").Count;
+			Action<string, string, string> answer = (message, codes, code) => {
+				dynamic reply = Activator.CreateInstance(type.Assembly.GetType(message));
+				reply.Result_code = (dynamic)Enum.Parse(type.Assembly.GetType(codes), code);
+				reply.Desc = code;
+				type.GetMethod("On" + message).Invoke(scene, new object[] { reply });
+			};
+			// Situations by value (the game's openings are other names of NEED_SSO_LOGIN).
+			Func<string, object> named = name => Enum.Parse(type.Assembly.GetType("AccountUtils+SITUATION"), name);
+			Func<object> situation = () => world.Static("AccountManageScene", "situation");
+			Assert.Equal("NONE", status());
+			Assert.Equal("SSOLoginSelectScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
+			Assert.True((bool)world.Static("AlertDialogModule", "CurrentAlerting"));
+			world.Play("tap Button_OK", "wait 10");
+
+			// UPDATE_SSO_SCENE opens the choice for an update; a sign-in DATABASE_ERROR's Retry signs in again.
+			int opened = choices();
+			answer("SSOSignInResponseMessage", "SIGN_IN_CODE", "UPDATE_SSO_SCENE");
+			Assert.Equal(named("NEED_SSO_UPDATE"), situation());
+			Assert.Equal(opened + 1, choices());
+			session("gone", 1);
+			answer("SSOSignInResponseMessage", "SIGN_IN_CODE", "DATABASE_ERROR");
+			world.Play("wait 30", "tap Button_Retry", "until OnSSOSignInResponseMessage=======NEW_SIGNIN", "wait 30", "tap Button_OK", "wait 10");
+			Assert.Equal("NONE", status());
+			// Sign-up: ANONYMOUS_MISSING forgets the session and opens nothing; NEED_SSO_SIGNIN signs in instead.
+			session("gone", 1);
+			opened = choices();
+			answer("SSOSignUpResponseMessage", "SIGN_UP_CODE", "ANONYMOUS_MISSING");
+			Assert.Equal("NONE", status());
+			Assert.Equal(opened, choices());
+			world.Play("wait 30", "tap Button_OK", "wait 10");
+			session("gone", 1);
+			answer("SSOSignUpResponseMessage", "SIGN_UP_CODE", "NEED_SSO_SIGNIN");
+			world.Play("until OnSSOSignInResponseMessage=======NEW_SIGNIN", "wait 30", "tap Button_OK", "wait 10");
+			session("gone", 1);
+			answer("SSOSignUpResponseMessage", "SIGN_UP_CODE", "DATABASE_ERROR");
+			world.Play("wait 30", "tap Button_Retry", "until OnSSOSignUpResponseMessage=======ANONYMOUS_MISSING", "wait 30", "tap Button_OK", "wait 10");
+
+			// No session: whatever the opening, the choice for a login. A linked session signs in only at the launch's
+			// login and is left alone by the game's own openings.
+			opened = choices();
+			type.GetField("situation").SetValue(null, named("NEED_SSO_UPDATE"));
+			scene.HandleSSOSession();
+			Assert.Equal(named("NEED_SSO_LOGIN"), situation());
+			Assert.Equal(opened + 1, choices());
+			session("gone", 0);
+			scene.HandleSSOSession();
+			Assert.Equal(opened + 1, choices());
+			Assert.Equal("NORMAL", status());
+			type.GetField("situation").SetValue(null, named("LOGIN_MAIN"));
+			scene.HandleSSOSession();
+			world.Play("until OnSSOSignInResponseMessage=======NEW_SIGNIN", "wait 30", "tap Button_OK", "wait 10");
+			Assert.Equal("NONE", status());
+			// A busy server's Retry connects anew.
+			answer("SSOSignInResponseMessage", "SIGN_IN_CODE", "SERVER_BUSY");
+			world.Play("wait 30", "tap Button_Retry", "until OnConnected is called.  True");
 		}
 	}
 
