@@ -447,7 +447,8 @@ public class CityScene : SaloonBaseScene
                 HNDebug.Log ("RE OPEN OR NOT" + b.state.Building_id);
                 if (ReopenDialogId == b.state.Building_id && b.state.Prev_state != b.state.State)
                 {
-                    if (AlertDialogModule.CurrentDialog != null)
+                    // Only a dialog still showing: one whose button sent the action is already popping off.
+                    if (AlertDialogModule.CurrentAlerting)
                     {
                         AlertDialogModule.CurrentDialog.PopOff();
                     }

@@ -14,13 +14,14 @@ namespace GameServerStandIn
 			public int Level, Creds, GangBuildings;
 		}
 
-		// Yield and upgrade cost are per level; creds are the player's money, wampum its diamonds.
+		// Yield and upgrade cost are per level; creds are the player's money, wampum its diamonds. Build: the building is built
+		// (for its taking creds and time) before it is the player's, in place of being taken.
 		public sealed class CityBuilding
 		{
 			public long Id;
 			public string Slug;
 			public int Layer, TakeCreds, TakeTime, Yield, ProduceTime, UpgradeCreds, UpgradeTime, MaxLevel, InstantWampum, SpeedUpWampum;
-			public bool Gang;
+			public bool Gang, Build;
 		}
 
 		// A gang building's boost adds its points to the building's yield.

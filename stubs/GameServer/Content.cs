@@ -20,6 +20,8 @@ namespace GameServerStandIn
 			public int Required_level, Price, Wampum, Max_owned_qty;
 			public bool Secondary, Is_passive;
 			public double Apply_interval;
+			// The store page that shows it, for the items a level-up unlocks (LevelUpMessage.Equip_slugs).
+			public string Page;
 		}
 
 		// A player the server plays itself: in the player lists, in quick fights and challenges, and as a mission's boss.

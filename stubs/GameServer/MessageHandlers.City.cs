@@ -1,5 +1,6 @@
 // Game-server stand-in: the city's requests (CityScene, Building and the city's dialogs) and founding a gang. A building
-// the player has not taken is USURPED (DISABLED on a layer still locked); taking it (creds, or wampum at once) makes it
+// the player has not taken is USURPED (DISABLED on a layer still locked; BUILDING_REQUESTING for one to be built: BUILD
+// pays its taking creds and makes it BUILDING for its taking time, then TAKEN); taking it (creds, or wampum at once) makes it
 // TAKING for its taking time, then TAKEN: its yield waits to be collected into the player's money, after which it
 // produces (UPGRADE_READY; a gang building UPGRADING_REQUESTING, whose boost dialog the client asks for with the flag
 // "BoostPopup": READY_FOR_BOOST_SELECT until a boost is chosen, then IDLE, the reselect) for its producing time and is
@@ -55,7 +56,7 @@ namespace GameServerStandIn
 		{
 			PlayerRecord.CityBuildingRecord r;
 			if (!me.CityBuildings.TryGetValue(b.Id, out r)) {
-				CITYBUILDING_STATE state = b.Layer > me.CityLayer ? CITYBUILDING_STATE.DISABLED : CITYBUILDING_STATE.USURPED;
+				CITYBUILDING_STATE state = b.Layer > me.CityLayer ? CITYBUILDING_STATE.DISABLED : b.Build ? CITYBUILDING_STATE.BUILDING_REQUESTING : CITYBUILDING_STATE.USURPED;
 				return new PlayerRecord.CityBuildingRecord { State = state, Prev = state };
 			}
 			for (int time = Duration(b, r.State); time > 0 && Now() >= r.Start + time; time = Duration(b, r.State)) {
@@ -70,7 +71,7 @@ namespace GameServerStandIn
 
 		static int Duration(Content.CityBuilding b, CITYBUILDING_STATE state)
 		{
-			return state == CITYBUILDING_STATE.TAKING ? b.TakeTime : state == CITYBUILDING_STATE.UPGRADING ? b.UpgradeTime
+			return state == CITYBUILDING_STATE.TAKING || state == CITYBUILDING_STATE.BUILDING ? b.TakeTime : state == CITYBUILDING_STATE.UPGRADING ? b.UpgradeTime
 				: state == CITYBUILDING_STATE.UPGRADE_READY || state == CITYBUILDING_STATE.UPGRADING_REQUESTING ? b.ProduceTime : 0;
 		}
 
@@ -139,7 +140,8 @@ namespace GameServerStandIn
 
 		bool WorkerFree(PlayerRecord me)
 		{
-			return content.CityBuildings.Count(b => Record(me, b).State == CITYBUILDING_STATE.TAKING || Record(me, b).State == CITYBUILDING_STATE.UPGRADING) < content.CityWorkers;
+			return content.CityBuildings.Count(b => Record(me, b).State == CITYBUILDING_STATE.TAKING || Record(me, b).State == CITYBUILDING_STATE.UPGRADING
+				|| Record(me, b).State == CITYBUILDING_STATE.BUILDING) < content.CityWorkers;
 		}
 
 		CityState Town(PlayerRecord me)
@@ -164,6 +166,8 @@ namespace GameServerStandIn
 				if (b.Gang)
 					requirements.Add(Json("type", "gang", "match?", me.GangName != null));
 			}
+			else if (r.State == CITYBUILDING_STATE.BUILDING_REQUESTING)
+				requirements.Add(Json("type", "creds", "creds", b.TakeCreds, "match?", p.Money >= b.TakeCreds, "slug", b.Slug));
 			else if (r.State == CITYBUILDING_STATE.UPGRADE_READY) {
 				requirements.Add(CredsNeeded(p, b.UpgradeCreds * r.Level));
 				requirements.Add(Json("type", "max_level", "match?", r.Level < b.MaxLevel));
@@ -174,7 +178,9 @@ namespace GameServerStandIn
 				Floors_slugs = new List<string>(), Json_requirements = requirements,
 				Json_instant_requirements = new List<string> { WampumNeeded(p, b.InstantWampum) },
 				Json_speedup_requirements = new List<string> { WampumNeeded(p, b.SpeedUpWampum) },
-				Json_products = new List<string> { Product(Yield(b, r)) },
+				// To be built, the product names its build option (Building.Build's button), the requirement of that slug its cost.
+				Json_products = new List<string> { r.State != CITYBUILDING_STATE.BUILDING_REQUESTING ? Product(Yield(b, r))
+					: Json("creds", Yield(b, r), "products", 0, "followers", 0, "buildOption", b.Slug) },
 				Json_products_next = new List<string> { Product(Yield(b, r) + b.Yield * (next - r.Level)) },
 				Json_products_max = new List<string> { Product(Yield(b, r) + b.Yield * (b.MaxLevel - r.Level)) },
 				Producing_time = b.ProduceTime, Producing_time_next = b.ProduceTime, Producing_time_max = b.ProduceTime,
@@ -222,7 +228,8 @@ namespace GameServerStandIn
 		}
 
 		// The dialogs' actions by the building's state: taking (TAKE, UPGRADE, or COLLECT from the gang dialog; INSTANT or
-		// COMPLETE at once), collecting, upgrading, finishing a timed state at once, and choosing a gang building's boost.
+		// COMPLETE at once), building (BUILD, its one option), collecting, upgrading, finishing a timed state at once, and
+		// choosing a gang building's boost.
 		TBase BuildingAction(Connection c, CityBuildingActionMessage m)
 		{
 			PlayerRecord me = c.Player;
@@ -257,6 +264,11 @@ namespace GameServerStandIn
 				if (done)
 					Set(me, b, r, CITYBUILDING_STATE.TAKING, Now());
 			}
+			else if (r.State == CITYBUILDING_STATE.BUILDING_REQUESTING && m.Action == CITYBUILDING_ACTION.BUILD) {
+				done = m.Param == 0 && WorkerFree(me) && PayCreds(p, b.TakeCreds, false);
+				if (done)
+					Set(me, b, r, CITYBUILDING_STATE.BUILDING, Now());
+			}
 			else if (r.State == CITYBUILDING_STATE.TAKEN && collect) {
 				Collect(me, b, r);
 				done = true;
@@ -273,14 +285,14 @@ namespace GameServerStandIn
 			return BuildingAnswer(me, b, m.Flag, done);
 		}
 
-		// Finishes a taking or an upgrading for the building's speed-up wampum.
+		// Finishes a building, a taking or an upgrading for the building's speed-up wampum.
 		TBase SpeedUp(PlayerRecord me, Content.CityBuilding b)
 		{
 			if (b == null)
 				return null;
 			PlayerRecord.CityBuildingRecord r = Record(me, b);
 			int time = Duration(b, r.State);
-			bool done = (r.State == CITYBUILDING_STATE.TAKING || r.State == CITYBUILDING_STATE.UPGRADING) && PayWampum(me.Player, b.SpeedUpWampum);
+			bool done = (r.State == CITYBUILDING_STATE.TAKING || r.State == CITYBUILDING_STATE.UPGRADING || r.State == CITYBUILDING_STATE.BUILDING) && PayWampum(me.Player, b.SpeedUpWampum);
 			if (done) {
 				r.Start = Now() - time;
 				Record(me, b);

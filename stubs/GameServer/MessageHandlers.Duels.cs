@@ -390,9 +390,14 @@ namespace GameServerStandIn
 			if (p.Level == from)
 				return null;
 			p.Energy = p.Max_energy;
+			// The items the new levels unlock, each with its store page (LevelUpScene's buttons open the store on them).
+			System.Collections.Hashtable unlocked = new System.Collections.Hashtable();
+			foreach (Content.Item item in content.Items.Where(i => i.Page != null && i.Required_level > from && i.Required_level <= p.Level))
+				unlocked[item.Slug] = item.Page;
 			return new LevelUpMessage {
 				Level = (short)p.Level, Hp_increase = (short)(content.Duel.HpPerLevel * (p.Level - from)),
-				Current_energy = (short)p.Energy, Collected_bounty = p.Collected_level_bounty
+				Current_energy = (short)p.Energy, Collected_bounty = p.Collected_level_bounty,
+				Equip_slugs = Encoding.UTF8.GetBytes(MiniJSON.JsonEncode(unlocked))
 			};
 		}
 

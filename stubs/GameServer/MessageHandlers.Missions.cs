@@ -77,7 +77,8 @@ namespace GameServerStandIn
 			if (mine != null)
 				mine.Mission_rank_info = Rank(me);
 			if (progressed)
-				result.Mission_progress = new MissionProgressMessageList { Mission_list = MissionInfoList(me).Mission_info_list, Mission_reward = reward };
+				result.Mission_progress = new MissionProgressMessageList { Mission_list = MissionInfoList(me).Mission_info_list, Mission_reward = reward,
+					Level_info = reward != null ? MissionLevelUp(me) : null };
 			if (rankUp != null)
 				result.Mission_rankup_reward = rankUp;
 		}

@@ -246,6 +246,11 @@ public static class SceneTable
 			view.hintLabelTrans = new GameObject("Hint").transform;
 			view.hintLabelTrans.parent = view.transform;
 		});
+		// An unlocked item's or dress's button on the level-up screen (named a button at LevelUpGeneralGroup.cs:34) holds the
+		// collider that its view hears (LevelUpViewController.AddUIEventListenerForCollider).
+		EngineHost.RegisterPrefab("NGUI/LevelUp/GeneralPrefab", prefab => prefab.AddComponent<BoxCollider>());
+		// Their group's grid lays them out some to a line (LevelUpGeneralGroup.cs:50 divides by it).
+		EngineHost.RegisterPrefab("NGUI/LevelUp/GeneralGroupPrefab", prefab => prefab.GetComponent<LevelUpGeneralGroup>().gridScript.maxPerLine = 4);
 		// The purchase screen: Open adds its billing's scene (PurchaseScene.cs:317), so the prefab carries no PurchaseScene of its
 		// own; the free-wampum and back buttons sit in the product list with colliders (PurchaseSceneViewController.
 		// ResetClickEventHandler), named after their handlers (PurchaseScene.OnGetFree, OnWait), as each product is.

@@ -40,6 +40,27 @@ public class CityTests
 		}
 	}
 
+	// A building to be built (BUILDING_REQUESTING): its dialog offers its build option, whose own dialog builds it for creds;
+	// it reopens as BUILDING (the speed-up bar), and once built it is taken: reopened, it collects its yield.
+	[Fact]
+	public void MyCityBuildsABuilding()
+	{
+		using (World world = World.Veteran(r => r.Player.Money = 500))
+		{
+			Call(world, "CityScene", "Open");
+			world.Play("wait 30", "tap gold_mine", "wait 30", "tap Button_gold_mine", "wait 30", "tap Button_Build!", "wait 10");
+			PlayerRecord me = world.Server.Accounts.Players().Single();
+			Assert.Equal("BUILDING", me.CityBuildings[6].State.ToString());
+			Assert.Equal(420, me.Player.Money);
+			Assert.NotNull(world.Static("BarController", "instance"));
+			dynamic mine = ((IEnumerable)world.Static("CityScene", "instance").buildings).Cast<dynamic>().Single(b => (string)b.state.Slug == "gold_mine");
+			world.Play("until CityBuildingStateMessage(Building_id: 6", "wait 10");
+			Assert.Equal("UPGRADE_READY", mine.state.State.ToString());
+			Assert.Equal(450, me.Player.Money);
+			Assert.Equal(450, (int)world.Static("UserContext", "instance").City_state.Creds);
+		}
+	}
+
 	// Too few creds and too little wampum to buy them out: the dialog's finish opens the purchase screen.
 	[Fact]
 	public void MyCityWithTooLittleToTakeOpensThePurchaseScreen()

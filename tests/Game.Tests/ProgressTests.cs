@@ -94,6 +94,36 @@ public class ProgressTests
 		}
 	}
 
+	// Beating mission 1's boss in a duel completes the mission; its experience (not the duel's) reaches level 2, so the
+	// result's Mission_progress carries the level-up, which follows the duel's rewards.
+	[Fact]
+	public void BeatingABossWhoseMissionReachesTheNextLevelShowsTheLevelUp()
+	{
+		using (World world = World.Veteran(r => { r.Player.Collected_level_bounty = 1760; r.Missions[1] = new PlayerRecord.MissionStep { Step = 2, Wins = 1 }; }))
+		{
+			world.Play(new[] { "tap Boss_1/male" }.Concat(WinAndCollect.Skip(1)).ToArray());
+			Assert.Equal(2, (int)world.Server.Accounts.Players().Single().Player.Level);
+			Assert.Equal("LevelUpScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
+		}
+	}
+
+	// A level-up that unlocks an item lists it (LevelUpMessage.Equip_slugs); its button opens the store's popup on that item,
+	// which the player, now at level 5, buys.
+	[Fact]
+	public void ALevelUpsUnlockedItemOpensTheStoreOnThatItem()
+	{
+		using (World world = World.Veteran(r => { r.Player.Wampum = 14; r.Player.Level = 4; r.Player.Level_bounty = 14000;
+			r.Player.Collected_level_bounty = 13990; r.Missions[1] = new PlayerRecord.MissionStep { Step = 2, Wins = 1 }; }))
+		{
+			world.Play("tap MissionSlot1", "wait 30", "tap AutoCompleteStep2-Button", "wait 60", "tap CollectRewardBtn", "wait 150",
+				"tap Button - StoreDuelItem - armor_2", "wait 60");
+			Assert.Equal("StoreScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
+			Assert.Contains("\"Iron Armor\"", world.Screen);
+			world.Play("tap BuyBtn", "until Item bought = armor_2");
+			Assert.Equal(1, world.Server.Accounts.Players().Single().Items["armor_2"]);
+		}
+	}
+
 	// MissionManager's update options: the ones that compare keep the old missions, ClearOldData drops them, Default keeps
 	// what there is; a mission of another id in a slot replaces the slot's mission. The daily surprise's record: the day
 	// from the title and the pairs by day, none from a dialog without items; its turn comes only after a play.
@@ -124,5 +154,58 @@ public class ProgressTests
 		Assert.Equal(2, UserContext.instance.dailySurpriseDays);
 		Assert.Equal(new[] { "dynamite_1", "lasso_1" }, UserContext.instance.dailySurpriseItem["21"]);
 		Assert.True(AlertDialogModule.IsDailySurpriseMessage("daily_surprise_week"));
+	}
+
+	// A mission's state: an activated boss step raises its boss, a waiting one does not; a boss stays while its mission keeps
+	// its id and leaves with a mission of another id in the slot; the old copy (AUTO_COMPLETE) keeps the state before.
+	[Fact]
+	public void MissionStatesRaiseAndDropTheirBosses()
+	{
+		new UserContext(new HNPlayer());
+		MissionManager missions = UserContext.instance.missionManager;
+		TMissionInfo waiting = new TMissionInfo { Mission_id = 1, Mission_slot = 1, Mission_state = MissionState.WAITING,
+			Mission_step_type = MissionStepType.BOSS, Mission_step_progress_desc = "1 of 1 duels won",
+			Mission_boss_desc = new TMissionBossDesc { Mission_id = 1, Name = "Black Bart", Boss_id = 2000000001 } };
+		missions.UpdateMissionInfo(new System.Collections.Generic.List<TMissionInfo> { waiting });
+		Assert.False(missions.IsBoss(2000000001));
+		Assert.Equal("1/1 duels won", missions.GetMissionBySlot(1).MissionStepProgressDesc);
+		waiting.Mission_state = MissionState.ACTIVATED;
+		missions.UpdateMissionInfo(new System.Collections.Generic.List<TMissionInfo> { waiting });
+		Assert.True(missions.IsBoss(2000000001));
+		waiting.Mission_state = MissionState.COMPLETED;
+		missions.UpdateMissionInfo(new System.Collections.Generic.List<TMissionInfo> { waiting }, MissionManager.UpdateMissionOption.AUTO_COMPLETE);
+		Assert.True(missions.IsBoss(2000000001));
+		Assert.Equal(MissionState.ACTIVATED, missions.GetOldMissionBySlot(1).MissionState);
+		Assert.Equal(MissionState.COMPLETED, missions.GetMissionBySlot(1).MissionState);
+		missions.UpdateMissionInfo(new System.Collections.Generic.List<TMissionInfo> { new TMissionInfo { Mission_id = 2, Mission_slot = 1,
+			Mission_step_progress_desc = "0 of 3 duels won", Mission_boss_desc = new TMissionBossDesc { Mission_id = 2, Boss_id = 2000000002 } } });
+		Assert.False(missions.IsBoss(2000000001));
+		Assert.Equal(0, missions.GetCurrentBossesCount());
+	}
+
+	// The level-up's rewards: the hit points as sent, the unlocked items as sent, the dresses of the player's own gender only,
+	// and the functions that open at the new level (none at a level that opens nothing).
+	[Fact]
+	public void LevelUpRewardsFollowTheLevelAndTheGender()
+	{
+		new UserContext(new HNPlayer { Is_female = true });
+		LevelUpScene scene = (LevelUpScene)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(LevelUpScene));
+		System.Reflection.BindingFlags own = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+		System.Func<LevelUpMessage, System.Collections.Hashtable> rewards = level => {
+			typeof(LevelUpScene).GetField("levelInfo", own).SetValue(scene, level);
+			return (System.Collections.Hashtable)typeof(LevelUpScene).GetMethod("PopulateData", own).Invoke(scene, null);
+		};
+		System.Collections.Hashtable data = rewards(new LevelUpMessage { Level = 2, Hp_increase = 20,
+			Equip_slugs = System.Text.Encoding.UTF8.GetBytes("{\"armor_2\":\"indian-trading-post\"}"),
+			Wear_slugs = System.Text.Encoding.UTF8.GetBytes("{\"male_hat_la001_01_preset01\":\"western-wear\",\"female_hat_la001_1_preset01\":\"western-wear\"}") });
+		Assert.Equal((short)20, data["hp_key"]);
+		Assert.Equal("indian-trading-post", ((System.Collections.Hashtable)data["unlocked_items"])["armor_2"]);
+		System.Collections.Hashtable dresses = (System.Collections.Hashtable)data["unlocked_dresses"];
+		Assert.Equal(new object[] { "female_hat_la001_1_preset01" }, dresses.Keys.Cast<object>().ToArray());
+		Assert.True(((System.Collections.Hashtable)data["unlocked_funcs"]).ContainsKey(TutorialUtils.LOCKED_BUTTONS.STEAL_GOLD));
+		data = rewards(new LevelUpMessage { Level = 4, Hp_increase = 20 });
+		Assert.Empty((System.Collections.Hashtable)data["unlocked_items"]);
+		Assert.Empty((System.Collections.Hashtable)data["unlocked_dresses"]);
+		Assert.Empty((System.Collections.Hashtable)data["unlocked_funcs"]);
 	}
 }

@@ -24,6 +24,38 @@ public class StoreTests
 		}
 	}
 
+	// A hat previewed on the character, bought with money and worn: leaving the store sends ChangeDressing (and ListGun),
+	// and the server keeps the hat in the player's dressing.
+	[Fact]
+	public void PlayerWearsABoughtHatAndLeavesWithIt()
+	{
+		using (World world = World.Veteran(r => r.Player.Money = 1000))
+		{
+			world.Play("tap Store", "until Resource 'before_store'", "wait 20", "tap Index_western-wear", "wait 20",
+				"tap Item-male_hat_la001_01_preset01", "wait 10", "tap BuyBtn", "until Item bought", "wait 10", "tap UseBtn", "wait 10",
+				"tap BackBtn", "wait 10", "tap BackBtn", "until loading level SaloonScene", "wait 10");
+			PlayerRecord me = world.Server.Accounts.Players().Single();
+			Assert.Equal(880, me.Player.Money);
+			Assert.Contains("\"hat\":\"male_hat_la001_01_preset01\"", System.Text.Encoding.UTF8.GetString(me.Player.Dressing));
+			Assert.Equal("SaloonScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
+		}
+	}
+
+	// Out of energy, the quick fight's exhausted screen links to the store (general-store-popup?slug=energy_refill): the store
+	// opens on the general store's special category with the refill popped up, and buying it fills the energy.
+	[Fact]
+	public void TheExhaustedScreensLinkOpensTheStoreOnTheEnergyRefill()
+	{
+		using (World world = World.Veteran(r => { r.Player.Energy = 0; r.Player.Wampum = 5; }))
+		{
+			world.Play("tap wildcatPrefab(Clone)", "wait 60", "tap GetJuiced", "until StoreScene.Open", "wait 120");
+			Assert.Contains("\"Energy Refill\"", world.Screen);
+			world.Play("tap BuyBtn", "until Item bought = energy_refill", "wait 10");
+			Assert.Equal(10, world.Server.Accounts.Players().Single().Player.Energy);
+			Assert.Equal(3, (int)world.Static("UserContext", "instance").me.Wampum);
+		}
+	}
+
 	// A locked item shows its lock; one bought with wampum is the player's; one too dear gets the not-enough prompt,
 	// whose Get wampum opens the purchase screen.
 	[Fact]
@@ -142,6 +174,69 @@ public class StoreTests
 			Assert.False(me.Durations.ContainsKey("rusty-shotgun"), "a gun too dear was sold");
 			Assert.Equal(100, (int)world.Static("UserContext", "instance").me.Money);
 			Assert.Equal(2, (int)world.Static("UserContext", "instance").me.Wampum);
+		}
+	}
+
+	// The store's links and slugs, on the catalogue the game reads: a link names its page before "-popup" or "?" (an unknown
+	// page none), the popped item lies in its page's categories, each gender sees its own wear, a slug has its title; an
+	// item at the player's level is new (the store's badge) until seen, and items below the level of the first visit are not.
+	[Fact]
+	public void StoreLinksAndSlugsFindTheirPagesItemsAndBadges()
+	{
+		System.Environment.SetEnvironmentVariable("UNITY_STANDIN_DATA", System.IO.Directory.CreateTempSubdirectory().FullName);
+		UnityEngine.EngineHost.Reset();
+		System.Func<string, System.Xml.XmlDocument> xml = name => {
+			System.Xml.XmlDocument document = new System.Xml.XmlDocument();
+			document.Load(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Data", "assets", "StoreItems", name));
+			return document;
+		};
+		UserContext.storeInfo = new StoreInfo(xml("items.xml"), xml("item_strings_English.xml"), xml("cloths.xml"), xml("clothesgangs.xml"));
+		new UserContext(new HNPlayer { Level = 5 });
+		System.Reflection.MethodInfo page = typeof(StoreScene).GetMethod("FetchPageInfo", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+		StoreScene.storeItemLink = "general-store-popup?slug=energy_refill";
+		Assert.NotNull(((StoreGenderFreePageInfo)page.Invoke(null, null)).GetCategoryInfo("special").GetItemInfo("energy_refill"));
+		StoreScene.storeItemLink = "gun-shop?from=saloon";
+		Assert.Equal("gun-shop", ((StoreGenderFreePageInfo)page.Invoke(null, null)).name);
+		StoreScene.storeItemLink = "expression";
+		Assert.Null(page.Invoke(null, null));
+		StoreGenderFreePageInfo wear = UserContext.storeInfo.GetPageInfo("western-wear").GetGenderFreePageInfo(false);
+		Assert.NotNull(wear.GetCategoryInfo("hat").GetItemInfo("male_hat_la001_01_preset01"));
+		Assert.Null(wear.GetCategoryInfo("hat").GetItemInfo("female_hat_la001_1_preset01"));
+		Assert.Equal("Energy Refill", UserContext.storeInfo.GetItemTitleBySlug("energy_refill"));
+		Assert.Equal(string.Empty, UserContext.storeInfo.GetItemTitleBySlug("golden_spurs"));
+		Assert.Equal(new[] { "rusty-revolver", "rusty-shotgun" }, UserContext.storeInfo.GetGunSlugs());
+
+		UserContext.instance.itemDict = new System.Collections.Generic.Dictionary<string, TItem> {
+			{ "armor_1", new TItem { Slug = "armor_1", Required_level = 1 } }, { "teeth_1", new TItem { Slug = "teeth_1", Required_level = 1 } },
+			{ "armor_2", new TItem { Slug = "armor_2", Required_level = 5 } } };
+		Assert.Equal(1, UserContext.storeInfo.GetStorePageNotSeen("indian-trading-post"));
+		UserContext.storeInfo.SetStoreItemSeen("armor_2");
+		Assert.Equal(0, UserContext.storeInfo.GetStorePageNotSeen("indian-trading-post"));
+	}
+
+	// The purchase flow's states as the billing helper tells the purchase screen: the store's prices for the server's packs,
+	// an unpaid purchase failed, the server's finish succeeded with the player's wampum, or refused: failed.
+	[Fact]
+	public void ThePurchaseFlowTellsPricesFailuresAndTheServersFinish()
+	{
+		UnityEngine.EngineHost.Reset();
+		System.Collections.Generic.List<string> events = new System.Collections.Generic.List<string>();
+		Callback<string, string> hear = (name, param) => events.Add(name + ":" + param);
+		Messenger.AddListener<string, string>(MessengerEventType.PRODUCTS_EVENT, hear);
+		try
+		{
+			HNGoogleIABHelper helper = new UnityEngine.GameObject("AppController").AddComponent<HNGoogleIABHelper>();
+			helper.RequestProducts(new System.Collections.Generic.List<TWampum> { new TWampum { Wid = "wampum_pack_small" }, new TWampum { Wid = "wampum_pack_large" } });
+			Assert.Equal("$9.99", helper.WProducts[helper.WProductIds["wampum_pack_large"]].price);
+			helper.PurchaseProduct("wampum_pack_small", "1:wampum_pack_small:nonce");
+			helper.OnIABv3FinishTransactionResponseMessage(new IABv3FinishTransactionResponseMessage { Result_code = IAB_FINISH_TRANS_CODE.SUCCESS, Wampum = 125 });
+			helper.OnIABv3FinishTransactionResponseMessage(new IABv3FinishTransactionResponseMessage { Result_code = IAB_FINISH_TRANS_CODE.FAILURE, Wampum = 5 });
+			string failed = "PurchaseFailed:" + HNStrings.Get(HNString.INAPP_PURCHASE_TRY_LATER);
+			Assert.Equal(new[] { "GetWampumProductsSucceeded:", failed, "PurchaseSucceeded:125", failed }, events);
+		}
+		finally
+		{
+			Messenger.RemoveListener<string, string>(MessengerEventType.PRODUCTS_EVENT, hear);
 		}
 	}
 }
