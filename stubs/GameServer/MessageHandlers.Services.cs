@@ -1,7 +1,10 @@
 // Game-server stand-in: the server's own dialogs. At a sign-in, the player's other connections are told of the
 // duplicate login (AlertDialogModule.DUPLICATE_LOGIN_SLUG), and a player past the tutorial gets the notices of its level it has not been shown yet;
-// the button it answers a notice with (DialogResult) is kept.
+// the button it answers a notice with (DialogResult) is kept. The debug screen's DEBUGSetPlayer edits the player's record.
+// A gun bought for its hours has its end scheduled on the device as a local notification.
+using System;
 using System.Linq;
+using Thrift.Protocol;
 
 namespace GameServerStandIn
 {
@@ -17,6 +20,42 @@ namespace GameServerStandIn
 				Change(() => player.Notices[notice.Dialog.Slug] = "");
 				c.Send(new DialogMessage { Dialog = notice.Dialog });
 			}
+		}
+
+		// The debug screen's edits of the player (only the fields it sets); it disconnects without reading an answer.
+		TBase DebugSetPlayer(Connection c, DEBUGSetPlayerMessage m)
+		{
+			TPlayer p = c.Player.Player;
+			Change(() => {
+				if (!string.IsNullOrEmpty(m.Username))
+					p.Name = m.Username;
+				if (m.__isset.level) {
+					p.Level = m.Level;
+					p.Level_bounty = content.Duel.Levels[Math.Min(p.Level, content.Duel.Levels.Count) - 1];
+				}
+				if (m.__isset.reward)
+					p.Bounty = m.Reward;
+				if (m.__isset.wampum)
+					p.Wampum = m.Wampum;
+				if (m.__isset.money)
+					p.Money = m.Money;
+				if (m.__isset.is_female)
+					p.Is_female = m.Is_female;
+			});
+			return null;
+		}
+
+		// A gun bought for its hours: the device is to tell the player when it runs out (a local notification the client
+		// schedules, LocalNotificationType.GUN_EXPIRE), at the server's time of its end.
+		void GunExpiryNotification(PlayerRecord me, string slug)
+		{
+			if (content.FindGun(slug) == null)
+				return;
+			foreach (Connection c in server.Sockets.ConnectionsOf(me))
+				c.Send(new ScheduleLocalNotificationMessage {
+					Fire_time = (me.Durations[slug] - DateTime.UnixEpoch).TotalSeconds, Local_notification_type = 5,
+					Title = "Gun returned", Notification_body = "Your " + slug + " has gone back to the gun shop."
+				});
 		}
 
 		partial void NoticeAnswered(PlayerRecord player, DialogResultMessage m)

@@ -51,8 +51,7 @@ namespace GameServerStandIn
 			OnPlayer<GetAPNSettingsInfoMessage>((c, m) => new GetAPNSettingsInfoResponseMessage {
 				Apns_info = content.PushGroups, Off_apns = new List<APNS_TYPE>(c.Player.PushOff)
 			});
-			// Only the debug GUI sends it, and disconnects without reading an answer.
-			OnPlayer<DEBUGSetPlayerMessage>((c, m) => null);
+			OnPlayer<DEBUGSetPlayerMessage>(DebugSetPlayer);
 			OnPlayer<ChangeUsernameMessage>(ChangeUsername);
 			OnPlayer<IABv3StartTransactionMessage>((c, m) => content.Wampums.Exists(w => w.Wid == m.Wid)
 				? new IABv3StartTransactionResponseMessage { Result_code = IAB_START_TRANS_CODE.SUCCESS, Payload = c.Player.Player.Id + ":" + m.Wid + ":" + Guid.NewGuid().ToString("N") }
@@ -235,6 +234,7 @@ namespace GameServerStandIn
 			if (!me.Durations.TryGetValue(slug, out until) || until < now)
 				until = now;
 			Change(() => { me.Durations[slug] = until.AddHours(d.Hours * qty); me.DurationsVersion++; });
+			GunExpiryNotification(me, slug);
 			return true;
 		}
 

@@ -34,7 +34,11 @@ public static class SceneTable
 		Level("PreSaloonScene", "PreSaloonScene");
 		// A base scene: on the scene stack from its Awake (HNScene.Awake), as AccountManageScene.IsTopScene expects.
 		Level("AccountManageScene", BaseScene, "AccountManageScene", "SplashPageController");
-		Level("DebugScene", "DebugGui");
+		// The debug screen's edit popup shows the value in its text field's label (DebugGuiPopupViewController.cs:33).
+		Level("DebugScene", root => {
+			UIInput input = root.GetComponent<DebugGui>().debugGuiPopup.GetComponent<DebugGuiPopupViewController>().popupInput;
+			input.label = input.gameObject.AddComponent<UILabel>();
+		}, "DebugGui");
 		// A base scene: the back key reaches its OnBack as the scene stack's current scene (HardwareInputHandler.cs:24).
 		Level("InstructionsScene", BaseScene, "InstructionsScene");
 		// A base scene, as the saloon's (CityScene.BeginCoroutine blocks HNSceneManager's currentScene); its top bar, a hud, holds
@@ -326,10 +330,12 @@ public static class SceneTable
 			prefab.transform.Find("Panel/Anchor-Bottom/CollectRewardBtn").gameObject.AddComponent<BoxCollider>();
 			prefab.transform.Find("Panel/Anchor-Bottom/ContinueBtn").gameObject.AddComponent<BoxCollider>();
 		});
-		// The settings' screens hold their views: MainSettingsScene.SceneDidAppear (MainSettingsScene.cs:121) and
-		// NotiSettingsScene.Start (NotiSettingsScene.cs:26) use them as theirs; a notification's checkbox tells its item
+		// The settings' screens hold their views: MainSettingsScene.SceneDidAppear (MainSettingsScene.cs:121),
+		// AimingCtrlSettingsScene.SceneDidAppear (AimingCtrlSettingsScene.cs:36) and NotiSettingsScene.Start
+		// (NotiSettingsScene.cs:26) use them as theirs; a notification's checkbox tells its item
 		// (NotiItemController.OnCheckboxActivate, NotiItemController.cs:25).
 		EngineHost.RegisterPrefab("NGUI/Settings/MainSettings", prefab => prefab.GetComponent<MainSettingsViewController>());
+		EngineHost.RegisterPrefab("NGUI/Settings/AimingCtrlSettings", prefab => prefab.GetComponent<AimingCtrlViewController>());
 		EngineHost.RegisterPrefab("NGUI/Settings/NotiSettings", prefab => prefab.GetComponent<NotiSettingsViewController>());
 		EngineHost.RegisterPrefab("NGUI/Settings/Notification/Item", prefab => {
 			UICheckbox checkbox = prefab.GetComponent<NotiItemController>().checkbox;

@@ -55,5 +55,8 @@ namespace UnityEngine
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
 
 		public static void RegisterLogCallback(LogCallback handler) { logCallback = handler; }
+
+		// An exception the player loop caught, as the log callback hears it.
+		internal static void Logged(Exception e) { logCallback?.Invoke(e.GetType().Name + ": " + e.Message, e.StackTrace, LogType.Exception); }
 	}
 }

@@ -39,7 +39,7 @@ namespace UnityEngine
 			catch (Exception e)
 			{
 				done = true;
-				Debug.LogError(e);
+				Debug.LogException(e);
 				return;
 			}
 			waitingFor = routine.Current;

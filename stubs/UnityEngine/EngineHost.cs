@@ -245,7 +245,7 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException e)
 			{
-				Debug.LogError(e.InnerException);
+				Debug.LogException(e.InnerException);
 				return null;
 			}
 		}
@@ -267,6 +267,9 @@ namespace UnityEngine
 		public static event Action<string> Logged;
 
 		public static bool NetworkOff { get; set; }
+
+		// The device's position (the play's `location`); without one the user keeps the location service off.
+		public static LocationInfo? Location { get; set; }
 
 		internal static void Write(string line)
 		{

@@ -1,4 +1,6 @@
+using System;
 using System.Collections;
+using System.IO;
 using System.Linq;
 using GameServerStandIn;
 using Xunit;
@@ -22,6 +24,24 @@ public class ServicesTests
 		}
 	}
 
+	// The back key reaches each screen's own back handler: the settings and the profile pop off; the store goes from a
+	// page to its index, then back to the saloon.
+	[Fact]
+	public void TheBackKeyLeavesEachScreenByItsOwnHandler()
+	{
+		using (World world = World.Veteran())
+		{
+			world.Play("tap male", "wait 30", "tap ChangeSettings", "wait 20", "back", "wait 20");
+			Assert.Equal("MyDetailScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
+			world.Play("back", "wait 20");
+			Assert.Equal("SaloonScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
+			world.Play("tap gun-shop", "until loading level StoreScene", "wait 60", "back", "wait 10");
+			Assert.Equal("StoreScene", world.Static("AppController", "instance").currentLevel);
+			world.Play("back", "until loading level SaloonScene", "wait 10");
+			Assert.Equal("SaloonScene", world.Static("AppController", "instance").currentLevel);
+		}
+	}
+
 	[Fact]
 	public void SettingsKeepTheSoundAndSwitchAPushSettingOffOnTheServer()
 	{
@@ -33,6 +53,25 @@ public class ServicesTests
 			Assert.Equal("NotiSettingsScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
 			world.Play("tap checkbox", "wait 10");
 			Assert.Equal(APNS_TYPE.APN_FRIEND_REQUEST, world.Server.Accounts.Players().Single().PushOff.Single());
+		}
+	}
+
+	// The aiming settings keep a flip in PlayerPrefs; credits open and close; Arabic, confirmed, signs in again in Arabic;
+	// the account button opens the account screen for a player without a name account.
+	[Fact]
+	public void SettingsKeepTheAimingAndLanguageAndOpenCreditsAndTheAccount()
+	{
+		using (World world = World.Veteran())
+		{
+			world.Play("tap male", "wait 30", "tap ChangeSettings", "wait 20", "tap GunAimingControls", "wait 30",
+				"tap flipHorCheckbox", "back", "wait 20", "tap Credits", "wait 30");
+			Assert.Equal("CreditsScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
+			world.Play("back", "wait 20", "tap arabicCheckbox", "wait 20", "tap Button_Yes", "until loading level SaloonScene", "wait 30");
+			Assert.Equal(0, (int)world.Static("UserContext", "instance").flipHorizontalControlSetting);
+			Assert.Equal("Arabic", world.Static("HNLocalizationUtils", "currentLanguage"));
+			world.Play("tap male", "wait 30", "tap ChangeSettings", "wait 20", "tap Account", "until loading level AccountManageScene", "wait 30");
+			Assert.Equal((int)AccountUtils.SITUATION.NO_NAME_ACCOUNT_ACCESS, (int)world.Static("AccountManageScene", "situation"));
+			Assert.Equal("SSOLoginSelectScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
 		}
 	}
 
@@ -88,6 +127,19 @@ public class ServicesTests
 		}
 	}
 
+	// A notice's redirect link carries a push's navigation parameters (type 11, money stolen): its button goes where that push
+	// would, through AppController.DoNavigate and the saloon's OnNavigation, to the journal.
+	[Fact]
+	public void ANoticesLinkNavigatesAsItsPushWould()
+	{
+		using (World world = World.Veteran(r => r.Player.Level = 20))
+		{
+			world.Play("tap Button_Later", "wait 20", "tap Button_Journal", "wait 40");
+			Assert.Equal("JournalScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
+			Assert.Equal("journal", world.Server.Accounts.Players().Single().Notices["notice-journal"]);
+		}
+	}
+
 	// Out of energy for the first time, the server's free refill opens the exhausted screen; getting juiced shows the
 	// comic, tapped through to its end, and the game goes back to the opponent's page.
 	[Fact]
@@ -114,6 +166,19 @@ public class ServicesTests
 		}
 	}
 
+	// A gun bought for its hours: the server has the device schedule a local notification of its end (GUN_EXPIRE), which
+	// reaches the notification plug-in and is kept by its type.
+	[Fact]
+	public void AGunBoughtForItsHoursSchedulesItsEndOnTheDevice()
+	{
+		using (World world = World.Veteran(r => r.Player.Money = 1000))
+		{
+			world.Play("tap Store", "until Resource 'before_store'", "wait 20", "tap Index_gun-shop", "wait 20",
+				"tap Item-rusty-shotgun", "wait 10", "tap BuyBtn", "until Item bought = rusty-shotgun", "wait 5");
+			Assert.True((bool)world.Static("NotificationHandler", "localNotifications").ContainsKey(LocalNotificationType.GUN_EXPIRE));
+		}
+	}
+
 	// The debug screen, played as the editor plays its level: its player panel signs the device's player in on its own,
 	// and Start goes on to the game (LoadingScene, then the saloon).
 	[Fact]
@@ -127,6 +192,56 @@ public class ServicesTests
 			world.Play("tap Start", "until loading level SaloonScene", "wait 5");
 			Assert.False((bool)world.Static("Settings", "debugGui"));
 			Assert.Equal("SaloonScene", world.Static("AppController", "instance").currentLevel);
+		}
+	}
+
+	// The debug screen's player panel edits the player through its popup (name, level, money); Start sends them
+	// (DEBUGSetPlayer), the server keeps them and the game signs in with them.
+	[Fact]
+	public void TheDebugScreensEditsReachThePlayer()
+	{
+		string folder;
+		using (World veteran = World.Veteran())
+			folder = veteran.Folder;
+		using (World world = new World(folder, "start DebugScene", "until OnSSOSignInResponseMessage SUCCEED", "wait 5"))
+		{
+			world.Play("tap PlayerName", "wait 40", "type popupInput Joe", "tap ConfirmPopup", "wait 40",
+				"tap Level", "wait 40", "type popupInput 3", "tap ConfirmPopup", "wait 40",
+				"tap Gold", "wait 40", "type popupInput 777", "tap ConfirmPopup", "wait 40",
+				"tap Start", "until loading level SaloonScene", "wait 5");
+			TPlayer me = world.Server.Accounts.Players().Single().Player;
+			Assert.Equal(("Joe", 3, 777), (me.Name, me.Level, me.Money));
+			Assert.Equal(777, (int)world.Static("UserContext", "instance").me.Money);
+		}
+	}
+
+	// Once the device has a position, the game's location service sends it (Location) and the server keeps it.
+	[Fact]
+	public void TheDevicesPositionReachesTheServer()
+	{
+		using (World world = World.Veteran())
+		{
+			world.Play("location 48.85 2.35", "until SendLocationMessage", "wait 5");
+			PlayerRecord me = world.Server.Accounts.Players().Single();
+			Assert.Equal((48.85, 2.35), (Math.Round(me.Lat, 2), Math.Round(me.Lon, 2)));
+		}
+	}
+
+	// A crash report kept from the last run (as CrashManager saves one in the crash plug-in's files) makes the game ask at
+	// its start; sending it drops the report and the game goes on to the saloon.
+	[Fact]
+	public void ACrashReportFromTheLastRunIsOfferedAtTheStart()
+	{
+		string folder;
+		using (World veteran = World.Veteran())
+			folder = veteran.Folder;
+		string report = Path.Combine(folder, "files", "last.stacktrace");
+		File.WriteAllText(report, "NullReferenceException");
+		using (World world = new World(folder, "until Sorry about that", "wait 20"))
+		{
+			Assert.True((bool)world.Static("CrashManager", "stopGame"));
+			world.Play("tap Button_Send report", "until loading level SaloonScene", "wait 5");
+			Assert.False(File.Exists(report));
 		}
 	}
 
@@ -161,6 +276,50 @@ public class ServicesTests
 		Assert.Equal(("SaloonScene", ""), (level, page));
 		NotificationHandler.ExtractNavigationParameters(new Hashtable(), out type, out level, out page);
 		Assert.Equal((APNS_TYPE.INVALID, null, null), (type, level, page));
+	}
+
+	// The settings a player changes are kept in the player's preferences and read back by the next game's UserContext;
+	// without any, the flips are off (1), the sounds on and vibration on.
+	[Fact]
+	public void SettingsAreKeptForTheNextGame()
+	{
+		foreach (string key in new[] { UserContext.FLIP_HORIZONTAL_CONTROL_SETTING, UserContext.FLIP_VERTICAL_CONTROL_SETTING,
+			UserContext.AIMING_METHOD_KEY, UserContext.SOUND_EFFECTS_VALUE_SETTING, UserContext.SOUND_AMBIENT_SOUNDS_VALUE_SETTING, "VIBRATION_KEY" })
+			UnityEngine.PlayerPrefs.DeleteKey(key);
+		UserContext first = new UserContext(new HNPlayer());
+		Assert.Equal((1, 1, 0, 1f, 1f), (first.flipHorizontalControlSetting, first.flipVerticalControlSetting, first.aimingMethodSetting,
+			first.soundEffectsSetting, first.ambientSoundsSetting));
+		Assert.True(HNPlayerPrefsManager.VibrationEnabled);
+		first.flipHorizontalControlSetting = 0;
+		first.aimingMethodSetting = 1;
+		first.soundEffectsSetting = 0;
+		first.Save();
+		HNPlayerPrefsManager.VibrationEnabled = false;
+		UserContext next = new UserContext(new HNPlayer());
+		Assert.Equal((0, 1, 1, 0f, 1f), (next.flipHorizontalControlSetting, next.flipVerticalControlSetting, next.aimingMethodSetting,
+			next.soundEffectsSetting, next.ambientSoundsSetting));
+		Assert.False(HNPlayerPrefsManager.VibrationEnabled);
+	}
+
+	// Analytics logs: a delayed one waits apart; without a connection the others are kept, saved when the game stops and
+	// loaded again (once) at the next start; nothing is saved when none is left.
+	[Fact]
+	public void LogsWaitForTheConnectionAndOutliveTheGame()
+	{
+		LogSystem.activityLogs.Clear();
+		LogSystem.delayedLogs.Clear();
+		LogSystem.SendLogToServer(new TLog { System = "COMMON" }, true);
+		LogSystem.SendLogToServer(new TLog { System = "PURCHASE" }, false);
+		Assert.Equal(("COMMON", "PURCHASE"), (LogSystem.delayedLogs.Single().System, LogSystem.activityLogs.Single().System));
+		LogSystem.SaveUnsentActivityLogs();
+		LogSystem.activityLogs.Clear();
+		LogSystem.LoadUnsentActivityLogs();
+		Assert.Equal("PURCHASE", LogSystem.activityLogs.Single().System);
+		Assert.False(UnityEngine.PlayerPrefs.HasKey("USER_ACTIVITY_LOG"));
+		LogSystem.activityLogs.Clear();
+		LogSystem.delayedLogs.Clear();
+		LogSystem.SaveUnsentActivityLogs();
+		Assert.False(UnityEngine.PlayerPrefs.HasKey("USER_ACTIVITY_LOG"));
 	}
 
 	// A server dialog that need not show now waits while the player is not signed in; the delayed ones come out in their
