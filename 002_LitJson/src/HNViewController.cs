@@ -1,11 +1,12 @@
 /*
  * Base of the NGUI view controllers: the view under a scene. On Awake it puts an NGUI
- * UIEventListener on every box collider below it, so that a click reaches OnClickEvent (the
- * default routing; subclasses route to OnClickWithObject or OnPressEvent instead). These pass
- * the event on to the scene through the Messenger (UI_EVENT with the object's name, which the
- * scene turns into a call of On<name>; UI_EVENT_WITH_OBJECT; UI_PRESS_EVENT) and remember the
- * clicked object as activeButton. Nothing is passed on while ShouldResponse is off or from a
- * button that LockButton greyed out and switched off, until UnlockButton.
+ * UIEventListener on every box collider below it, so that a click reaches OnClickEvent and a
+ * press OnPressEvent (the default routing, which RunButton's press needs; subclasses route clicks
+ * to OnClickWithObject instead). These pass the event on to the scene through the Messenger
+ * (UI_EVENT with the object's name, which the scene turns into a call of On<name>;
+ * UI_EVENT_WITH_OBJECT; UI_PRESS_EVENT) and remember the clicked object as activeButton.
+ * Nothing is passed on while ShouldResponse is off or from a button that LockButton greyed out
+ * and switched off, until UnlockButton.
  */
 using UnityEngine;
 using System.Collections;
@@ -60,6 +61,7 @@ public class HNViewController : HNBaseBehaviour
 	protected virtual void AddUIEventListenerForCollider(BoxCollider collider)
 	{
 		UIEventListener.Get(collider.gameObject).onClick = OnClickEvent;
+		UIEventListener.Get(collider.gameObject).onPress = OnPressEvent;
 	}
 
 	public virtual void OnClickEvent(GameObject go)

@@ -112,6 +112,18 @@ public static class SceneTable
 				view.devideLineUpRefPoints = Parts(prefab, "devideLineUp");
 				view.devideLineDownRefPoints = Parts(prefab, "devideLineDown");
 			});
+		// The duel HUD's Run button is the view's button named "Run", whose press RunButton hears by that name
+		// (RunButton.cs:38); the view listens on its collider (RunButtonController, RunButton.cs:15).
+		EngineHost.RegisterPrefab("NGUI/DuelScene/Run", prefab => Button(prefab.GetComponent<RunButtonController>().btn, "Run"));
+		// The practice's aiming toggle holds its collider, by which its view hears it (PracticeSettingsViewController.cs:19,
+		// 47) and PracticeSettings.HitBtn tells a finger on it.
+		EngineHost.RegisterPrefab("NGUI/DuelScene/PracticeSettings", prefab => prefab.transform.Find("Flip/FlipHorizontal").gameObject.AddComponent<BoxCollider>());
+		// The dynamite carries its script (ItemUtils.cs:26 takes it as the prefab's BaseDuelItem) and lies before the camera at
+		// the bottom left of the screen, where a finger applies it (PlayerController.itemRect, PlayerController.cs:103, 1051).
+		EngineHost.RegisterPrefab("DuelItem/dynamite_1_prefab", prefab => {
+			prefab.GetComponent<DynamiteItem>();
+			prefab.transform.position = new Vector3(-0.75f, -0.45f, 1f);
+		});
 		// A duel weapon's prefab (named as WeaponUtils.GetWeaponNameBySlug; the content's two guns) carries its gun's script,
 		// which Weapon.CreateWeapon takes as GetComponent<Weapon> (Weapon.cs:197), and in a part of its own the gun's reload
 		// indicator, which reloads its bullets (RevolverReloadIndicatorManager.cs:90, ShotgunReloadIndicatorManager.cs:120).

@@ -76,6 +76,25 @@ public class DuelTests
 		}
 	}
 
+	// The server refuses a challenge of a player it no longer knows (gone while the profile was open): ChallengeFailed shows
+	// its alert, and the profile's challenge is open again.
+	[Fact]
+	public void AChallengeTheServerRefusesShowsItsAlert()
+	{
+		using (World world = World.Veteran(r => r.Player.Level = 2))
+		{
+			world.Play("tap female", "wait 60");
+			lock (world.Server.Gate)
+				world.Server.Accounts.Played.RemoveAll(p => p.Player.Name == "Calamity Rose");
+			world.Play("tap Challenge", "until Desc: There is no such player.", "wait 10");
+			dynamic dialog = world.Static("AlertDialogModule", "CurrentDialog");
+			System.Type label = ((object)dialog).GetType().Assembly.GetType("UILabel");
+			Assert.Contains("There is no such player.", ((System.Collections.IEnumerable)dialog.GetComponentsInChildren(label, true)).Cast<dynamic>().Select(l => (string)l.text));
+			Assert.Equal(-1L, (long)world.Static("UserContext", "instance").challengedOpponentId);
+			Assert.Equal("OpponentDetailScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
+		}
+	}
+
 	[Fact]
 	public void HolsterLoadsTheDuelAndDuelStartBeginsItWithoutAFault()
 	{
@@ -136,6 +155,23 @@ public class DuelTests
 		}
 	}
 
+	// A dynamite chosen on the challenge screen is thrown by a tap on it: ApplyItem tells the server, which takes one from the
+	// player's stock, and the opponent's hit points fall by its points.
+	[Fact]
+	public void ADynamiteChosenForTheDuelIsThrownAtTheOpponent()
+	{
+		using (World world = World.Veteran(r => r.Items["dynamite_1"] = 2))
+		{
+			world.Play(ToChallenge);
+			world.Play("tap Button - OpenItemSelector", "tap Candidate - Item 1", "tap Button - Fight", "until Duel scheduled to start NOW",
+				"wait 10", "tap dynamite_1_prefab(Clone)", "until Sending message to server: ApplyItemMessage(Item_slug: dynamite_1)", "wait 5");
+			dynamic scene = world.Static("DuelManager", "duelScene");
+			Assert.Equal("DynamiteItem", scene.player.item.GetType().Name);
+			Assert.Equal((float)(double)world.Static("DuelContext", "instance").opponentData.Max_hp - 30f, (float)scene.opponent.currentHp);
+			Assert.True(System.Threading.SpinWait.SpinUntil(() => world.Server.Accounts.Players().Single().Items["dynamite_1"] == 1, 2000));
+		}
+	}
+
 	// A veteran who has had today's daily surprise, so that the result screens lead straight on.
 	static World Surprised()
 	{
@@ -176,8 +212,9 @@ public class DuelTests
 	[Fact]
 	public void TheWinnerPutsTheLoserOnTheHitListAndRobsHim()
 	{
-		// Stealing opens at level 2 (TutorialUtils.NEW_FUNC_UNLOCKED_LEVELS).
-		using (World world = World.Veteran(r => r.Player.Level = 2))
+		// Stealing opens at level 2 (TutorialUtils.NEW_FUNC_UNLOCKED_LEVELS). One energy is enough for the quick fight
+		// (SaloonScene.QuikFight), and neither the duel nor robbing its loser costs any.
+		using (World world = World.Veteran(r => { r.Player.Level = 2; r.Player.Energy = 1; }))
 		{
 			world.Play(ToChallenge);
 			world.Play(ToDuel);
@@ -189,6 +226,8 @@ public class DuelTests
 			Assert.Contains(opponent, me.Shitlist);
 			Assert.True(me.Player.Money > before);
 			Assert.Contains(opponent, (System.Collections.Generic.IEnumerable<long>)world.Static("UserContext", "instance").shitlistIdSet);
+			Assert.Equal(1, me.Player.Energy);
+			Assert.Equal(1, (int)world.Static("UserContext", "instance").me.Energy);
 		}
 	}
 
@@ -227,6 +266,20 @@ public class DuelTests
 				"tap CardboardOpponent/g_Head_collider", "wait 30");
 			System.Collections.IEnumerable targets = world.Static("PracticeDuelScene", "cardboards");
 			Assert.Equal(1, targets.Cast<dynamic>().Count(t => (bool)t.isDead));
+		}
+	}
+
+	// The aiming toggle flips the horizontal aim and saves it; Run leaves the range for the saloon through PreSaloonScene.
+	[Fact]
+	public void PracticeKeepsTheAimingSettingAndRunReturnsToTheSaloon()
+	{
+		using (World world = World.Veteran())
+		{
+			world.Play("tap Practice(Clone)", "until PracticeDuelScene Start", "wait 30", "tap FlipHorizontal", "wait 5", "tap Run",
+				"until loading level PreSaloonScene", "wait 40");
+			Assert.True(world.Static("SaloonScene", "instance") != null, world.Screen);
+			Assert.Equal(0, (int)world.Static("UserContext", "instance").flipHorizontalControlSetting);
+			Assert.Contains("FLIP_HORIZONTAL_CONTROL_SETTING\t0", System.IO.File.ReadAllText(System.IO.Path.Combine(world.Folder, "PlayerPrefs.txt")));
 		}
 	}
 
@@ -293,6 +346,35 @@ public class DuelTests
 		}
 		finally
 		{
+			DuelContext.instance = null;
+		}
+	}
+
+	// A result counts as a win or a loss (DuelResult.ShouldCountWinOrLose) only against a player (not one the server plays),
+	// when both sides answered, and once the tutorial's fixed steps are done.
+	[Fact]
+	public void OnlyDuelsAgainstPlayersThatBothAnsweredCountAsWinsOrLosses()
+	{
+		System.Reflection.MethodInfo counts = typeof(DuelResult).GetMethod("ShouldCountWinOrLose", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+		new DuelContext { me = new HNPlayer { Id = 7 } };
+		int step = TutorialUtils.currentFixedStep;
+		try
+		{
+			System.Func<DUEL_RESULT_CODE, long, long, bool> of = (code, winner, loser) => (bool)counts.Invoke(null, new object[] {
+				new DuelResult2Message { Result = code, Winner = new TPlayer { Id = winner }, Loser = new TPlayer { Id = loser } } });
+			TutorialUtils.currentFixedStep = (int)TutorialUtils.TUTORIAL_FIXED_STEPS.END;
+			Assert.True(of(DUEL_RESULT_CODE.DUEL_FINISHED, 7, 8));
+			Assert.True(of(DUEL_RESULT_CODE.ESCAPE_IN_DUEL, 8, 7));
+			Assert.False(of(DUEL_RESULT_CODE.DUEL_FINISHED, 7, 1000000001L));
+			Assert.False(of(DUEL_RESULT_CODE.DUEL_FINISHED, 1000000001L, 7));
+			Assert.False(of(DUEL_RESULT_CODE.LOSER_FAILED_TO_RESPOND, 7, 8));
+			Assert.False(of(DUEL_RESULT_CODE.NO_ONE_WINS, 7, 8));
+			TutorialUtils.currentFixedStep = (int)TutorialUtils.TUTORIAL_FIXED_STEPS.GUY_AT_TOP1;
+			Assert.False(of(DUEL_RESULT_CODE.DUEL_FINISHED, 7, 8));
+		}
+		finally
+		{
+			TutorialUtils.currentFixedStep = step;
 			DuelContext.instance = null;
 		}
 	}
