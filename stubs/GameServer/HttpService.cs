@@ -1,7 +1,8 @@
 // Game-server stand-in: its HTTP side on 127.0.0.1. GET <path of LocalSettings.ServerListUrl> gives the broker list
 // as ServerListManager reads it: {"brokerList": {"<host>:<port>": <connected clients>}} with the list's time to live
 // in "Cache-Control: max-age=<seconds>". POST /sso/<name>_api is the account service; GET /faq/<platform>/<language>
-// the help page (faqHttpUrl). Requests are answered one at a time.
+// the help page (faqHttpUrl), with a link of each form the game's web view callback handles. Requests are answered
+// one at a time.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -84,7 +85,13 @@ namespace GameServerStandIn
 			}
 			else if (request.HttpMethod == "GET" && path.StartsWith("/faq/")) {
 				contentType = "text/html";
-				text = "<html><head><title>FAQ</title></head><body><h1>FAQ</h1><p>" + WebUtility.HtmlEncode(path.Substring("/faq/".Length)) + ": no questions on the stand-in server.</p></body></html>";
+				// One link of each form InstructionsScene.CallbackFromJS handles, sent through the web view's JS bridge.
+				string page = server.BaseUrl + path;
+				text = "<html><head><title>FAQ</title></head><body><h1>FAQ</h1><p>" + WebUtility.HtmlEncode(path.Substring("/faq/".Length)) + ": no questions on the stand-in server.</p>"
+					+ "<p><a href=\"javascript:Unity.call('browser:" + page + "')\">Open in browser</a></p>"
+					+ "<p><a href=\"javascript:Unity.call('browser_sso:" + page + "?sso=1')\">Support site</a></p>"
+					+ "<p><a href=\"javascript:Unity.call('mailto:support@example.com')\">Mail support</a></p>"
+					+ "<p><a href=\"javascript:Unity.call('onBack')\">Back</a></p></body></html>";
 			}
 			else {
 				response.StatusCode = 404;

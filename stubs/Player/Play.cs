@@ -248,11 +248,17 @@ public sealed class Play
 
 	// A tap on the object named name: NGUI's press, release and click for a UI object, else FingerGestures' finger down,
 	// up and tap; either way a finger on the screen (Input) for two frames, the rays hitting the object meanwhile. With
-	// no such object, a GUI button of that text, else a blank button of that name in the top scene.
+	// no such object, a GUI button of that text, else a link of that text in a shown web view, else a blank button of
+	// that name in the top scene.
 	void Tap(string name)
 	{
 		GameObject go = Find(name);
 		if (go == null && TapGui(name))
+		{
+			Frame();
+			return;
+		}
+		if (go == null && UnityEngine.Object.FindObjectsOfType(typeof(WebViewObject)).Cast<WebViewObject>().Any(web => web.Tap(name)))
 		{
 			Frame();
 			return;

@@ -76,13 +76,15 @@ public class ServicesTests
 	}
 
 	[Fact]
-	public void TheFaqOpensTheHelpPageAndBackReturnsToTheSaloon()
+	public void TheFaqOpensTheHelpPageWhoseLinksReachTheGameAndBackReturnsToTheSaloon()
 	{
 		using (World world = World.Veteran())
 		{
 			world.Play("tap male", "wait 30", "tap ChangeSettings", "wait 20", "tap FAQ", "wait 30");
 			Assert.Equal("InstructionsScene", world.Static("AppController", "instance").currentLevel);
-			world.Play("back", "until loading level SaloonScene", "wait 10");
+			// The single-sign-on link asks the server for a token and opens the browser with it.
+			world.Play("tap Support site", "until ?sso=1&sso_token_id=", "tap Mail support", "until Application.OpenURL: mailto:",
+				"tap Back", "until loading level SaloonScene", "wait 10");
 			Assert.Equal("SaloonScene", world.Static("AppController", "instance").currentLevel);
 		}
 	}
