@@ -169,13 +169,8 @@ public static class SceneTable
 		EngineHost.RegisterPrefab("NGUI/Social/AddFriendScene", prefab => prefab.GetComponent(typeof(AppController).Assembly.GetType("AddFriendViewController", true)));
 		// The opponent's hit lists' row holds the collider the view listens to (OpponentShitlistViewController.cs:151).
 		EngineHost.RegisterPrefab("NGUI/OpponentShitlist/OpponentShitlistScene", prefab => prefab.GetComponent<OpponentShitlistViewController>().itemPrefab.AddComponent<BoxCollider>());
-		// The hit list's view; its instruction is a part of its own, shown only for an empty list (ShitlistViewController.cs:73;
-		// before, it was the view's own transform and hid the scene).
-		EngineHost.RegisterPrefab("NGUI/Social/ShitlistScene", prefab => {
-			ShitlistViewController view = prefab.GetComponent<ShitlistViewController>();
-			view.instruction = new GameObject("instruction").transform;
-			view.instruction.parent = view.transform;
-		});
+		// The hit list's view (its instruction, a part of its own, is shown only for an empty list: ShitlistViewController.cs:73).
+		EngineHost.RegisterPrefab("NGUI/Social/ShitlistScene", prefab => prefab.GetComponent<ShitlistViewController>());
 		// A hit list's row carries its view and a collider on the row and on its checkbox, which the list listens to
 		// (ShitlistViewController.MakeAnItem) and knows by the names the row gives them (ShitlistItemBaseViewController.LoadData).
 		foreach (string[] row in new[] { new[] { "MyShitlistItem", "MyShitlistItemViewController" }, new[] { "ReverseShitlistItem", "ReverseShitlistItemViewController" } })
@@ -220,13 +215,9 @@ public static class SceneTable
 			Button(view.nearbyBottomButton, "NearbyBottom");
 		});
 		EngineHost.RegisterPrefab("NGUI/LadderItem", prefab => prefab.AddComponent<BoxCollider>());
-		// The journal's example entry is a part of its own (hidden at Start, copied for each entry: JournalSceneViewController.cs:27,
-		// 71; before, it was the view's own transform and hid the scene), with the collider an entry is tapped by (:104).
-		EngineHost.RegisterPrefab("NGUI/JournalScene", prefab => {
-			JournalSceneViewController view = prefab.GetComponent<JournalSceneViewController>();
-			view.journalItemExample = prefab.transform.Find("JournalItem");
-			view.journalItemExample.gameObject.AddComponent<BoxCollider>();
-		});
+		// The journal's example entry (a part of its own, hidden at Start, copied for each entry: JournalSceneViewController.cs:27,
+		// 71) holds the collider an entry is tapped by (:104).
+		EngineHost.RegisterPrefab("NGUI/JournalScene", prefab => prefab.GetComponent<JournalSceneViewController>().journalItemExample.gameObject.AddComponent<BoxCollider>());
 		// The player's profile: the save-character button, shown to a player without an account (MyDetailSceneViewController.cs:44),
 		// and the purchase button, named after their handlers (MyDetailScene.OnSaveCharacter, OnGetMoreWampum); the top HUD
 		// under it has a purchase button of the same name, which a tap would take if the profile had none.
@@ -249,19 +240,11 @@ public static class SceneTable
 				button.AddComponent<BoxCollider>();
 			// The store button's collider "Store", whose click reaches MyDetailTab.OnStore (MyDetailTab.cs:145).
 			view.storeButton.transform.Find("Store").gameObject.AddComponent<BoxCollider>();
-			// The top bar is a part of its own, which a tab outside the saloon destroys (MyDetailTab.cs:29,
-			// MyDetailTabViewController.RemoveTopBar); a blank Transform reference was the tab's own, so that destroyed the tab.
-			view.topBar = new GameObject("topBar").transform;
-			view.topBar.parent = view.transform;
 		});
 		// The level-up screen carries its view, not named after the prefab (LevelUpScene.cs:387-388), which hears its buttons
-		// ("Button - OK", "Button - StoreDress - <slug>": LevelUpViewController.OnClickWithParam); its hint is a part of the
-		// view, hidden when nothing is unlocked (LevelUpViewController.cs:63), not the view itself.
-		EngineHost.RegisterPrefab("NGUI/LevelUp/LevelUpPrefab", prefab => {
-			LevelUpViewController view = prefab.GetComponent<LevelUpViewController>();
-			view.hintLabelTrans = new GameObject("Hint").transform;
-			view.hintLabelTrans.parent = view.transform;
-		});
+		// ("Button - OK", "Button - StoreDress - <slug>": LevelUpViewController.OnClickWithParam); its hint, a part of the view,
+		// is hidden when nothing is unlocked (LevelUpViewController.cs:63).
+		EngineHost.RegisterPrefab("NGUI/LevelUp/LevelUpPrefab", prefab => prefab.GetComponent<LevelUpViewController>());
 		// An unlocked item's or dress's button on the level-up screen (named a button at LevelUpGeneralGroup.cs:34) holds the
 		// collider that its view hears (LevelUpViewController.AddUIEventListenerForCollider).
 		EngineHost.RegisterPrefab("NGUI/LevelUp/GeneralPrefab", prefab => prefab.AddComponent<BoxCollider>());

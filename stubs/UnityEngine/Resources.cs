@@ -71,8 +71,9 @@ namespace UnityEngine
 		}
 
 		// Fills the fields a saved prefab or scene sets (public or [SerializeField]) that are empty: a string with "", and
-		// one that names an engine object with a blank one: a component the object or one above it carries, else a component
-		// (with its view) or GameObject on a child object named after the field, else an asset of the field's type;
+		// one that names an engine object with a blank one: a component the object or one above it carries (but a Transform,
+		// which every object carries: a saved one is a part), else a component (with its view), Transform or GameObject on a
+		// child object named after the field, else an asset of the field's type;
 		// arrays and lists of them, and arrays and lists of values, are empty. The children's scripts are filled in turn, two levels down; the parts below
 		// those are made blank, unfilled.
 		internal static void Fill(Component script) { Fill(script, 2); }
@@ -101,11 +102,12 @@ namespace UnityEngine
 						f.SetValue(script, Array.CreateInstance(ft.GetElementType(), 0));
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && (typeof(Object).IsAssignableFrom(ft.GetGenericArguments()[0]) || ft.GetGenericArguments()[0].IsValueType))
 						f.SetValue(script, Activator.CreateInstance(ft));
-					else if (typeof(Component).IsAssignableFrom(ft) && Carried(script.transform, ft) != null)
+					else if (typeof(Component).IsAssignableFrom(ft) && ft != typeof(Transform) && Carried(script.transform, ft) != null)
 						f.SetValue(script, Carried(script.transform, ft));
 					else if (ft.IsAbstract || !typeof(Object).IsAssignableFrom(ft))
 						continue;
-					else if (waking.Contains(ft) || SetByCode(f))
+					// A Transform the code sets is still a saved part (HNScene.backButton, which PurchaseScene alone sets).
+					else if (waking.Contains(ft) || ft != typeof(Transform) && SetByCode(f))
 						continue;
 					else if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
 						f.SetValue(script, Part(script, f.Name, ft, depth));
@@ -120,12 +122,12 @@ namespace UnityEngine
 			return t == null ? null : t.gameObject.Own(type) ?? Carried(t.parent, type);
 		}
 
-		// A blank child part of the script's object, named, as a GameObject or carrying a component of the type.
+		// A blank child part of the script's object, named, as a GameObject, its Transform or carrying a component of the type.
 		static object Part(Component script, string name, Type type, int depth)
 		{
 			GameObject child = new GameObject(name, script.gameObject.isAsset) { blank = true };
 			child.transform.SetParent(script.transform, false);
-			return type == typeof(GameObject) ? (object)child : AddScript(child, type, depth - 1);
+			return type == typeof(GameObject) ? (object)child : type == typeof(Transform) ? child.transform : AddScript(child, type, depth - 1);
 		}
 
 		// Adds a script with its view (the game's <script>ViewController, or its <script>Controller that is a view, where
