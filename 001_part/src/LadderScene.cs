@@ -312,6 +312,7 @@ public class LadderScene : HNNGUIScene {
             AlertDialogModule.Alert(string.Empty,
                                     msg.Desc,
                                     HNStrings.Get(HNString.LB_OK));
+            viewController.ShouldResponse = true;  // a refused range leaves the tabs and Back working
             return true;
         }
 

@@ -31,6 +31,7 @@ namespace GameServerStandIn
 			public string Name, Gun;
 			public int Level, Hp, Money;
 			public bool Is_female, Boss;
+			public double Lat, Lon;	// where the ladder's nearby ranges place it (0, 0: nowhere)
 		}
 
 		public string StartingGun;

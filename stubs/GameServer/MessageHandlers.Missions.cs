@@ -199,14 +199,22 @@ namespace GameServerStandIn
 		}
 
 		// LadderScene: the subject's hit list (with the subject) or everyone, by bounty or money; the top ten, and the
-		// ladder around the subject (the whole hit list). All places are here, so every range but the hit list is the world.
+		// ladder around the subject (the whole hit list). The local (AREA) range holds those kept within 100 km of the
+		// asking player's position, the national one (no country is kept) within 1000 km; with no position kept (0, 0)
+		// these two ranges are refused with LACK_OF_GEO_INFO, whose Desc the client shows.
 		TBase Ladder(Connection c, LadderMessage m)
 		{
-			bool money = m.Filter == LADDER_FILTER.WEALTH;
+			bool money = m.Filter == LADDER_FILTER.WEALTH, near = m.Range == LADDER_RANGE.AREA || m.Range == LADDER_RANGE.NATIONAL;
+			if (near && c.Player.Lat == 0 && c.Player.Lon == 0)
+				return new LadderResponseMessage { Code = LADDER_CODE.LACK_OF_GEO_INFO, Desc = "Your location is unknown." };
+			Func<double, double, bool> within = (lat, lon) => !near || (lat != 0 || lon != 0) && 6371 * Math.Acos(Math.Min(1,
+				Math.Sin(Rad(lat)) * Math.Sin(Rad(c.Player.Lat)) + Math.Cos(Rad(lat)) * Math.Cos(Rad(c.Player.Lat)) * Math.Cos(Rad(lon - c.Player.Lon))))
+				<= (m.Range == LADDER_RANGE.AREA ? 100 : 1000);
 			PlayerRecord subject = accounts.FindPlayer(m.Player_id, -1);
-			List<TPlayerLadderInfo> ladder = accounts.Players().Select(p => p.Player)
+			List<TPlayerLadderInfo> ladder = accounts.Players().Where(p => within(p.Lat, p.Lon)).Select(p => p.Player)
 				.Select(p => new TPlayerLadderInfo { Id = p.Id, Name = p.Name, Level = p.Level, Bounty = p.Bounty, Money = p.Money })
-				.Concat(content.Opponents.Select(o => new TPlayerLadderInfo { Id = o.Id, Name = o.Name, Level = o.Level, Bounty = 0, Money = o.Money }))
+				.Concat(content.Opponents.Where(o => within(o.Lat, o.Lon))
+					.Select(o => new TPlayerLadderInfo { Id = o.Id, Name = o.Name, Level = o.Level, Bounty = 0, Money = o.Money }))
 				.Where(e => m.Range != LADDER_RANGE.SHITLIST || e.Id == m.Player_id || subject != null && subject.Shitlist.Contains(e.Id))
 				.OrderByDescending(e => money ? e.Money : e.Bounty).ThenByDescending(e => e.Level).ThenBy(e => e.Id).ToList();
 			for (int i = 0; i < ladder.Count; i++)
@@ -219,6 +227,8 @@ namespace GameServerStandIn
 				Ladder = m.Range == LADDER_RANGE.SHITLIST ? ladder : ladder.Skip(Math.Max(0, at - 5)).Take(11).ToList()
 			};
 		}
+
+		static double Rad(double degrees) { return degrees * Math.PI / 180; }
 
 		static string Today { get { return DateTime.UtcNow.ToString("yyyy-MM-dd"); } }
 

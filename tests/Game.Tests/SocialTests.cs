@@ -160,22 +160,29 @@ public class SocialTests
 		}
 	}
 	// The ladder's ranges and filters (LadderScene, LadderSceneViewController): the filter tabs check one of the two; the
-	// hit list range has no top section and only the subject's hit list (Calamity Rose has nobody on hers); the
-	// worldwide tab shows the subject's world rank.
+	// nearby ranges hold who is near the device's position (Dallas): Calamity Rose (Fort Worth) for the local range, and
+	// Belle Starr (Austin) too for the national one, and are refused while the server keeps no position (the server's
+	// words in an alert); the hit list range has no top section and only the subject's hit list (Calamity Rose has
+	// nobody on hers); the worldwide tab shows the subject's world rank.
 	[Fact]
 	public void LadderRangesAndFiltersCheckTheirTabsAndShowTheirRows()
 	{
-		using (World world = World.Veteran(r => { r.Player.Level = 3; r.Player.Money = 500; }))
+		using (World world = World.Veteran(r => { r.Player.Name = "Tex"; r.Player.Level = 3; r.Player.Money = 500; }))
 		{
-			world.Play("tap female", "wait 20", "tap ViewRanking", "wait 30");
+			world.Play("location 32.78 -96.8", "until SendLocationMessage", "wait 5", "tap female", "wait 20", "tap ViewRanking", "wait 30");
 			dynamic view = world.Static("HNSceneManager", "instance").currentScene.viewController;
 			Assert.True((bool)view.nearbyButton.isChecked);
 			Assert.True((bool)view.mostWantedButton.isChecked);
 			Assert.False((bool)view.nearbyBottomButton.gameObject.activeSelf);
 			// Nearby takes the national range, whose switch below (shown for the national and local ranges) turns to the local one and back.
 			world.Play("tap Nearby", "until Range: NATIONAL", "wait 20", "tap NearbyBottom", "until Range: AREA", "wait 20");
-			Assert.Contains("\"3rd\", \"Nearby\"", world.Screen);
+			Assert.Contains("\"Tex\"", world.Screen);
+			Assert.Contains("\"Calamity Rose\"", world.Screen);
+			Assert.DoesNotContain("\"Belle Starr\"", world.Screen);
+			Assert.DoesNotContain("\"Dusty Pete\"", world.Screen);
+			Assert.Contains("\"2nd\", \"Nearby\"", world.Screen);
 			world.Play("tap NearbyBottom", "until Range: NATIONAL", "wait 20");
+			Assert.Contains("\"Belle Starr\"", world.Screen);
 			Assert.Contains("\"3rd\", \"Local\"", world.Screen);
 			world.Play("tap MostWealthy", "wait 20");
 			Assert.True((bool)view.mostWealthyButton.isChecked);
@@ -191,6 +198,14 @@ public class SocialTests
 			Assert.False((bool)view.nearbyBottomButton.gameObject.activeSelf);
 			Assert.Contains("\"4th\"", world.Screen);
 			Assert.Contains("999009-PlayerDetails", world.Screen);
+			// With no position kept, Nearby gets the server's refusal; Back still works after it.
+			GameServerStandIn.PlayerRecord me = world.Server.Accounts.Players().Single();
+			lock (world.Server.Gate)
+				me.Lat = me.Lon = 0;
+			world.Play("tap Nearby", "until Your location is unknown.", "wait 20");
+			Assert.True((bool)world.Static("AlertDialogModule", "CurrentAlerting"));
+			world.Play("tap Button_OK", "wait 10", "tap Back", "wait 30");
+			Assert.Equal("OpponentDetailScene", Top(world));
 		}
 	}
 
