@@ -51,7 +51,7 @@ namespace GameServerStandIn
 			}
 		}
 
-		static readonly TimeSpan HolsterTime = TimeSpan.FromSeconds(3), DuelTime = TimeSpan.FromMinutes(3);
+		static readonly TimeSpan HolsterTime = TimeSpan.FromSeconds(3);
 
 		readonly Dictionary<PlayerRecord, Content.Opponent> played = new Dictionary<PlayerRecord, Content.Opponent>();
 		readonly Dictionary<PlayerRecord, Duel> duels = new Dictionary<PlayerRecord, Duel>();
@@ -204,7 +204,7 @@ namespace GameServerStandIn
 		{
 			DateTime start = DateTime.UtcNow + HolsterTime;
 			d.Started = true;
-			d.Deadline = start + DuelTime;
+			d.Deadline = start + TimeSpan.FromSeconds(content.Duel.DuelSeconds);
 			foreach (Side s in new[] { d.A, d.B }) {
 				// The client shows its first shots a few seconds after the holster scene.
 				s.NextShot = start + HolsterTime + Interval(s);
@@ -302,7 +302,7 @@ namespace GameServerStandIn
 				if (now > d.Deadline) {
 					Side late = d.A.Ready ? d.B : d.A;
 					if (d.Started)
-						End(d, d.A.Hp >= d.B.Hp ? d.A : d.B, DUEL_RESULT_CODE.DUEL_TIMEOUT);
+						End(d, d.A.Hp >= d.B.Hp ? d.A : d.B, d.A.Hp == d.B.Hp ? DUEL_RESULT_CODE.NO_ONE_WINS : DUEL_RESULT_CODE.DUEL_TIMEOUT);
 					else
 						End(d, d.Other(late), DUEL_RESULT_CODE.LOSER_FAILED_TO_RESPOND);
 					return;
@@ -336,8 +336,9 @@ namespace GameServerStandIn
 			}
 		}
 
-		// The winner, unless the loser ran before the duel, gains the loser's level in experience and money (a played
-		// opponent's own money), and levels at the content's thresholds; each player gets the result.
+		// The winner, unless the loser ran before the duel or it is a draw (NO_ONE_WINS: side A stands as winner), gains the
+		// loser's level in experience and money (a played opponent's own money), and levels at the content's thresholds; each
+		// player gets the result.
 		void End(Duel d, Side winner, DUEL_RESULT_CODE code)
 		{
 			Side loser = d.Other(winner);
@@ -346,14 +347,16 @@ namespace GameServerStandIn
 			TPlayer w = winner.Record.Player, l = loser.Record.Player;
 			int experience = 0, money = 0;
 			LevelUpMessage level = null;
-			if (code != DUEL_RESULT_CODE.ESCAPE_BEFORE_DUEL && winner.Played == null) {
+			bool draw = code == DUEL_RESULT_CODE.NO_ONE_WINS;
+			if (code != DUEL_RESULT_CODE.ESCAPE_BEFORE_DUEL && !draw && winner.Played == null) {
 				experience = content.Duel.ExperiencePerLevel * l.Level;
 				money = loser.Played != null ? loser.Played.Money : content.Duel.MoneyPerLevel * l.Level;
 				w.Collected_level_bounty += experience;
 				w.Money += money;
 				level = LevelUp(winner.Record);
 			}
-			robbable[winner.Record] = loser.Record;
+			if (!draw)
+				robbable[winner.Record] = loser.Record;
 			foreach (Side s in new[] { d.A, d.B }.Where(s => s.Played == null)) {
 				duels.Remove(s.Record);
 				s.Record.Player.State = PLAYER_STATE.FREE;
@@ -363,9 +366,11 @@ namespace GameServerStandIn
 			string why = code == DUEL_RESULT_CODE.DUEL_FINISHED ? " shot " + l.Name + " down." : code == DUEL_RESULT_CODE.HOLSTER_FAULT
 				? " won: " + l.Name + " drew too early." : code == DUEL_RESULT_CODE.DUEL_TIMEOUT ? " had more hit points at the end." : " won: " + l.Name + " ran away.";
 			foreach (Side s in new[] { d.A, d.B }.Where(s => s.Played == null)) {
-				bool won = s == winner;
+				bool won = s == winner && !draw;
+				// The draw screen shows Desc1 and Desc2 (DuelResult.AddDrawPageParams).
 				DuelResult2Message result = new DuelResult2Message {
 					Winner = w, Loser = l, Result = code, Desc = w.Name + why, Winner_collected_bounty = experience, Reward_creds = money,
+					Desc1 = draw ? "Time is up: a draw." : null, Desc2 = draw ? "Both have " + d.A.Hp + " hit points left." : null,
 					Consumed_items = Encoding.UTF8.GetBytes(MiniJSON.JsonEncode(new System.Collections.Hashtable(s.Consumed)))
 				};
 				if (won && level != null)

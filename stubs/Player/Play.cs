@@ -1,6 +1,6 @@
 // The host's part: the player's hands on the device, playing a play. A play is a list of commands, one a line ('#'
 // starts a comment, blank lines are skipped), each logged as "[Player] > command" (README, "Play"): wait, until, tap,
-// aim, type, swipe, back, pause, resume, quit, network, push, location, start, screen. They reach the game as the device and its
+// aim, type, swipe, back, pause, resume, quit, network, push, location, tilt, start, screen. They reach the game as the device and its
 // plug-ins give them: NGUI's camera events for a UI object, FingerGestures' events for any other, Input's touches and
 // keys, the rays the game casts (Physics.target), the GUI buttons drawn in OnGUI, the log the game writes (for until).
 // Frames run at 30 a second, in real time too (the game's sockets and real-time clock need it).
@@ -145,6 +145,10 @@ public sealed class Play
 				EngineHost.Location = new LocationInfo { latitude = float.Parse(at[0], CultureInfo.InvariantCulture),
 					longitude = float.Parse(at[1], CultureInfo.InvariantCulture), horizontalAccuracy = 10,
 					timestamp = (DateTime.UtcNow - DateTime.UnixEpoch).TotalSeconds };
+				break;
+			case "tilt":
+				float[] g = arg.Split(' ').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+				EngineHost.Acceleration = new Vector3(g[0], g[1], g[2]);
 				break;
 			case "start":
 				if (Frames > 0)

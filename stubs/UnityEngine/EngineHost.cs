@@ -271,6 +271,9 @@ namespace UnityEngine
 		// The device's position (the play's `location`); without one the user keeps the location service off.
 		public static LocationInfo? Location { get; set; }
 
+		// The device's tilt (the play's `tilt`): Input.acceleration, zero while the device lies still.
+		public static Vector3 Acceleration { get; set; }
+
 		internal static void Write(string line)
 		{
 			Console.WriteLine(line);

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Input: the device's touch screen and keys as the host's play drives them (Play in the
 // Player): at most one finger, its phase changing from frame to frame, and the back key (Escape); as on a touch device,
-// mouse button 0 follows the finger. The device lies still (zero acceleration); the location service and gyroscope
-// keep their state.
+// mouse button 0 follows the finger. The device lies still (zero acceleration) until the host tilts it
+// (EngineHost.Acceleration); the location service and gyroscope keep their state.
 namespace UnityEngine
 {
 	public static class Input
@@ -12,7 +12,7 @@ namespace UnityEngine
 
 		public static int touchCount { get { return fingers.Length; } }
 		public static Touch[] touches { get { return (Touch[])fingers.Clone(); } }
-		public static Vector3 acceleration { get { return Vector3.zero; } }
+		public static Vector3 acceleration { get { return EngineHost.Acceleration; } }
 		public static AccelerationEvent[] accelerationEvents { get { return new AccelerationEvent[0]; } }
 		public static Vector3 mousePosition { get { return mouse; } }
 		public static LocationService location { get; } = new LocationService();

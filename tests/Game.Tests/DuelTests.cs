@@ -140,11 +140,14 @@ public class DuelTests
 	}
 
 	// The shotgun holds two shells: two shots at the sky empty it, and a third at the head is a dry shot that hurts no one.
+	// Tilted down, the gun opens; a tap on each shell's indicator loads it, and tilted back the gun fires again. (The server's
+	// opponent misses, so that it does not end the duel first.)
 	[Fact]
 	public void AnEmptyGunFiresNoMoreUntilReloaded()
 	{
 		using (World world = World.Veteran(r => r.Guns.Add("rusty-shotgun")))
 		{
+			world.Server.Content.Duel.HitChance = 0;
 			world.Play(ToChallenge);
 			world.Play("tap Button - OpenWeaponSelector", "tap Candidate - Weapon 1", "tap Button - Fight", "until Duel scheduled to start NOW",
 				"wait 10", "tap sky", "wait 40", "tap sky", "wait 40", "aim g_Head_collider", "tap g_Head_collider", "wait 5");
@@ -152,6 +155,12 @@ public class DuelTests
 			Assert.Equal("WeaponShotgun", scene.player.weapon.GetType().Name);
 			Assert.Equal(0, (int)scene.player.weapon.currentBulletNumber);
 			Assert.Equal((float)(double)world.Static("DuelContext", "instance").opponentData.Max_hp, (float)scene.opponent.currentHp);
+			world.Play("tilt 0 1 0", "wait 60", "tap indicator0", "wait 20", "tap indicator1", "wait 20", "tilt 0 0 0", "wait 60");
+			Assert.Equal(2, (int)scene.player.weapon.currentBulletNumber);
+			Assert.Equal("AIMING", scene.player.weapon.state.ToString());
+			world.Play("tap g_Head_collider", "wait 10");
+			Assert.Equal(1, (int)scene.player.weapon.currentBulletNumber);
+			Assert.True((float)scene.opponent.currentHp < (float)(double)world.Static("DuelContext", "instance").opponentData.Max_hp);
 		}
 	}
 
@@ -206,6 +215,24 @@ public class DuelTests
 			world.Play("tap ReturnBtn", "wait 40");
 			Assert.True(world.Static("SaloonScene", "instance") != null, "SaloonScene not reached");
 			Assert.Equal(0, world.Server.Accounts.Players().Single().Player.Money);
+		}
+	}
+
+	// Time is up with the hit points even (the server's opponent misses, the player does not fire): the draw screen.
+	[Fact]
+	public void ADuelEndingOnTimeWithEvenHitPointsIsADraw()
+	{
+		using (World world = Surprised())
+		{
+			world.Server.Content.Duel.HitChance = 0;
+			world.Server.Content.Duel.DuelSeconds = 5;
+			world.Play(ToChallenge);
+			world.Play(ToDuel);
+			world.Play("until StoreScene.Open", "wait 90");
+			Assert.Contains("scenes: DuelResultDraw_Prefab(Clone)", world.Screen);
+			Assert.Equal("NO_ONE_WINS", world.Static("DuelContext", "instance").cachedDuelResultMessage.Result.ToString());
+			world.Play("tap ReturnBtn", "wait 40");
+			Assert.True(world.Static("SaloonScene", "instance") != null, "SaloonScene not reached");
 		}
 	}
 
