@@ -76,6 +76,10 @@ public class SaloonBaseScene : HN3DScene
 	public override void SceneWillAppear()
 	{
 		BaseSceneWillAppear();
+		// Taps are heard in every step, the tutorial's too (SaloonScene.OnTapDuringTutorial), where the slide is not registered.
+		UnregisterFingerGestures();
+		FingerGestures.OnFingerDown += OnFingerDown;
+		FingerGestures.OnTap += OnTap;
 		RegisterBaseFingerGestures();
 	}
 

@@ -75,6 +75,8 @@ public static class SceneTable
 			// Its ATM holds "atm", with the collider a tap hits (SaloonScene.cs:959 tells it by name).
 			prefab.GetComponent<SaloonScene>().atmPrefab.transform.Find("atm").gameObject.AddComponent<BoxCollider>();
 		});
+		// The tutorial mask's backdrop texture holds its clipping material (TutorialMaskViewController.cs:209).
+		EngineHost.RegisterPrefab("NGUI/Mask", prefab => prefab.GetComponent<TutorialMaskViewController>().bg.material = new Material(Shader.Find("Unlit/Transparent Colored")));
 		// The saloon's sounds hold the store's music, one tune of which it plays (SaloonAudioController.cs:53).
 		EngineHost.RegisterPrefab("Saloon/SaloonAudioController", prefab => prefab.GetComponent<SaloonAudioController>().storeBgm = new[] { prefab.AddComponent<AudioSource>() });
 		// The challenge's sound for a challenged player holds its clip, whose length it waits (ChallengeAudioController.cs:79).
@@ -142,6 +144,8 @@ public static class SceneTable
 			GameObject spatter = prefab.GetComponent<BloodSpatterManager>().spatterPrefab;
 			spatter.GetComponent<BloodSpatter>().anim = spatter.GetComponent<TweenAlpha>();
 		});
+		// The tutorial's comic carries its view, which is not named after the scene (ComicScene.cs:147 uses it as ComicViewController).
+		EngineHost.RegisterPrefab("NGUI/Comic/ComicScene", prefab => prefab.GetComponent<ComicViewController>());
 		// The feature comics' prefab carries the comic scene and its view (ComicScene.cs:286 takes its instance from it).
 		EngineHost.RegisterPrefab("NGUI/Comic/Comic_GetEnergizedHitlistMessagingPickPocketing", prefab => {
 			prefab.GetComponent<ComicViewController>();

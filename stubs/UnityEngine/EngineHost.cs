@@ -71,12 +71,17 @@ namespace UnityEngine
 		public static void Step(float deltaTime)
 		{
 			Time.Advance(deltaTime);
-			foreach (MonoBehaviour mb in behaviours.ToArray())
-				if (!mb.started && mb.onEnableSent && mb)
-				{
-					mb.started = true;
-					Call(mb, "Start", null);
-				}
+			// Start before the frame's Updates, for the behaviours another's Start made too (as Unity's start pass).
+			for (bool any = true; any;)
+			{
+				any = false;
+				foreach (MonoBehaviour mb in behaviours.ToArray())
+					if (!mb.started && mb.onEnableSent && mb)
+					{
+						any = mb.started = true;
+						Call(mb, "Start", null);
+					}
+			}
 			StepCoroutines(false);
 			foreach (Invocation i in invokes.Where(i => i.at <= Time.time).OrderBy(i => i.at).ToArray())
 			{

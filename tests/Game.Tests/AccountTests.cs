@@ -261,4 +261,86 @@ public class AccountTests
 			AccountUtils.SITUATION.AFTER_FIRST_DUEL_WON, AccountUtils.SITUATION.CROSS_PLATFORM_NOTICE_AFTER_DUEL_RESULTS })
 			Assert.Equal(AccountUtils.SITUATION.NEED_SSO_LOGIN, fromGame);
 	}
+
+	// A brand-new player's tutorial starts with the practice duel: the first tap shows the aiming comic, its end the aiming
+	// steps, three shots at the target's head the empty clip.
+	[Fact]
+	public void TutorialPracticeDuelFromTheAimingComicToTheEmptyClip()
+	{
+		using (World world = new World(null, "until ProceedSSO", "wait 5", "tap LoginLater", "until loading level DuelSceneLA", "wait 60",
+			"tap DuelManager", "until AIMING_COMIC DISPLAY", "wait 60", "tap Next", "wait 60"))
+		{
+			Assert.Equal("AIM_1", world.Server.Accounts.Players().Single().TutorialStep.ToString());
+			world.Play("aim g_Head_collider", "tap g_Head_collider", "wait 60", "tap g_Head_collider", "wait 60", "tap g_Head_collider", "wait 60");
+			Assert.Equal("EMPTY_CLIP", world.Server.Accounts.Players().Single().TutorialStep.ToString());
+			Assert.Equal("TutorialDuelScene", world.Static("DuelManager", "duelScene").GetType().Name);
+		}
+	}
+
+	// The tutorial's saloon steps from MISSION_1 (a new player's record set there): the mission board's first slot and its
+	// dialog, the first wildcat (weapon, fight, four head shots at the mocked opponent), the collect that takes the player
+	// to level 2, the store steps (general store, dynamite, buy, back), back in the saloon at the mission's wildcat with its
+	// mask; a later game resumes there.
+	[Fact]
+	public void TutorialSaloonStepsFromTheMissionAndResume()
+	{
+		string folder;
+		using (World first = new World(null, World.NewPlayer))
+		{
+			folder = first.Folder;
+			first.Server.Accounts.Players().Single().TutorialStep = "MISSION_1";
+		}
+		using (World world = new World(folder, "until loading level SaloonScene", "wait 90", "tap MissionSlot1", "wait 30", "tap CloseButton", "wait 30"))
+		{
+			GameServerStandIn.PlayerRecord me = world.Server.Accounts.Players().Single();
+			Assert.Equal("WILDCAT", me.TutorialStep.ToString());
+			world.Play("tap wildcatPrefab(Clone)", "until loading level ChallengeScene", "wait 70", "tap Button - OpenWeaponSelector", "wait 30",
+				"tap Candidate - Weapon 0", "wait 30", "tap Button - Fight", "until loading level DuelScene", "wait 60", "aim g_Head_collider",
+				"tap g_Head_collider", "wait 30", "tap g_Head_collider", "wait 30", "tap g_Head_collider", "wait 30", "tap g_Head_collider",
+				"until loading level StoreScene", "wait 60", "tap CollectRewardBtn", "until UpToLevel2Message", "wait 60", "tap Button - OK",
+				"wait 60", "tap ContinueBtn", "until loading level SaloonScene", "wait 90");
+			Assert.Equal(2, me.Player.Level);
+			Assert.Equal("STORE_MAIN", me.TutorialStep.ToString());
+			world.Play("tap Store", "until has been downloaded", "wait 20", "tap Index_general-store", "wait 30", "tap Item-dynamite_1", "wait 10",
+				"tap BuyBtn", "until Item bought = dynamite_1", "wait 30", "tap BackBtn", "until loading level SaloonScene", "wait 90");
+			// Back in the saloon the step after the store's is the mission's wildcat, which the server hears with the next step.
+			Assert.Equal("AFTERSTORE_BACKFROMCATEGORY", me.TutorialStep.ToString());
+			Assert.Equal(23, (int)world.Static("TutorialUtils", "currentFixedStep"));
+			Assert.True((bool)world.Static("TutorialMaskViewController", "isShowing"));
+		}
+		using (World world = new World(folder, "until loading level SaloonScene", "wait 60"))
+			Assert.Equal(23, (int)world.Static("TutorialUtils", "currentFixedStep"));
+	}
+
+	// The tutorial's steps as the game names and groups them, and the locked buttons' rules.
+	[Fact]
+	public void TutorialStepOrderAndLockedButtons()
+	{
+		TutorialUtils.SetCurrentFixedStepByName("MISSION_1");
+		Assert.Equal((int)TutorialUtils.TUTORIAL_FIXED_STEPS.MISSION_1, TutorialUtils.CurrentFixedStep);
+		Assert.True(TutorialUtils.IsSaloonMissionMessages && TutorialUtils.IsLevel2 && !TutorialUtils.IsWildcat);
+		TutorialUtils.SetCurrentFixedStepByName("WILDCAT");
+		Assert.True(TutorialUtils.IsWildcat && !TutorialUtils.IsMissionWildcat);
+		TutorialUtils.SetCurrentFixedStepByName("STORE_BUY");
+		Assert.True(TutorialUtils.IsStoreTutorial);
+		TutorialUtils.SetCurrentFixedStepByName("MISSION_3_WILDCAT");
+		Assert.True(TutorialUtils.IsMissionWildcat && TutorialUtils.IsSaloonMissionMessages && !TutorialUtils.IsStoreTutorial);
+		TutorialUtils.SetCurrentFixedStepByName("MESSAGE_2");
+		Assert.True(TutorialUtils.IsSaloonPopupMessage && !TutorialUtils.FixedStepsFinished);
+		TutorialUtils.SetCurrentFixedStepByName("GUY_AT_TOP2");
+		Assert.True(TutorialUtils.FixedStepsFinished && !TutorialUtils.AllStepsFinished && TutorialUtils.IsSaloonGuyAtTopMessage);
+		TutorialUtils.SetCurrentFixedStepByName("");
+		Assert.True(TutorialUtils.AllStepsFinished);
+		Assert.Equal(1, TutorialUtils.fixedStepsFinished);
+		TutorialUtils.SetCurrentFixedStepByName("INIT");
+		Assert.True(TutorialUtils.IsLevel1 && !TutorialUtils.IsAfterPractice);
+		TutorialUtils.currentFixedStep = 0;
+
+		// A locked button's prompt: a temporary lock names the feature, a level lock its level, the expression shop is coming.
+		System.Reflection.MethodInfo message = typeof(TutorialUtils).GetMethod("MessageForLockedtFeature", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+		Assert.StartsWith("The store is locked", (string)message.Invoke(null, new object[] { TutorialUtils.LOCKED_BUTTONS.STORE }));
+		Assert.StartsWith("Reach level 2 to unlock ", (string)message.Invoke(null, new object[] { TutorialUtils.LOCKED_BUTTONS.VIEW_OPP_RANK }));
+		Assert.Equal(HNStrings.Get(HNString.COMING_SOON_PROMPT), (string)message.Invoke(null, new object[] { TutorialUtils.LOCKED_BUTTONS.EXPRESSION_SHOP }));
+		Assert.Equal("", (string)message.Invoke(null, new object[] { TutorialUtils.LOCKED_BUTTONS.SEND_GIFT }));
+	}
 }
