@@ -31,14 +31,20 @@ public class SocialTests
 	}
 
 	// The id field is as wide as the player's own id (AddFriendViewController.LoadData), so the player's id is given the
-	// width of the server's opponents' ids.
+	// width of the server's opponents' ids. The saloon counts the hit list's players online (Calamity Rose, whom the server
+	// plays); an id that is no number gets the scene's check, an unknown one the server's refusal.
 	[Fact]
 	public void AddFriendByIdPutsThePlayerOnTheHitList()
 	{
-		using (World world = World.Veteran(r => r.Player.Hn_id = 1000000099))
+		using (World world = World.Veteran(r => { r.Player.Hn_id = 1000000099; r.Shitlist.Add(1000000002); }))
 		{
-			world.Play("tap PersonalDetail", "wait 10", "tap Social", "wait 10", "type input 1000000001", "tap AddToShitlistBtn", "wait 10");
-			Assert.Equal(new[] { 1000000001L }, world.Server.Accounts.Players().Single().Shitlist);
+			Assert.Equal(1, (int)world.Static("SaloonScene", "instance").onlineCount);
+			world.Play("tap PersonalDetail", "wait 10", "tap Social", "wait 10", "type input abc", "tap AddToShitlistBtn",
+				"until That is not a valid player ID.", "wait 20", "tap Button_OK", "wait 20", "type input 1000000098", "tap AddToShitlistBtn",
+				"until No such player.", "wait 20", "tap Button_OK", "wait 20");
+			Assert.Equal(new[] { 1000000002L }, world.Server.Accounts.Players().Single().Shitlist);
+			world.Play("type input 1000000001", "tap AddToShitlistBtn", "wait 10");
+			Assert.Equal(new[] { 1000000002L, 1000000001L }, world.Server.Accounts.Players().Single().Shitlist);
 			Assert.Contains(1000000001L, (System.Collections.Generic.HashSet<long>)world.Static("UserContext", "instance").shitlistIdSet);
 			world.Play("tap OK", "wait 5", "tap Back", "wait 10", "tap ViewShitlist", "wait 10");
 			Assert.Equal("ShitlistScene", Top(world));
