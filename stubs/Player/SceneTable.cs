@@ -242,8 +242,11 @@ public static class SceneTable
 			view.energyButton.name = "Energy";
 			foreach (GameObject button in new[] { personal, view.getMoreWampumButton.gameObject, view.energyButton.gameObject })
 				button.AddComponent<BoxCollider>();
-			// The store button's collider "Store", whose click reaches MyDetailTab.OnStore (MyDetailTab.cs:145).
+			// The store button "StoreButton" holds its collider "Store", whose click reaches MyDetailTab.OnStore (MyDetailTab.cs:145),
+			// and its lock "Lock", which MyDetailTab.OnLock tells by its parent's name (MyDetailTab.cs:183).
+			view.storeButton.name = "StoreButton";
 			view.storeButton.transform.Find("Store").gameObject.AddComponent<BoxCollider>();
+			view.storeButton.transform.Find("Lock").gameObject.AddComponent<BoxCollider>();
 		});
 		// The level-up screen carries its view, not named after the prefab (LevelUpScene.cs:387-388), which hears its buttons
 		// ("Button - OK", "Button - StoreDress - <slug>": LevelUpViewController.OnClickWithParam); its hint, a part of the view,
@@ -372,6 +375,8 @@ public static class SceneTable
 		Button(scene.openWeaponSelector, "Button - OpenWeaponSelector");
 		Button(scene.openItemSelector, "Button - OpenItemSelector");
 		scene.candidateSelector.candidatePrefab.AddComponent<BoxCollider>();
+		// The weapon's displayer shows guns (ChallengeScene.cs:332; ObjectDisplayer.cs:14 starts it with the dressing's gun).
+		scene.weaponDisplayer.weaponOrItem = true;
 	}
 
 	static void Button(Component button, string name) { Button(button.gameObject, name); }

@@ -71,12 +71,13 @@ namespace UnityEngine
 		public static void Step(float deltaTime)
 		{
 			Time.Advance(deltaTime);
-			// Start before the frame's Updates, for the behaviours another's Start made too (as Unity's start pass).
+			// Start before the frame's Updates, for the behaviours another's Start made too (as Unity's start pass); one
+			// destroyed before its Start gets none.
 			for (bool any = true; any;)
 			{
 				any = false;
 				foreach (MonoBehaviour mb in behaviours.ToArray())
-					if (!mb.started && mb.onEnableSent && mb)
+					if (!mb.started && mb.onEnableSent && mb && !destroys.Any(d => d.Key == mb && d.Value <= Time.time))
 					{
 						any = mb.started = true;
 						Call(mb, "Start", null);

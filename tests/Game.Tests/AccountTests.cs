@@ -263,7 +263,7 @@ public class AccountTests
 	}
 
 	// A brand-new player's tutorial starts with the practice duel: the first tap shows the aiming comic, its end the aiming
-	// steps, three shots at the target's head the empty clip.
+	// steps, three shots at the target's head the empty clip, its page's Next the first reload page.
 	[Fact]
 	public void TutorialPracticeDuelFromTheAimingComicToTheEmptyClip()
 	{
@@ -274,13 +274,16 @@ public class AccountTests
 			world.Play("aim g_Head_collider", "tap g_Head_collider", "wait 60", "tap g_Head_collider", "wait 60", "tap g_Head_collider", "wait 60");
 			Assert.Equal("EMPTY_CLIP", world.Server.Accounts.Players().Single().TutorialStep.ToString());
 			Assert.Equal("TutorialDuelScene", world.Static("DuelManager", "duelScene").GetType().Name);
+			// The empty clip's page and its Next lead to the first reload page.
+			world.Play("tap DuelManager", "wait 60", "tap Next", "until RELOAD_1_FIRST");
+			Assert.Equal("RELOAD_1_FIRST", world.Server.Accounts.Players().Single().TutorialStep.ToString());
 		}
 	}
 
 	// The tutorial's saloon steps from MISSION_1 (a new player's record set there): the mission board's first slot and its
 	// dialog, the first wildcat (weapon, fight, four head shots at the mocked opponent), the collect that takes the player
 	// to level 2, the store steps (general store, dynamite, buy, back), back in the saloon at the mission's wildcat with its
-	// mask; a later game resumes there.
+	// mask; a later game resumes there and plays the mission's wildcat and the two messages to GUY_AT_TOP2. Before all, the store's lock prompts.
 	[Fact]
 	public void TutorialSaloonStepsFromTheMissionAndResume()
 	{
@@ -290,8 +293,11 @@ public class AccountTests
 			folder = first.Folder;
 			first.Server.Accounts.Players().Single().TutorialStep = "MISSION_1";
 		}
-		using (World world = new World(folder, "until loading level SaloonScene", "wait 90", "tap MissionSlot1", "wait 30", "tap CloseButton", "wait 30"))
+		using (World world = new World(folder, "until loading level SaloonScene", "wait 90", "tap StoreButton/Lock", "wait 30"))
 		{
+			// The store's lock, tapped before the store's step, prompts.
+			Assert.True((bool)world.Static("AlertDialogModule", "CurrentAlerting"));
+			world.Play("tap Button_OK", "wait 30", "tap MissionSlot1", "wait 30", "tap CloseButton", "wait 30");
 			GameServerStandIn.PlayerRecord me = world.Server.Accounts.Players().Single();
 			Assert.Equal("WILDCAT", me.TutorialStep.ToString());
 			world.Play("tap wildcatPrefab(Clone)", "until loading level ChallengeScene", "wait 70", "tap Button - OpenWeaponSelector", "wait 30",
@@ -309,7 +315,22 @@ public class AccountTests
 			Assert.True((bool)world.Static("TutorialMaskViewController", "isShowing"));
 		}
 		using (World world = new World(folder, "until loading level SaloonScene", "wait 60"))
+		{
 			Assert.Equal(23, (int)world.Static("TutorialUtils", "currentFixedStep"));
+			// The mission's wildcat: the challenge screen's gun is the revolver, the dynamite its item; the first shot
+			// pauses the duel for the dynamite's throw, three more head shots win; the collect goes on to MESSAGE_1.
+			world.Play("tap wildcatPrefab(Clone)", "until loading level ChallengeScene", "wait 70", "tap Button - OpenItemSelector", "wait 30",
+				"tap Candidate - Item 1", "wait 30");
+			Assert.Equal("rusty-revolver", world.Static("ChallengeScene", "instance").weaponDisplayer.currentSlug);
+			world.Play("tap Button - Fight", "until loading level DuelScene", "wait 60", "aim g_Head_collider", "tap g_Head_collider", "wait 30",
+				"tap dynamite_1_prefab(Clone)", "until ApplyItemMessage", "wait 30", "tap g_Head_collider", "wait 30", "tap g_Head_collider",
+				"wait 30", "tap g_Head_collider", "until DUEL2_RESULT_SHOW", "wait 60", "tap CollectRewardBtn", "wait 90", "tap ContinueBtn",
+				"until loading level SaloonScene", "wait 90");
+			Assert.Equal("MESSAGE_1", world.Server.Accounts.Players().Single().TutorialStep.ToString());
+			// The two messages' Confirm; without a boss the first guy-at-the-top step passes at once.
+			world.Play("tap Button_Confirm", "wait 60", "tap Button_Confirm", "until GUY_AT_TOP2", "wait 30");
+			Assert.Equal("GUY_AT_TOP2", world.Server.Accounts.Players().Single().TutorialStep.ToString());
+		}
 	}
 
 	// The tutorial's steps as the game names and groups them, and the locked buttons' rules.
