@@ -218,14 +218,18 @@ public class DuelTests
 		}
 	}
 
-	// Time is up with the hit points even (the server's opponent misses, the player does not fire): the draw screen.
+	// Time is up with the hit points even (the server's opponents have the player's, miss, and the player does not fire):
+	// the draw screen.
 	[Fact]
 	public void ADuelEndingOnTimeWithEvenHitPointsIsADraw()
 	{
 		using (World world = Surprised())
 		{
-			world.Server.Content.Duel.HitChance = 0;
-			world.Server.Content.Duel.DuelSeconds = 5;
+			Content content = world.Server.Content;
+			content.Duel.HitChance = 0;
+			content.Duel.DuelSeconds = 5;
+			foreach (Content.Opponent o in content.Opponents)
+				o.Hp = content.Duel.BaseHp + content.Duel.HpPerLevel * (world.Server.Accounts.Players().Single().Player.Level - 1);
 			world.Play(ToChallenge);
 			world.Play(ToDuel);
 			world.Play("until StoreScene.Open", "wait 90");
