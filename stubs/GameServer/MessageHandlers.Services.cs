@@ -16,7 +16,10 @@ namespace GameServerStandIn
 				other.Send(new DialogMessage { Dialog = new TDialog {
 					Slug = "duplicate-login", Title = "Signed in elsewhere", Desc = "Your account has signed in on another device.", Yes_btn = "OK", Show_now = true
 				} });
-			foreach (Content.Notice notice in content.Notices.Where(n => player.TutorialStep == "END" && player.Player.Level >= n.Level && !player.Notices.ContainsKey(n.Dialog.Slug))) {
+			// The step's name as the client sends it: END's value may come under one of its other names (HNU_TUTORIAL_COMPLETED...).
+			TutorialUtils.TUTORIAL_FIXED_STEPS step;
+			bool done = Enum.TryParse(player.TutorialStep, out step) && step >= TutorialUtils.TUTORIAL_FIXED_STEPS.END;
+			foreach (Content.Notice notice in content.Notices.Where(n => done && player.Player.Level >= n.Level && !player.Notices.ContainsKey(n.Dialog.Slug))) {
 				Change(() => player.Notices[notice.Dialog.Slug] = "");
 				c.Send(new DialogMessage { Dialog = notice.Dialog });
 			}

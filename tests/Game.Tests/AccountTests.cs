@@ -262,10 +262,13 @@ public class AccountTests
 			Assert.Equal(AccountUtils.SITUATION.NEED_SSO_LOGIN, fromGame);
 	}
 
-	// A brand-new player's tutorial starts with the practice duel: the first tap shows the aiming comic, its end the aiming
-	// steps, three shots at the target's head the empty clip, its page's Next the first reload page.
+	// A brand-new player's tutorial, the practice duel to the saloon: the first tap shows the aiming comic, its end the aiming
+	// steps, three shots at the target's head the empty clip (two bullets), two more shots the first reload page. Tilting
+	// down and back without loading shows the reload comic (its Next: RELOAD_1_SECOND); one bullet loaded passes to
+	// RELOAD_2 in the game only (WeaponRevolver.ReloadOneBullet sets the step without saving it), the shot that kills the
+	// target to the sign-up (saved), the comic and the character creation to the saloon's MISSION_1.
 	[Fact]
-	public void TutorialPracticeDuelFromTheAimingComicToTheEmptyClip()
+	public void TutorialPracticeDuelFromTheAimingComicToTheSaloon()
 	{
 		using (World world = new World(null, "until ProceedSSO", "wait 5", "tap LoginLater", "until loading level DuelSceneLA", "wait 60",
 			"tap DuelManager", "until AIMING_COMIC DISPLAY", "wait 60", "tap Next", "wait 60"))
@@ -274,9 +277,20 @@ public class AccountTests
 			world.Play("aim g_Head_collider", "tap g_Head_collider", "wait 60", "tap g_Head_collider", "wait 60", "tap g_Head_collider", "wait 60");
 			Assert.Equal("EMPTY_CLIP", world.Server.Accounts.Players().Single().TutorialStep.ToString());
 			Assert.Equal("TutorialDuelScene", world.Static("DuelManager", "duelScene").GetType().Name);
-			// The empty clip's page and its Next lead to the first reload page.
-			world.Play("tap DuelManager", "wait 60", "tap Next", "until RELOAD_1_FIRST");
-			Assert.Equal("RELOAD_1_FIRST", world.Server.Accounts.Players().Single().TutorialStep.ToString());
+			world.Play("tap g_Head_collider", "wait 30", "tap g_Head_collider", "until RELOAD_1_FIRST",
+				"tilt 0 1 0", "wait 60", "tilt 0 0 0", "until MODAN_RESPAWNED_3 DISPLAY", "wait 30", "tap Next", "until RELOAD_1_SECOND",
+				"tilt 0 1 0", "wait 60", "tap indicator", "until MODAN_RELOAD ONE_BULLET", "tilt 0 0 0", "wait 60");
+			Assert.Equal("RELOAD_1_SECOND", world.Server.Accounts.Players().Single().TutorialStep.ToString());
+			Assert.Equal(11, (int)world.Static("TutorialUtils", "currentFixedStep"));
+			world.Play("tap g_Head_collider", "until COMIC_CAUGHT DISPLAY", "wait 30");
+			Assert.Equal("PICK_MALE_URL", world.Server.Accounts.Players().Single().TutorialStep.ToString());
+			world.Play("tap Continue", "wait 30", "tap Continue", "until loading level SignUpScene", "wait 30", "aim male", "tap male", "wait 60",
+				"type inputScript Bob", "tap Button - Confirm", "until OnSSOChangeNameResponseMessage", "wait 60", "tap Continue",
+				"until ProceedSSO", "wait 30", "tap LoginLater", "wait 60");
+			Assert.Contains("SaloonScene", world.Screen);
+			GameServerStandIn.PlayerRecord me = world.Server.Accounts.Players().Single();
+			Assert.Equal("Bob", me.Player.Name);
+			Assert.Equal("MISSION_1", me.TutorialStep.ToString());
 		}
 	}
 
@@ -363,5 +377,43 @@ public class AccountTests
 		Assert.StartsWith("Reach level 2 to unlock ", (string)message.Invoke(null, new object[] { TutorialUtils.LOCKED_BUTTONS.VIEW_OPP_RANK }));
 		Assert.Equal(HNStrings.Get(HNString.COMING_SOON_PROMPT), (string)message.Invoke(null, new object[] { TutorialUtils.LOCKED_BUTTONS.EXPRESSION_SHOP }));
 		Assert.Equal("", (string)message.Invoke(null, new object[] { TutorialUtils.LOCKED_BUTTONS.SEND_GIFT }));
+	}
+
+	// The tutorial's end from GUY_AT_TOP2 (a record as the mission's wildcat and the guy's messages leave it): the guy's
+	// head, a won quick fight (the waiting duel: FIRST_WIN), back in the saloon the head's "Nice shooting!", whose next tap
+	// ends the tutorial (END); the game keeps these two steps and tells the server at quit (AppController.OnApplicationQuit).
+	[Fact]
+	public void TutorialEndsWithTheFirstDuelAfterTheGuyAtTheTop()
+	{
+		string folder;
+		using (World first = new World(null, World.NewPlayer))
+		{
+			folder = first.Folder;
+			GameServerStandIn.PlayerRecord me = first.Server.Accounts.Players().Single();
+			me.TutorialStep = "GUY_AT_TOP2";
+			me.Player.Name = "Joe";
+			me.Player.Level = 2;
+			me.Player.Money = 2000;
+			me.Player.Mission_rank_info = new TMissionRankInfo { Rank_level = 1, Rank_title = "Greenhorn", Current_points = 0, Max_points = 2 };
+		}
+		using (World world = new World(folder, "until loading level SaloonScene", "wait 90"))
+		{
+			Assert.Equal("The higher the bounty, the tougher the outlaw.", (string)world.Static("TutorialUtils", "TutorialHeadMessage"));
+			world.Play("tap wildcatPrefab(Clone)", "until loading level ChallengeScene", "wait 70", "tap Button - Fight",
+				"until Duel scheduled to start NOW", "wait 10", "aim g_Head_collider", "tap g_Head_collider", "wait 30", "tap g_Head_collider",
+				"wait 30", "tap g_Head_collider", "wait 30", "tap g_Head_collider", "until StoreScene.Open", "wait 90", "tap CollectRewardBtn",
+				"wait 90", "tap Button - OK", "wait 60", "tap Button - OK", "wait 60", "tap ContinueBtn", "until loading level SaloonScene", "wait 90");
+			Assert.Equal(28, (int)world.Static("TutorialUtils", "currentFixedStep"));
+			Assert.Equal("Nice shooting! You won your first duel.", (string)world.Static("TutorialUtils", "TutorialHeadMessage"));
+			Assert.True((bool)world.Static("TutorialMask", "instance").gameObject.activeSelf);
+			world.Play("tap male", "wait 60");
+			Assert.Equal(30, (int)world.Static("TutorialUtils", "currentFixedStep"));
+			Assert.False((bool)world.Static("TutorialMask", "instance").gameObject.activeSelf);
+			world.Play("back", "wait 60", "tap Store", "wait 60");
+			Assert.Contains("levels: StoreScene", world.Screen);
+			world.Static("AppController", "instance").OnApplicationQuit();
+			Assert.True(System.Threading.SpinWait.SpinUntil(() => world.Server.Accounts.Players().Single().TutorialStep != "GUY_AT_TOP2", 2000));
+			Assert.Equal(TutorialUtils.TUTORIAL_FIXED_STEPS.END, Enum.Parse<TutorialUtils.TUTORIAL_FIXED_STEPS>(world.Server.Accounts.Players().Single().TutorialStep));
+		}
 	}
 }

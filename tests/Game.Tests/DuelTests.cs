@@ -409,4 +409,39 @@ public class DuelTests
 			DuelContext.instance = null;
 		}
 	}
+
+	// Another connected player (a second game, in a process of its own) challenged from its avatar's profile in the saloon:
+	// the challenge screen comes to it too, both fight, the server relays the challenger's shots, and both get the result.
+	[Fact]
+	public void APlayerChallengedByAnotherGetsTheChallengeScreenAndTheDuelsResult()
+	{
+		using (World world = World.Veteran(r => { r.Player.Level = 2; r.Player.Name = "Ann"; }))
+		{
+			string device = System.IO.Directory.CreateTempSubdirectory().FullName;
+			// Its first game (a quit at once would find the ad plug-in not yet started, HNSponsorpayController.OnQuit).
+			World.Second(device, World.NewPlayer.Append("wait 60").ToArray())();
+			PlayerRecord bob;
+			lock (world.Server.Gate)
+			{
+				bob = world.Server.Accounts.Players().Single(p => p.Player.Name != "Ann");
+				bob.TutorialStep = "END";
+				bob.Player.Level = 2;
+				bob.Player.Name = "Bob";
+			}
+			System.Func<string> second = World.Second(device, "until loading level SaloonScene", "wait 60",
+				"until loading level ChallengeScene", "wait 70", "screen", "tap Button - Fight", "until StoreScene.Open", "wait 90", "screen");
+			Assert.True(System.Threading.SpinWait.SpinUntil(() => bob.Player.State == PLAYER_STATE.FREE, 30000));
+			world.Play("wait 240", "tap Opponent_" + bob.Player.Id + "/male", "wait 60", "tap Challenge", "until loading level ChallengeScene", "wait 70");
+			world.Play(ToDuel);
+			world.Play(HeadShots);
+			dynamic result = world.Static("DuelContext", "instance").cachedDuelResultMessage;
+			Assert.Equal("DUEL_FINISHED", result.Result.ToString());
+			Assert.Equal("Bob", (string)result.Loser.Name);
+			string log = second();
+			Assert.Contains("labels: \"7\", \"Empty\", \"Bare hands\", \"Ann\", \"Ann challenges Bob!\"", log);
+			Assert.Contains("Got shot, damage = ", log);
+			Assert.Contains("scenes: DuelResultLost_Prefab(Clone)", log);
+			Assert.Contains("\"Ann shot Bob down.\"", log);
+		}
+	}
 }

@@ -1,10 +1,12 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.Loader;
+using System.Threading.Tasks;
 using GameServerStandIn;
 using Xunit;
 
@@ -63,6 +65,18 @@ sealed class World : IDisposable
 				change(me);
 		}
 		return new World(folder, "until loading level SaloonScene", "wait 30");
+	}
+
+	// Another player's game, as ./start.sh runs it: the Player in a process of its own on its own device folder, against
+	// this world's server (the same port), playing the lines and then quitting. Gives what waits for its end and gives its log.
+	public static Func<string> Second(string device, params string[] lines)
+	{
+		string play = Path.Combine(device, "play");
+		File.WriteAllLines(play, lines.Append("quit"));
+		ProcessStartInfo start = new ProcessStartInfo("dotnet", new[] { Path.Combine(AppContext.BaseDirectory, "Player.dll"), "9000", play }) { RedirectStandardOutput = true };
+		start.Environment["UNITY_STANDIN_DATA"] = device;
+		Task<string> log = Process.Start(start).StandardOutput.ReadToEndAsync();
+		return () => log.Result;
 	}
 
 	public void Play(params string[] lines)
