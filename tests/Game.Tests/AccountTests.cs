@@ -416,4 +416,44 @@ public class AccountTests
 			Assert.Equal(TutorialUtils.TUTORIAL_FIXED_STEPS.END, Enum.Parse<TutorialUtils.TUTORIAL_FIXED_STEPS>(world.Server.Accounts.Players().Single().TutorialStep));
 		}
 	}
+
+	// The same step lost: the server's opponents always hit the head. The step the game sends at quit (FIRST_LOSE) is
+	// where a returning player resumes: the guy's head again, and a tap on a saloon object ends the tutorial.
+	[Fact]
+	public void TutorialEndsWithTheFirstDuelLost()
+	{
+		string folder;
+		using (World first = new World(null, World.NewPlayer))
+		{
+			folder = first.Folder;
+			GameServerStandIn.PlayerRecord me = first.Server.Accounts.Players().Single();
+			me.TutorialStep = "GUY_AT_TOP2";
+			me.Player.Name = "Joe";
+			me.Player.Level = 2;
+			me.Player.Mission_rank_info = new TMissionRankInfo { Rank_level = 1, Rank_title = "Greenhorn", Current_points = 0, Max_points = 2 };
+		}
+		using (World world = new World(folder, "until loading level SaloonScene", "wait 90"))
+		{
+			world.Server.Content.Duel.HitChance = 1;
+			world.Server.Content.Duel.HeadChance = 1;
+			world.Play("tap wildcatPrefab(Clone)", "until loading level ChallengeScene", "wait 70", "tap Button - Fight",
+				"until StoreScene.Open", "wait 90");
+			Assert.Contains("scenes: DuelResultLost_Prefab(Clone)", world.Screen);
+			world.Play("tap ReturnBtn", "until loading level SaloonScene", "wait 90");
+			Assert.Equal(29, (int)world.Static("TutorialUtils", "currentFixedStep"));
+			Assert.Equal("You'll get him next time. Practice makes perfect.", (string)world.Static("TutorialUtils", "TutorialHeadMessage"));
+			world.Static("AppController", "instance").OnApplicationQuit();
+			Assert.True(System.Threading.SpinWait.SpinUntil(() => world.Server.Accounts.Players().Single().TutorialStep != "GUY_AT_TOP2", 2000));
+			Assert.Equal(TutorialUtils.TUTORIAL_FIXED_STEPS.FIRST_LOSE, Enum.Parse<TutorialUtils.TUTORIAL_FIXED_STEPS>(world.Server.Accounts.Players().Single().TutorialStep));
+		}
+		using (World world = new World(folder, "until loading level SaloonScene", "wait 90"))
+		{
+			Assert.Equal("You'll get him next time. Practice makes perfect.", (string)world.Static("TutorialUtils", "TutorialHeadMessage"));
+			Assert.True((bool)world.Static("TutorialMask", "instance").gameObject.activeSelf);
+			world.Play("tap male", "wait 60");
+			Assert.Equal(30, (int)world.Static("TutorialUtils", "currentFixedStep"));
+			Assert.False((bool)world.Static("TutorialMask", "instance").gameObject.activeSelf);
+			Assert.Contains("scenes: MyDetailScene(Clone), SaloonScene(Clone)", world.Screen);
+		}
+	}
 }
