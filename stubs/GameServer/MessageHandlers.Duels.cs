@@ -357,6 +357,11 @@ namespace GameServerStandIn
 			}
 			if (!draw)
 				robbable[winner.Record] = loser.Record;
+			// Counted as the client counts them (DuelResult.ShouldCountWinOrLose).
+			if (!draw && winner.Played == null && loser.Played == null && code != DUEL_RESULT_CODE.LOSER_FAILED_TO_RESPOND && code != DUEL_RESULT_CODE.CLIENT_DID_NOT_RESPOND) {
+				winner.Record.Wins++;
+				loser.Record.Losses++;
+			}
 			foreach (Side s in new[] { d.A, d.B }.Where(s => s.Played == null)) {
 				duels.Remove(s.Record);
 				s.Record.Player.State = PLAYER_STATE.FREE;

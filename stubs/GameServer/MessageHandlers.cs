@@ -144,6 +144,8 @@ namespace GameServerStandIn
 				SignedIn(c, session.Account.Player);
 				reply.Result_code = SIGN_IN_CODE.SUCCEED;
 				reply.Get_my_info_resp = MyInfo(c.Player);
+				reply.Win_count = c.Player.Wins;
+				reply.Lose_count = c.Player.Losses;
 			}
 			return reply;
 		}

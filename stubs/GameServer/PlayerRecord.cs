@@ -17,6 +17,8 @@ namespace GameServerStandIn
 		public readonly List<long> Blocked = new List<long>();
 		public readonly Dictionary<string, int> Items = new Dictionary<string, int>();
 		public readonly List<string> Guns = new List<string>();
+		// Duels won and lost against other players (not ones the server plays), which sign-in gives the client.
+		public int Wins, Losses;
 
 		// For the accounts file, which fills the fields in.
 		[JsonConstructor]

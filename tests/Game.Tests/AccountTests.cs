@@ -133,6 +133,89 @@ public class AccountTests
 		}
 	}
 
+	// An anonymous player's first win over another player (not one the server plays) offers to save the character: after the
+	// result the save choice (DuelResult.GoToNextScene, AFTER_FIRST_DUEL_WON), whose Later goes back to the saloon. The loser
+	// runs before the duel, the one win with no city reward; no mission step waits for a win. The server keeps the win.
+	[Fact]
+	public void AnonymousPlayersFirstWinOverAnotherPlayerOffersTheSaveChoice()
+	{
+		string folder;
+		using (World world = World.Veteran(r => {
+			r.Player.Name = "Ann";
+			r.SurpriseDate = DateTime.UtcNow.ToString("yyyy-MM-dd");
+			r.Missions[1] = new GameServerStandIn.PlayerRecord.MissionStep { Step = 2 };
+			r.Missions[2] = new GameServerStandIn.PlayerRecord.MissionStep { Step = 2 };
+		}))
+		{
+			string device = Directory.CreateTempSubdirectory().FullName;
+			World.Second(device, World.NewPlayer.Append("wait 60").ToArray())();
+			GameServerStandIn.PlayerRecord bob;
+			lock (world.Server.Gate)
+			{
+				bob = world.Server.Accounts.Players().Single(p => p.Player.Name != "Ann");
+				bob.TutorialStep = "END";
+				bob.Player.Name = "Bob";
+			}
+			Func<string> second = World.Second(device, "until loading level SaloonScene", "wait 60", "until loading level ChallengeScene", "wait 70",
+				"tap Button - Run", "wait 90");
+			Assert.True(System.Threading.SpinWait.SpinUntil(() => bob.Player.State == PLAYER_STATE.FREE, 30000));
+			world.Play("wait 240", "tap Opponent_" + bob.Player.Id + "/male", "wait 60", "tap Challenge", "until loading level ChallengeScene",
+				"until StoreScene.Open", "wait 90", "tap CollectRewardBtn", "until ProceedSSO", "wait 40");
+			Assert.Contains("scenes: SSOLoginSelectScene(Clone), AccountManageScene", world.Screen);
+			// AFTER_FIRST_DUEL_WON is a name of NEED_SSO_LOGIN (the enum's name for it is MISSION).
+			Assert.Equal((int)AccountUtils.SITUATION.AFTER_FIRST_DUEL_WON, (int)world.Static("AccountManageScene", "situation"));
+			world.Play("tap LoginLater", "wait 60");
+			Assert.True(world.Static("SaloonScene", "instance") != null, world.Screen);
+			Assert.Equal(1, (int)world.Static("UserContext", "instance").winCount);
+			Assert.Equal(1, world.Server.Accounts.Players().Single(p => p.Player.Name == "Ann").Wins);
+			Assert.Equal(1, bob.Losses);
+			second();
+			folder = world.Folder;
+		}
+		// The next sign-in gives the kept win, so a later first win of a game is no first win.
+		using (World again = new World(folder, "until loading level SaloonScene"))
+			Assert.Equal(1, (int)again.Static("UserContext", "instance").winCount);
+	}
+
+	// The rule the four openings after a duel rest on (DuelResult.NeedToGoToAccountManageScene: the result, the mission, the
+	// level-up and the city reward scenes): a won duel against another player, counted, the first win, an anonymous session.
+	[Fact]
+	public void TheSaveChoiceFollowsOnlyAnAnonymousPlayersFirstCountedWin()
+	{
+		System.Environment.SetEnvironmentVariable("UNITY_STANDIN_DATA", Directory.CreateTempSubdirectory().FullName);
+		UnityEngine.PlayerPrefs.SetString("ACCOUNT_SESSION_ID", "s1");
+		UnityEngine.PlayerPrefs.SetInt("ACCOUNT_SESSION_IS_ANON", 1);
+		TutorialUtils.SetCurrentFixedStepByName("GUY_AT_TOP2");
+		new UserContext(new HNPlayer { Id = 1 }).winCount = 1;
+		DuelResult2Message result = new DuelResult2Message { Result = DUEL_RESULT_CODE.DUEL_FINISHED, Winner = new TPlayer { Id = 1 }, Loser = new TPlayer { Id = 2 } };
+		new DuelContext { me = UserContext.instance.me, cachedDuelResultMessage = result };
+		Assert.True(DuelResult.NeedToGoToAccountManageScene());
+		result.Loser.Id = 1000000001;
+		Assert.False(DuelResult.NeedToGoToAccountManageScene());
+		result.Loser.Id = 2;
+		result.Result = DUEL_RESULT_CODE.LOSER_FAILED_TO_RESPOND;
+		Assert.False(DuelResult.NeedToGoToAccountManageScene());
+		result.Result = DUEL_RESULT_CODE.ESCAPE_BEFORE_DUEL;
+		UserContext.instance.winCount = 2;
+		Assert.False(DuelResult.NeedToGoToAccountManageScene());
+		UserContext.instance.winCount = 1;
+		UnityEngine.PlayerPrefs.SetInt("ACCOUNT_SESSION_IS_ANON", 0);
+		Assert.False(DuelResult.NeedToGoToAccountManageScene());
+		UnityEngine.PlayerPrefs.SetInt("ACCOUNT_SESSION_IS_ANON", 1);
+		TutorialUtils.SetCurrentFixedStepByName("MESSAGE_2");
+		Assert.False(DuelResult.NeedToGoToAccountManageScene());
+		TutorialUtils.SetCurrentFixedStepByName("GUY_AT_TOP2");
+		Assert.True(DuelResult.NeedToGoToAccountManageScene());
+		result.Winner.Id = 2;
+		result.Loser.Id = 1;
+		Assert.False(DuelResult.NeedToGoToAccountManageScene());
+		TutorialUtils.SetCurrentFixedStepByName("INIT");
+		TutorialUtils.currentFixedStep = 0;
+		AccountUtils.ResetAccount(true);
+		UserContext.instance = null;
+		DuelContext.instance = null;
+	}
+
 	// A new player at the gender pick: an empty name gets the scene's check; the female avatar and a name go to the server
 	// (SSOChangeName), then the story comic, the save choice (later) and the saloon.
 	[Fact]
