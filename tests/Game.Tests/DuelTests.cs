@@ -27,6 +27,19 @@ public class DuelTests
 		}
 	}
 
+	// The search fails at first (the server pairs after its tries); the back key leaves the search for the saloon, and no
+	// retry still due brings a challenge after it (WildcatScene.OnBack cancels them).
+	[Fact]
+	public void BackDuringAQuickFightsSearchReturnsToTheSaloon()
+	{
+		using (World world = World.Veteran())
+		{
+			world.Play("tap wildcatPrefab(Clone)", "until loading level WildcatScene", "until ChallengeAnyoneMessage(Count: 0)", "wait 10", "back", "wait 200");
+			Assert.Equal("SaloonScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
+			Assert.Null(world.Static("DuelContext", "instance"));
+		}
+	}
+
 	[Fact]
 	public void ChallengeScreenTakesTheChosenWeaponAndItemToTheHolster()
 	{
