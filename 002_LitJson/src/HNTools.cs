@@ -317,7 +317,7 @@ public class HNToolsController
         {
             if (_instance == null)
             {
-              _instance = new HNToolsDesktop();
+              _instance = new HNToolsAndroid();
             }
             return _instance;
         }

@@ -1,7 +1,8 @@
 // Game-server stand-in: its HTTP side on 127.0.0.1. GET <path of LocalSettings.ServerListUrl> gives the broker list
 // as ServerListManager reads it: {"brokerList": {"<host>:<port>": <connected clients>}} with the list's time to live
 // in "Cache-Control: max-age=<seconds>". POST /sso/<name>_api is the account service; GET /faq/<platform>/<language>
-// the help page (faqHttpUrl), with a link of each form the game's web view callback handles. Requests are answered
+// the help page (faqHttpUrl), with a link of each form the game's web view callback handles; GET /content/... the
+// content update's files (resourceUpdateURL, content.json "ContentUpdate"). Requests are answered
 // one at a time.
 using System;
 using System.Collections.Generic;
@@ -80,6 +81,7 @@ namespace GameServerStandIn
 					reply = accountService.Answer(path.Substring("/sso/".Length), HttpUtility.ParseQueryString(body));
 				}
 			}
+			string update = request.HttpMethod == "GET" && path.StartsWith("/content/") ? server.Content.UpdateFile(path.Substring("/content".Length)) : null;
 			if (reply != null) {
 				text = JsonSerializer.Serialize(reply);
 			}
@@ -92,6 +94,10 @@ namespace GameServerStandIn
 					+ "<p><a href=\"javascript:Unity.call('browser_sso:" + page + "?sso=1')\">Support site</a></p>"
 					+ "<p><a href=\"javascript:Unity.call('mailto:support@example.com')\">Mail support</a></p>"
 					+ "<p><a href=\"javascript:Unity.call('onBack')\">Back</a></p></body></html>";
+			}
+			else if (update != null) {
+				contentType = "text/plain";
+				text = update;
 			}
 			else {
 				response.StatusCode = 404;

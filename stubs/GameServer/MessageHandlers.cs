@@ -108,13 +108,14 @@ namespace GameServerStandIn
 			}
 		}
 
-		// The configs the client reads (AppController.Get*Config): the account service and help pages on this server; the
+		// The configs the client reads (AppController.Get*Config): the account service, help pages and content update on this server; the
 		// free-wampum offers (SponsorPay video and offer wall, Tapjoy's) are on.
 		TBase ServerSettings()
 		{
 			Dictionary<string, object> settings = new Dictionary<string, object> {
 				{ "ssoHttpUrl", server.BaseUrl + "/sso" },
 				{ "faqHttpUrl", server.BaseUrl + "/faq/" },
+				{ "resourceUpdateURL", server.BaseUrl + "/content" },
 				{ "logsPeriod", 10 },
 				{ "logsConfigure", "{}" },
 				{ "pingInterval", 6 },

@@ -28,6 +28,9 @@ public sealed class Play
 	readonly int maxFrames;
 	readonly System.Diagnostics.Stopwatch sinceFrame = System.Diagnostics.Stopwatch.StartNew();
 	string command, aim;
+	// While the app is in the background a push shows in the tray: the last one opens the app again at resume.
+	bool paused;
+	string pushedInBackground;
 	GameObject touched;
 	volatile bool heard;
 	// The lines logged during the last tap, which an until right after it also hears (an answer may come within the tap's frames).
@@ -121,10 +124,14 @@ public sealed class Play
 				Step(null, null, KeyCode.Escape);
 				break;
 			case "pause":
+				paused = true;
 				EngineHost.ApplicationPause(true);
 				EngineHost.ApplicationFocus(false);
 				break;
 			case "resume":
+				com.elletro.daysofcrime.HNUnityPlayerActivity.notificationData = pushedInBackground;
+				pushedInBackground = null;
+				paused = false;
 				EngineHost.ApplicationFocus(true);
 				EngineHost.ApplicationPause(false);
 				break;
@@ -420,10 +427,13 @@ public sealed class Play
 		Step(new Touch { position = pos, phase = TouchPhase.Ended, tapCount = 1 }, null, null);
 	}
 
-	// A push notification's data, as the push plug-in sends it to its receiver object (GCMController's).
+	// A push notification's data, as the push plug-in sends it to its receiver object (GCMController's); in the background
+	// it waits in the tray for the resume.
 	void Push(string json)
 	{
-		if (GCMController.instance == null)
+		if (paused)
+			pushedInBackground = json;
+		else if (GCMController.instance == null)
 			Fail("no push receiver (GCMController)");
 		else
 			GCMController.instance.gameObject.SendMessage("OnGCMMessage", json);

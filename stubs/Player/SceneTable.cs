@@ -335,8 +335,14 @@ public static class SceneTable
 		// The settings' screens hold their views: MainSettingsScene.SceneDidAppear (MainSettingsScene.cs:121),
 		// AimingCtrlSettingsScene.SceneDidAppear (AimingCtrlSettingsScene.cs:36) and NotiSettingsScene.Start
 		// (NotiSettingsScene.cs:26) use them as theirs; a notification's checkbox tells its item
-		// (NotiItemController.OnCheckboxActivate, NotiItemController.cs:25).
-		EngineHost.RegisterPrefab("NGUI/Settings/MainSettings", prefab => prefab.GetComponent<MainSettingsViewController>());
+		// (NotiItemController.OnCheckboxActivate, NotiItemController.cs:25). The vibration one (a device with a vibrator,
+		// MainSettingsScene.cs:11) is the same view with its vibrationCheckbox, which the other lacks (MainSettingsViewController.cs:34).
+		EngineHost.RegisterPrefab("NGUI/Settings/MainSettings", prefab => {
+			MainSettingsViewController view = prefab.GetComponent<MainSettingsViewController>();
+			Object.DestroyImmediate(view.vibrationCheckbox.gameObject);
+			view.vibrationCheckbox = null;
+		});
+		EngineHost.RegisterPrefab("NGUI/Settings/MainSettings_Vibration", prefab => prefab.GetComponent<MainSettingsViewController>());
 		EngineHost.RegisterPrefab("NGUI/Settings/AimingCtrlSettings", prefab => prefab.GetComponent<AimingCtrlViewController>());
 		EngineHost.RegisterPrefab("NGUI/Settings/NotiSettings", prefab => prefab.GetComponent<NotiSettingsViewController>());
 		EngineHost.RegisterPrefab("NGUI/Settings/Notification/Item", prefab => {

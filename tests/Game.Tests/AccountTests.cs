@@ -357,7 +357,7 @@ public class AccountTests
 			"tap DuelManager", "until AIMING_COMIC DISPLAY", "wait 60", "tap Next", "wait 60"))
 		{
 			Assert.Equal("AIM_1", world.Server.Accounts.Players().Single().TutorialStep.ToString());
-			world.Play("aim g_Head_collider", "tap g_Head_collider", "wait 60", "tap g_Head_collider", "wait 60", "tap g_Head_collider", "wait 60");
+			world.Play("aim g_Head_collider", "tap g_Head_collider", "wait 60", "tap g_Head_collider", "wait 60", "tap g_Head_collider", "until fixed_step: EMPTY_CLIP");
 			Assert.Equal("EMPTY_CLIP", world.Server.Accounts.Players().Single().TutorialStep.ToString());
 			Assert.Equal("TutorialDuelScene", world.Static("DuelManager", "duelScene").GetType().Name);
 			world.Play("tap g_Head_collider", "wait 30", "tap g_Head_collider", "until RELOAD_1_FIRST",

@@ -43,13 +43,14 @@ public class ServicesTests
 	}
 
 	[Fact]
-	public void SettingsKeepTheSoundAndSwitchAPushSettingOffOnTheServer()
+	public void SettingsKeepTheSoundAndVibrationAndSwitchAPushSettingOffOnTheServer()
 	{
 		using (World world = World.Veteran())
 		{
 			world.Play("tap male", "wait 30", "tap ChangeSettings", "wait 20", "tap soundEffectsCheckbox", "wait 5",
-				"tap PushNotifications", "wait 30");
+				"tap vibrationCheckbox", "wait 5", "tap PushNotifications", "wait 30");
 			Assert.Equal(0f, (float)world.Static("UserContext", "instance").soundEffectsSetting);
+			Assert.False((bool)world.Static("HNPlayerPrefsManager", "VibrationEnabled"));
 			Assert.Equal("NotiSettingsScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
 			world.Play("tap checkbox", "wait 10");
 			Assert.Equal(APNS_TYPE.APN_FRIEND_REQUEST, world.Server.Accounts.Players().Single().PushOff.Single());
@@ -341,5 +342,57 @@ public class ServicesTests
 		Assert.Equal("Second", AlertDialogModule.GetNext().message);
 		AlertDialogModule.RemoveData();
 		Assert.False(AlertDialogModule.Alerting);
+	}
+
+	// A push that came while the app was in the background opens it again (its notification tapped): at the quick resume the
+	// game reads the push's data from the activity (HNToolsController.NotificationData) and navigates as the push says
+	// (AppController.DoNavigate, the saloon's OnNavigation): type 11, money stolen, opens the journal.
+	[Fact]
+	public void APushTappedInTheBackgroundNavigatesAtTheResume()
+	{
+		using (World world = World.Veteran())
+		{
+			world.Play("pause", "wait 5", "push {\"type\":11,\"title\":\"Robbed\",\"aps\":{\"alert\":\"Black Bart stole $50 from you.\"}}",
+				"wait 5", "resume", "until ListJournalMessage", "wait 20");
+			Assert.Equal("JournalScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
+			Assert.False((bool)world.Static("AlertDialogModule", "Alerting"));
+		}
+	}
+
+	// Content updates: the server lists its files (hashes.json, depends.json under resourceUpdateURL); a new player's game
+	// fetches the one the loading screen's label needs and caches it in the player's files with its hash; the next game
+	// does not fetch it again and reads the store's strings from that copy.
+	[Fact]
+	public void TheServersContentIsFetchedCachedAndReadBack()
+	{
+		string folder, cached;
+		using (World first = new World(null, "until ProceedSSO", "wait 5", "tap LoginLater", "until Final save local hashes"))
+		{
+			folder = first.Folder;
+			cached = Path.Combine(folder, "files", "item_strings_English.xml");
+			Assert.Equal(first.Server.Content.UpdateFile("/StoreItems/item_strings_English.xml"), File.ReadAllText(cached));
+			Assert.Contains("\"item_strings_English.xml\"", File.ReadAllText(Path.Combine(folder, "files", "hashes.json")));
+		}
+		File.WriteAllText(cached, File.ReadAllText(cached).Replace("Bear Teeth", "Bear Tooth"));
+		using (World world = new World(folder, "until Getting dependency from file:", "wait 5"))
+		{
+			Assert.Equal("Bear Tooth", world.Static("UserContext", "storeInfo").GetItemTitleBySlug("teeth_1"));
+			Assert.Contains("Bear Tooth", File.ReadAllText(cached));
+		}
+	}
+
+	// Reconnected, the game reloads where a quick sign-in does (the saloon: the retry test above) and signs in again from
+	// the start elsewhere (AppController.HandleReconnected): from the store, through the account screen (RE_SIGNIN) to the saloon.
+	[Fact]
+	public void ReconnectedInTheStoreTheGameSignsInAgainFromTheStart()
+	{
+		using (World world = World.Veteran())
+		{
+			world.Play("tap gun-shop", "until loading level StoreScene", "wait 30", "network off", "until Server unavailable", "wait 15",
+				"network on", "tap Button_Retry now", "until loading level AccountManageScene");
+			Assert.Equal((int)AccountUtils.SITUATION.RE_SIGNIN, (int)world.Static("AccountManageScene", "situation"));
+			world.Play("until loading level SaloonScene", "wait 10");
+			Assert.Equal("SaloonScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
+		}
 	}
 }
