@@ -462,24 +462,28 @@ public class AccountTests
 		Assert.Equal("", (string)message.Invoke(null, new object[] { TutorialUtils.LOCKED_BUTTONS.SEND_GIFT }));
 	}
 
-	// The tutorial's end from GUY_AT_TOP2 (a record as the mission's wildcat and the guy's messages leave it): the guy's
-	// head, a won quick fight (the waiting duel: FIRST_WIN), back in the saloon the head's "Nice shooting!", whose next tap
-	// ends the tutorial (END); the game keeps these two steps and tells the server at quit (AppController.OnApplicationQuit).
-	[Fact]
-	public void TutorialEndsWithTheFirstDuelAfterTheGuyAtTheTop()
+	// A new player's data folder whose record is at GUY_AT_TOP2, as the mission's wildcat and the guy's messages leave it.
+	static string AtTheGuyAtTheTop()
 	{
-		string folder;
 		using (World first = new World(null, World.NewPlayer))
 		{
-			folder = first.Folder;
 			GameServerStandIn.PlayerRecord me = first.Server.Accounts.Players().Single();
 			me.TutorialStep = "GUY_AT_TOP2";
 			me.Player.Name = "Joe";
 			me.Player.Level = 2;
 			me.Player.Money = 2000;
 			me.Player.Mission_rank_info = new TMissionRankInfo { Rank_level = 1, Rank_title = "Greenhorn", Current_points = 0, Max_points = 2 };
+			return first.Folder;
 		}
-		using (World world = new World(folder, "until loading level SaloonScene", "wait 90"))
+	}
+
+	// The tutorial's end from GUY_AT_TOP2 (a record as the mission's wildcat and the guy's messages leave it): the guy's
+	// head, a won quick fight (the waiting duel: FIRST_WIN), back in the saloon the head's "Nice shooting!", whose next tap
+	// ends the tutorial (END); the game keeps these two steps and tells the server at quit (AppController.OnApplicationQuit).
+	[Fact]
+	public void TutorialEndsWithTheFirstDuelAfterTheGuyAtTheTop()
+	{
+		using (World world = new World(AtTheGuyAtTheTop(), "until loading level SaloonScene", "wait 90"))
 		{
 			Assert.Equal("The higher the bounty, the tougher the outlaw.", (string)world.Static("TutorialUtils", "TutorialHeadMessage"));
 			world.Play("tap wildcatPrefab(Clone)", "until loading level ChallengeScene", "wait 70", "tap Button - Fight",
@@ -505,16 +509,7 @@ public class AccountTests
 	[Fact]
 	public void TutorialEndsWithTheFirstDuelLost()
 	{
-		string folder;
-		using (World first = new World(null, World.NewPlayer))
-		{
-			folder = first.Folder;
-			GameServerStandIn.PlayerRecord me = first.Server.Accounts.Players().Single();
-			me.TutorialStep = "GUY_AT_TOP2";
-			me.Player.Name = "Joe";
-			me.Player.Level = 2;
-			me.Player.Mission_rank_info = new TMissionRankInfo { Rank_level = 1, Rank_title = "Greenhorn", Current_points = 0, Max_points = 2 };
-		}
+		string folder = AtTheGuyAtTheTop();
 		using (World world = new World(folder, "until loading level SaloonScene", "wait 90"))
 		{
 			world.Server.Content.Duel.HitChance = 1;
