@@ -14,6 +14,8 @@ namespace GameServerStandIn
 			public int BaseHp, HpPerLevel, CountDown, HolsterFaultDamage, QuickFightTries, ExperiencePerLevel, MoneyPerLevel, StealPercent;
 			// How long a duel lasts before it ends on time.
 			public int DuelSeconds;
+			// The minutes in which one point of energy spent comes back.
+			public int EnergyMinutes;
 			public double HitChance, HeadChance;
 			// UpToLevel2 gives the money and experience the client adds itself (DuelResult.OnUpToLevel2ResponseMessage).
 			public int Level2Reward, Level2Wampum;

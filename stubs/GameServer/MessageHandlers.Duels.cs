@@ -399,7 +399,10 @@ namespace GameServerStandIn
 			p.Level_bounty = levels[Math.Min(p.Level, levels.Count) - 1];
 			if (p.Level == from)
 				return null;
-			p.Energy = p.Max_energy;
+			if (p.Energy < p.Max_energy) {
+				p.Energy = p.Max_energy;
+				EnergyNotification(me);
+			}
 			// The items the new levels unlock, each with its store page (LevelUpScene's buttons open the store on them).
 			System.Collections.Hashtable unlocked = new System.Collections.Hashtable();
 			foreach (Content.Item item in content.Items.Where(i => i.Page != null && i.Required_level > from && i.Required_level <= p.Level))
@@ -418,6 +421,7 @@ namespace GameServerStandIn
 			PlayerRecord target = accounts.FindPlayer(m.Opponent_id, -1) ?? played.Keys.FirstOrDefault(p => p.Player.Id == m.Opponent_id);
 			StealMoneyResponseMessage reply = new StealMoneyResponseMessage { Dialog = new TDialog { Title = "Steal", Yes_btn = "OK", Show_now = true } };
 			PlayerRecord loser;
+			RegainEnergy(me);
 			if (target == null || target == me)
 				reply.Dialog.Desc = "There is no such player.";
 			else if (m.Scenario == STEAL_MONEY_SCENARIO.DUEL && (!robbable.TryGetValue(me, out loser) || loser != target))
@@ -434,10 +438,16 @@ namespace GameServerStandIn
 				reply.Is_cost_energy = m.Scenario != STEAL_MONEY_SCENARIO.DUEL;
 				Change(() => {
 					robbable.Remove(me);
+					if (me.Player.Energy == me.Player.Max_energy) {
+						me.EnergySince = DateTime.UtcNow;
+						me.Player.Energy_count_down = content.Duel.EnergyMinutes * 60;
+					}
 					me.Player.Energy -= reply.Is_cost_energy ? 1 : 0;
 					target.Player.Money -= money;
 					me.Player.Money += money;
 				});
+				if (reply.Is_cost_energy)
+					EnergyNotification(me);
 				reply.Steal_money = money;
 				reply.Opponent_money = target.Player.Money;
 				reply.Dialog.Desc = "You stole $" + money + " from " + target.Player.Name + ".";

@@ -1,7 +1,8 @@
 // Game-server stand-in: the server's own dialogs. At a sign-in, the player's other connections are told of the
 // duplicate login (AlertDialogModule.DUPLICATE_LOGIN_SLUG), and a player past the tutorial gets the notices of its level it has not been shown yet;
 // the button it answers a notice with (DialogResult) is kept. The debug screen's DEBUGSetPlayer edits the player's record.
-// A gun bought for its hours has its end scheduled on the device as a local notification.
+// A gun bought for its hours has its end scheduled on the device as a local notification, as has a full energy after
+// energy is spent; a refill or a level that fills the energy first calls that one off.
 using System;
 using System.Linq;
 using Thrift.Protocol;
@@ -59,6 +60,34 @@ namespace GameServerStandIn
 					Fire_time = (me.Durations[slug] - DateTime.UnixEpoch).TotalSeconds, Local_notification_type = 5,
 					Title = "Gun returned", Notification_body = "Your " + slug + " has gone back to the gun shop."
 				});
+		}
+
+		// Energy spent comes back one point every EnergyMinutes; the client counts down to the next (TPlayer.Energy_count_down).
+		void RegainEnergy(PlayerRecord me)
+		{
+			TPlayer p = me.Player;
+			if (p.Energy >= p.Max_energy)
+				return;
+			TimeSpan point = TimeSpan.FromMinutes(content.Duel.EnergyMinutes);
+			int back = Math.Min(p.Max_energy - p.Energy, (int)((DateTime.UtcNow - me.EnergySince) / point));
+			Change(() => {
+				p.Energy += back;
+				me.EnergySince += back * point;
+				p.Energy_count_down = p.Energy < p.Max_energy ? (int)(me.EnergySince + point - DateTime.UtcNow).TotalSeconds : 0;
+			});
+		}
+
+		// The device is to tell the player when its energy is full again (LocalNotificationType.ENERGY_FULL), or no more.
+		void EnergyNotification(PlayerRecord me)
+		{
+			TPlayer p = me.Player;
+			DateTime full = me.EnergySince + (p.Max_energy - p.Energy) * TimeSpan.FromMinutes(content.Duel.EnergyMinutes);
+			foreach (Connection c in server.Sockets.ConnectionsOf(me))
+				c.Send(p.Energy >= p.Max_energy ? new CancelLocalNotificationMessage { Local_notification_type = 1 }
+					: (TBase)new ScheduleLocalNotificationMessage {
+						Fire_time = (full - DateTime.UnixEpoch).TotalSeconds, Local_notification_type = 1,
+						Title = "Energy full", Notification_body = "Your energy is full again."
+					});
 		}
 
 		partial void NoticeAnswered(PlayerRecord player, DialogResultMessage m)

@@ -176,6 +176,7 @@ namespace GameServerStandIn
 		{
 			c.Player = player;
 			Change(() => player.Player.State = PLAYER_STATE.FREE);
+			RegainEnergy(player);
 			if (player.GangName != null)
 				c.Send(GangInfo(player));
 			AfterSignIn(c, player);
@@ -332,6 +333,8 @@ namespace GameServerStandIn
 				else if (item.Consume_type != ITEM_CONSUME_TYPE.IMMEDIATE_CONSUMABLE)
 					me.Items[item.Slug] = Owned(me, item.Slug) + m.Qty;
 			});
+			if (item.Slug == "energy_refill")
+				EnergyNotification(me);
 			reply.Is_success = true;
 			reply.Result_code = ITEM_TRANSACTION_CODE.SUCCESS;
 			reply.Qty = m.Qty;

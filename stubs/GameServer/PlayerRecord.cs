@@ -19,6 +19,8 @@ namespace GameServerStandIn
 		public readonly List<string> Guns = new List<string>();
 		// Duels won and lost against other players (not ones the server plays), which sign-in gives the client.
 		public int Wins, Losses;
+		// While the energy is below its maximum: when the point that comes back next began (MessageHandlers.RegainEnergy).
+		public DateTime EnergySince;
 
 		// For the accounts file, which fills the fields in.
 		[JsonConstructor]

@@ -258,7 +258,7 @@ public class DuelTests
 	{
 		// Stealing opens at level 2 (TutorialUtils.NEW_FUNC_UNLOCKED_LEVELS). One energy is enough for the quick fight
 		// (SaloonScene.QuikFight), and neither the duel nor robbing its loser costs any.
-		using (World world = World.Veteran(r => { r.Player.Level = 2; r.Player.Energy = 1; }))
+		using (World world = World.Veteran(r => { r.Player.Level = 2; r.Player.Energy = 1; r.EnergySince = System.DateTime.UtcNow; }))
 		{
 			world.Play(ToChallenge);
 			world.Play(ToDuel);
@@ -278,7 +278,7 @@ public class DuelTests
 	[Fact]
 	public void WithNoEnergyTheQuickFightOpensExhaustedWhereWaitingReturnsAndJuiceOpensTheRefill()
 	{
-		using (World world = World.Veteran(r => r.Player.Energy = 0))
+		using (World world = World.Veteran(r => { r.Player.Energy = 0; r.EnergySince = System.DateTime.UtcNow; }))
 		{
 			world.Play("tap wildcatPrefab(Clone)", "wait 90");
 			Assert.Contains("scenes: ExhaustedScene(Clone), SaloonScene(Clone)", world.Screen);

@@ -148,7 +148,7 @@ public class ServicesTests
 	[Fact]
 	public void TheFirstTimeOutOfEnergyShowsTheComicToItsEnd()
 	{
-		using (World world = World.Veteran(r => { r.Player.Level = 2; r.Player.Energy = 0; }))
+		using (World world = World.Veteran(r => { r.Player.Level = 2; r.Player.Energy = 0; r.EnergySince = DateTime.UtcNow; }))
 		{
 			world.Play("tap female", "wait 20", "tap StealGold", "wait 60", "tap GetJuiced", "wait 30");
 			Assert.Contains("\"Exhausted!\"", world.Screen);
@@ -179,6 +179,22 @@ public class ServicesTests
 			world.Play("tap Store", "until Resource 'before_store'", "wait 20", "tap Index_gun-shop", "wait 20",
 				"tap Item-rusty-shotgun", "wait 10", "tap BuyBtn", "until Item bought = rusty-shotgun", "wait 5");
 			Assert.True((bool)world.Static("NotificationHandler", "localNotifications").ContainsKey(LocalNotificationType.GUN_EXPIRE));
+		}
+	}
+
+	// A theft from a profile costs one energy: the server has the device schedule a local notification of the energy
+	// full again (ENERGY_FULL); the refill bought before that fills it, and the server calls the notification off.
+	[Fact]
+	public void SpentEnergyIsScheduledFullAndARefillCallsThatOff()
+	{
+		using (World world = World.Veteran(r => { r.Player.Level = 3; r.Player.Wampum = 5; }))
+		{
+			world.Play("tap female", "wait 20", "tap StealGold", "wait 20");
+			Assert.True((bool)world.Static("NotificationHandler", "localNotifications").ContainsKey(LocalNotificationType.ENERGY_FULL));
+			// The client learns its energy from the saloon's next poll of the players.
+			world.Play("tap Button_OK", "until Sending message to server: ListPlayersMessage", "wait 5", "tap Back", "wait 30",
+				"tap Energy", "wait 120", "tap BuyBtn", "until Item bought = energy_refill", "wait 10");
+			Assert.False((bool)world.Static("NotificationHandler", "localNotifications").ContainsKey(LocalNotificationType.ENERGY_FULL));
 		}
 	}
 

@@ -46,7 +46,7 @@ public class StoreTests
 	[Fact]
 	public void TheExhaustedScreensLinkOpensTheStoreOnTheEnergyRefill()
 	{
-		using (World world = World.Veteran(r => { r.Player.Energy = 0; r.Player.Wampum = 5; }))
+		using (World world = World.Veteran(r => { r.Player.Energy = 0; r.EnergySince = System.DateTime.UtcNow; r.Player.Wampum = 5; }))
 		{
 			world.Play("tap wildcatPrefab(Clone)", "wait 60", "tap GetJuiced", "until StoreScene.Open", "wait 120");
 			Assert.Contains("\"Energy Refill\"", world.Screen);
@@ -136,7 +136,7 @@ public class StoreTests
 	[Fact]
 	public void PlayerChangesNameAndGenderAndRefillsEnergy()
 	{
-		using (World world = World.Veteran(r => { r.Player.Wampum = 20; r.Player.Energy = 3; }))
+		using (World world = World.Veteran(r => { r.Player.Wampum = 20; r.Player.Energy = 3; r.EnergySince = System.DateTime.UtcNow; }))
 		{
 			world.Play("tap Store", "until Resource 'before_store'", "wait 20", "tap Index_general-store", "wait 20", "tap CategorySpecial",
 				"wait 20", "tap Item-change_username", "wait 10", "tap BuyBtn", "wait 15", "tap Button_OK", "wait 15");
