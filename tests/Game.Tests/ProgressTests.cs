@@ -63,14 +63,17 @@ public class ProgressTests
 		}
 	}
 
-	// The server's daily surprise (with the mission list at sign-in) is recorded; after a lost duel's result the surprise
-	// opens in its turn, and choosing it sends DialogResult: the day's 2 wampum reach the record and the saloon's player.
+	// The server's daily surprise (with the mission list at sign-in) is recorded; after a lost duel's result (the opponent
+	// always hits the head, so the duel is over within the until) the surprise opens in its turn, and choosing it sends
+	// DialogResult: the day's 2 wampum reach the record and the saloon's player.
 	[Fact]
 	public void TheDailySurpriseOpensAfterADuelAndItsChoiceGivesTheDaysWampum()
 	{
 		using (World world = World.Veteran(r => r.Player.Wampum = 3))
 		{
 			Assert.Equal(1, (int)world.Static("UserContext", "instance").dailySurpriseDays);
+			world.Server.Content.Duel.HitChance = 1;
+			world.Server.Content.Duel.HeadChance = 1;
 			world.Play("tap wildcatPrefab(Clone)", "until loading level ChallengeScene", "wait 70", "tap Button - Fight", "until StoreScene.Open",
 				"wait 120", "tap ReturnBtn", "wait 60");
 			Assert.Equal("DailySurpriseScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
