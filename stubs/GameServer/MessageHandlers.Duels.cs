@@ -438,7 +438,7 @@ namespace GameServerStandIn
 				reply.Is_cost_energy = m.Scenario != STEAL_MONEY_SCENARIO.DUEL;
 				Change(() => {
 					robbable.Remove(me);
-					if (me.Player.Energy == me.Player.Max_energy) {
+					if (reply.Is_cost_energy && me.Player.Energy == me.Player.Max_energy) {
 						me.EnergySince = DateTime.UtcNow;
 						me.Player.Energy_count_down = content.Duel.EnergyMinutes * 60;
 					}
