@@ -107,8 +107,9 @@ public class SocialTests
 			Assert.Equal("Wes", (string)world.Static("HNSceneManager", "instance").currentScene.playerInfo.Name);
 		}
 	}
-	// A telegram to Calamity Rose from her profile: the send button does nothing while the text is empty; a sent one is
-	// kept by the server for her and shows in the player's list, whose opponent button opens her profile again.
+	// A telegram to Calamity Rose from her profile: the send button does nothing while the text is empty; back, answered
+	// "No" to "Discard this telegram?", keeps it; a sent one is kept by the server for her and shows in the player's list,
+	// whose opponent button opens her profile again.
 	[Fact]
 	public void TelegramFromAProfileShowsInTheListAndAnEmptyOneIsNotSent()
 	{
@@ -118,7 +119,7 @@ public class SocialTests
 			world.Play("tap female", "wait 20", "tap SendTelegram", "wait 20", "tap Button - Send", "wait 10");
 			Assert.Equal("TelegramComposeScene", Top(world));
 			Assert.Empty(rose.Telegrams);
-			world.Play("type input Howdy partner", "tap Button - Send", "wait 30");
+			world.Play("type input Howdy partner", "back", "wait 10", "tap Button_No", "wait 10", "tap Button - Send", "wait 30");
 			Assert.Equal("TelegramListScene", Top(world));
 			Assert.Equal("HOWDY PARTNER", rose.Telegrams.Single().Text);
 			Assert.Contains("\"Calamity Rose\"", world.Screen);
