@@ -8,9 +8,8 @@ using UnityEngine;
 
 public static class HNLocalizationUtils
 {
-	// UserContext.USER_LANGUAGE_KEY, and the key under which NGUI's Localization keeps its language.
+	// UserContext.USER_LANGUAGE_KEY.
 	const string USER_LANGUAGE_KEY = "SSO_USER_LANGUAGE";
-	const string NGUI_LANGUAGE_KEY = "Language";
 
 	static readonly Dictionary<string, string> LANGUAGE_NAMES = new Dictionary<string, string>
 	{
@@ -27,7 +26,7 @@ public static class HNLocalizationUtils
 		{
 			currentLanguage = LANGUAGE_NAMES["en"];
 		}
-		PlayerPrefs.SetString(NGUI_LANGUAGE_KEY, currentLanguage);
+		Localization.instance.currentLanguage = currentLanguage;
 	}
 
 	public static string GetCurrentLanguage()

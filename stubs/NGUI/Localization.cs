@@ -1,6 +1,6 @@
 /*
- * Stands in for NGUI's Localization, of which only the current language is read: the one NGUI
- * keeps in the player preferences under "Language", or null when none was chosen.
+ * Stands in for NGUI's Localization, of which only the current language is used: the one NGUI
+ * keeps in the player preferences under "Language", or null when none was chosen; setting it keeps it there.
  */
 using UnityEngine;
 
@@ -26,5 +26,6 @@ public class Localization
 	public string currentLanguage
 	{
 		get { return mLanguage; }
+		set { mLanguage = value; PlayerPrefs.SetString("Language", value); }
 	}
 }

@@ -70,6 +70,7 @@ public class ServicesTests
 			world.Play("back", "wait 20", "tap arabicCheckbox", "wait 20", "tap Button_Yes", "until loading level SaloonScene", "wait 30");
 			Assert.Equal(0, (int)world.Static("UserContext", "instance").flipHorizontalControlSetting);
 			Assert.Equal("Arabic", world.Static("HNLocalizationUtils", "currentLanguage"));
+			Assert.Equal("Arabic", world.Static("Localization", "instance").currentLanguage);
 			world.Play("tap male", "wait 30", "tap ChangeSettings", "wait 20", "tap Account", "until loading level AccountManageScene", "wait 30");
 			Assert.Equal((int)AccountUtils.SITUATION.NO_NAME_ACCOUNT_ACCESS, (int)world.Static("AccountManageScene", "situation"));
 			Assert.Equal("SSOLoginSelectScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
