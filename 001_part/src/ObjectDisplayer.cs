@@ -75,7 +75,6 @@ public class ObjectDisplayer : MonoBehaviour {
 			Transform oldParent = currentObject.transform.parent;
 			currentObject.transform.parent = transform;
 			Destroy(oldParent.gameObject);
-            HNLocalizationUtils.SetUILabelText(nameLabel, HNStrings.Get(HNString.DEFAULT_DUEL_ITEM_NAME));
             ChallengeScene.instance.itemDisplayer.ToggleItemForChangedWeapon();
             
 		}
@@ -119,7 +118,6 @@ public class ObjectDisplayer : MonoBehaviour {
                     currentObject.GetComponent<BulletsItem>().BindTexture(currentSlug, weaponSlug);
                 }
 			}
-            HNLocalizationUtils.SetUILabelText(nameLabel, HNStrings.Get(HNString.EMPTY_ITEM_NAME));
 		}
 	}
 }

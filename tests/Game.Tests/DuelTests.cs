@@ -71,7 +71,8 @@ public class DuelTests
 		}
 	}
 
-	// Challenging an opponent from its profile (level 2: the challenge is open), then running from the challenge screen.
+	// Challenging an opponent from its profile (level 2: the challenge is open), then running from the challenge screen; the
+	// screen names the chosen gun and duel item.
 	[Fact]
 	public void AChallengeFromAProfileThenRunningLosesTheDuelBeforeItStarts()
 	{
@@ -80,7 +81,9 @@ public class DuelTests
 			world.Play("tap female", "wait 60", "tap Challenge", "until loading level ChallengeScene", "wait 70");
 			Assert.Contains(" challenges Calamity Rose!", world.Screen);
 			world.Play("tap Button - OpenWeaponSelector", "tap Candidate - Weapon 1", "tap Button - OpenItemSelector",
-				"tap Candidate - Item 1", "tap Button - Run", "until StoreScene.Open", "wait 90");
+				"tap Candidate - Item 1", "wait 5");
+			Assert.Contains("\"Dynamite\", \"Rusty Shotgun\"", world.Screen);
+			world.Play("tap Button - Run", "until StoreScene.Open", "wait 90");
 			Assert.Contains("scenes: DuelResultLost_Prefab(Clone)", world.Screen);
 			dynamic result = world.Static("DuelContext", "instance").cachedDuelResultMessage;
 			Assert.Equal("ESCAPE_BEFORE_DUEL", result.Result.ToString());
@@ -451,7 +454,7 @@ public class DuelTests
 			Assert.Equal("DUEL_FINISHED", result.Result.ToString());
 			Assert.Equal("Bob", (string)result.Loser.Name);
 			string log = second();
-			Assert.Contains("labels: \"7\", \"Empty\", \"Bare hands\", \"Ann\", \"Ann challenges Bob!\"", log);
+			Assert.Contains("labels: \"7\", \"Empty\", \"Rusty Revolver\", \"Ann\", \"Ann challenges Bob!\"", log);
 			Assert.Contains("Got shot, damage = ", log);
 			Assert.Contains("scenes: DuelResultLost_Prefab(Clone)", log);
 			Assert.Contains("\"Ann shot Bob down.\"", log);
