@@ -1738,6 +1738,7 @@ public class StoreScene : HNNGUIScene
 		((TPlayer)UserContext.instance.me).Name = msg.Username;
 		((TPlayer)UserContext.instance.me).Money = msg.Money;
 		((TPlayer)UserContext.instance.me).Wampum = msg.Wampum;
+		UserContext.instance.needsUpdate = true;
 
 		return false;
 	}

@@ -439,6 +439,7 @@ public class HNMessageHandler
 			if("energy_refill".Equals(msg.Slug))
 			{
 				UserContext.instance.me.Energy = 10;
+				UserContext.instance.needsUpdate = true;
 			}
 			
 			//update the itemDict

@@ -132,7 +132,7 @@ public class StoreTests
 	}
 
 	// The store's special items (job 18): an empty new name is refused by the game itself, a name is bought with wampum; the
-	// gender change and the energy refill are bought and take effect.
+	// gender change and the energy refill are bought and take effect; the top bar shows the new name and energy at once.
 	[Fact]
 	public void PlayerChangesNameAndGenderAndRefillsEnergy()
 	{
@@ -141,7 +141,9 @@ public class StoreTests
 			world.Play("tap Store", "until Resource 'before_store'", "wait 20", "tap Index_general-store", "wait 20", "tap CategorySpecial",
 				"wait 20", "tap Item-change_username", "wait 10", "tap BuyBtn", "wait 15", "tap Button_OK", "wait 15");
 			Assert.Equal(20, world.Server.Accounts.Players().Single().Player.Wampum);
-			world.Play("tap BuyBtn", "wait 15", "type Input Wyatt", "tap Button_OK", "wait 20", "tap Item-change_gender", "wait 10",
+			world.Play("tap BuyBtn", "wait 15", "type Input Wyatt", "tap Button_OK", "wait 20");
+			Assert.Contains("\"Wyatt\", \"$0\"", world.Screen);
+			world.Play("tap Item-change_gender", "wait 10",
 				"tap BuyBtn", "wait 15", "tap Button_Yes", "until Item bought = change_gender", "wait 30", "tap Item-energy_refill", "wait 10",
 				"tap BuyBtn", "until Item bought = energy_refill", "wait 10");
 			dynamic me = world.Static("UserContext", "instance").me;
@@ -154,6 +156,7 @@ public class StoreTests
 			Assert.True(record.Player.Is_female);
 			Assert.Equal(10, record.Player.Energy);
 			Assert.Equal(8, record.Player.Wampum);
+			Assert.Contains("\"10/10\"", world.Screen);
 		}
 	}
 
