@@ -1,6 +1,7 @@
 /*
  * Base of the NGUI view controllers: the view under a scene. On Awake it puts an NGUI
- * UIEventListener on every box collider below it, so that a click reaches OnClickEvent and a
+ * UIEventListener on every box collider below it but those of a view nested in it (a HUD
+ * laid under the scene, which listens on its own), so that a click reaches OnClickEvent and a
  * press OnPressEvent (the default routing, which RunButton's press needs; subclasses route clicks
  * to OnClickWithObject instead). These pass the event on to the scene through the Messenger
  * (UI_EVENT with the object's name, which the scene turns into a call of On<name>;
@@ -51,9 +52,20 @@ public class HNViewController : HNBaseBehaviour
 
 	protected virtual void AddUIEventListeners()
 	{
+		List<BoxCollider> nestedViewsColliders = new List<BoxCollider>();
+		foreach (HNViewController view in gameObject.GetComponentsInChildren<HNViewController>(true))
+		{
+			if (view.gameObject != gameObject)
+			{
+				nestedViewsColliders.AddRange(view.GetComponentsInChildren<BoxCollider>(true));
+			}
+		}
 		foreach (BoxCollider collider in gameObject.GetComponentsInChildren<BoxCollider>(true))
 		{
-			AddUIEventListenerForCollider(collider);
+			if (!nestedViewsColliders.Contains(collider))
+			{
+				AddUIEventListenerForCollider(collider);
+			}
 		}
 		shouldResponse = true;
 	}

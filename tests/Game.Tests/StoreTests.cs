@@ -132,7 +132,8 @@ public class StoreTests
 	}
 
 	// The store's special items (job 18): an empty new name is refused by the game itself, a name is bought with wampum; the
-	// gender change and the energy refill are bought and take effect; the top bar shows the new name and energy at once.
+	// gender change and the energy refill are bought and take effect; the top bar shows the new name and energy at once, and
+	// its profile button opens the profile.
 	[Fact]
 	public void PlayerChangesNameAndGenderAndRefillsEnergy()
 	{
@@ -157,6 +158,8 @@ public class StoreTests
 			Assert.Equal(10, record.Player.Energy);
 			Assert.Equal(8, record.Player.Wampum);
 			Assert.Contains("\"10/10\"", world.Screen);
+			world.Play("tap PersonalDetail", "wait 60");
+			Assert.Equal("MyDetailScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
 		}
 	}
 
