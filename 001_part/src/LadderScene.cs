@@ -26,6 +26,11 @@ public class LadderScene : HNNGUIScene {
     // current selected rank range
     private LADDER_RANGE currentRankArea;
 
+    // range, filter and rank range of the ladder shown, kept as the next is asked for and put back if the server refuses it
+    private LADDER_RANGE shownRange;
+    private LADDER_FILTER shownFilter;
+    private LADDER_RANGE shownRankArea;
+
     public override void Awake()
     {
         base.Awake();
@@ -76,6 +81,9 @@ public class LadderScene : HNNGUIScene {
     
     public void ResetAndSendMsgByRangeAndFilter(LADDER_RANGE theRange, LADDER_FILTER theFilter)
     {
+        shownRange = range;
+        shownFilter = filter;
+        shownRankArea = currentRankArea;
         bool needSendMsg = false;
         if (range != theRange || isFirstTimeSendMsg) {
             range = theRange;
@@ -112,8 +120,8 @@ public class LadderScene : HNNGUIScene {
             UserContext.instance.currentRankArea = theRange;           
         }       
 
-        currentRankArea = theRange;
         ResetAndSendMsgByRangeAndFilter(theRange, theFilter);
+        currentRankArea = theRange;
     }
 
     private void UpdatePlayerStatus(LadderResponseMessage msg)
@@ -312,6 +320,9 @@ public class LadderScene : HNNGUIScene {
             AlertDialogModule.Alert(string.Empty,
                                     msg.Desc,
                                     HNStrings.Get(HNString.LB_OK));
+            range = shownRange;
+            filter = shownFilter;
+            currentRankArea = shownRankArea;
             viewController.ShouldResponse = true;  // a refused range leaves the tabs and Back working
             return true;
         }

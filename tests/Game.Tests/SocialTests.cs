@@ -204,13 +204,13 @@ public class SocialTests
 			Assert.False((bool)view.nearbyBottomButton.gameObject.activeSelf);
 			Assert.Contains("\"4th\"", world.Screen);
 			Assert.Contains("999009-PlayerDetails", world.Screen);
-			// With no position kept, Nearby gets the server's refusal; Back still works after it.
+			// With no position kept, Nearby gets the server's refusal; the tabs then go on from the worldwide ladder, and Back works.
 			GameServerStandIn.PlayerRecord me = world.Server.Accounts.Players().Single();
 			lock (world.Server.Gate)
 				me.Lat = me.Lon = 0;
 			world.Play("tap Nearby", "until Your location is unknown.", "wait 20");
 			Assert.True((bool)world.Static("AlertDialogModule", "CurrentAlerting"));
-			world.Play("tap Button_OK", "wait 10", "tap Back", "wait 30");
+			world.Play("tap Button_OK", "wait 10", "tap MostWanted", "until Range: WORLD_WIDE", "wait 20", "tap Back", "wait 30");
 			Assert.Equal("OpponentDetailScene", Top(world));
 		}
 	}
