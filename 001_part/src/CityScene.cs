@@ -203,6 +203,13 @@ public class CityScene : SaloonBaseScene
 	public static void Open() {	
 		HNSceneManager.instance.LoadLevel("CityScene");
 	}
+
+	// The way back to the saloon, as WildcatScene.OnBack; not while a city dialog shows, whose OnDestroy unblocks the
+	// current scene, which leaving the level takes away.
+	public void OnBack() {
+		if (FindObjectOfType(typeof(CityViewController)) == null)
+			SaloonScene.Open();
+	}
 	
 	protected override float GetZCameraTarget ()
 	{

@@ -220,7 +220,9 @@ public class CityTests
 			Assert.Equal("Daltons", me.GangName);
 			Assert.Equal(3, me.Player.Wampum);
 			Assert.Equal("DAL", (string)world.Static("GangContext", "Instance").tag);
-			world.Play("wait 30", "tap gang-hideout", "until loading level CityScene");
+			world.Play("wait 30", "tap gang-hideout", "until loading level CityScene", "wait 30", "back", "wait 30");
+			// The city's back key leads back to the saloon.
+			Assert.Equal("SaloonScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
 		}
 	}
 
