@@ -1,4 +1,4 @@
-// Game-server stand-in: the city's content (content.json): its layers, each unlocked by creds (the player's money)
+// Game-server stand-in: the city's content (content.json): its layers, each unlocked by creds (the player's own)
 // and gang buildings taken on the layer above; its buildings, ordinary and gang ones, with what taking, upgrading
 // and finishing at once cost, how long each takes and what they yield (in seconds, per level); the boosts a gang
 // building may choose; what founding a gang costs.
@@ -14,7 +14,7 @@ namespace GameServerStandIn
 			public int Level, Creds, GangBuildings;
 		}
 
-		// Yield and upgrade cost are per level; creds are the player's money, wampum its diamonds. Build: the building is built
+		// Yield and upgrade cost are per level; creds are the player's own, wampum its diamonds. Build: the building is built
 		// (for its taking creds and time) before it is the player's, in place of being taken.
 		public sealed class CityBuilding
 		{

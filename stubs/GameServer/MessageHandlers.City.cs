@@ -1,14 +1,15 @@
 // Game-server stand-in: the city's requests (CityScene, Building and the city's dialogs) and founding a gang. A building
 // the player has not taken is USURPED (DISABLED on a layer still locked; BUILDING_REQUESTING for one to be built: BUILD
 // pays its taking creds and makes it BUILDING for its taking time, then TAKEN); taking it (creds, or wampum at once) makes it
-// TAKING for its taking time, then TAKEN: its yield waits to be collected into the player's money, after which it
+// TAKING for its taking time, then TAKEN: its yield waits to be collected into the player's creds, after which it
 // produces (UPGRADE_READY; a gang building UPGRADING_REQUESTING, whose boost dialog the client asks for with the flag
 // "BoostPopup": READY_FOR_BOOST_SELECT until a boost is chosen, then IDLE, the reselect) for its producing time and is
 // TAKEN again. Upgrading (creds, or wampum at once) makes it
 // UPGRADING for its upgrading time, then a level higher. States are computed from the stored start time when asked; the
 // client asks again when its countdown ends. A speed-up finishes the time for wampum. A request that cannot be done
-// (wrong state, too little money or wampum, no worker free, no gang) answers the building's state unchanged, its
-// Prev_state equal to its state, so the client reopens no dialog. Creds are the player's money, diamonds its wampum.
+// (wrong state, too few creds or too little wampum, no worker free, no gang) answers the building's state unchanged,
+// its Prev_state equal to its state, so the client reopens no dialog. Creds are the player's own, apart from its money
+// (earned by a won duel's Reward_creds and the buildings' yields), diamonds its wampum.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -95,16 +96,16 @@ namespace GameServerStandIn
 		}
 
 		// A cost in creds; where the player lacks them, the wampum that buys the rest out (the client's NotEnoughResouces).
-		string CredsNeeded(TPlayer p, int creds)
+		string CredsNeeded(PlayerRecord me, int creds)
 		{
-			if (p.Money >= creds)
+			if (me.Creds >= creds)
 				return Json("type", "creds", "creds", creds, "match?", true);
-			return Json("type", "creds", "creds", creds, "match?", false, "buy_out", new Dictionary<string, int> { { "diamonds", BuyOut(p, creds) } });
+			return Json("type", "creds", "creds", creds, "match?", false, "buy_out", new Dictionary<string, int> { { "diamonds", BuyOut(me, creds) } });
 		}
 
-		int BuyOut(TPlayer p, int creds)
+		int BuyOut(PlayerRecord me, int creds)
 		{
-			return (creds - p.Money + content.CityCredsPerWampum - 1) / content.CityCredsPerWampum;
+			return (creds - me.Creds + content.CityCredsPerWampum - 1) / content.CityCredsPerWampum;
 		}
 
 		static string WampumNeeded(TPlayer p, int wampum)
@@ -117,13 +118,13 @@ namespace GameServerStandIn
 			return Json("creds", creds, "products", 0, "followers", 0);
 		}
 
-		bool PayCreds(TPlayer p, int creds, bool useWampum)
+		bool PayCreds(PlayerRecord me, int creds, bool useWampum)
 		{
-			if (p.Money >= creds)
-				p.Money -= creds;
-			else if (useWampum && p.Wampum >= BuyOut(p, creds)) {
-				p.Wampum -= BuyOut(p, creds);
-				p.Money = 0;
+			if (me.Creds >= creds)
+				me.Creds -= creds;
+			else if (useWampum && me.Player.Wampum >= BuyOut(me, creds)) {
+				me.Player.Wampum -= BuyOut(me, creds);
+				me.Creds = 0;
 			}
 			else
 				return false;
@@ -146,7 +147,7 @@ namespace GameServerStandIn
 
 		CityState Town(PlayerRecord me)
 		{
-			return new CityState { Diamonds = me.Player.Wampum, Layer_level = me.CityLayer, Workers = content.CityWorkers, Creds = me.Player.Money, Products = 0, Followers = 0 };
+			return new CityState { Diamonds = me.Player.Wampum, Layer_level = me.CityLayer, Workers = content.CityWorkers, Creds = me.Creds, Products = 0, Followers = 0 };
 		}
 
 		List<CityItemDesc> BoostOptions()
@@ -162,14 +163,14 @@ namespace GameServerStandIn
 			int time = Duration(b, r.State), next = Math.Min(r.Level + 1, b.MaxLevel);
 			List<string> requirements = new List<string>();
 			if (r.State == CITYBUILDING_STATE.USURPED) {
-				requirements.Add(CredsNeeded(p, b.TakeCreds));
+				requirements.Add(CredsNeeded(me, b.TakeCreds));
 				if (b.Gang)
 					requirements.Add(Json("type", "gang", "match?", me.GangName != null));
 			}
 			else if (r.State == CITYBUILDING_STATE.BUILDING_REQUESTING)
-				requirements.Add(Json("type", "creds", "creds", b.TakeCreds, "match?", p.Money >= b.TakeCreds, "slug", b.Slug));
+				requirements.Add(Json("type", "creds", "creds", b.TakeCreds, "match?", me.Creds >= b.TakeCreds, "slug", b.Slug));
 			else if (r.State == CITYBUILDING_STATE.UPGRADE_READY) {
-				requirements.Add(CredsNeeded(p, b.UpgradeCreds * r.Level));
+				requirements.Add(CredsNeeded(me, b.UpgradeCreds * r.Level));
 				requirements.Add(Json("type", "max_level", "match?", r.Level < b.MaxLevel));
 			}
 			return new CityBuildingState {
@@ -223,7 +224,7 @@ namespace GameServerStandIn
 
 		void Collect(PlayerRecord me, Content.CityBuilding b, PlayerRecord.CityBuildingRecord r)
 		{
-			me.Player.Money += Yield(b, r);
+			me.Creds += Yield(b, r);
 			Set(me, b, r, b.Gang ? CITYBUILDING_STATE.UPGRADING_REQUESTING : CITYBUILDING_STATE.UPGRADE_READY, Now());
 		}
 
@@ -260,12 +261,12 @@ namespace GameServerStandIn
 				}
 			}
 			else if (r.State == CITYBUILDING_STATE.USURPED) {
-				done = (!b.Gang || me.GangName != null) && WorkerFree(me) && PayCreds(p, b.TakeCreds, m.Use_diamond);
+				done = (!b.Gang || me.GangName != null) && WorkerFree(me) && PayCreds(me, b.TakeCreds, m.Use_diamond);
 				if (done)
 					Set(me, b, r, CITYBUILDING_STATE.TAKING, Now());
 			}
 			else if (r.State == CITYBUILDING_STATE.BUILDING_REQUESTING && m.Action == CITYBUILDING_ACTION.BUILD) {
-				done = m.Param == 0 && WorkerFree(me) && PayCreds(p, b.TakeCreds, false);
+				done = m.Param == 0 && WorkerFree(me) && PayCreds(me, b.TakeCreds, false);
 				if (done)
 					Set(me, b, r, CITYBUILDING_STATE.BUILDING, Now());
 			}
@@ -274,7 +275,7 @@ namespace GameServerStandIn
 				done = true;
 			}
 			else if (r.State == CITYBUILDING_STATE.UPGRADE_READY && r.Level < b.MaxLevel && (now || m.Action == CITYBUILDING_ACTION.UPGRADE)) {
-				done = now ? PayWampum(p, b.InstantWampum) : WorkerFree(me) && PayCreds(p, b.UpgradeCreds * r.Level, m.Use_diamond);
+				done = now ? PayWampum(p, b.InstantWampum) : WorkerFree(me) && PayCreds(me, b.UpgradeCreds * r.Level, m.Use_diamond);
 				if (done) {
 					Set(me, b, r, CITYBUILDING_STATE.UPGRADING, now ? Now() - b.UpgradeTime : Now());
 					Record(me, b);
@@ -309,7 +310,7 @@ namespace GameServerStandIn
 			int gangs = GangsTaken(me, level - 1);
 			return new List<string> {
 				Json("type", "gang", "count", layer.GangBuildings, "exist", gangs, "match?", gangs >= layer.GangBuildings),
-				Json("type", "creds", "creds", layer.Creds, "match?", me.Player.Money >= layer.Creds)
+				Json("type", "creds", "creds", layer.Creds, "match?", me.Creds >= layer.Creds)
 			};
 		}
 
@@ -323,9 +324,9 @@ namespace GameServerStandIn
 		{
 			PlayerRecord me = c.Player;
 			Content.CityLayer layer = content.CityLayers.Find(l => l.Level == m.Layer_level);
-			if (m.Layer_level == me.CityLayer + 1 && layer != null && GangsTaken(me, me.CityLayer) >= layer.GangBuildings && me.Player.Money >= layer.Creds) {
+			if (m.Layer_level == me.CityLayer + 1 && layer != null && GangsTaken(me, me.CityLayer) >= layer.GangBuildings && me.Creds >= layer.Creds) {
 				Change(() => {
-					me.Player.Money -= layer.Creds;
+					me.Creds -= layer.Creds;
 					me.CityLayer = m.Layer_level;
 				});
 			}

@@ -337,8 +337,8 @@ namespace GameServerStandIn
 		}
 
 		// The winner, unless the loser ran before the duel or it is a draw (NO_ONE_WINS: side A stands as winner), gains the
-		// loser's level in experience and money (a played opponent's own money), and levels at the content's thresholds; each
-		// player gets the result.
+		// loser's level in experience and money (a played opponent's own money), as many city creds, and levels at the content's
+		// thresholds; each player gets the result.
 		void End(Duel d, Side winner, DUEL_RESULT_CODE code)
 		{
 			Side loser = d.Other(winner);
@@ -353,6 +353,7 @@ namespace GameServerStandIn
 				money = loser.Played != null ? loser.Played.Money : content.Duel.MoneyPerLevel * l.Level;
 				w.Collected_level_bounty += experience;
 				w.Money += money;
+				winner.Record.Creds += money;
 				level = LevelUp(winner.Record);
 			}
 			if (!draw)

@@ -1,5 +1,5 @@
-// Game-server stand-in: a player's city: the layers unlocked, and each building it has acted on, with its state, the
-// state before, its level, when its timed state (taking, upgrading, producing) began and the boost it chose; its gang.
+// Game-server stand-in: a player's city: its creds, the layers unlocked, and each building it has acted on, with its state,
+// the state before, its level, when its timed state (taking, upgrading, producing) began and the boost it chose; its gang.
 using System.Collections.Generic;
 
 namespace GameServerStandIn
@@ -14,7 +14,7 @@ namespace GameServerStandIn
 			public string Boost;
 		}
 
-		public int CityLayer;
+		public int Creds, CityLayer;
 		public readonly Dictionary<long, CityBuildingRecord> CityBuildings = new Dictionary<long, CityBuildingRecord>();
 		public string GangName, GangTag;
 	}

@@ -23,19 +23,19 @@ public class CityTests
 	[Fact]
 	public void MyCityTakesABuilding()
 	{
-		using (World world = World.Veteran(r => { r.Player.Money = 500; r.GangName = "Daltons"; r.GangTag = "DAL"; }))
+		using (World world = World.Veteran(r => { r.Creds = 500; r.GangName = "Daltons"; r.GangTag = "DAL"; }))
 		{
 			world.Play("tap gang-hideout", "until loading level CityScene", "wait 30", "tap general_store", "wait 10", "tap UpgradeButton", "wait 10");
 			PlayerRecord me = world.Server.Accounts.Players().Single();
 			Assert.Equal("TAKING", me.CityBuildings[2].State.ToString());
-			Assert.Equal(450, me.Player.Money);
+			Assert.Equal(450, me.Creds);
 			Assert.Equal(450, (int)world.Static("UserContext", "instance").City_state.Creds);
 			dynamic store = ((IEnumerable)world.Static("CityScene", "instance").buildings).Cast<dynamic>().Single(b => (string)b.state.Slug == "general_store");
 			Assert.Equal("TAKING", store.state.State.ToString());
 			// Taken, the store reopens as the take left it (CityScene.ReopenDialogId), which collects its yield: it produces.
 			world.Play("until CityBuildingStateMessage(Building_id: 2", "wait 10");
 			Assert.Equal("UPGRADE_READY", store.state.State.ToString());
-			Assert.Equal(490, me.Player.Money);
+			Assert.Equal(490, me.Creds);
 			Assert.Equal(490, (int)world.Static("UserContext", "instance").City_state.Creds);
 		}
 	}
@@ -45,18 +45,18 @@ public class CityTests
 	[Fact]
 	public void MyCityBuildsABuilding()
 	{
-		using (World world = World.Veteran(r => r.Player.Money = 500))
+		using (World world = World.Veteran(r => r.Creds = 500))
 		{
 			Call(world, "CityScene", "Open");
 			world.Play("wait 30", "tap gold_mine", "wait 30", "tap Button_gold_mine", "wait 30", "tap Button_Build!", "wait 10");
 			PlayerRecord me = world.Server.Accounts.Players().Single();
 			Assert.Equal("BUILDING", me.CityBuildings[6].State.ToString());
-			Assert.Equal(420, me.Player.Money);
+			Assert.Equal(420, me.Creds);
 			Assert.NotNull(world.Static("BarController", "instance"));
 			dynamic mine = ((IEnumerable)world.Static("CityScene", "instance").buildings).Cast<dynamic>().Single(b => (string)b.state.Slug == "gold_mine");
 			world.Play("until CityBuildingStateMessage(Building_id: 6", "wait 10");
 			Assert.Equal("UPGRADE_READY", mine.state.State.ToString());
-			Assert.Equal(450, me.Player.Money);
+			Assert.Equal(450, me.Creds);
 			Assert.Equal(450, (int)world.Static("UserContext", "instance").City_state.Creds);
 		}
 	}
@@ -65,7 +65,7 @@ public class CityTests
 	[Fact]
 	public void MyCityWithTooLittleToTakeOpensThePurchaseScreen()
 	{
-		using (World world = World.Veteran(r => { r.Player.Money = 10; r.Player.Wampum = 1; }))
+		using (World world = World.Veteran(r => { r.Creds = 10; r.Player.Wampum = 1; }))
 		{
 			Call(world, "CityScene", "Open");
 			world.Play("wait 30", "tap general_store", "wait 10", "tap UpgradeButton", "wait 10", "tap FinishButton", "wait 20");
@@ -77,7 +77,7 @@ public class CityTests
 	// The saloon producing (ready to upgrade) for a minute yet, and the general store's yield waiting to be collected.
 	static void Producing(PlayerRecord r)
 	{
-		r.Player.Money = 500;
+		r.Creds = 500;
 		r.Player.Wampum = 10;
 		r.CityBuildings[1] = new PlayerRecord.CityBuildingRecord { State = CITYBUILDING_STATE.UPGRADE_READY, Start = GameServer.Epoch(DateTime.UtcNow) + 60 };
 		r.CityBuildings[2] = new PlayerRecord.CityBuildingRecord { State = CITYBUILDING_STATE.TAKEN };
@@ -96,11 +96,11 @@ public class CityTests
 			world.Play("tap CloseButton", "wait 10", "tap saloon", "wait 10", "tap FinishButton", "wait 10");
 			PlayerRecord me = world.Server.Accounts.Players().Single();
 			Assert.Equal(2, me.CityBuildings[1].Level);
-			Assert.Equal(470, me.Player.Money);
+			Assert.Equal(470, me.Creds);
 			Assert.Equal(9, me.Player.Wampum);
 			world.Play("tap Collect", "wait 10", "tap CollectButton", "wait 10");
 			Assert.Equal("UPGRADE_READY", me.CityBuildings[2].State.ToString());
-			Assert.Equal(510, me.Player.Money);
+			Assert.Equal(510, me.Creds);
 			Assert.Equal(510, (int)world.Static("UserContext", "instance").City_state.Creds);
 		}
 	}
@@ -109,7 +109,7 @@ public class CityTests
 	public void MyCitySwipesToTheLockedDistrictAndUnlocksIt()
 	{
 		using (World world = World.Veteran(r => {
-			r.Player.Money = 500;
+			r.Creds = 500;
 			r.GangName = "Daltons";
 			r.CityBuildings[3] = new PlayerRecord.CityBuildingRecord { State = CITYBUILDING_STATE.TAKEN };
 		}))
@@ -118,7 +118,7 @@ public class CityTests
 			world.Play("wait 30", "swipe down", "wait 10", "tap UnlockButton", "wait 10");
 			PlayerRecord me = world.Server.Accounts.Players().Single();
 			Assert.Equal(1, me.CityLayer);
-			Assert.Equal(300, me.Player.Money);
+			Assert.Equal(300, me.Creds);
 			Assert.Equal(1, (int)world.Static("UserContext", "instance").City_state.Layer_level);
 			Assert.Equal(1, (int)world.Static("CityScene", "instance").Layer);
 		}
@@ -127,13 +127,13 @@ public class CityTests
 	[Fact]
 	public void GangBuildingTakenOverTimeIsBoostedSpedUpAndCollected()
 	{
-		using (World world = World.Veteran(r => { r.Player.Money = 500; r.Player.Wampum = 10; r.GangName = "Daltons"; }))
+		using (World world = World.Veteran(r => { r.Creds = 500; r.Player.Wampum = 10; r.GangName = "Daltons"; }))
 		{
 			Call(world, "CityScene", "Open");
 			world.Play("wait 30", "tap gang_hideout", "wait 10", "tap TakeButton", "wait 10");
 			PlayerRecord me = world.Server.Accounts.Players().Single();
 			Assert.Equal("TAKING", me.CityBuildings[3].State.ToString());
-			Assert.Equal(400, me.Player.Money);
+			Assert.Equal(400, me.Creds);
 			// Tapped while taking: the gang's dialog, where the second boost is chosen, then its speed-up for wampum; taken, it
 			// reopens and collects its yield with the boost's points.
 			world.Play("tap gang_hideout", "wait 10", "tap Sprite - AvatarBgRight", "tap DoneButton", "wait 10");
@@ -141,7 +141,7 @@ public class CityTests
 			world.Play("tap gang_hideout", "wait 10", "tap FinishButton", "wait 20");
 			Assert.Equal("UPGRADING_REQUESTING", me.CityBuildings[3].State.ToString());
 			Assert.Equal(8, me.Player.Wampum);
-			Assert.Equal(485, me.Player.Money);
+			Assert.Equal(485, me.Creds);
 			Assert.Equal(485, (int)world.Static("UserContext", "instance").City_state.Creds);
 		}
 	}
@@ -244,7 +244,7 @@ public class CityTests
 	public void BuildingTapsActByTheirStates()
 	{
 		using (World world = World.Veteran(r => {
-			r.Player.Money = 10;
+			r.Creds = 10;
 			r.Player.Wampum = 10;
 			r.GangName = "Daltons";
 			r.CityBuildings[1] = new PlayerRecord.CityBuildingRecord { State = CITYBUILDING_STATE.TAKEN };
@@ -254,7 +254,7 @@ public class CityTests
 			Call(world, "CityScene", "Open");
 			PlayerRecord me = world.Server.Accounts.Players().Single();
 			world.Play("wait 30", "tap saloon", "wait 10");
-			Assert.Equal(30, me.Player.Money);
+			Assert.Equal(30, me.Creds);
 			world.Play("tap gang_hideout", "wait 10");
 			Assert.NotNull(world.Static("TakingGangBuilding_OngoingController", "instance"));
 			Assert.Null(world.Static("BarController", "instance"));
@@ -264,7 +264,7 @@ public class CityTests
 			// The general store costs 50 creds: 20 missing are bought out for 2 wampum.
 			world.Play("tap general_store", "wait 10", "tap UpgradeButton", "wait 10", "tap FinishButton", "wait 10");
 			Assert.Equal("TAKING", me.CityBuildings[2].State.ToString());
-			Assert.Equal(0, me.Player.Money);
+			Assert.Equal(0, me.Creds);
 			Assert.Equal(8, me.Player.Wampum);
 		}
 	}
@@ -274,7 +274,7 @@ public class CityTests
 	[Fact]
 	public void ALockedDistrictWithRequirementsUnmetStaysLocked()
 	{
-		using (World world = World.Veteran(r => r.Player.Money = 500))
+		using (World world = World.Veteran(r => r.Creds = 500))
 		{
 			Call(world, "CityScene", "Open");
 			world.Play("wait 30", "swipe down", "wait 10");
@@ -283,7 +283,7 @@ public class CityTests
 			world.Play("tap UnlockButton", "wait 10");
 			Assert.Equal(0, (int)city.Layer);
 			Assert.Equal(0, world.Server.Accounts.Players().Single().CityLayer);
-			Assert.Equal(500, world.Server.Accounts.Players().Single().Player.Money);
+			Assert.Equal(500, world.Server.Accounts.Players().Single().Creds);
 			world.Play("swipe up", "wait 10");
 			Assert.Equal(0, (int)city.Layer);
 		}
