@@ -338,7 +338,7 @@ namespace GameServerStandIn
 
 		// The winner, unless the loser ran before the duel or it is a draw (NO_ONE_WINS: side A stands as winner), gains the
 		// loser's level in experience and money (a played opponent's own money), as many city creds, and levels at the content's
-		// thresholds; each player gets the result.
+		// thresholds; each player gets the result, the winner's alone with the creds.
 		void End(Duel d, Side winner, DUEL_RESULT_CODE code)
 		{
 			Side loser = d.Other(winner);
@@ -375,7 +375,7 @@ namespace GameServerStandIn
 				bool won = s == winner && !draw;
 				// The draw screen shows Desc1 and Desc2 (DuelResult.AddDrawPageParams).
 				DuelResult2Message result = new DuelResult2Message {
-					Winner = w, Loser = l, Result = code, Desc = w.Name + why, Winner_collected_bounty = experience, Reward_creds = money,
+					Winner = w, Loser = l, Result = code, Desc = w.Name + why, Winner_collected_bounty = experience, Reward_creds = won ? money : 0,
 					Desc1 = draw ? "Time is up: a draw." : null, Desc2 = draw ? "Both have " + d.A.Hp + " hit points left." : null,
 					Consumed_items = Encoding.UTF8.GetBytes(MiniJSON.JsonEncode(new System.Collections.Hashtable(s.Consumed)))
 				};
