@@ -19,10 +19,12 @@ namespace GameServerStandIn
 {
 	sealed partial class MessageHandlers
 	{
-		// One side of a duel: a player signed in, or an opponent the server plays (Played set).
+		// One side of a duel: a player signed in, or an opponent the server plays (Played set). A player's connection is the
+		// one it challenged or got ready on (another device of the same account keeps out of the duel).
 		sealed class Side
 		{
 			public PlayerRecord Record;
+			public Connection Connection;
 			public Content.Opponent Played;
 			public Gun Gun;
 			public string Item;
@@ -78,7 +80,7 @@ namespace GameServerStandIn
 			OnPlayer<ChallengeMessage>(Challenge);
 			OnPlayer<ChallengeMissionBossMessage>((c, m) => {
 				PlayerRecord boss = played.Keys.FirstOrDefault(p => played[p].Boss && p.Player.Id == m.Mission_boss_id);
-				return boss == null ? ChallengeFailed("There is no such boss.") : Pair(c.Player, boss, "You face " + boss.Player.Name + ".");
+				return boss == null ? ChallengeFailed("There is no such boss.") : Pair(c, boss, "You face " + boss.Player.Name + ".");
 			});
 			OnPlayer<DuelReadyMessage>(Ready);
 			OnPlayer<ShootMessage>(Shoot);
@@ -131,7 +133,7 @@ namespace GameServerStandIn
 				return new ChallengeAnyoneFailedMessage();
 			}
 			quickFighters.Remove(other);
-			return Pair(me, other, "A quick fight with " + other.Player.Name + "!");
+			return Pair(c, other, "A quick fight with " + other.Player.Name + "!");
 		}
 
 		TBase Challenge(Connection c, ChallengeMessage m)
@@ -144,7 +146,7 @@ namespace GameServerStandIn
 			// Not its State: the client's AWAY arrives as IN_DUEL (SetPlayerState).
 			if (duels.ContainsKey(target))
 				return ChallengeFailed(target.Player.Name + " is busy.");
-			return Pair(c.Player, target, c.Player.Player.Name + " challenges " + target.Player.Name + "!");
+			return Pair(c, target, c.Player.Player.Name + " challenges " + target.Player.Name + "!");
 		}
 
 		static TBase ChallengeFailed(string text)
@@ -153,11 +155,13 @@ namespace GameServerStandIn
 		}
 
 		// Starts the duel: the opponent, if a player, is Challenged by the challenger; the challenger gets its answer.
-		TBase Pair(PlayerRecord me, PlayerRecord opponent, string reason)
+		TBase Pair(Connection c, PlayerRecord opponent, string reason)
 		{
+			PlayerRecord me = c.Player;
 			if (duels.ContainsKey(me))
 				return ChallengeFailed("You are in a duel already.");
 			Duel d = new Duel { A = NewSide(me), B = NewSide(opponent), Deadline = DateTime.UtcNow.AddSeconds(content.Duel.CountDown + 10) };
+			d.A.Connection = c;
 			foreach (Side s in new[] { d.A, d.B }.Where(s => s.Played == null)) {
 				duels[s.Record] = d;
 				s.Record.Player.State = PLAYER_STATE.IN_DUEL;
@@ -190,6 +194,7 @@ namespace GameServerStandIn
 			return InDuel(c, (d, me) => {
 				if (d.Started)
 					return;
+				me.Connection = c;
 				if (c.Player.Guns.Contains(m.Weapon_slug) && content.FindGun(m.Weapon_slug) != null)
 					me.Gun = content.FindGun(m.Weapon_slug);
 				Content.Item item = content.FindItem(m.Secondary_item_slug ?? string.Empty);
@@ -321,10 +326,11 @@ namespace GameServerStandIn
 			}
 		}
 
-		// Sends a message to a side that is a player signed in now; a closed socket loses it.
+		// Sends a message to a side that is a player signed in now, on the side's connection where it has one; a closed socket
+		// loses it.
 		void Push(Side s, TBase message)
 		{
-			Connection c = s.Played == null ? server.Sockets.ConnectionsOf(s.Record).LastOrDefault() : null;
+			Connection c = s.Played == null ? s.Connection ?? server.Sockets.ConnectionsOf(s.Record).LastOrDefault() : null;
 			if (c == null)
 				return;
 			GameServer.Log("#" + c.Id + " -> " + message);
