@@ -461,10 +461,13 @@ namespace GameServerStandIn
 			return reply;
 		}
 
-		// The tutorial's practice duel ends at level 2, with the money and experience the client adds itself.
+		// The tutorial's practice duel ends at level 2, with the money and experience the client adds itself; the mission's
+		// wildcat (its collect has moved the step on to MESSAGE_1) adds them again, without a level or wampum.
 		TBase UpToLevel2(Connection c, UpToLevel2Message m)
 		{
 			TPlayer p = c.Player.Player;
+			if (p.Level != 1 && c.Player.TutorialStep == "MESSAGE_1")
+				Change(() => { p.Money += content.Duel.Level2Reward; p.Collected_level_bounty += content.Duel.Level2Reward; });
 			if (p.Level != 1)
 				return new UpToLevel2ResponseMessage { Reward_wampum = 0 };
 			Change(() => {
