@@ -6,7 +6,7 @@
 // adds them to its own numbers then; the duel result's player would count them twice). The ladder ranks the accounts'
 // players and the opponents by bounty or money. The daily surprise is offered, once a session, to a player past the
 // tutorial who has not had today's: a DialogMessage before the mission list, which the client keeps until a duel ends
-// and then shows (DailySurpriseScene); its answer (DialogResult) gives the day's wampum or items.
+// and then shows (DailySurpriseScene); its answer (DialogResult) gives the day's wampum or items (sent as the item list).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -28,7 +28,7 @@ namespace GameServerStandIn
 			OnPlayer<LadderMessage>(Ladder);
 			OnPlayer<DialogResultMessage>((c, m) => {
 				if (m.Slug == SurpriseSlug)
-					TakeSurprise(c.Player);
+					TakeSurprise(c);
 				NoticeAnswered(c.Player, m);
 				return null;
 			});
@@ -268,8 +268,10 @@ namespace GameServerStandIn
 			c.Send(dialog);
 		}
 
-		void TakeSurprise(PlayerRecord me)
+		// Items taken go to the client as its item list (ListItem's answer), which it has marked stale (DailySurpriseScene).
+		void TakeSurprise(Connection c)
 		{
+			PlayerRecord me = c.Player;
 			if (me.SurpriseDate == Today)
 				return;
 			int day = SurpriseDay(me);
@@ -281,6 +283,11 @@ namespace GameServerStandIn
 				foreach (string slug in surprise.Items)
 					me.Items[slug] = Math.Min(Owned(me, slug) + 1, content.FindItem(slug).Max_owned_qty);
 			});
+			if (surprise.Items.Count > 0) {
+				ListItemResponseMessage items = new ListItemResponseMessage { Items = content.Items.Select(i => StoreItem(me, i)).ToList() };
+				GameServer.Log("#" + c.Id + " -> " + items);
+				c.Send(items);
+			}
 		}
 	}
 }
