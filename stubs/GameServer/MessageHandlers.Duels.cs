@@ -420,7 +420,8 @@ namespace GameServerStandIn
 			};
 		}
 
-		// After a duel the winner may rob its loser once; from the opponent's page a theft costs one energy.
+		// After a duel the winner may rob its loser once; from the opponent's page a theft costs one energy. The robbed
+		// player's journal tells of it.
 		TBase Steal(Connection c, StealMoneyMessage m)
 		{
 			PlayerRecord me = c.Player;
@@ -454,6 +455,7 @@ namespace GameServerStandIn
 				});
 				if (reply.Is_cost_energy)
 					EnergyNotification(me);
+				Journal(target, me, "{0} robbed you of $" + money + ".");
 				reply.Steal_money = money;
 				reply.Opponent_money = target.Player.Money;
 				reply.Dialog.Desc = "You stole $" + money + " from " + target.Player.Name + ".";

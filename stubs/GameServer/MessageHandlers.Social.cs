@@ -1,6 +1,6 @@
 // Game-server stand-in: the social part of the game. Telegrams are kept by their receiver until its client fetches
 // them (ListChat, then SetChatsState); one sent to a player online is also pushed on its connections, where the
-// saloon's telegram updater takes it. The journal records each duel's end; the hit lists are read from every
+// saloon's telegram updater takes it. The journal records each duel's end and theft; the hit lists are read from every
 // player's Shitlist; a profile is a player's or a server opponent's; push settings and location are kept per player.
 // The store's name change costs the content's change_username wampum. Duration items last the content's hours from
 // purchase; the list the client polls with ListPlayers is sent when its version is not the player's. A wampum
@@ -111,10 +111,16 @@ namespace GameServerStandIn
 
 		partial void JournalAfterDuel(PlayerRecord me, PlayerRecord opponent, bool won)
 		{
+			Journal(me, opponent, won ? "You beat {0} in a duel." : "You lost a duel to {0}.");
+		}
+
+		// A line of the player's journal ({0} names the opponent, linked to a real one's profile): a duel's end, a theft (Steal).
+		void Journal(PlayerRecord me, PlayerRecord opponent, string line)
+		{
 			string who = opponent == null ? "an outlaw"
 				: "<a href=\"redirect://opp_detail/player_id=" + opponent.Player.Id + "\">" + opponent.Player.Name + "</a>";
 			TJournal entry = new TJournal {
-				Timestamp = GameServer.Epoch(DateTime.UtcNow), Desc = won ? "You beat " + who + " in a duel." : "You lost a duel to " + who + "."
+				Timestamp = GameServer.Epoch(DateTime.UtcNow), Desc = string.Format(line, who)
 			};
 			Change(() => {
 				me.Journal.Insert(0, entry);
