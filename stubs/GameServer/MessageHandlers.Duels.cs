@@ -188,14 +188,14 @@ namespace GameServerStandIn
 			return new ChallengedMessage { Opponent = opponent.Player, Challenge_reason = reason, DuelStartCountDown = content.Duel.CountDown };
 		}
 
-		// The player's gun and duel item, where it owns them; DuelStart when both sides are ready.
+		// The player's gun and duel item, where it owns them (a gun bought for hours until it expires); DuelStart when both are ready.
 		TBase Ready(Connection c, DuelReadyMessage m)
 		{
 			return InDuel(c, (d, me) => {
 				if (d.Started)
 					return;
 				me.Connection = c;
-				if (c.Player.Guns.Contains(m.Weapon_slug) && content.FindGun(m.Weapon_slug) != null)
+				if ((c.Player.Guns.Contains(m.Weapon_slug) || c.Player.Durations.GetValueOrDefault(m.Weapon_slug) > DateTime.UtcNow) && content.FindGun(m.Weapon_slug) != null)
 					me.Gun = content.FindGun(m.Weapon_slug);
 				Content.Item item = content.FindItem(m.Secondary_item_slug ?? string.Empty);
 				me.Item = item != null && item.Secondary && Owned(c.Player, item.Slug) > 0 ? item.Slug : null;
