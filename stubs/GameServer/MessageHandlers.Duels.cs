@@ -19,10 +19,12 @@ namespace GameServerStandIn
 {
 	sealed partial class MessageHandlers
 	{
-		// One side of a duel: a player signed in, or an opponent the server plays (Played set).
+		// One side of a duel: a player signed in, or an opponent the server plays (Played set). A player's connection is the
+		// one it challenged or got ready on (another device of the same account keeps out of the duel).
 		sealed class Side
 		{
 			public PlayerRecord Record;
+			public Connection Connection;
 			public Content.Opponent Played;
 			public Gun Gun;
 			public string Item;
@@ -78,7 +80,7 @@ namespace GameServerStandIn
 			OnPlayer<ChallengeMessage>(Challenge);
 			OnPlayer<ChallengeMissionBossMessage>((c, m) => {
 				PlayerRecord boss = played.Keys.FirstOrDefault(p => played[p].Boss && p.Player.Id == m.Mission_boss_id);
-				return boss == null ? ChallengeFailed("There is no such boss.") : Pair(c.Player, boss, "You face " + boss.Player.Name + ".");
+				return boss == null ? ChallengeFailed("There is no such boss.") : Pair(c, boss, "You face " + boss.Player.Name + ".");
 			});
 			OnPlayer<DuelReadyMessage>(Ready);
 			OnPlayer<ShootMessage>(Shoot);
@@ -131,7 +133,7 @@ namespace GameServerStandIn
 				return new ChallengeAnyoneFailedMessage();
 			}
 			quickFighters.Remove(other);
-			return Pair(me, other, "A quick fight with " + other.Player.Name + "!");
+			return Pair(c, other, "A quick fight with " + other.Player.Name + "!");
 		}
 
 		TBase Challenge(Connection c, ChallengeMessage m)
@@ -144,7 +146,7 @@ namespace GameServerStandIn
 			// Not its State: the client's AWAY arrives as IN_DUEL (SetPlayerState).
 			if (duels.ContainsKey(target))
 				return ChallengeFailed(target.Player.Name + " is busy.");
-			return Pair(c.Player, target, c.Player.Player.Name + " challenges " + target.Player.Name + "!");
+			return Pair(c, target, c.Player.Player.Name + " challenges " + target.Player.Name + "!");
 		}
 
 		static TBase ChallengeFailed(string text)
@@ -153,11 +155,13 @@ namespace GameServerStandIn
 		}
 
 		// Starts the duel: the opponent, if a player, is Challenged by the challenger; the challenger gets its answer.
-		TBase Pair(PlayerRecord me, PlayerRecord opponent, string reason)
+		TBase Pair(Connection c, PlayerRecord opponent, string reason)
 		{
+			PlayerRecord me = c.Player;
 			if (duels.ContainsKey(me))
 				return ChallengeFailed("You are in a duel already.");
 			Duel d = new Duel { A = NewSide(me), B = NewSide(opponent), Deadline = DateTime.UtcNow.AddSeconds(content.Duel.CountDown + 10) };
+			d.A.Connection = c;
 			foreach (Side s in new[] { d.A, d.B }.Where(s => s.Played == null)) {
 				duels[s.Record] = d;
 				s.Record.Player.State = PLAYER_STATE.IN_DUEL;
@@ -184,13 +188,14 @@ namespace GameServerStandIn
 			return new ChallengedMessage { Opponent = opponent.Player, Challenge_reason = reason, DuelStartCountDown = content.Duel.CountDown };
 		}
 
-		// The player's gun and duel item, where it owns them; DuelStart when both sides are ready.
+		// The player's gun and duel item, where it owns them (a gun bought for hours until it expires); DuelStart when both are ready.
 		TBase Ready(Connection c, DuelReadyMessage m)
 		{
 			return InDuel(c, (d, me) => {
 				if (d.Started)
 					return;
-				if (c.Player.Guns.Contains(m.Weapon_slug) && content.FindGun(m.Weapon_slug) != null)
+				me.Connection = c;
+				if ((c.Player.Guns.Contains(m.Weapon_slug) || c.Player.Durations.GetValueOrDefault(m.Weapon_slug) > DateTime.UtcNow) && content.FindGun(m.Weapon_slug) != null)
 					me.Gun = content.FindGun(m.Weapon_slug);
 				Content.Item item = content.FindItem(m.Secondary_item_slug ?? string.Empty);
 				me.Item = item != null && item.Secondary && Owned(c.Player, item.Slug) > 0 ? item.Slug : null;
@@ -321,10 +326,11 @@ namespace GameServerStandIn
 			}
 		}
 
-		// Sends a message to a side that is a player signed in now; a closed socket loses it.
+		// Sends a message to a side that is a player signed in now, on the side's connection where it has one; a closed socket
+		// loses it.
 		void Push(Side s, TBase message)
 		{
-			Connection c = s.Played == null ? server.Sockets.ConnectionsOf(s.Record).LastOrDefault() : null;
+			Connection c = s.Played == null ? s.Connection ?? server.Sockets.ConnectionsOf(s.Record).LastOrDefault() : null;
 			if (c == null)
 				return;
 			GameServer.Log("#" + c.Id + " -> " + message);
@@ -415,7 +421,8 @@ namespace GameServerStandIn
 			};
 		}
 
-		// After a duel the winner may rob its loser once; from the opponent's page a theft costs one energy.
+		// After a duel the winner may rob its loser once; from the opponent's page a theft costs one energy. The robbed
+		// player's journal tells of it.
 		TBase Steal(Connection c, StealMoneyMessage m)
 		{
 			PlayerRecord me = c.Player;
@@ -449,6 +456,7 @@ namespace GameServerStandIn
 				});
 				if (reply.Is_cost_energy)
 					EnergyNotification(me);
+				Journal(target, me, "{0} robbed you of $" + money + ".");
 				reply.Steal_money = money;
 				reply.Opponent_money = target.Player.Money;
 				reply.Dialog.Desc = "You stole $" + money + " from " + target.Player.Name + ".";
@@ -456,10 +464,13 @@ namespace GameServerStandIn
 			return reply;
 		}
 
-		// The tutorial's practice duel ends at level 2, with the money and experience the client adds itself.
+		// The tutorial's practice duel ends at level 2, with the money and experience the client adds itself; the mission's
+		// wildcat (its collect has moved the step on to MESSAGE_1) adds them again, without a level or wampum.
 		TBase UpToLevel2(Connection c, UpToLevel2Message m)
 		{
 			TPlayer p = c.Player.Player;
+			if (p.Level != 1 && c.Player.TutorialStep == "MESSAGE_1")
+				Change(() => { p.Money += content.Duel.Level2Reward; p.Collected_level_bounty += content.Duel.Level2Reward; });
 			if (p.Level != 1)
 				return new UpToLevel2ResponseMessage { Reward_wampum = 0 };
 			Change(() => {
