@@ -248,7 +248,7 @@ public class HNSceneManager : MonoBehaviour
 	}
 
 	// The second half of a transition: at once for a base scene's push without transition, else on the next frame
-	// (a new scene has had its Start by then).
+	// (a new scene has had its Start by then); a scene no longer on the stack by then (a level load emptied it) does not appear.
 	void Changed(HNScene from, HNScene to, HNScene closing)
 	{
 		if (from)
@@ -259,7 +259,7 @@ public class HNSceneManager : MonoBehaviour
 		{
 			Closed(closing);
 		}
-		if (to)
+		if (to && sceneList.Contains(to))
 		{
 			to.SceneDidAppear();
 		}

@@ -81,6 +81,8 @@ public class ProgressTests
 			Assert.Equal(5, (int)world.Server.Accounts.Players().Single().Player.Wampum);
 			Assert.Equal(5, (int)world.Static("UserContext", "instance").me.Wampum);
 			Assert.Equal("SaloonScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
+			// The result screen under the surprise, gone with the saloon's load, no longer hears taps (a next Return ran twice).
+			Assert.False((bool)world.Static("DuelResult", "instance").Enable);
 		}
 	}
 
