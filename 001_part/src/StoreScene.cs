@@ -1805,8 +1805,8 @@ public class StoreScene : HNNGUIScene
 				{
 					StoreScene.startHidden = false;
 					StoreScene.shouldReopenDuelResult = true;
+					HNSceneManager.instance.HideAllNonBaseScenes(instance);
 					HNSceneManager.instance.PopAllHiddenScenes();
-					HNSceneManager.instance.PopScene(HNSceneManager.instance.currentScene);
 					((MyDetailTab)instance.mMyDetailTab).Enable = true;
 					((MyDetailTab)instance.mMyDetailTab).EnableTouch = true;
 				}

@@ -129,6 +129,22 @@ public class ProgressTests
 		}
 	}
 
+	// After a won duel the level-up lies on the city reward and the result: its unlocked item opens the store's popup there
+	// too, and leaving the store reopens the level-up.
+	[Fact]
+	public void AWonDuelsLevelUpOpensTheStoreOnItsUnlockedItemAndLeavingReopensTheLevelUp()
+	{
+		using (World world = World.Veteran(r => { r.Player.Level = 4; r.Player.Collected_level_bounty = 13990; r.Player.Level_bounty = 14000; }))
+		{
+			world.Play(WinAndCollect);
+			world.Play("tap Button - StoreDuelItem - armor_2", "wait 60");
+			Assert.Contains("scenes: StoreScene\n", world.Screen);
+			Assert.Contains("\"Iron Armor\"", world.Screen);
+			world.Play("tap BackBtn", "wait 10", "tap BackBtn", "wait 10", "tap BackBtn", "wait 30");
+			Assert.Contains("scenes: LevelUpPrefab(Clone), StoreScene\n", world.Screen);
+		}
+	}
+
 	// MissionManager's update options: the ones that compare keep the old missions, ClearOldData drops them, Default keeps
 	// what there is; a mission of another id in a slot replaces the slot's mission. The daily surprise's record: the day
 	// from the title and the pairs by day, none from a dialog without items; its turn comes only after a play.
