@@ -81,6 +81,8 @@ public class ProgressTests
 			Assert.Equal(5, (int)world.Server.Accounts.Players().Single().Player.Wampum);
 			Assert.Equal(5, (int)world.Static("UserContext", "instance").me.Wampum);
 			Assert.Equal("SaloonScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
+			// The result screen under the surprise, gone with the saloon's load, no longer hears taps (a next Return ran twice).
+			Assert.False((bool)world.Static("DuelResult", "instance").Enable);
 		}
 	}
 
@@ -124,6 +126,22 @@ public class ProgressTests
 			Assert.Contains("\"Iron Armor\"", world.Screen);
 			world.Play("tap BuyBtn", "until Item bought = armor_2");
 			Assert.Equal(1, world.Server.Accounts.Players().Single().Items["armor_2"]);
+		}
+	}
+
+	// After a won duel the level-up lies on the city reward and the result: its unlocked item opens the store's popup there
+	// too, and leaving the store reopens the level-up.
+	[Fact]
+	public void AWonDuelsLevelUpOpensTheStoreOnItsUnlockedItemAndLeavingReopensTheLevelUp()
+	{
+		using (World world = World.Veteran(r => { r.Player.Level = 4; r.Player.Collected_level_bounty = 13990; r.Player.Level_bounty = 14000; }))
+		{
+			world.Play(WinAndCollect);
+			world.Play("tap Button - StoreDuelItem - armor_2", "wait 60");
+			Assert.Contains("scenes: StoreScene\n", world.Screen);
+			Assert.Contains("\"Iron Armor\"", world.Screen);
+			world.Play("tap BackBtn", "wait 10", "tap BackBtn", "wait 10", "tap BackBtn", "wait 30");
+			Assert.Contains("scenes: LevelUpPrefab(Clone), StoreScene\n", world.Screen);
 		}
 	}
 
