@@ -213,6 +213,7 @@ public class DebugGuiSocketManager : MonoBehaviour, GameManagerDelegate
 			{
 				AppController.instance.serverConfigs[entry.Key] = entry.Value;
 			}
+			HappyUserServiceConnector.ServerUrlFormat = AppController.instance.GetStringConfig("ssoHttpUrl");
 		}
 		
 		ProceedSSO();
