@@ -175,7 +175,7 @@ public partial class DebugGuiPlayer : HNNGUIiHud, GameManagerDelegate {
 	void FinalizeTutorial() {
 		if (ShouldEndTutorial()) {
 			TutorialUtils.CurrentFixedStep = (int) TutorialUtils.TUTORIAL_FIXED_STEPS.LAST;
-			TutorialUtils.GoToNextFixedStep();
+			TutorialUtils.CurrentFixedStep++;
 			return;
 		}
 
@@ -186,7 +186,7 @@ public partial class DebugGuiPlayer : HNNGUIiHud, GameManagerDelegate {
 		}
 
 		TutorialUtils.CurrentFixedStep = currentTutorialStepValue-1;
-		TutorialUtils.GoToNextFixedStep();
+		TutorialUtils.CurrentFixedStep++;
 
 		if (player.Level == 2
 			&& currentTutorialStepValue == (int)TutorialUtils.TUTORIAL_FIXED_STEPS.DUMMY_TUTORIAL_FIRST_STEP)

@@ -270,6 +270,10 @@ public class DebugGuiSocketManager : MonoBehaviour, GameManagerDelegate
 		case SIGN_IN_CODE.SUCCEED:
 			HNDebug.Log("[Debug Finalize] Update player "+ updatedPlayerMessage);
 			SocketsManager.instance.Send(updatedPlayerMessage);
+			if(TutorialUtils.CurrentFixedStep >= (int)TutorialUtils.TUTORIAL_FIXED_STEPS.INTRO)
+			{
+				HNMessageHandler.instance.SendSetHNUTutorialFixedStepMessage();
+			}
 			DisconnectFromServer();
 			break;
 		case SIGN_IN_CODE.FAIL_NO_PLAYER:
@@ -316,6 +320,10 @@ public class DebugGuiSocketManager : MonoBehaviour, GameManagerDelegate
 		{
 			HNDebug.Log("[Debug Finalize] Update player "+ updatedPlayerMessage);
 			SocketsManager.instance.Send(updatedPlayerMessage);
+			if(TutorialUtils.CurrentFixedStep >= (int)TutorialUtils.TUTORIAL_FIXED_STEPS.INTRO)
+			{
+				HNMessageHandler.instance.SendSetHNUTutorialFixedStepMessage();
+			}
 			DisconnectFromServer();
 			return true;
 		}
