@@ -10,6 +10,7 @@ using System.Globalization;
 using System.Linq;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading;
 using UnityEngine;
 
@@ -142,7 +143,7 @@ public sealed class Play
 				if (arg != "on" && arg != "off")
 					Fail("network on or off?");
 				EngineHost.NetworkOff = arg == "off";
-				CloseSockets();
+				FailSockets();
 				break;
 			case "push":
 				Push(arg);
@@ -187,7 +188,7 @@ public sealed class Play
 			Ended = true;
 			return;
 		}
-		CloseSockets();
+		FailSockets();
 		Point();
 		EngineHost.Step(FrameTime);
 		Frames++;
@@ -439,15 +440,22 @@ public sealed class Play
 			GCMController.instance.gameObject.SendMessage("OnGCMMessage", json);
 	}
 
-	// Without network the game's open sockets close (those it opens are closed at the next frame).
-	static void CloseSockets()
+	// Without network the game's connected sockets fail as a lost network fails them (those it opens fail at the next
+	// frame): the connection is reset, so the socket's reads and sends get a SocketException; the socket stays the game's to close.
+	static void FailSockets()
 	{
 		object manager = EngineHost.NetworkOff && SocketsManager.instance != null ? SocketsManager.instance.curSocket : null;
 		for (Type t = manager != null ? manager.GetType() : null; t != null; t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				if (f.GetValue(manager) is Socket socket)
-					socket.Close();
+				if (f.GetValue(manager) is Socket socket && socket.Connected && failed.Add(socket))
+					connect((int)socket.Handle, new byte[16], 16);
 	}
+
+	static readonly HashSet<Socket> failed = new HashSet<Socket>();
+
+	// libc's connect: to an address of family AF_UNSPEC (all zeros), it dissolves a TCP connection with a reset (ECONNRESET).
+	[DllImport("libc", SetLastError = true)]
+	static extern int connect(int socket, byte[] address, int length);
 
 	void Step(Touch? touch, KeyCode? down, KeyCode? up)
 	{

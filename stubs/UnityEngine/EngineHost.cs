@@ -269,7 +269,7 @@ namespace UnityEngine
 
 		// The host's part of the device: the log as it is written (each line Debug writes, from any thread), and the
 		// network: while NetworkOff, Application.internetReachability is NotReachable and WWW's HTTP requests fail (the
-		// host closes the game's sockets itself).
+		// host fails the game's sockets itself).
 		public static event Action<string> Logged;
 
 		public static bool NetworkOff { get; set; }
