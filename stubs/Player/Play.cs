@@ -492,13 +492,13 @@ public sealed class Play
 		}
 	}
 
-	// The active object of that name or path suffix (Parent/Name), in the top scene first, then anywhere.
+	// The active object of that name or path suffix (Parent/Name) not scaled to nothing, in the top scene first, then anywhere.
 	static GameObject Find(string name)
 	{
 		HNScene top = HNSceneManager.instance != null ? HNSceneManager.instance.currentScene : null;
-		Transform found = top != null ? top.GetComponentsInChildren<Transform>().FirstOrDefault(t => Named(t, name)) : null;
+		Transform found = top != null ? top.GetComponentsInChildren<Transform>().FirstOrDefault(t => Named(t, name) && t.lossyScale != Vector3.zero) : null;
 		if (found == null)
-			found = UnityEngine.Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>().FirstOrDefault(t => Named(t, name));
+			found = UnityEngine.Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>().FirstOrDefault(t => Named(t, name) && t.lossyScale != Vector3.zero);
 		return found != null ? found.gameObject : null;
 	}
 

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Physics: there is no physics world; the device points at one object or at nothing, as the
 // host's play sets it (target: the object the player aims at, or touches while the finger is down), and every ray cast
-// hits that object's enabled colliders (the object itself where it has none) or misses.
+// hits that object's enabled colliders not scaled to nothing (the object itself where it has none) or misses.
 using System.Linq;
 
 namespace UnityEngine
@@ -31,7 +31,7 @@ namespace UnityEngine
 			Collider[] colliders = target.GetComponentsInChildren<Collider>();
 			if (colliders.Length == 0)
 				return new[] { Hit(ray, null, target.transform.position, target.transform) };
-			return colliders.Where(c => c.enabled).Select(c => Hit(ray, c, c.bounds.center, null)).ToArray();
+			return colliders.Where(c => c.enabled && c.transform.lossyScale != Vector3.zero).Select(c => Hit(ray, c, c.bounds.center, null)).ToArray();
 		}
 
 		static RaycastHit Hit(Ray ray, Collider collider, Vector3 point, Transform body)
