@@ -1,7 +1,9 @@
 // Stand-in for the Java side of the game's notification plug-in (com.elletro.unity_notification_plugin.NotificationPlugin),
 // which the game's NotificationPlugin calls through AndroidJavaClass/AndroidJavaObject. GCM registration gives a
 // registration id of its own to the game's callback object; the registered status is kept; local notifications get ids
-// and never show.
+// and are logged as a device's tray would list them: each scheduled one with its text and when it would show, and each
+// one cancelled.
+using System;
 using UnityEngine;
 
 namespace com.elletro.unity_notification_plugin
@@ -29,9 +31,11 @@ namespace com.elletro.unity_notification_plugin
 
 		public static int scheduleLocalNotification(long secondFromNow, string sound, string title, string subtitle, string ticker, string data)
 		{
-			return ++lastId;
+			Debug.Log("[Notification] #" + ++lastId + " scheduled: " + title + ": " + subtitle + " (shows in " + secondFromNow + " s, at "
+				+ DateTime.Now.AddSeconds(secondFromNow).ToString("yyyy-MM-dd HH:mm:ss") + ")");
+			return lastId;
 		}
 
-		public static void cancelLocalNotification(int localNotificationId) { }
+		public static void cancelLocalNotification(int localNotificationId) { Debug.Log("[Notification] #" + localNotificationId + " cancelled"); }
 	}
 }
