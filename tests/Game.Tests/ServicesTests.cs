@@ -234,6 +234,33 @@ public class ServicesTests
 		}
 	}
 
+	// On a device with no session, Start asks the account service for an anonymous session at the address of the server's
+	// settings, which the panel's own handler takes; the game then signs it up.
+	[Fact]
+	public void TheDebugScreenGetsADeviceWithNoSessionItsSession()
+	{
+		using (World world = new World(null, "start DebugScene", "until OnSSOSignUpResponseMessage", "wait 5"))
+		{
+			world.Play("tap Level", "wait 40", "type popupInput 2", "tap ConfirmPopup", "wait 40", "tap Start", "until loading level SaloonScene");
+			Assert.True(world.Server.Accounts.Anonymous(world.Server.Accounts.Players().Single()));
+		}
+	}
+
+	// A player in the tutorial set to level 2 is past it (the level popup chooses so): the step goes to the server with the
+	// edits, while the panel is connected, and not at Start, when it is not.
+	[Fact]
+	public void TheDebugScreensLevel2PlayerIsPastTheTutorial()
+	{
+		string folder;
+		using (World first = new World(null, World.NewPlayer))
+			folder = first.Folder;
+		using (World world = new World(folder, "start DebugScene", "until OnSSOSignInResponseMessage SUCCEED", "wait 5"))
+		{
+			world.Play("tap Level", "wait 40", "type popupInput 2", "tap ConfirmPopup", "wait 40", "tap Start", "until loading level SaloonScene");
+			Assert.Equal(TutorialUtils.TUTORIAL_FIXED_STEPS.END, Enum.Parse<TutorialUtils.TUTORIAL_FIXED_STEPS>(world.Server.Accounts.Players().Single().TutorialStep));
+		}
+	}
+
 	// Once the device has a position, the game's location service sends it (Location) and the server keeps it.
 	[Fact]
 	public void TheDevicesPositionReachesTheServer()

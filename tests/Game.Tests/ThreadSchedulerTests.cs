@@ -44,4 +44,18 @@ public class ThreadSchedulerTests
 		Assert.Null(removed.got);
 		Assert.Equal("yes", kept.got);
 	}
+
+	// The start-up marker is made on the main thread only: a socket thread's report after the saloon destroyed it makes no
+	// GameObject (one made there races the main thread's walk of the objects).
+	[Fact]
+	public void ASocketThreadsProgressMakesNoMarker()
+	{
+		LoadingProgress.SetProgress(110);
+		UnityEngine.Object.Destroy(LoadingProgress.instance.gameObject);
+		EngineHost.Step(0.02f);
+		System.Threading.Thread socketThread = new System.Threading.Thread(() => LoadingProgress.SetProgress(191));
+		socketThread.Start();
+		socketThread.Join();
+		Assert.True(LoadingProgress.instance == null);
+	}
 }
