@@ -213,6 +213,7 @@ public class DebugGuiSocketManager : MonoBehaviour, GameManagerDelegate
 			{
 				AppController.instance.serverConfigs[entry.Key] = entry.Value;
 			}
+			HappyUserServiceConnector.ServerUrlFormat = AppController.instance.GetStringConfig("ssoHttpUrl");
 		}
 		
 		ProceedSSO();
@@ -269,6 +270,10 @@ public class DebugGuiSocketManager : MonoBehaviour, GameManagerDelegate
 		case SIGN_IN_CODE.SUCCEED:
 			HNDebug.Log("[Debug Finalize] Update player "+ updatedPlayerMessage);
 			SocketsManager.instance.Send(updatedPlayerMessage);
+			if(TutorialUtils.CurrentFixedStep >= (int)TutorialUtils.TUTORIAL_FIXED_STEPS.INTRO)
+			{
+				HNMessageHandler.instance.SendSetHNUTutorialFixedStepMessage();
+			}
 			DisconnectFromServer();
 			break;
 		case SIGN_IN_CODE.FAIL_NO_PLAYER:
@@ -315,6 +320,10 @@ public class DebugGuiSocketManager : MonoBehaviour, GameManagerDelegate
 		{
 			HNDebug.Log("[Debug Finalize] Update player "+ updatedPlayerMessage);
 			SocketsManager.instance.Send(updatedPlayerMessage);
+			if(TutorialUtils.CurrentFixedStep >= (int)TutorialUtils.TUTORIAL_FIXED_STEPS.INTRO)
+			{
+				HNMessageHandler.instance.SendSetHNUTutorialFixedStepMessage();
+			}
 			DisconnectFromServer();
 			return true;
 		}
