@@ -284,7 +284,7 @@ namespace GameServerStandIn
 					me.Items[slug] = Math.Min(Owned(me, slug) + 1, content.FindItem(slug).Max_owned_qty);
 			});
 			if (surprise.Items.Count > 0) {
-				ListItemResponseMessage items = new ListItemResponseMessage { Items = content.Items.Select(i => StoreItem(me, i)).ToList() };
+				ListItemResponseMessage items = ItemList(me);
 				GameServer.Log("#" + c.Id + " -> " + items);
 				c.Send(items);
 			}

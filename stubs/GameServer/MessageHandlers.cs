@@ -45,7 +45,7 @@ namespace GameServerStandIn
 				c.Player.Shitlist.Remove(m.Player_id);
 				return new ShitlistRemovePlayerResponseMessage { Code = GENERIC_CODE.SUCCESS, Player_id = m.Player_id };
 			});
-			OnPlayer<ListItemMessage>((c, m) => new ListItemResponseMessage { Items = content.Items.Select(i => StoreItem(c.Player, i)).ToList() });
+			OnPlayer<ListItemMessage>((c, m) => ItemList(c.Player));
 			OnPlayer<ListGunMessage>((c, m) => Guns(c.Player));
 			OnPlayer<ItemTransactionMessage>(Buy);
 			OnPlayer<GetProductsMessage>((c, m) => new GetProductsResponseMessage { Result_code = GET_PRODUCTS_CODE.SUCCESS, Wampums = content.Wampums });
@@ -271,6 +271,12 @@ namespace GameServerStandIn
 		{
 			int qty;
 			return me.Guns.Contains(slug) ? 1 : me.Items.TryGetValue(slug, out qty) ? qty : 0;
+		}
+
+		// The store's items with what the player owns of each (ListItem's answer).
+		ListItemResponseMessage ItemList(PlayerRecord me)
+		{
+			return new ListItemResponseMessage { Items = content.Items.Select(i => StoreItem(me, i)).ToList() };
 		}
 
 		static TItem StoreItem(PlayerRecord me, Content.Item item)

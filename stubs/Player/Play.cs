@@ -496,9 +496,10 @@ public sealed class Play
 	static GameObject Find(string name)
 	{
 		HNScene top = HNSceneManager.instance != null ? HNSceneManager.instance.currentScene : null;
-		Transform found = top != null ? top.GetComponentsInChildren<Transform>().FirstOrDefault(t => Named(t, name) && t.lossyScale != Vector3.zero) : null;
+		Func<Transform, bool> shown = t => Named(t, name) && t.lossyScale != Vector3.zero;
+		Transform found = top != null ? top.GetComponentsInChildren<Transform>().FirstOrDefault(shown) : null;
 		if (found == null)
-			found = UnityEngine.Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>().FirstOrDefault(t => Named(t, name) && t.lossyScale != Vector3.zero);
+			found = UnityEngine.Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>().FirstOrDefault(shown);
 		return found != null ? found.gameObject : null;
 	}
 
