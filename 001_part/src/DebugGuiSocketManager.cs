@@ -276,7 +276,7 @@ public class DebugGuiSocketManager : MonoBehaviour, GameManagerDelegate
 			}
 			DisconnectFromServer();
 			break;
-		case SIGN_IN_CODE.FAIL_NO_PLAYER:
+		case SIGN_IN_CODE.NEED_SSO_SIGNUP:
 			string sessionId = PlayerPrefs.GetString("ACCOUNT_SESSION_ID",string.Empty);
 			HNMessageHandler.instance.SendSSOSignUpMessage(sessionId, string.Empty);
 			break;
@@ -299,6 +299,9 @@ public class DebugGuiSocketManager : MonoBehaviour, GameManagerDelegate
 		{
 		case SIGN_UP_CODE.SUCCEED:
 			SendSSOChangeNameMessage();
+			break;
+		default:
+			DisconnectFromServer();
 			break;
 		}
 		return true;

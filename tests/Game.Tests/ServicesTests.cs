@@ -236,14 +236,18 @@ public class ServicesTests
 	}
 
 	// On a device with no session, Start asks the account service for an anonymous session at the address of the server's
-	// settings, which the panel's own handler takes; the game then signs it up.
+	// settings, which the panel's own handler takes; the panel signs it up with the edits, and the game signs in with them.
 	[Fact]
 	public void TheDebugScreenGetsADeviceWithNoSessionItsSession()
 	{
 		using (World world = new World(null, "start DebugScene", "until OnSSOSignUpResponseMessage", "wait 5"))
 		{
-			world.Play("tap Level", "wait 40", "type popupInput 2", "tap ConfirmPopup", "wait 40", "tap Start", "until loading level SaloonScene");
-			Assert.True(world.Server.Accounts.Anonymous(world.Server.Accounts.Players().Single()));
+			world.Play("tap PlayerName", "wait 40", "type popupInput Ann", "tap ConfirmPopup", "wait 40",
+				"tap Level", "wait 40", "type popupInput 4", "tap ConfirmPopup", "wait 40", "tap Start", "until loading level SaloonScene", "wait 5");
+			PlayerRecord me = world.Server.Accounts.Players().Single();
+			Assert.True(world.Server.Accounts.Anonymous(me));
+			Assert.Equal(("Ann", 4), (me.Player.Name, me.Player.Level));
+			Assert.Equal("Ann", (string)world.Static("UserContext", "instance").me.Name);
 		}
 	}
 
