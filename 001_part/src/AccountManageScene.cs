@@ -42,6 +42,7 @@ public class AccountManageScene : HNNGUIScene, IAccountEventHandler {
 	/// Set by RequestedUpdateWasDone when a pre-lobby label finishes.
 	/// </summary>
 	private bool resourceUpdateDone = false;
+	private string beforeSaloonLabel = HNResourceDelegate.LABEL_BEFORE_SALOON;
 	/// <summary>
 	/// Guard for the coroutine that Update starts every frame: the first pass that gets through
 	/// sets it, so later passes exit. OnComicDidFinished clears it again.
@@ -1030,6 +1031,7 @@ public class AccountManageScene : HNNGUIScene, IAccountEventHandler {
 		resourceUpdateStarted = true;
 			
 		string label = TutorialUtils.CurrentFixedStep == Convert.ToInt32 (TutorialUtils.TUTORIAL_FIXED_STEPS.EXPERT_SET_COMPLETE) ? HNResourceDelegate.LABEL_BEFORE_SALOON : HNResourceDelegate.LABEL_BEFORE_SALOON_TUTORIAL;
+		beforeSaloonLabel = label;
 		
 		if (ResourceManager.ResourceUpdateDone (label)) {
 
@@ -1106,6 +1108,7 @@ public class AccountManageScene : HNNGUIScene, IAccountEventHandler {
 
 			if (nextLevelName == "SaloonScene" || nextLevelName == null) 
 			{
+				nextLevelName = "SaloonScene";
 				SaloonBaseScene.defaultOpenGUIPageName = navigationTarget;
 				SaloonBaseScene.defaultOpenGUIPageData = notificationData;
 			} 
@@ -1254,7 +1257,7 @@ public class AccountManageScene : HNNGUIScene, IAccountEventHandler {
 	/// </summary>
 	void CheckUpdatingProgress()
 	{
-		float progress = ResourceManager.GetFinishedResourcesRatio (HNResourceDelegate.LABEL_BEFORE_SALOON);
+		float progress = ResourceManager.GetFinishedResourcesRatio (beforeSaloonLabel);
 		((SplashPageController)viewController).EnableBulletsForStep(LoadingProgressBar.STEPS.RESOURCE_UPDATE, progress);
 
 		if (resourceUpdateStarted && !resourceUpdateDone)

@@ -1,7 +1,7 @@
 using Xunit;
 
 // The boot to the lobby as ./start.sh runs it: a new player who taps Later at the login choice, then a player
-// starting again on the data the player and the server kept.
+// starting again on the data the player and the server kept, also from a push.
 public class BootTests
 {
 	[Fact]
@@ -28,6 +28,12 @@ public class BootTests
 		{
 			Assert.Equal(id, (long)second.Static("UserContext", "instance").me.Id);
 			Assert.Single(second.Server.Accounts.Players());
+		}
+		// Opened from a push whose data names no screen (no type), the game goes on to the saloon.
+		using (World third = new World(folder))
+		{
+			third.SetStatic("com.elletro.daysofcrime.HNUnityPlayerActivity", "notificationData", "{\"aps\":{\"alert\":\"Hello\"}}");
+			third.Play("until OnSSOSignInResponseMessage=======SUCCEED", "until loading level SaloonScene");
 		}
 	}
 }

@@ -96,6 +96,12 @@ sealed class World : IDisposable
 		return property != null ? property.GetValue(null) : t.GetField(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 	}
 
+	// Sets a static field of the game before the play reaches it, e.g. the push data the app is opened with.
+	public void SetStatic(string type, string member, object value)
+	{
+		context.Assemblies.Select(a => a.GetType(type)).First(found => found != null).GetField(member).SetValue(null, value);
+	}
+
 	public void Dispose()
 	{
 		Type host = context.Assemblies.Select(a => a.GetType("UnityEngine.EngineHost")).First(t => t != null);
