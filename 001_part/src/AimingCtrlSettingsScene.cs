@@ -19,7 +19,7 @@ public class AimingCtrlSettingsScene : HNNGUIScene
         data.Add("flipHorizontal", (UserContext.instance.flipHorizontalControlSetting == 0));
         data.Add("flipVeritcal", (UserContext.instance.flipVerticalControlSetting == 0));
         if(SystemInfo.supportsGyroscope) // if Gyro is available, add this flag
-            data.Add("aimingMethod", (UserContext.instance.aimingMethodSetting == 0));
+            data.Add("aimingMethod", (UserContext.instance.aimingMethodSetting == 1));
         viewController.LoadData(data);
     }
 
