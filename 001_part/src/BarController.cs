@@ -140,7 +140,7 @@ public class BarController : CityViewController
 			CancelInvoke ("TimerTickNoWorker");
 			InvokeRepeating ("TimerTickNoWorker", 1, 1);
 			
-			string diamondObj = string.Empty;
+			string diamondObj = nDiamondCost.ToString ();
 			if(hs_buy_out.ContainsKey("diamonds") && hs_buy_out["diamonds"] != null)
 			{
 				diamondObj = hs_buy_out["diamonds"].ToString ();
