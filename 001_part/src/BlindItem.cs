@@ -38,7 +38,7 @@ public class BlindItem : BaseDuelItem
         animation.Play("throwToOpponentAnimation");
         
         SendApplyItemMessage();
-        Invoke("OnHitOpponent", animation["throwToPlayerAnimation"].length - 0.1f);
+        Invoke("OnHitOpponent", animation["throwToOpponentAnimation"].length - 0.1f);
     }
 
     public void OnHitOpponent()
