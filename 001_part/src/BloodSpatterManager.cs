@@ -99,8 +99,8 @@ public class BloodSpatterManager : HNBaseBehaviour
         float cellHeight = screenHeight / bloodLimit;
         float jitterX = Random.Range(-cellWidth / 2f, cellWidth / 2f);
         float jitterY = Random.Range(-cellHeight / 2f, cellHeight / 2f);
-        int column = Random.Range(0, bloodLimit - 1);
-        int row = Random.Range(0, bloodLimit - 1);
+        int column = Random.Range(0, bloodLimit);
+        int row = Random.Range(0, bloodLimit);
         float x = column * cellWidth + cellWidth / 2f + jitterX;
         float y = row * cellHeight + cellHeight / 2f + jitterY;
 
