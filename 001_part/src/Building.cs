@@ -122,6 +122,7 @@ public class Building : MonoBehaviour {
 				if(this._state.Slug != value.Slug) {
 					rebuildSlug = value.Slug;
 					this.VisualPing();
+					this.CancelInvoke("Rebuild");
 					this.Invoke("Rebuild", 1f);
 					city.ReopenDialogId = -1;
 					if(AlertDialogModule.CurrentDialog != null) {
@@ -131,6 +132,7 @@ public class Building : MonoBehaviour {
 				if(this._state.Floors_slugs.Count < value.Floors_slugs.Count) {
 					rebuildSlug = value.Slug;
 					this.VisualPing();
+					this.CancelInvoke("Rebuild");
 					this.Invoke("Rebuild", 1f);
 					city.ReopenDialogId = -1;
 					if(AlertDialogModule.CurrentDialog != null) {
@@ -506,6 +508,7 @@ public class Building : MonoBehaviour {
 		Building.AddBuilding(this.city, this.state);
 		HNDebug.Log("CNT CNT CNT "+this.city.buildings.Count);
 		Building b = this.city.buildings[this.city.buildings.Count-1];
+		this.city.buildings.RemoveAt(this.city.buildings.Count-1);
 		Vector3 pos = this.transform.position;
 		b.bShowInExpansionReport 	= this.bShowInExpansionReport;
 		b.bStateShowInExpansionReport 	= this.bStateShowInExpansionReport;
@@ -742,7 +745,7 @@ public class Building : MonoBehaviour {
 	/// </summary>
 	public void Collect() {
 		string buildCostsString = "Produced:\n";
-		if(state.Json_requirements != null) {
+		if(state.Json_products != null) {
 			foreach (string s in state.Json_products) {
 				buildCostsString += s+"<<<\n";
 			}
@@ -778,7 +781,7 @@ public class Building : MonoBehaviour {
 		ad.title="Build?";
 		ad.buttonLayout=TDIALOG_STYLE.THREE_LINES_IN_COLUMN;
 		string buildCostsString = "Build cost:\n";
-		if(state.Json_requirements != null) {
+		if(state.Json_products != null) {
 			foreach (string s in state.Json_products) {
 				ad.additionalButtons.Add((string)(MiniJSON.JsonDecode(s) as Hashtable)["buildOption"]);
 			}
