@@ -147,7 +147,7 @@ public class CameraMove : MonoBehaviour {
 		if(!blockForward)	
 		{
 			tmpZ = moveSpeed * Input.GetAxis("Mouse ScrollWheel") * Time.deltaTime;
-			transform.Translate(transform.rotation * Vector3.forward * tmpZ);
+			transform.Translate(Vector3.forward * tmpZ);
 		}
 		
 		#region 鼠标拖动
