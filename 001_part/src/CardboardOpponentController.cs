@@ -44,7 +44,8 @@ public class CardboardOpponentController : OpponentController
         BaseOneShotEffect fireEffect = go.GetComponent<BaseOneShotEffect>();
         fireEffect.PlayEffect(1.0f);
 
-        Invoke("OnHitFireEnd", 0.3f);
+        if (!IsInvoking("OnHitFireEnd") && !IsInvoking("OnDie"))
+            Invoke("OnHitFireEnd", 0.3f);
         yield break;
     }
 
