@@ -400,7 +400,7 @@ public class ChallengeScene : HN3DScene
 		string hatHair;
 		Hashtable dressing;
 		if (GameUtils.RetrieveAvatarInfo(UserContext.instance.me.Dressing, out torso, out hatHair, out dressing)) {
-			if (dressing["weapon"] != weaponDisplayer.currentSlug) {
+			if (!object.Equals(dressing["weapon"], weaponDisplayer.currentSlug)) {
 				dressing["weapon"] = weaponDisplayer.currentSlug;
 				HNMessageHandler.instance.SendChangeDressingMessage(dressing);
 			}
