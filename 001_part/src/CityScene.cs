@@ -297,6 +297,10 @@ public class CityScene : SaloonBaseScene
     
     private void RefreshTopDetBar()
     {
+        if (msg == null)
+        {
+            return;
+        }
         nCountAllGungBuildings = 0;
         nCountGungBuildings = 0;
                 
