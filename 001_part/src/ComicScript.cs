@@ -31,7 +31,7 @@ public class ComicScript : MonoBehaviour
 
     void OnDestroy()
     {
-        instance = null;
+        if (instance == this) instance = null;
     }
 
     void SetRenderersActive(bool active)
@@ -117,8 +117,8 @@ public class ComicScript : MonoBehaviour
         // none is found, Close leaves the cameras alone.
         if (Camera.main != null)
         {
-            Camera.main.enabled = false;
             MainCamera = Camera.main;
+            MainCamera.enabled = false;
         }
         ComicPanels.animation.Play("FlyIn_1");
         yield return new WaitForSeconds(ComicPanels.animation["FlyIn_1"].length);
@@ -274,7 +274,7 @@ public class ComicScript : MonoBehaviour
             {
                 if (duelScene.opponent.dynamiteMark)
                 {
-                    Destroy(di);
+                    Destroy(di.gameObject);
                 }
                 // Hides the weapon and starts the win animation and camWinning. The later waits in
                 // PlayDeathAnimation depend on camWinning playing from here.
