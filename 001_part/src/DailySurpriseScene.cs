@@ -43,7 +43,10 @@ public class DailySurpriseScene :  HNNGUIScene
 		sendAcceptMessage();
 		UserContext.instance.dailySurpriseItem = null;
 		
-		SaloonScene.Open();
+		if (gotoSaloon)
+		{
+			SaloonScene.Open();
+		}
 
 	}
 	
