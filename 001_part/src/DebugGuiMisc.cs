@@ -25,6 +25,7 @@ public class DebugGuiMisc : HNNGUIiHud
         viewController = gameObject.GetComponent<HNViewController>();
         miscController = viewController as DebugGuiMiscViewController;
         androidShouldUsePluginForGPS = Settings.androidShouldUsePluginForGPS;
+        showComicsBook = Settings.showComicBook;
     }
 
     public void FinalizeDebug()
