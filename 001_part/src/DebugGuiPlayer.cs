@@ -90,6 +90,7 @@ public partial class DebugGuiPlayer : HNNGUIiHud, GameManagerDelegate {
 		}
 		if (currentTutorialStepValue == (int) TutorialUtils.TUTORIAL_FIXED_STEPS.EAT) {
 			FinalizeLvl1Player();
+			return;
 			
 		}
 		player.Is_female = gender == "Female";
