@@ -57,6 +57,11 @@ public class DebugGuiSocketManager : MonoBehaviour, GameManagerDelegate
 	 */
 	private void OnAnonymousSessionsCompleted(UserInfoResponse response)
 	{
+		if(response.Status.status_code != HungryAppStatus.ErrorNone)
+		{
+			HNDebug.LogError ("[Debug] Anonymous session error: "+response.Status.message);
+			return;
+		}
 		HNDebug.Log("[Debug] No need for full account");
 		PlayerPrefs.SetString("ACCOUNT_SESSION_ID", response.Context.session_id);
 		PlayerPrefs.Save();
@@ -143,6 +148,9 @@ public class DebugGuiSocketManager : MonoBehaviour, GameManagerDelegate
 		// Save new session ID
 		PlayerPrefs.SetString("ACCOUNT_SESSION_ID", newSessionId);
 		PlayerPrefs.Save();
+		
+		if(!isFinalizing)
+			isReplacingAccount = false;
 		
 		// Disconnect from the previous SSO server
 		DisconnectFromServer();
@@ -441,6 +449,12 @@ public class DebugGuiSocketManager : MonoBehaviour, GameManagerDelegate
 	
 	private void OnAnonymousSessionsCompletedForTutorialStep(UserInfoResponse response)
 	{
+		if(response.Status.status_code != HungryAppStatus.ErrorNone)
+		{
+			HNDebug.LogError ("[Debug] Anonymous session error: "+response.Status.message);
+			isFinalizing = false;
+			return;
+		}
 		PlayerPrefs.SetString("ACCOUNT_SESSION_ID", response.Context.session_id);
 		PlayerPrefs.SetInt("ACCOUNT_SESSION_IS_ANON", 1);
 		PlayerPrefs.Save();
