@@ -39,6 +39,7 @@ public class DuelManager : HNBaseBehaviour
     public static void OpenPractice()
     {
         isPractice = true;
+        isTutorialPractice = false;
 
         string retDressEquipedIds; string _retWeaponSlug; System.Collections.Hashtable _retBabyWeaponPet;
         GameUtils.RetrieveAvatarInfo(UserContext.instance.me.Dressing, out retDressEquipedIds, out _retWeaponSlug,
