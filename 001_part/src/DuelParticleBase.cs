@@ -16,8 +16,11 @@ public class DuelParticleBase : MonoBehaviour
                 HNDebug.LogWarning("Can not get the particle system renderer! (name = " + this.name+")");
                 psr = this.renderer as ParticleSystemRenderer;
             }
-            var queue = psr.sharedMaterial.shader.renderQueue + renderQueueOffset;
-            psr.sharedMaterial.renderQueue = queue;
+            if (psr != null)
+            {
+                var queue = psr.sharedMaterial.shader.renderQueue + renderQueueOffset;
+                psr.sharedMaterial.renderQueue = queue;
+            }
         }
 
 		Invoke("StopEffect", duration);
