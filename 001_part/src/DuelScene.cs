@@ -542,6 +542,7 @@ public class DuelScene : HN3DScene
 		SocketsManager.instance.UnregisterMessageHandler(this);
 		FingerGestures.OnFingerDown -= OnFingerDown;
 		FingerGestures.OnFingerUp -= OnFingerUp;
+		FingerGestures.OnDragMove -= OnDrag;
 		
 		if(player!=null && player.weapon!=null)
 		{
