@@ -25,7 +25,10 @@ public class FaqListViewController : HNViewController {
 		}
 		HNLocalizationUtils.SetUILabelText(titleLabel,data["title"].ToString());
 		int listItemIdx = 0;
-		foreach (string key in data.Keys) {
+		string[] sortedKeys = new string[data.Count];
+		data.Keys.CopyTo(sortedKeys, 0);
+		Array.Sort(sortedKeys, (a, b) => a.Length != b.Length ? a.Length.CompareTo(b.Length) : string.CompareOrdinal(a, b));
+		foreach (string key in sortedKeys) {
 			if(key.StartsWith("list") && listItems[listItemIdx] != null && listLabels[listItemIdx] != null){
 				listItems[listItemIdx].SetActive(true);
 				listItemKeys[listItemIdx] = key.ToString();
