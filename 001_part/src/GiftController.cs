@@ -121,9 +121,8 @@ public class GiftController : CityViewController
 	
 	/// <summary>
 	/// Parses the whole strings file, then looks up "&lt;slug&gt;_effect_desc" and
-	/// "&lt;slug&gt;_title", e.g. slug heal_1 reads heal_1_effect_desc and heal_1_title. The
-	/// Dictionary indexer throws if either key is absent, in which case the labels below are not
-	/// reset. Assigning itemStrings here is what lets a box tap proceed.
+	/// "&lt;slug&gt;_title", e.g. slug heal_1 reads heal_1_effect_desc and heal_1_title. A
+	/// key that is absent leaves its text null. Assigning itemStrings here is what lets a box tap proceed.
 	/// </summary>
 	void ReadItemStringsXmlCallback1(string xmlContent)
 	{
@@ -133,8 +132,8 @@ public class GiftController : CityViewController
 		stringsXml.LoadXml (xmlContent);
 		itemStrings = ParseItemStringsXml (stringsXml);
 		
-		shortDesc = itemStrings[item_slug + "_effect_desc"];
-		itemName = itemStrings[item_slug  + "_title"];
+		itemStrings.TryGetValue (item_slug + "_effect_desc", out shortDesc);
+		itemStrings.TryGetValue (item_slug  + "_title", out itemName);
 		
 		HNDebug.Log (" >>XML coroutine got it");
 		
@@ -187,7 +186,7 @@ public class GiftController : CityViewController
 			item_slug = data["slug"] as string;
 			
 			// get name and effect
-			StartCoroutine (FileLoader.ReadFileContext ("StoreItems", "item_strings_English.xml", ReadItemStringsXmlCallback1, ReadItemStringsXmlErrback1));
+			StartCoroutine (FileLoader.ReadFileContext ("StoreItems", "item_strings_" + HNLocalizationUtils.GetCurrentLanguage () + ".xml", ReadItemStringsXmlCallback1, ReadItemStringsXmlErrback1));
 			HNLocalizationUtils.SetUILabelText (labelGiftDesc, "Tap to Open");
 			HNLocalizationUtils.SetUILabelText (labelGiftEffect, string.Empty);
 		}
