@@ -131,8 +131,8 @@ public class InstructionsScene : HN3DScene {
                                         me.Hn_id, HNToolsController.DeviceId, me.Name, Settings.AppId,
                                         Settings.AppVersion, SystemInfo.deviceModel, HNToolsController.OsVersion,
                                         HNToolsController.AndroidId, HNToolsController.AndroidTelephonyId);
-            subject = Uri.EscapeUriString(subject);
-            body = Uri.EscapeUriString(body);
+            subject = Uri.EscapeDataString(subject);
+            body = Uri.EscapeDataString(body);
 
             url = string.Format("{0}?&subject={1}&body={2}", url, subject, body);
         }
