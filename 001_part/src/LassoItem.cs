@@ -264,7 +264,7 @@ public class LassoItem : BaseDuelItem
 			
 		foreach(Renderer renderer in renderers)
 		{
-			renderer.enabled = isVisible;
+			renderer.enabled = isVisible && renderer != this.throwOutObject.renderer;
 		}
 	}
 	
