@@ -79,4 +79,12 @@ public class LassoOnOpponentScript : HNBaseBehaviour
 		this.parentTrans.parent = this.targetTrans;		
 		this.parentTrans.localPosition = new Vector3(-0.1383335f, 0.028319f, -0.009930784f);
 	}
+	
+	public void OnDestroy()
+	{
+		if(this.targetTrans != null)
+		{
+			Destroy(this.targetTrans.gameObject);
+		}
+	}
 }
