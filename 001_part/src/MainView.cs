@@ -70,6 +70,11 @@ public class MainView : MonoBehaviour
 		FingerGestures.OnTap += OnTap;
 	}
 
+	public void OnDestroy ()
+	{
+		FingerGestures.OnTap -= OnTap;
+	}
+
 	public void Start()
 	{
 		// stage has to be set before OnGUI runs, because every control handler calls into it.
