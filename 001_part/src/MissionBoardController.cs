@@ -62,6 +62,7 @@ public class MissionBoardController : SaloonMissionBoardController {
 	}
 
 	protected void AnimateUpdate() {
+		progressAnimateCnt = 0;
 		progress.alpha = 1f;
 		progress.gameObject.SetActive (true);
 		TweenAlpha tweenAlpha = TweenAlpha.Begin(progress.gameObject, .2f, 0f);
