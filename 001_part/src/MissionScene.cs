@@ -189,7 +189,7 @@ public class MissionScene : HNNGUIScene {
   private System.Collections.Hashtable GenerateDataForVC() {
     Hashtable ret = new Hashtable();
 
-    ret["newRank"] = true;
+    ret["newRank"] = false;
 
     if (UserContext.instance.missionManager.hasOldMissionData) {
 	  //machine won mission
@@ -290,7 +290,8 @@ public class MissionScene : HNNGUIScene {
     }
 
     if (ret.ContainsKey("Collect")) {
-      this.cachedCollectData = ret["Collect"] as Hashtable;
+      this.cachedCollectData = new Hashtable(ret["Collect"] as Hashtable);
+      this.cachedCollectData["newRank"] = ret["newRank"];
     }
 
     return ret;
