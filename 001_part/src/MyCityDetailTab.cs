@@ -26,6 +26,8 @@ public class MyCityDetailTab : HNNGUIiHud {
 	private int currentProd;
 	private int currentFoll;
 
+	private Hashtable pendingBarData;
+
 	// Use this for initialization
 	void Start () {
 		Debug.Log("!!!! " + viewController);
@@ -114,6 +116,7 @@ public class MyCityDetailTab : HNNGUIiHud {
 			{"nExpand",strExpansions}
 		};
 
+		pendingBarData = data;
 		StartCoroutine(UpdateBar(data, extraTime * 0.9f));
 
 		updated = true;
@@ -126,6 +129,11 @@ public class MyCityDetailTab : HNNGUIiHud {
 	private IEnumerator UpdateBar(Hashtable data, float time)
 	{
 		yield return new WaitForSeconds(time);
+
+		if (data != pendingBarData)
+		{
+			yield break;
+		}
 
 		viewController.LoadData(data);
 		CityScene.ParticlesPlayingTime = 0;
