@@ -60,9 +60,11 @@ public class MyDetailSceneViewController : HNViewController
 		string str = SafeBoxController.GetStoreTimerString(safeboxTimerValue);
 		if (str != "") {
 			safeboxSprite.spriteName = "safe_box_1";
+			safeboxSprite.enabled = true;
 			moneySprite.enabled = false;
 		} else {
 			safeboxSprite.enabled = false;
+			moneySprite.enabled = true;
 		}
 		HNLocalizationUtils.SetUILabelText(safeboxTimerLabel, str);
 	}
