@@ -104,6 +104,9 @@ public class OpponentBriefView : MonoBehaviour {
             long id = idArrayInOrder[i];
             HNPlayer player = null;
             if (UserContext.instance.onlinePlayers.TryGetValue(id, out player) == false) {
+                foreach (string labelType in labels.Keys) {
+                    HNLocalizationUtils.SetUILabelText(labels[labelType][i], string.Empty);
+                }
                 continue;
             }
             if (labels.ContainsKey("Name")) {
