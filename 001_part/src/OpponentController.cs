@@ -583,7 +583,7 @@ public class OpponentController : CharacterBaseController
         float oldHp = currentHp;
         currentHp = Mathf.Clamp(currentHp + val, 0, (float)DuelContext.instance.opponentData.Max_hp);
 
-        val = Mathf.Max(val, Mathf.Min(-(oldHp - 1), 0));
+        val = Mathf.Max(val, Mathf.Min(-oldHp, 0));
 
         Vector3 labelPosition = this.transformRef.position + new Vector3(2, 7, -1);
 
