@@ -63,7 +63,7 @@ public class OpponentShitlistItemViewController : HNViewController
         HNLocalizationUtils.SetUILabelText(nameLabel, name.Length > MAX_NAME_LENGHT ? name.Substring(0,MAX_NAME_LENGHT-3) + "..." : name);
 
         int bounty = System.Convert.ToInt32(data["bounty"]);
-        HNLocalizationUtils.SetUILabelText(rewardLabel, string.Format(HNStrings.Get(HNString.MISSION_BOUNTY), bounty.ToString("#,#")));
+        HNLocalizationUtils.SetUILabelText(rewardLabel, string.Format(HNStrings.Get(HNString.MISSION_BOUNTY), bounty.ToString("#,0")));
 
         int state = System.Convert.ToInt32(data["state"]);
         if (state == 0) {
