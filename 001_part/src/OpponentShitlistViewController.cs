@@ -198,11 +198,21 @@ public class OpponentShitlistViewController : HNViewController
 		}
 
 		if (height > viewportHeight) {
-			UIDraggablePanel draggable = root.AddComponent<UIDraggablePanel>();
+			UIDraggablePanel draggable = root.GetComponent<UIDraggablePanel>();
+			if (draggable == null) {
+				draggable = root.AddComponent<UIDraggablePanel>();
+			}
+			draggable.enabled = true;
 			draggable.disableDragIfFits = true;
 			draggable.scale = new Vector3(0.0f, 1.0f, 0.0f);
 			
 			enableScroll = true;
+		} else {
+			UIDraggablePanel draggable = root.GetComponent<UIDraggablePanel>();
+			if (draggable != null) {
+				draggable.enabled = false;
+			}
+			enableScroll = false;
 		}
 	}
 }
