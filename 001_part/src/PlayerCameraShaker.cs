@@ -64,8 +64,8 @@ public class PlayerCameraShaker : MonoBehaviour {
 	
 	// ---------- internal function ----------
 	private void MoveToTarget() {
-		float velocityX = speed * distanceX / distance;
-		float velocityY = speed * distanceY / distance;
+		float velocityX = distance > 0.0f ? speed * distanceX / distance : 0.0f;
+		float velocityY = distance > 0.0f ? speed * distanceY / distance : 0.0f;
 		
 		if (Mathf.Abs(currentDeltaX - targetDeltaX) < Mathf.Abs(velocityX) * Time.deltaTime) {
 			currentDeltaX = targetDeltaX;
@@ -105,7 +105,7 @@ public class PlayerCameraShaker : MonoBehaviour {
 		targetDeltaY = intensity * Mathf.Sin(angle);
 		distanceX = targetDeltaX - currentDeltaX;
 		distanceY = targetDeltaY - currentDeltaY;
-		distance = distanceX * distanceX + distanceY * distanceY;
+		distance = Mathf.Sqrt(distanceX * distanceX + distanceY * distanceY);
 	}
 	
 	private void DestroySelf() {
