@@ -158,7 +158,7 @@ public class PlayerDetailScene : HNNGUIScene
 				Misc.StandarizeCameraWithConstantHorFOV(avatarCameraObject.camera);
 			} else if (avatarCameras.Length > 1) {
                 foreach (GameObject go in avatarCameras) {
-                    if (go.transform.parent == saloonScene.cameraTransform) {
+                    if (go.transform.parent == saloonScene.cameraTransform || (avatarCameraObject == null && go == avatarCameras[avatarCameras.Length - 1])) {
                     	avatarCameraObject = go;
                     } else {
                     	Destroy(go);
