@@ -22,6 +22,27 @@ public class RenderOffscreenParticles : MonoBehaviour
 		offscreenParticles.Clear();
 	}
 	
+	public void OnDestroy()
+	{
+		if (particleCamera) {
+			Destroy(particleCamera);
+			particleCamera = null;
+		}
+		if (particleTexture) {
+			RenderTexture.ReleaseTemporary(particleTexture);
+			particleTexture = null;
+		}
+		if (particlePlane) {
+			Destroy(particlePlane.renderer.material);
+			particlePlane = null;
+		}
+		if (renderCamera) {
+			Destroy(renderCamera.gameObject);
+			renderCamera = null;
+		}
+		isParticleRendering = false;
+	}
+	
 	public void OnPostRender()
 	{
 		if (offscreenParticles.Count != 0) {
