@@ -402,6 +402,7 @@ public class SSOEmailLoginScene : HNNGUIScene
 
 	void LoginByEmail()
 	{
+		register = false;
 		HappyUserServiceController.instance.Login(email,
 		                                          password,
 		                                          OnLoginCompleted);
