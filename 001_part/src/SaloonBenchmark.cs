@@ -87,7 +87,9 @@ public class SaloonBenchmark : MonoBehaviour {
 				ShowFreeformWorking ();
 				break;
 			case GUIStatus.SERVER_WORKING:
-				gameObject.AddComponent<ServerIPConfig> ();
+				if (GetComponent<ServerIPConfig> () == null) {
+					gameObject.AddComponent<ServerIPConfig> ();
+				}
 				break;
 			case GUIStatus.BENCHMARK_RESULT:
 			case GUIStatus.FREEFORM_RESULT:

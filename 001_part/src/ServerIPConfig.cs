@@ -8,15 +8,6 @@ using UnityEngine;
 
 public class ServerIPConfig : MonoBehaviour
 {
-	void Awake()
-	{
-		// The benchmark adds this panel on every GUI pass; one is enough.
-		if (GetComponent<ServerIPConfig>() != this)
-		{
-			Destroy(this);
-		}
-	}
-
 	void OnGUI()
 	{
 		string[] candidates = Settings.IPCandidate;
