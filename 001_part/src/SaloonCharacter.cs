@@ -254,16 +254,17 @@ public class SaloonCharacter : CharacterBaseController
 		avatarAnim.Config(moveAnim);
 		avatarAnim.Play( moveAnimClipKey);
 		avatarAnim.PlayQueued( idleAnimClipKey, QueueMode.CompleteOthers );
+		string playingClipKey = moveAnimClipKey;
 		moveAnimClipKey = AvatarAnimationClips.GetRandomMoveAnimation(avatarAnim.loadKey);
         
         //do not unleash the animation lock yet if the animation is still loading
-        if (avatarAnim[moveAnimClipKey])
+        if (avatarAnim[playingClipKey])
         { 
-			Invoke("ReleaseMoveAnimLock", avatarAnim[moveAnimClipKey].length + 0.2f);
+			Invoke("ReleaseMoveAnimLock", avatarAnim[playingClipKey].length + 0.2f);
         }
         else
         {
-            HNDebug.LogError(string.Format("{1} : {0} does not exsit", moveAnimClipKey, gameObject.name));
+            HNDebug.LogError(string.Format("{1} : {0} does not exsit", playingClipKey, gameObject.name));
             Invoke("ReleaseMoveAnimLock", 0.3f);
         }
 	}
@@ -284,7 +285,7 @@ public class SaloonCharacter : CharacterBaseController
 	
 	void ReleaseMoveAnimLock()
 	{
-		if (whoIsPlayingAnimation == id)
+		if (whoIsPlayingAnimation == (int)id)
 		{
 			whoIsPlayingAnimation = -1;
 			nextMoveAnimateTime = CalculateNextAnimateTime(false);
@@ -327,7 +328,7 @@ public class SaloonCharacter : CharacterBaseController
 		HideStateBoard();
 		yield return null;
 
-		if (whoIsPlayingAnimation == id)
+		if (whoIsPlayingAnimation == (int)id)
 		{
 			ReleaseMoveAnimLock();
 		}
@@ -408,7 +409,7 @@ public class SaloonCharacter : CharacterBaseController
 	
 	public void OnDestroy()
 	{
-		if (whoIsPlayingAnimation == id)
+		if (whoIsPlayingAnimation == (int)id)
 		{
 			whoIsPlayingAnimation = -1;
 		}
