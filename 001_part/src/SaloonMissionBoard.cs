@@ -18,7 +18,7 @@ public class SaloonMissionBoard : HNNGUIiHud {
 
     public virtual void RefreshUI(bool useOldData)
     {
-        controller.LoadData( PrepareBasicData(false) );
+        controller.LoadData( PrepareBasicData(useOldData) );
     }
 
     protected virtual Hashtable PrepareBasicData(bool useOldData)
