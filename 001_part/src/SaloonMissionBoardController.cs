@@ -161,7 +161,7 @@ public class SaloonMissionBoardController : HNViewController {
 	
 	protected string FormatDeltaTime(TimeSpan deltaTime) {
 		System.Text.StringBuilder builder = new System.Text.StringBuilder();
-            builder.Append(deltaTime.Hours.ToString() + "h " + deltaTime.Minutes.ToString() + "min");
+            builder.Append(((int)deltaTime.TotalHours).ToString() + "h " + deltaTime.Minutes.ToString() + "min");
 		return builder.ToString();
 	}
 	
