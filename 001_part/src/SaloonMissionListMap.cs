@@ -182,6 +182,7 @@ public class SaloonMissionListMap : HNNGUIiHud,IMissionUIListener
         }else{
             HNDebug.LogWarning("SaloonMissionListMap.OnClickMissionSlot() Invalid idx:"+nIdx);
         }
+        HNSceneManager.instance.currentScene.Unblock();
         return false;
     }
 
