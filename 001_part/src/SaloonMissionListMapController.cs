@@ -18,6 +18,7 @@ public class SaloonMissionListMapController : HNViewController
     protected UILabel[] progressLabels = new UILabel[SaloonMissionListMap.MISSION_SLOT_NUM];
     protected bool[] isWaitingNewMission = new bool[SaloonMissionListMap.MISSION_SLOT_NUM];
     protected double activateTime;
+    private double[] activateTimes = new double[SaloonMissionListMap.MISSION_SLOT_NUM];
     private bool UpdateEffectsPlayed = false;
     
     public override
@@ -82,6 +83,7 @@ public class SaloonMissionListMapController : HNViewController
             if (mission.MissionState == MissionState.UNAVAILABLE)
             {
                 activateTime = Convert.ToDouble(mission.MissionActivateCountTime);
+                activateTimes[i-1] = activateTime;
                 isWaitingNewMission[i-1] = true;
                 isWaiting = true;
             }
@@ -102,7 +104,7 @@ public class SaloonMissionListMapController : HNViewController
                 }
             } else {
                 HNLocalizationUtils.SetUILabelText(bossNameLabels[i-1], HNStrings.Get(HNString.MISSION_WAITING));
-                TimeSpan deltaTime = ServerTimeToLocalDelta(activateTime);
+                TimeSpan deltaTime = ServerTimeToLocalDelta(activateTimes[i-1]);
                 HNLocalizationUtils.SetUILabelText(progressLabels[i-1], FormatDeltaTime(deltaTime)); 
 
             }
@@ -135,15 +137,21 @@ public class SaloonMissionListMapController : HNViewController
 
         int isWaiting = 0;
 
-        TimeSpan deltaTime = ServerTimeToLocalDelta(activateTime);
-
         // Set Text
         for (int i = 0; i < SaloonMissionListMap.MISSION_ACTIVE_NUM; i++)
         {
+            if (!isWaitingNewMission[i]) continue;
+            TimeSpan deltaTime = ServerTimeToLocalDelta(activateTimes[i]);
             if (isWaitingNewMission[i] && deltaTime.Ticks > 0) {
                 HNLocalizationUtils.SetUILabelText(progressLabels[i], FormatDeltaTime(deltaTime));   
                 isWaiting++;
+            } else {
+                HNLocalizationUtils.SetUILabelText(progressLabels[i], FormatDeltaTime(TimeSpan.Zero));
             }
+        }
+        if (isWaiting == 0)
+        {
+            CancelInvoke(UPDATE_TIMER_FUNCTION);
         }
    }
 
@@ -171,6 +179,9 @@ public class SaloonMissionListMapController : HNViewController
                         int post = int.Parse(UserContext.instance.missionManager.GetMissionBySlot(nMissionSlot).MissionStepProgressDesc.Split('/', ' ')[0]);
                         int max = int.Parse(UserContext.instance.missionManager.GetOldMissionBySlot(nMissionSlot).MissionStepProgressDesc.Split('/', ' ')[1]);
                         updatedMission[nMissionSlot - 1] = Mathf.Min(post - pre, max - pre);
+                    }
+                    catch (FormatException)
+                    {
                     }
                     finally
                     {
