@@ -1570,8 +1570,14 @@ public class SaloonScene : SaloonBaseScene
 		
 		charactersRoot.DidAppear();
 		
-		CreateWildCat();
-		CreateATM();
+		if (wildcatGo == null)
+		{
+			CreateWildCat();
+		}
+		if (atmGo == null)
+		{
+			CreateATM();
+		}
 		
 		StartBenchmark();
 		
