@@ -141,7 +141,7 @@ public class ShitlistScene : HNNGUIScene {
         if (msg.Code == GENERIC_CODE.GENERIC_OPERATION_SUCCESS && isReverse) {
             shitlistController.ToggleShitlistChecked(msg.Shitlist_player.Id, true);
         } else if (isReverse) {
-            shitlistController.ToggleShitlistChecked(msg.Player_id, true);
+            shitlistController.ToggleShitlistChecked(msg.Player_id, false);
         }
 
         Enable = true;
