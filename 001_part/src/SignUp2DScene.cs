@@ -48,6 +48,6 @@ public class SignUp2DScene : HNNGUIiHud
 
     public void SwitchParts(bool direction, float duration)
     {
-        (this.viewController as SignUp2DViewController).SwitchParts(true, duration);
+        (this.viewController as SignUp2DViewController).SwitchParts(direction, duration);
     }
 }
