@@ -315,9 +315,12 @@ public class StageAvatarController : MonoBehaviour {
 			//ONLY TOP OR DRESS CAN BE RETAINED AFTER THE PANTS ARE EQUIPED
 			if(categoryName == "top"){
 				RemoveMeshOfCategory("dress");
+				avatarData.itemInUse.Remove("dress");
 			}else if(categoryName == "dress"){
 				RemoveMeshOfCategory("top"); //REMOVE ALL BOTTOM
 				RemoveMeshOfCategory("bottom");
+				avatarData.itemInUse.Remove("top");
+				avatarData.itemInUse.Remove("bottom");
 			}			
 		}
 		avatarData.itemInUse[categoryName] = itemName;
