@@ -223,9 +223,10 @@ public class StageScript : MonoBehaviour { //A STAGE THAT CONTROLS THE STATE OF 
 		
 		foreach(string avatarDirectory in avatarDirectories){ //male female
 			
-			string avatarName = avatarDirectory.Substring(avatarDirectory.LastIndexOf(Path.DirectorySeparatorChar)+1).ToLower();
+			string avatarFolderName = avatarDirectory.Substring(avatarDirectory.LastIndexOf(Path.DirectorySeparatorChar)+1);
+			string avatarName = avatarFolderName.ToLower();
 			
-			if(!File.Exists(Path.Combine(Path.Combine(avatarDirectory, avatarName), avatarName+".fbx"))){
+			if(!File.Exists(Path.Combine(Path.Combine(avatarDirectory, avatarFolderName), avatarFolderName+".fbx"))){
 				continue;
 			}
 			
@@ -237,7 +238,7 @@ public class StageScript : MonoBehaviour { //A STAGE THAT CONTROLS THE STATE OF 
 			foreach(string childDirectory in childDirectories){ // each meshes of current avatar root/Cysavan/assets/characters/male/base/base.fbx
 				string childName = childDirectory.Substring(childDirectory.LastIndexOf(Path.DirectorySeparatorChar)+1);
 				
-				if(childName == avatarName){ /* male / male */
+				if(childName == avatarFolderName){ /* male / male */
 					XmlNode animationNode = doc.CreateElement("animation");
 					avatarNode.AppendChild(animationNode);
 					
@@ -250,7 +251,7 @@ public class StageScript : MonoBehaviour { //A STAGE THAT CONTROLS THE STATE OF 
 						
 						string animName = animationPath.Substring(animationPath.LastIndexOf(Path.DirectorySeparatorChar)+1).Split(new char[]{'.'})[0];
 						
-						if( animName != avatarName  && animName.Contains("@")){	//anims
+						if( animName != avatarFolderName  && animName.Contains("@")){	//anims
 							string animItemName = animName.Split(new char[]{'@'})[1];
 							XmlNode animItemNode = doc.CreateElement(animItemName);
 							animationNode.AppendChild(animItemNode);
