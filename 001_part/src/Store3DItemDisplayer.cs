@@ -180,6 +180,7 @@ public class Store3DItemDisplayer : MonoBehaviour
 		Destroy(gameObjectToShow);
 		AvatarAssetManager.Instance.ReduceAssetReference(BaseAsset.Type.AVATAR_MODEL, slug.Substring(0, slug.LastIndexOf('_')));
 		AvatarAssetManager.Instance.ReduceAssetReference(BaseAsset.Type.AVATAR_TEXTURE, slug);
+		gameObjectCopied = false;
 		
 		Destroy(this.gameObject);
 		
