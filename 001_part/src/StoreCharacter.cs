@@ -12,6 +12,8 @@ public class StoreCharacter : CharacterBaseController
 
     //当前播放的装饰类准备动作(进场或者休闲运动)后要替换的装饰元素
     private string elementToToggle = null;
+    //替换装饰元素所对应的当前动作
+    private string clipToToggle = null;
     //形象变更动作播放到一定时间，判定虽然isPlaying but allready end的意外
     private bool animationHasBeenPlayed = false;
 
@@ -89,7 +91,7 @@ public class StoreCharacter : CharacterBaseController
         {
             foreach (string clip in dressingAnimationToggleTime.Keys)
             {
-                if (TimeToToggle(clip))
+                if (clip == clipToToggle && TimeToToggle(clip))
                 {
                     avatarDressing.ToggleElement(elementToToggle);
                     elementToToggle = null;
@@ -164,6 +166,7 @@ public class StoreCharacter : CharacterBaseController
         }
 
         elementToToggle = elementName;
+        clipToToggle = animClip;
         PlayBodyAndExpressionAnims(animClip);
         animationHasBeenPlayed = true;
         return true;
