@@ -72,6 +72,7 @@ public class StoreItemsViewController : StoreBaseIconGroupViewController {
         foreach(Transform t in transform) {
             Destroy(t.gameObject);
         }
+        tutorialItems.Clear();
 	}
 	
 	/// <summary>
@@ -91,7 +92,7 @@ public class StoreItemsViewController : StoreBaseIconGroupViewController {
 			TItem aItem = itemCriticalInfos[a.slug];
 			TItem bItem = itemCriticalInfos[b.slug];
 			if (aItem == null) {
-				return -1;
+				return bItem == null ? 0 : -1;
 			} else if (bItem == null) {
 				return 1;
 			}
