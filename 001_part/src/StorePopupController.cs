@@ -245,8 +245,8 @@ public class StorePopupController : HNViewController {
         PopulateBasicInfo(data["itemInfo"] as StoreItemInfo);                       // basic item infos
 
         StartCoroutine(PopulatePrice(criticalInfo));
-        Debug.Log ("AHOJ!!!! " + criticalInfo.Required_level);
-        bool onlyOne = (bool)data["onlyOne"] || criticalInfo.Required_level < 0;
+        Debug.Log ("AHOJ!!!! " + (criticalInfo != null ? criticalInfo.Required_level.ToString() : "null"));
+        bool onlyOne = (bool)data["onlyOne"] || (criticalInfo != null && criticalInfo.Required_level < 0);
         int qty = PopulateQty(criticalInfo, onlyOne);                               // player already owns how much of them
         bool wearing = (bool)data["wearing"];                                       // player is wearing this
         ShowBuyOrUseBtn(qty, onlyOne, wearing, (string)data["dressingCategory"]);   // show which btn
