@@ -212,13 +212,14 @@ public class StoreViewController : HNViewController
 		if (colorsController.colorLineNum > 0) {
 			Vector4 clipRange = clippingRange;
             float gg = colorsController.colorLineNum * colorsGrid.cellHeight;
-            TransformUtils.SetLocalPositionY(scrollPanel.transform, fClippingPanelY - gg);
-            clipRange.y += gg / 2f;
-            clipRange.w -= gg;
+            TransformUtils.SetLocalPositionY(scrollPanel.transform, fClipPosY_Category - gg);
+            clipRange.y = fClipRangeCenterY_Category + gg / 2f;
+            clipRange.w -= (fClippingPanelY - fClipPosY_Category) + gg;
             clippingPanel.clipRange = clipRange;
 		} else {
 			Vector4 clipRange2 = clippingPanel.clipRange;
 			clipRange2.y = fClipRangeCenterY_Category;
+			clipRange2.w = clippingRange.w - (fClippingPanelY - fClipPosY_Category);
 			clippingPanel.clipRange = clipRange2;
             TransformUtils.SetLocalPositionY(scrollPanel.transform, fClipPosY_Category);
 		}
