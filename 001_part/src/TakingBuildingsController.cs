@@ -176,14 +176,14 @@ public class TakingBuildingsController : CityViewController
 
 		if(cbs.Is_gang == false)
 		{
-            HNDebug.Log("--t--produce----"+cbs.Json_products[0]);
+            HNDebug.Log("--t--produce----"+(cbs.Json_products != null && cbs.Json_products.Count > 0 ? cbs.Json_products[0] : null));
             HNDebug.Log("--tt--in----"+cbs.Producing_time);
 
-            HNDebug.Log("--t--next----"+cbs.Json_products_next[0]);
+            HNDebug.Log("--t--next----"+(cbs.Json_products_next != null && cbs.Json_products_next.Count > 0 ? cbs.Json_products_next[0] : null));
             HNDebug.Log("--tt--in----"+cbs.Producing_time_next);
 
             string type=string.Empty;
-            if(cbs.Json_products!=null && cbs.Json_products[0]!=null&&!cbs.Json_products[0].ToString().Equals(string.Empty) )
+            if(cbs.Json_products!=null && cbs.Json_products.Count > 0 && cbs.Json_products[0]!=null&&!cbs.Json_products[0].ToString().Equals(string.Empty) )
             {
                 type = cbs.Json_products[0];
             }
@@ -193,23 +193,28 @@ public class TakingBuildingsController : CityViewController
 
             string possibleReq=string.Empty;
             int possibleNum =0;
-            if (!(MiniJSON.JsonDecode(type) as Hashtable)["creds"].ToString().Equals("0"))
+            Hashtable prod = MiniJSON.JsonDecode(type) as Hashtable;
+            if (prod == null)
+            {
+                prod = new Hashtable();
+            }
+            if (prod["creds"] != null && !prod["creds"].ToString().Equals("0"))
             {
                 ShowIcon("creds");
                 possibleReq+="creds";
-                possibleNum = int.Parse(string.Format("{0}", (MiniJSON.JsonDecode(type) as Hashtable)["creds"]));
+                possibleNum = int.Parse(string.Format("{0}", prod["creds"]));
             }
-            else if (!(MiniJSON.JsonDecode(type) as Hashtable)["followers"].ToString().Equals("0"))
+            else if (prod["followers"] != null && !prod["followers"].ToString().Equals("0"))
             {
                 ShowIcon("followers");
                 possibleReq+="followers";
-                possibleNum = int.Parse(string.Format("{0}", (MiniJSON.JsonDecode(type) as Hashtable)["followers"]));
+                possibleNum = int.Parse(string.Format("{0}", prod["followers"]));
             }
-            else if (!(MiniJSON.JsonDecode(type) as Hashtable)["products"].ToString().Equals("0"))
+            else if (prod["products"] != null && !prod["products"].ToString().Equals("0"))
             {
                 ShowIcon("products");
                 possibleReq+="products";
-                possibleNum = int.Parse(string.Format("{0}", (MiniJSON.JsonDecode(type) as Hashtable)["products"]));
+                possibleNum = int.Parse(string.Format("{0}", prod["products"]));
             }
 
 
