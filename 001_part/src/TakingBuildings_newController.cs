@@ -110,7 +110,7 @@ public class TakingBuildings_newController : CityViewController {
 			timeLeft --;
 			HNLocalizationUtils.SetUILabelText(labelTime, "" + timeLeft + "s");                           
 			sliderTime.sliderValue = (float) timeLeft*1.0f/(float)(cbs.Time_all);
-			if (cbs.Time_left <= 0) {
+			if (timeLeft <= 0) {
 				CancelInvoke("BuildingTimer");				
 				cbs.Time_left = 0;
 				HNLocalizationUtils.SetUILabelText(labelTime, "");
@@ -184,6 +184,7 @@ public class TakingBuildings_newController : CityViewController {
         {
             HNDebug.Log("     inst   empty");
         }
+        if(cbs.Json_instant_requirements != null)
         foreach(string str in cbs.Json_instant_requirements) 
         {
             HNDebug.Log("     INSTANT   "+str);
@@ -245,7 +246,10 @@ public class TakingBuildings_newController : CityViewController {
        
         string nextType = string.Empty;
         int nextValue = 0;
-        if(!(MiniJSON.JsonDecode(jsonOfProduceNext) as Hashtable)["creds"].ToString().Equals("0"))
+        if(jsonOfProduceNext.Equals(string.Empty))
+        {
+        }
+        else if(!(MiniJSON.JsonDecode(jsonOfProduceNext) as Hashtable)["creds"].ToString().Equals("0"))
         {
             ShowIcon("creds");
             nextType = "creds";
