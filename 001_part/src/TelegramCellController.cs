@@ -94,7 +94,7 @@ public class TelegramCellController : MonoBehaviour
 			replyButtonBg.spriteName = chat.Is_send_from_me ? REPLY_APPEND_SPRITE_NAME : REPLY_DEFAULT_SPRITE_NAME;
 		}
 
-		DateTime utcTime = Misc.EpochToUniversalTime(chat.Timestamp).Add(TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now));
+		DateTime utcTime = TimeZone.CurrentTimeZone.ToLocalTime(Misc.EpochToUniversalTime(chat.Timestamp));
 		string dateString = utcTime.ToString(DATE_FORMAT);
 		string timeString = utcTime.ToString(TIME_FORMAT);
 
@@ -230,7 +230,7 @@ public class TelegramCellController : MonoBehaviour
 				return null;
 			}
 
-			int hrefEndIndex = originalContent.IndexOf("\">");
+			int hrefEndIndex = originalContent.IndexOf("\">", urlContentStartIndex);
 			if(hrefEndIndex < 0)
 			{
 				return null;
