@@ -99,6 +99,7 @@ public class TelegramComposeViewController : HNViewController
 		if(input.text == HNStrings.Get(HNString.PLACEHOLDER_COMPOSE) || input.text.Length == 0)
 		{
 			sendButtonCollider.enabled = false;
+			HNLocalizationUtils.SetUILabelText(charsCounterLabel, string.Format(HNStrings.Get(HNString.LABEL_COMPOSE_WORD_LIMIT), (MAXIMUM_INPUT_CHARACTER_COUNT)));
 			return;
 		}
 
