@@ -39,11 +39,11 @@ public class TutorialDuelScene : DuelScene
       HNDebug.Log("[PracticeDuelScene Start] invoke Begin()");
       Begin();
     }
+    bulletManagerTransform = player.weapon.bulletManager.transform;
 
     SetGuiForTutorial();
     
     HNPlayerStateManager.MarkBusy();
-    bulletManagerTransform = player.weapon.bulletManager.transform;
 
     if (TutorialUtils.IsWaitingReload)
     {
@@ -396,7 +396,7 @@ public class TutorialDuelScene : DuelScene
     float origOpponentHp = opponent.currentHp;
     player.OnFingerUp(fingerPos);
     // Stop shooting in the tutorial
-    if (TutorialUtils.currentFixedStep == 2)
+    if (TutorialUtils.currentFixedStep == 2 && !IsInvoking("ShowAimingComic"))
     {
       player.ShootingEnabled = false;
       // Invoke this because we don't get feedback informing us of a shot passing the minimum height
