@@ -241,6 +241,8 @@ public class UpgradeBuidingController : CityViewController {
 
         string cur_type = string.Empty;
         int cur_val = 0;       
+        if (cur != string.Empty)
+        {
         if (!(((Hashtable)(MiniJSON.JsonDecode(cur)))["creds"].ToString()).Equals("0"))
         {
             this.ShowIcon("creds");
@@ -263,6 +265,7 @@ public class UpgradeBuidingController : CityViewController {
             HNDebug.Log(" we set the color ");
             bgProdFillRed.color = new Color(248f / 255f, 255f / 255f, 12f / 255f);
             cur_val = int.Parse(string.Format("{0}", ((Hashtable)(MiniJSON.JsonDecode(cur)))["products"]));
+        }
         }
 
         string next_type = string.Empty;
