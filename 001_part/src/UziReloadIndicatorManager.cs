@@ -27,6 +27,7 @@ public class UziReloadIndicatorManager : BaseReloadIndicatorManager
 
     public void OnDestroy()
     {
+        UnregisterFingerGestures();
         gun = null;
     }
 
