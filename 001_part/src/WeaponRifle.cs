@@ -82,7 +82,7 @@ public class WeaponRifle : Weapon
 		this.modelAnimation[rifleFire].weight = 1.0f;
 		this.modelAnimation[rifleFire].layer = 100;
 		
-		leverAnimationSpeed = shootInterval / this.modelAnimation[rifleFireLever].length;
+		leverAnimationSpeed = this.modelAnimation[rifleFireLever].length / shootInterval;
 		this.modelAnimation[rifleFireLever].wrapMode = WrapMode.Once;
 		this.modelAnimation[rifleFireLever].blendMode = AnimationBlendMode.Blend;
 		this.modelAnimation[rifleFireLever].weight = 1.0f;
@@ -378,7 +378,7 @@ public class WeaponRifle : Weapon
 	{
 		isReloading = true;
 		modelAnimation.Play(rifleReloadBullet);
-		Invoke("OnReloadOneBulletAnimEnd", modelAnimation[rifleReloadBullet].length);
+		Invoke("OnReloadOneBulletAnimEnd", modelAnimation[rifleReloadBullet].length / modelAnimation[rifleReloadBullet].speed);
 		PlayFillBulletSound();
 
 		if (reloadWithoutAddingBullet)
