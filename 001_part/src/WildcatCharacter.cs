@@ -126,9 +126,9 @@ public class WildcatCharacter : CharacterBaseController
 		string weaponKey;
 		Hashtable clothes;
 		if (!GameUtils.RetrieveAvatarInfo(((TPlayer)UserContext.instance.me).Dressing, out gender ,out weaponKey, out clothes)) {
-			gender = ((TPlayer)DuelContext.instance.opponent).Is_female ? "female" : "male";
+			gender = ((TPlayer)UserContext.instance.me).Is_female ? "female" : "male";
 			weaponKey = "rusty-revolver";
-			clothes = GameUtils.GetDefaultDressing(((TPlayer)DuelContext.instance.opponent).Is_female);
+			clothes = GameUtils.GetDefaultDressing(((TPlayer)UserContext.instance.me).Is_female);
 		}
 		
 		rtn.Init(-1, 
