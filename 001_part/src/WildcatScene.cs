@@ -351,7 +351,7 @@ public class WildcatScene : HN3DScene
 		
 		if(!isFadingOut)
 		{
-			if(bgCamera3D.animation == null || !bgCamera3D.animation.isPlaying)
+			if(bgCamera3D.animation != null && bgCamera3D.animation.isPlaying)
 				isFadingOut = true;
 		}
 		
@@ -369,6 +369,8 @@ public class WildcatScene : HN3DScene
 		}
 		
 		selfCleanedUp = true;
+		
+		Messenger.RemoveListener(MessengerEventType.DUEL_RESULT_DID_APPEAR, SelfCleanUp);
 		
 		HNDebug.Log("[WildcatScene SceneCleanUp] wildcatCharater == null? " + (wildcatCharacter == null));
 		
