@@ -138,6 +138,8 @@ public class AlertDialogComposer : MonoBehaviour
         {
             segments.Add(currentComposing);
         }
+
+        currentComposing = null;
     }
 
     public Transform AddElement(ElementPrimitiveType type, string content)
