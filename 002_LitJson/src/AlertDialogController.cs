@@ -185,6 +185,7 @@ public class AlertDialogController : MonoBehaviour
 
         ToggleClickable(false);
 
+        inputText = null;
         callback = data.callbackMethod;
         context = data.callbackContext;
         dialogPopOffCallback = data.dialogPopOffCallback;
