@@ -74,7 +74,7 @@ public class AlertDialogHorizontalSegment : AlertDialogSegment
             preSegmentYBottom = preSegment.LastElementPosY - preSegment.LastElementHeight - AlertDialogConstants.SEGMENT_VERTICAL_PADDING;
         }
 
-        float padding = (AlertDialogConstants.DIALOG_FIXED_WIDTH_INNER - elementCount * elementWidth) / (elementCount - 1);
+        float padding = elementCount > 1 ? (AlertDialogConstants.DIALOG_FIXED_WIDTH_INNER - elementCount * elementWidth) / (elementCount - 1) : 0;
 
         for (int i = 0; i < elementCount; i++)
         {
