@@ -307,7 +307,7 @@ public class AlertDialogModule
         else if (string.IsNullOrEmpty(data.No_btn))
         {
             GenericUrlHandler.HandleUrl(data.Yes_action, "AlertDialog");
-            slug = data.Yes_btn;
+            slug = data.Yes_slug;
         }
 
         if (!string.IsNullOrEmpty(data.Slug) && !string.IsNullOrEmpty(slug))
