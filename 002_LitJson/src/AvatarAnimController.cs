@@ -255,9 +255,11 @@ public class AvatarAnimController : HNBaseBehaviour
             newKey = newWeaponSlug.Contains("revolver") ? "Revolver" : "Shotgun";
         }
 
-        if (state != State.NORMAL || newKey == loadKey)
+        if (newKey == loadKey)
             return;
         loadKey = newKey;
+        if (state != State.NORMAL)
+            return;
         foreach (KeyValuePair<string, AvatarAnimClipPackage> kv in clipPackages)
         {
             AddWeaponRelatedClips(kv.Key, kv.Value);
