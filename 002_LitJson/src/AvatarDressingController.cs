@@ -100,6 +100,13 @@ public class AvatarDressingController : HNBaseBehaviour
 						}
 					}
 				}
+				foreach(string elementCategory in currentElements.Keys.ToList())
+				{
+					if(!newDressing.ContainsKey(elementCategory))
+					{
+						DestroyCategory(elementCategory);
+					}
+				}
 
 				foreach(string category in newDressing.Keys)
 				{
@@ -225,7 +232,11 @@ public class AvatarDressingController : HNBaseBehaviour
 				if(!AvatarAssetManager.Instance.IsRegistered(element.texture))
 				{
 					elements.Remove(element);
-					elements.Add(AvatarAssetManager.Instance.RegisterElement(element.name));
+					AvatarElement reRegistered = AvatarAssetManager.Instance.RegisterElement(element.name);
+					if(null != reRegistered)
+					{
+						elements.Add(reRegistered);
+					}
 				}
 				if(null != element.texture)
 				{
@@ -240,7 +251,7 @@ public class AvatarDressingController : HNBaseBehaviour
 					ApplyTexture(element);
 					break;
 				case ElementResult.FAILED:
-					string failedCategoryName = element.texture.categoryName;
+					string failedCategoryName = null != element.texture ? element.texture.categoryName : null;
 					handledElements.Add(element);
 					TryDefaultElementForCategory(failedCategoryName);
 					break;
@@ -522,7 +533,7 @@ public class AvatarDressingController : HNBaseBehaviour
 			
 			if(currentElements.ContainsKey(categoryName))
 			{
-				AvatarAssetManager.Instance.ReduceAssetReference(BaseAsset.Type.Element, currentElements[categoryName].name);
+				AvatarAssetManager.Instance.ReduceAssetReference(BaseAsset.Type.Element, currentElements[categoryName].texture.name);
 				currentElements[categoryName] = element;
 			}
 			else
