@@ -391,6 +391,7 @@ public class AvatarMiscController : HNBaseBehaviour {
 			createdPool = weaponPools [newWeaponDefaultSlug];
 		} else {
 			createdPool = AvatarMiscController.CreateWeaponPool (newWeaponDefaultSlug);
+			weaponPools [newWeaponDefaultSlug] = createdPool;
 		}
 
 		if(createdPool == null) {
@@ -577,8 +578,7 @@ public class AvatarMiscController : HNBaseBehaviour {
 				this.shadowObjectRef.renderer.material.SetColor("_Color", new Color(0,0,0,shadowAlpha));
 				this.shadowObjectRef.transform.localPosition = new Vector3(newShadowParams.x, 0.0f, newShadowParams.z);
 			}else{
-				GameObject.Destroy(this.shadowObjectRef);
-				shadowParentRef = null;
+				UnspawnShadow();
 			}
 		}
 		
