@@ -124,9 +124,9 @@ public class AvatarTextureConfig
 		{"hair", "_MainTex"},
 		{"beard", "_MainTex"},
 		{"glasses", "_MainTex"},
-		{"scar", "BlendTex"},
-		{"tattoo", "BlendTex"},
-		{"stocking", "BlendTex"},
+		{"scar", "_BlendTex"},
+		{"tattoo", "_BlendTex"},
+		{"stocking", "_BlendTex"},
 		{"hat", "_MainTex"}
 	};
 	
