@@ -24,15 +24,24 @@ public class CharacterOcclusionScene : MonoBehaviour
 			Mesh bodyMesh = null;
 			foreach (SkinnedMeshRenderer smr in avatar.GetComponentsInChildren<SkinnedMeshRenderer>())
 			{
-				MeshCollider collider = smr.gameObject.AddComponent<MeshCollider>();
+				MeshCollider collider = smr.gameObject.GetComponent<MeshCollider>();
+				if (collider == null)
+				{
+					collider = smr.gameObject.AddComponent<MeshCollider>();
+				}
 				collider.sharedMesh = smr.sharedMesh;
-				// A renderer name without '_' throws here. If no mesh is named as body, bodyMesh
-				// stays null.
-				string category = smr.name.Split(new char[] {'_'})[1];
+				// A renderer name without '_' has no category. If no mesh is named as body, bodyMesh
+				// stays null and the avatar is skipped.
+				string[] nameParts = smr.name.Split(new char[] {'_'});
+				string category = nameParts.Length > 1 ? nameParts[1] : null;
 				if (category == "body")
 				{
 					bodyMesh = smr.sharedMesh;
 				}
+			}
+			if (bodyMesh == null)
+			{
+				continue;
 			}
 			CharacterBodyOcclusion occlusion = new CharacterBodyOcclusion(avatar);
 			OcclusionData data = occlusion.CalculateOnBodyMesh(bodyMesh);
