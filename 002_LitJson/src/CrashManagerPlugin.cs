@@ -62,16 +62,18 @@ public class CrashManagerPlugin {
 	public static void SaveException(string logString, string userId) {
 		string uuid = Guid.NewGuid().ToString();
 		string logFilePath = Path.Combine(FILES_PATH, uuid + ".stacktrace");
-		StreamWriter writer = new StreamWriter(logFilePath);
-		writer.Write(logString);
-		writer.Flush();
-		writer.Close();
+		using (StreamWriter writer = new StreamWriter(logFilePath)) {
+			writer.Write(logString);
+			writer.Flush();
+			writer.Close();
+		}
 		
 		string userIdFilePath = Path.Combine(FILES_PATH, uuid + ".user");
-		StreamWriter userIdWriter = new StreamWriter(userIdFilePath);
-		userIdWriter.Write(userId);
-		userIdWriter.Flush();
-		userIdWriter.Close();
+		using (StreamWriter userIdWriter = new StreamWriter(userIdFilePath)) {
+			userIdWriter.Write(userId);
+			userIdWriter.Flush();
+			userIdWriter.Close();
+		}
 	}
 	
 	public static string ExceptionFileHeader() {
