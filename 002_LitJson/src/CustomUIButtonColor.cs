@@ -86,10 +86,10 @@ public class CustomUIButtonColor : MonoBehaviour
 		if (tweenTargets != null) 
 		{
 			// Stops each target's running TweenColor and sets its color to the entry of mColors at
-			// the same position the target has in tweenTargets.
-			for( int _i = 0; _i < tweenTargets.Length; _i++ )
+			// the same position the target has in mTweenTargets.
+			for( int _i = 0; mTweenTargets != null && _i < mTweenTargets.size; _i++ )
 			{
-				GameObject _target = tweenTargets[_i];
+				GameObject _target = mTweenTargets.buffer[_i];
 				if( _target == null ) continue;
 				TweenColor tc = _target.GetComponent<TweenColor>();
 
