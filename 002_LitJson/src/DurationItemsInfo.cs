@@ -108,7 +108,7 @@ public class DurationItemsInfo
     {
         for (int i = 0; i < items.Count; i++)
         {
-            if (expiredItem.Item_slug == items[i].Item_slug || items[i].Expired_type == expiredItem.Expired_type)
+            if (expiredItem.Item_slug == items[i].Item_slug && items[i].Expired_type == expiredItem.Expired_type)
             {
                 return true;
             }
