@@ -137,7 +137,7 @@ public class GameObjectPool : MonoBehaviour
 	{
 		for (int i = 0; i < count; i++)
 		{
-			GameObject obj = Spawn();
+			GameObject obj = CreateNewObject();
 			Unspawn(obj);
 		}
 	}
