@@ -5,6 +5,7 @@ using System;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Globalization;
 
 public class GameUtils {
 	public const string AVATAR_INFO_TYPE_KEY	= "avatarType";
@@ -605,6 +606,9 @@ public class GameUtils {
 		Array devidedQuery = query.Split("&".ToCharArray());
 		for (int i = 0; i < devidedQuery.Length; ++i) {
 			Array a = devidedQuery.GetValue(i).ToString().Split("=".ToCharArray());
+			if (a.Length < 2) {
+				continue;
+			}
 			ret[a.GetValue(0).ToString()] = Uri.UnescapeDataString(a.GetValue(1).ToString());
 		}
 		return ret;
@@ -657,14 +661,14 @@ public class GameUtils {
 	/// Input string
 	/// </param>
 	public static float[] ExtractFloatsFromString(string input) {
-		Regex regex = new Regex("[-+]?\\d*\\.\\d+|\\d+");
+		Regex regex = new Regex("[-+]?(\\d*\\.\\d+|\\d+)");
 		MatchCollection matches = regex.Matches(input);
 		if (matches.Count == 0) {
 			return null;
 		}
 		float[] result = new float[matches.Count];
 		for (int i=0; i<matches.Count; i++) {
-			result[i] = float.Parse(matches[i].Value);
+			result[i] = float.Parse(matches[i].Value, CultureInfo.InvariantCulture);
 		}
 		return result;
 	}
