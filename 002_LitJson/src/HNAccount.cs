@@ -369,7 +369,10 @@ public class HNFacebookConnectorWrapper
     public static void StartStaticLogout()
     {
         System.Reflection.MethodInfo mi = _connectorClass.GetMethod("StartStaticLogout");
-        mi.Invoke(null, null);
+        if (mi != null)
+        {
+            mi.Invoke(null, null);
+        }
     }
     
     public static string GetAccessToken()
