@@ -908,6 +908,10 @@ public class HNMessageHandler
 	public bool OnListDurationItemsResponseMessage(ListDurationItemsResponseMessage msg)
 	{
 		List<ExpiredItem> needRemovedItems = UserContext.instance.durationItemsInfo.GetRemovedItemsWithNewDurationItems(msg.Duration_items);
+		if(needRemovedItems != null)
+		{
+			UpdateExpiredDurationItems(needRemovedItems);
+		}
 
 		List<Gun> removedGuns = UserContext.instance.durationItemsInfo.GetRemovedGunsWithNewDurationGuns(msg.Duration_guns);
 		if(removedGuns != null)
