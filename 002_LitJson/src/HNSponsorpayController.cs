@@ -109,6 +109,7 @@ public class HNSponsorpayController : HNAdsBaseController
 		HNSceneManager.instance.currentScene.Unblock();
 		this.isWatingForVideo = false;
 		this.videoWaitTimer = -1;
+		showNoVideoAlert (this.shouldAbortVideo);
 		this.shouldAbortVideo = false;
 		HNDebug.Log("!! SP Video Error Received: " + message);
 	}
@@ -136,12 +137,12 @@ public class HNSponsorpayController : HNAdsBaseController
     }
 	
 	/// <summary>
-	/// sponsorPayPlugin is assigned only when WaitForUserContext finishes, so these removals rely
-	/// on that having happened.
+	/// sponsorPayPlugin is assigned only when WaitForUserContext finishes, so these removals are
+	/// skipped until that has happened.
 	/// </summary>
 	public void OnQuit()
     {
-		if (!Enabled ("enableSponsorpay"))
+		if (!Enabled ("enableSponsorpay") || sponsorPayPlugin == null)
 			return;
 		sponsorPayPlugin.OnNativeExceptionReceived -= OnNativeExceptionReceivedFromSDK;
 		sponsorPayPlugin.OnOfferWallResultReceived -= OnOfferWallResultReceived;
