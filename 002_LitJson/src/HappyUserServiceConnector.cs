@@ -26,7 +26,7 @@ public class HappyUserServiceConnector : UnityEngine.MonoBehaviour, IHappyUserSe
 	/// </summary>
 	public static string ServerUrlFormat = string.Empty;
 	/// <summary>
-	/// Seconds that the two timed coroutines wait before giving up on a request.
+	/// Seconds that the timed coroutines wait before giving up on a request.
 	/// </summary>
 	private static readonly int WWW_TIMEOUT = 20; // unit: seconds
 	
@@ -164,8 +164,7 @@ public class HappyUserServiceConnector : UnityEngine.MonoBehaviour, IHappyUserSe
 		postData.Add ("session_id", sessionId);
 		WWW www = Access(url, postData);
 
-		// Token replies use their own coroutine, which waits for completion without the timeout
-		// loop.
+		// Token replies use their own coroutine, which waits with the same timeout loop.
 		StartCoroutine(WaitForRequestWithTokenResponse(www, callback));
 	}
 	
@@ -279,13 +278,18 @@ public class HappyUserServiceConnector : UnityEngine.MonoBehaviour, IHappyUserSe
 	
 	private IEnumerator WaitForRequestWithTokenResponse(WWW www, System.Action<TokenResponse> callback)
 	{
-		// Yielding the WWW resumes only once the request has finished, so ValidateResponse never
-		// takes the timeout branch here.
-		yield return www;
+		// An unfinished request at the deadline is reported as a timeout by ValidateResponse.
+		float timeoutTime = Time.time + WWW_TIMEOUT;
+		
+		while(!www.isDone && timeoutTime > Time.time)
+			yield return 0;
 		
 		TokenResponse result = new TokenResponse();
 		
 		Hashtable validatedResponse = ValidateResponse(www);
+		
+		if(!www.isDone)
+			www.Dispose();
 		
 		if (validatedResponse.ContainsKey("error") && (bool)validatedResponse["error"])
 		{
