@@ -99,6 +99,7 @@ public class ImageLoader : FileLoader
                     onTextureChanged();
                 }
             }
+            www2.Dispose();
             processing = false;
             yield break;
         }
@@ -120,11 +121,13 @@ public class ImageLoader : FileLoader
             
             Color[] texCols = www.texture.GetPixels(0, 0, 108, 108);
             Color[] texMCols = www2.texture.GetPixels(0, 0, 108, 108);
+            www2.Dispose();
             Color[] tinted = new Color[11664];
            
             StoreClothsColor clothColor = UserContext.storeInfo.getClothColor(Misc.DashToUnderscore(slug));
             if (clothColor == null) //If the cloth item has no info about the mask colors we use a plain image 
             {
+                Destroy(tex);
                 processing = false;
                 yield break;
             }
@@ -172,6 +175,11 @@ public class ImageLoader : FileLoader
             tex.Apply();
             
             
+            if (maskedTexture != null)
+            {
+                Destroy(maskedTexture);
+            }
+            maskedTexture = tex;
             textureScript.mainTexture = tex;
             if (onTextureChanged != null)
             {
@@ -184,6 +192,7 @@ public class ImageLoader : FileLoader
         }
         else
         {
+            www2.Dispose();
             processing = false;
         }
         
@@ -195,6 +204,7 @@ public class ImageLoader : FileLoader
         processing = false;
     }
     private static Texture2D bg = null;
+    private Texture2D maskedTexture = null;
 
 	protected override string ResFileWithTarget(Target newTarget)
 	{
