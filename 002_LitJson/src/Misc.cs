@@ -48,7 +48,7 @@ public static class Misc
 	public static string GetKeyValueFromAJsonString (string json,string key)
 	{
 		Hashtable mainHT = MiniJSON.JsonDecode(json) as Hashtable; 
-		if(false == mainHT.ContainsKey(key))
+		if(mainHT == null || false == mainHT.ContainsKey(key) || mainHT[key] == null)
 			return string.Empty;
 		return mainHT[key].ToString();
 	}
@@ -181,7 +181,7 @@ public static class Misc
 			bool bEntityFound = false;
 			foreach (string key in HTML_ENTITIES_UNESCAPE.Keys)
 			{
-				if (key == str.Substring(i, key.Length))
+				if (i + key.Length <= str.Length && key == str.Substring(i, key.Length))
 				{
 					bEntityFound = true;
 					result.Append(HTML_ENTITIES_UNESCAPE[key]);
@@ -276,6 +276,10 @@ public static class Misc
 		String[] pathArray = path.Split(new char[] { Path.DirectorySeparatorChar });
 		if (pathArray.Length > 1)
 		{
+			if (pathArray[0] == String.Empty)
+			{
+				pathArray[0] = Path.DirectorySeparatorChar.ToString();
+			}
 			pathArray[pathArray.Length - 1] = String.Empty;
 			return PathCombine(pathArray);
 		}
@@ -285,7 +289,7 @@ public static class Misc
 	public static String PathByReplacingLastComponentWith(String path, string lastPathComponent)
 	{
 		string curLastPathComponent = GetLastPathComponent(path, true);
-		string ret = path.Replace(curLastPathComponent, lastPathComponent);
+		string ret = path.Substring(0, path.Length - curLastPathComponent.Length) + lastPathComponent;
 		return ret;
 	}
 
