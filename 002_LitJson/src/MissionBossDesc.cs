@@ -62,6 +62,9 @@ public class MissionBossDesc
 		{
 			MissionGUID = MissionGUID,
 			name = Name,
+			avatarType = AvatarType,
+			weaponSlug = WeaponSlug,
+			BossID = BossID,
 			Dressing = Dressing.Clone() as Hashtable,
 		};
 	}
