@@ -34,7 +34,7 @@ public static class MissionDataMocker
 	{
 		MissionManager mgr = UserContext.instance.missionManager;
 		List<TMissionInfo> cachedMissionInfos = new List<TMissionInfo>();
-		for (int i = 0; i <= 2; ++i)
+		for (int i = 0; i <= 3; ++i)
 		{
 			TMissionInfo m = new TMissionInfo();
 			m.Mission_id = i;
