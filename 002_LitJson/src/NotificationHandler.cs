@@ -314,7 +314,7 @@ public class NotificationHandler
             HNDebug.Log("Chat Notification data error, data does not contains opponent_id, which is necessary.");
             return;
         }
-        opponentId = Int32.Parse(data[DATA_OPPONENT_ID_KEY] as string);
+        opponentId = Convert.ToInt32(data[DATA_OPPONENT_ID_KEY]);
 
         IDictionary aps = data[DATA_APS_KEY] as IDictionary;
         if (!aps.Contains(DATA_ALERT_KEY)) {
