@@ -131,7 +131,11 @@ public class Photographer : HNBaseBehaviour
         if (currentHandling == null)
         {
             if (candidates.Count == 0)
+            {
                 Destroy(objectRef);
+                if (instance == this)
+                    instance = null;
+            }
             else
                 SelectAvaliableCandidate();
         }
@@ -182,6 +186,7 @@ public class Photographer : HNBaseBehaviour
             headTexture.ReadPixels(new Rect(0,0,src.width, src.height),0,0,false);
             headTexture.Apply();
             byte[] pngBinary = headTexture.EncodeToPNG();
+            Destroy(headTexture);
             File.WriteAllBytes(currentHandling.photoFilePath, pngBinary);
             currentHandling.callback(currentHandling.characterId, currentHandling.photoFilePath);
             if (!currentHandling.UnspawnAvatar())
