@@ -90,7 +90,7 @@ public class ResourceManager : MonoBehaviour
 			done += res.initialDownloadCount - res.thisDependsOnWhat.Count;
 		}
 		
-		return (1.0f * done) / total;
+		return total == 0 ? 1.0f : (1.0f * done) / total;
 	}
 
     public void Awake()
