@@ -212,10 +212,10 @@ public class ServerListManager : MonoBehaviour
 
         if (!www.isDone || www.error != null || www.bytes == null || www.bytes.Length == 0) {
             if (www.isDone) {
-                if (www.error.Contains("No route to host") || www.error.Contains("Could not contact DNS servers")) {
+                if (www.error != null && (www.error.Contains("No route to host") || www.error.Contains("Could not contact DNS servers"))) {
                     resp["error"] = "no_connection";
                 }
-                else if (www.error.Contains("couldn't connect to host")) {
+                else if (www.error != null && www.error.Contains("couldn't connect to host")) {
                     resp["error"] = "connection_refused";
                 }
                 else {
