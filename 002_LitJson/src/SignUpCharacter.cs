@@ -101,6 +101,7 @@ public class SignUpCharacter : CharacterBaseController
 		float length = this.avatarAnim["Gender_Choosen"].length;
 		this.PlayAnim("Gender_Choosen");
 		this.currentPlaying = SignUpCharacter.CurrentPlaying.STEP_FORWARD;
+		this.CancelInvoke("PlayBreathAfterSlide");
 		this.Invoke("PlayBreathAheadCamera", length);
 		return length;
 	}
