@@ -61,6 +61,7 @@ public class SimpleReSignIn : MonoBehaviour
 		case SIGN_IN_CODE.SUCCEED:
 			if(UserContext.instance == null){
 				HNDebug.LogWarning("~current usercontext is null");
+				break;
 			}
 			UserContext.instance.me = new HNPlayer(msg.Get_my_info_resp.Player);
 			UserContext.instance.winCount = msg.Win_count;
