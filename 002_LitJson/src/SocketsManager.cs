@@ -42,7 +42,7 @@ public class SocketGameManager : BaseSocketGameManager
     
     public override void Connect()
     {
-        if (IsConnected()) {
+        if (IsConnected() || connectionState == ConnectionState.Connecting) {
             return;
         }
 
@@ -70,7 +70,7 @@ public class SocketGameManager : BaseSocketGameManager
                 //[[[loading
                 LoadingProgress.SetProgress(173);
                 //]]]loading
-                socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                socket = new Socket(ips[0].AddressFamily, SocketType.Stream, ProtocolType.Tcp);
                 socket.NoDelay = true;
                 //[[[loading
                 LoadingProgress.SetProgress(174);
@@ -325,10 +325,10 @@ public class SocketGameManager : BaseSocketGameManager
                 sessionId = packet.Session_id;
                 reserveId = packet.Reserve_id;
                 if (logPackets) {
-                    LogState(string.Format(GameManagerStrings.RecvPacketLog, recvSize, Misc.SubArray(recvBuffer, 0, (int)recvSize)));
+                    LogState(string.Format(GameManagerStrings.RecvPacketLog, offset + recvSize, Misc.SubArray(recvBuffer, 0, (int)(offset + recvSize))));
                 }
                 else if (logPacketLengths) {
-                    LogState(string.Format(GameManagerStrings.RecvPacketLenLog, recvSize));
+                    LogState(string.Format(GameManagerStrings.RecvPacketLenLog, offset + recvSize));
                 }
                 object message = ThriftUtils.DecodeMessage(packet);
                                 
