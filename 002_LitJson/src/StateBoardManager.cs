@@ -116,6 +116,10 @@ public class StateBoardManager : MonoBehaviour
 	{
 		boardPrefab = null;
 		fightingMaterial = null;
+		if (awayMaterial != null)
+		{
+			Object.Destroy(awayMaterial);
+		}
 		awayMaterial = null;
 	}
 }
