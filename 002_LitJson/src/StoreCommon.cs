@@ -33,7 +33,7 @@ public class StoreCommon
 		foreach (string key in selectedDressing.Keys)
 		{
 			string s = key;
-			if (!UserContext.instance.me.DressDict.ContainsKey(s) || UserContext.instance.me.DressDict[s] != selectedDressing[s])
+			if (!UserContext.instance.me.DressDict.ContainsKey(s) || !object.Equals(UserContext.instance.me.DressDict[s], selectedDressing[s]))
 			{
 				return true;
 			}
