@@ -55,7 +55,7 @@ public class StoreInfoInitializer : MonoBehaviour
 		LoadingProgress.SetProgress (121);
 		if (HNLocalizationUtils.GetCurrentLanguage() != "English")
 		{
-			StartCoroutine(FileLoader.ReadFileContext("StoreItems", "item_strings_English.xml", ReadItemStringsXmlCallback, null));
+			StartCoroutine(FileLoader.ReadFileContext("StoreItems", "item_strings_English.xml", ReadItemStringsXmlCallback, e => { HNDebug.Log("Unexcepted error when reading items strings: " + e); Terminate(); }));
 		}
 		else
 		{
