@@ -85,7 +85,7 @@ public class TutorialMask : HNBaseBehaviour
 			return;
 		}
 		tutorialHead.gameObject.SetActive(false);
-		Destroy(tutorialHead);
+		Destroy(tutorialHead.gameObject);
 	}
 
 	public void ShowArrow(TutorialMask.ARROW_TYPE arrowtype, float delayTime = 0.0f)
