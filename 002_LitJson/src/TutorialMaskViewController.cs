@@ -162,6 +162,7 @@ public class TutorialMaskViewController : HNViewController
 
 	public void HideArrow()
 	{
+		CancelInvoke("ShowArrow");
 		if (arrow != null)
 		{
 			arrow.SetActive(false);
