@@ -51,7 +51,7 @@ public class UILabelTextProcessor : MonoBehaviour
 				
 		mProcessedText = Text;
 		
-		if (!string.IsNullOrEmpty(mProcessedText) && mUILabel.font.isDynamic)
+		if (!string.IsNullOrEmpty(mProcessedText) && mUILabel.font.isDynamic && mUILabel.lineWidth > 0)
 		{
 			int _strLength = mProcessedText.Length;
 			
@@ -91,7 +91,7 @@ public class UILabelTextProcessor : MonoBehaviour
 			// The character that drove the budget negative is dropped again; in that example 2
 			// characters plus "..." remain, while a budget ending at exactly 0 keeps its last
 			// character.
-			if (_maxWidth < 0)
+			if (_maxWidth < 0 && _strIndex > 0)
 			{
 				_strIndex--;
 			}
