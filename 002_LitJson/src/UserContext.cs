@@ -181,10 +181,10 @@ public class UserContext
 		}
 		catch (Exception)
 		{
-			PlayerPrefs.DeleteAll();
+			DeleteServerListData();
 			PlayerPrefs.Save();
 		}
-		return null;
+		return new Hashtable();
 	}
 
 	public static long GetServerListExpires()
