@@ -28,7 +28,7 @@ public class WriteFileWrapper {
 			lock (res) {
 				if (res.downloadedBytes == null || res.writtenToFile)
 					continue;
-				fs = new FileStream(res.fileName + ".download", FileMode.OpenOrCreate, FileAccess.Write, FileShare.None);
+				fs = new FileStream(res.fileName + ".download", FileMode.Create, FileAccess.Write, FileShare.None);
 				fs.Write(res.downloadedBytes, 0, res.downloadedBytes.Length);
 				fs.Close();
 				res.writtenToFile = true;
