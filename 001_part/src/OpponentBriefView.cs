@@ -116,7 +116,7 @@ public class OpponentBriefView : MonoBehaviour {
                 HNLocalizationUtils.SetUILabelText(labels["Level"][i], String.Format(HNStrings.Get(HNString.Level_argued), player.Level));
             }
             if (labels.ContainsKey("RewardNumber")) {
-                HNLocalizationUtils.SetUILabelText(labels["RewardNumber"][i], player.Bounty.ToString("#,###"));
+                HNLocalizationUtils.SetUILabelText(labels["RewardNumber"][i], player.Bounty.ToString("#,0"));
 				
             }
             if (labels.ContainsKey("RewardText")) {
