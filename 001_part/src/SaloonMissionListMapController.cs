@@ -129,7 +129,7 @@ public class SaloonMissionListMapController : HNViewController
     }
 
     protected string FormatDeltaTime(TimeSpan deltaTime) {
-        return string.Format("{0:00}:{1:00}", deltaTime.Hours, deltaTime.Minutes);    
+        return string.Format("{0:00}:{1:00}", (int)deltaTime.TotalHours, deltaTime.Minutes);    
     }
 
     protected
