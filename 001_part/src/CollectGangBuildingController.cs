@@ -182,7 +182,7 @@ using UnityEngine;
         {
             if (bopt == null)
                 return;
-            if (bopt[0] != null)
+            if (bopt.Count > 0 && bopt[0] != null)
             {
                 String strEffect = bopt[0].Effects.ToString();
                 strEffect = strEffect.Replace("[", String.Empty);
@@ -216,7 +216,7 @@ using UnityEngine;
                 }
             }
 
-            if (bopt[1] != null)
+            if (bopt.Count > 1 && bopt[1] != null)
             {
                 String strEffect = bopt[1].Effects.ToString();
                 strEffect = strEffect.Replace("[", String.Empty);
