@@ -166,7 +166,7 @@ public class TakingGangBuilding_OngoingController : CityViewController {
         }
 
         // update item 1
-        if (bopt[0] != null) {
+        if (bopt.Count > 0 && bopt[0] != null) {
 
             var strEffectJsonString = bopt[0].Effects.ToString();
 
@@ -208,7 +208,7 @@ public class TakingGangBuilding_OngoingController : CityViewController {
             }
         }
 
-        if (bopt[1] != null) {
+        if (bopt.Count > 1 && bopt[1] != null) {
             var strEffectJsonString = bopt[1].Effects.ToString();
 
             // remove []
