@@ -270,6 +270,8 @@ public class UpgradeBuidingController : CityViewController {
 
         string next_type = string.Empty;
         int next_val = 0;
+        if (next != string.Empty)
+        {
         if (!(((Hashtable)(MiniJSON.JsonDecode(next)))["creds"].ToString()).Equals("0"))
         {
             this.ShowIcon("creds");
@@ -291,6 +293,7 @@ public class UpgradeBuidingController : CityViewController {
             next_type += "products";
 
             next_val = int.Parse(string.Format("{0}", ((Hashtable)(MiniJSON.JsonDecode(next)))["products"]));
+        }
         }
         
         string max_type = string.Empty;
