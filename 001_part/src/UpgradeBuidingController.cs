@@ -189,6 +189,7 @@ public class UpgradeBuidingController : CityViewController {
         this.canClickInstant = true;
         this.bgInstantBtn.spriteName = "button_finish_instant_bg";
         this.iconInstantDiamond.spriteName = "diamond_icon";
+        if (cbs.Json_instant_requirements != null)
         foreach (string i in cbs.Json_instant_requirements)
         {
             HNDebug.Log("     inst   " + i);
