@@ -148,6 +148,7 @@ public class TakingGangBuilding_InstantController : CityViewController {
         canClickInstant = true;
         bgInstantBtn.spriteName = "button_finish_instant_bg";
         iconInstantDiamond.spriteName = "diamond_icon";
+        if (cbs.Json_instant_requirements != null)
         foreach (string info in cbs.Json_instant_requirements) {
             HNDebug.Log("     inst   " + info);
 
