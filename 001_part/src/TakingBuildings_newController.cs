@@ -269,7 +269,11 @@ public class TakingBuildings_newController : CityViewController {
         }
         string nowType = string.Empty;
         int nowValue = 0;
-        if(!(MiniJSON.JsonDecode(jsonOfProduceNow) as Hashtable)["creds"].ToString().Equals("0"))
+        if(jsonOfProduceNow.Equals(string.Empty))
+        {
+            nowType = nextType;
+        }
+        else if(!(MiniJSON.JsonDecode(jsonOfProduceNow) as Hashtable)["creds"].ToString().Equals("0"))
         {
             ShowIcon("creds");
             nowType = "creds";
