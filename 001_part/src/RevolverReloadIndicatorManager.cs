@@ -30,6 +30,7 @@ public class RevolverReloadIndicatorManager : BaseReloadIndicatorManager
 
 	public void OnDestroy ()
 	{
+		UnregisterFingerGestures();
 		gun = null;
     }
 	
