@@ -24,6 +24,7 @@ public class RifleReloadIndicatorManager : BaseReloadIndicatorManager
 
     public void OnDestroy()
     {
+        UnregisterFingerGestures();
         gun = null;
     }
     #endregion
