@@ -35,6 +35,7 @@ public class ShotgunReloadIndicatorManager : BaseReloadIndicatorManager
 
     public void OnDestroy()
     {
+        UnregisterFingerGestures();
     }
 
     public override void End()
