@@ -104,6 +104,9 @@ public class OpponentBriefView : MonoBehaviour {
             long id = idArrayInOrder[i];
             HNPlayer player = null;
             if (UserContext.instance.onlinePlayers.TryGetValue(id, out player) == false) {
+                foreach (string labelType in labels.Keys) {
+                    HNLocalizationUtils.SetUILabelText(labels[labelType][i], string.Empty);
+                }
                 continue;
             }
             if (labels.ContainsKey("Name")) {
@@ -113,7 +116,7 @@ public class OpponentBriefView : MonoBehaviour {
                 HNLocalizationUtils.SetUILabelText(labels["Level"][i], String.Format(HNStrings.Get(HNString.Level_argued), player.Level));
             }
             if (labels.ContainsKey("RewardNumber")) {
-                HNLocalizationUtils.SetUILabelText(labels["RewardNumber"][i], player.Bounty.ToString("#,###"));
+                HNLocalizationUtils.SetUILabelText(labels["RewardNumber"][i], player.Bounty.ToString("#,0"));
 				
             }
             if (labels.ContainsKey("RewardText")) {

@@ -148,6 +148,7 @@ public class TakingGangBuilding_InstantController : CityViewController {
         canClickInstant = true;
         bgInstantBtn.spriteName = "button_finish_instant_bg";
         iconInstantDiamond.spriteName = "diamond_icon";
+        if (cbs.Json_instant_requirements != null)
         foreach (string info in cbs.Json_instant_requirements) {
             HNDebug.Log("     inst   " + info);
 
@@ -238,7 +239,7 @@ public class TakingGangBuilding_InstantController : CityViewController {
         }
 
         // update item 1
-        if (bopt[0] != null) {
+        if (bopt.Count > 0 && bopt[0] != null) {
 
             var strEffectJsonString = bopt[0].Effects.ToString();
 
@@ -278,7 +279,7 @@ public class TakingGangBuilding_InstantController : CityViewController {
             }
         }
 
-        if (bopt[1] != null) {
+        if (bopt.Count > 1 && bopt[1] != null) {
             var strEffectJsonString = bopt[1].Effects.ToString();
 
             // remove []

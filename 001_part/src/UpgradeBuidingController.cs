@@ -189,6 +189,7 @@ public class UpgradeBuidingController : CityViewController {
         this.canClickInstant = true;
         this.bgInstantBtn.spriteName = "button_finish_instant_bg";
         this.iconInstantDiamond.spriteName = "diamond_icon";
+        if (cbs.Json_instant_requirements != null)
         foreach (string i in cbs.Json_instant_requirements)
         {
             HNDebug.Log("     inst   " + i);
@@ -241,6 +242,8 @@ public class UpgradeBuidingController : CityViewController {
 
         string cur_type = string.Empty;
         int cur_val = 0;       
+        if (cur != string.Empty)
+        {
         if (!(((Hashtable)(MiniJSON.JsonDecode(cur)))["creds"].ToString()).Equals("0"))
         {
             this.ShowIcon("creds");
@@ -264,9 +267,12 @@ public class UpgradeBuidingController : CityViewController {
             bgProdFillRed.color = new Color(248f / 255f, 255f / 255f, 12f / 255f);
             cur_val = int.Parse(string.Format("{0}", ((Hashtable)(MiniJSON.JsonDecode(cur)))["products"]));
         }
+        }
 
         string next_type = string.Empty;
         int next_val = 0;
+        if (next != string.Empty)
+        {
         if (!(((Hashtable)(MiniJSON.JsonDecode(next)))["creds"].ToString()).Equals("0"))
         {
             this.ShowIcon("creds");
@@ -288,6 +294,7 @@ public class UpgradeBuidingController : CityViewController {
             next_type += "products";
 
             next_val = int.Parse(string.Format("{0}", ((Hashtable)(MiniJSON.JsonDecode(next)))["products"]));
+        }
         }
         
         string max_type = string.Empty;
