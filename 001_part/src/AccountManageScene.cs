@@ -108,7 +108,7 @@ public class AccountManageScene : HNNGUIScene, IAccountEventHandler {
 		
 		LoadingProgress.SetProgress( 132 );
 
-		HNFacebookConnectorWrapper.Init ((IAccountEventHandler)this);
+		HNFacebookConnectorWrapper.Init (this);
 
 		LoadingProgress.SetProgress( 133 );
 

@@ -103,7 +103,7 @@ public class CityRewardScene : HNNGUIScene {
 	private void UpdateUserContext() {
 		UserContext.instance.me.Level						= levelInfo.Level;
 		UserContext.instance.me.Collected_level_bounty		= levelInfo.Collected_bounty;
-		UserContext.instance.me.Energy						= (int)levelInfo.Current_energy;
+		UserContext.instance.me.Energy						= levelInfo.Current_energy;
 	}
 
 	private Hashtable PopulateData() {

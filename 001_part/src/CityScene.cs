@@ -194,7 +194,7 @@ public class CityScene : SaloonBaseScene
 		
 		// Ask for the city status
 		CityStateMessage cs = new CityStateMessage();
-		cs.Player_id = ((TPlayer)UserContext.instance.me).Id;
+		cs.Player_id = UserContext.instance.me.Id;
 		SocketsManager.instance.Send(cs);
 		
         ReturnAfterSwipeVertically = true;
@@ -251,7 +251,7 @@ public class CityScene : SaloonBaseScene
 
     public void OnLayerUnlockActionMessageResponseMessage(LayerUnlockActionMessageResponseMessage msg){
        UserContext.instance.City_state = msg.City;
-        ((TPlayer)UserContext.instance.me).Wampum = msg.City.Diamonds;
+        UserContext.instance.me.Wampum = msg.City.Diamonds;
         RefreshTopDetBar();
         if (Layer > UserContext.instance.City_state.Layer_level)
         {
@@ -288,7 +288,7 @@ public class CityScene : SaloonBaseScene
         this.msg = msg;   
         UserContext.instance.Building_state = msg.Buildings_states;
         UserContext.instance.City_state = msg.City_state;
-        ((TPlayer)UserContext.instance.me).Wampum = msg.City_state.Diamonds;
+        UserContext.instance.me.Wampum = msg.City_state.Diamonds;
         
         RefreshTopDetBar();
         
@@ -381,7 +381,7 @@ public class CityScene : SaloonBaseScene
     {
         msg2 = msg;
         UserContext.instance.City_state = msg.City_state;
-        ((TPlayer)UserContext.instance.me).Wampum = msg.City_state.Diamonds;
+        UserContext.instance.me.Wampum = msg.City_state.Diamonds;
         for (int i = 0; i < UserContext.instance.Building_state.Count; i++)
         {
             if (UserContext.instance.Building_state[i].Building_id == msg.Building_state.Building_id)
@@ -553,7 +553,7 @@ public class CityScene : SaloonBaseScene
         }
         
         CityStateMessage cs = new CityStateMessage ();
-        cs.Player_id = ((TPlayer)UserContext.instance.me).Id;
+        cs.Player_id = UserContext.instance.me.Id;
         cs.Flag = "ExpansionButton";
         SocketsManager.instance.Send (cs);
     }

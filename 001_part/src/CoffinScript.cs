@@ -40,7 +40,7 @@ public class CoffinScript : HNBaseBehaviour
 
         yield return new WaitForSeconds(0.01f);
 
-        bool isFemale = (DuelContext.instance.opponent as TPlayer).Is_female;
+        bool isFemale = DuelContext.instance.opponent.Is_female;
         playOpenSound();
         Invoke("playLaughSound", openSound.length + 1.5f);
         Invoke("playCloseSound", 5.76f);
@@ -65,7 +65,7 @@ public class CoffinScript : HNBaseBehaviour
 
     public void playLaughSound()
     {
-        if ((DuelContext.instance.opponent as TPlayer).Is_female)
+        if (DuelContext.instance.opponent.Is_female)
         {
             AudioController.PlaySoundClip(femaleLaugh, AppController.instance.gameObject, true);
             Invoke("playFallSound", femaleLaugh.length);

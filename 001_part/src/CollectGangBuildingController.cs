@@ -521,7 +521,7 @@ public class CollectionReportController : CityViewController
 	    public void Awake()
 	    {
             instance = this;
-            rowPrefab = (UnityEngine.Resources.Load("NGUI/LadderItem") as UnityEngine.Object);
+            rowPrefab = UnityEngine.Resources.Load("NGUI/LadderItem");
             gestures=NGUITools.FindActive<FingerGestures>();
             foreach(FingerGestures gest in gestures)
                     gest.enabled=false;
@@ -672,7 +672,7 @@ public class CollectionReportItemController : HNViewController
              
             string strEvenOrOdd = string.Empty;
             if(data.Contains("EvenOrOdd"))
-			    strEvenOrOdd = (string)data["EvenOrOdd"].ToString();
+			    strEvenOrOdd = data["EvenOrOdd"].ToString();
 			if(strEvenOrOdd.Equals("Odd"))
                 NGUITools.SetActive(this.evenBackground, true);
 			if(data.Contains("listController"))

@@ -30,7 +30,7 @@ public class DebugGui : HNNGUIScene
         else
         {
             Enable = debugGuiBenchmark.Enable = debugGuiPopup.Enable = debugGuiPlayer.Enable = debugGuiMisc.Enable = true;
-            debugGuiBenchmark.debugGui = debugGuiMisc.debugGui = debugGuiPlayer.debugGui = this as DebugGui;
+            debugGuiBenchmark.debugGui = debugGuiMisc.debugGui = debugGuiPlayer.debugGui = this;
             debugGuiPlayer.InitConnection();
             debugGuiPlayer.UpdateView();
             debugGuiBenchmark.UpdateView();

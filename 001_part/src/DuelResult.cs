@@ -1272,7 +1272,7 @@ public class DuelResult : HNNGUIScene
             var hnBh = it.GetComponent<HNBaseBehaviour>();
             if (hnBh && !(hnBh is DuelScene))
             {
-                ((HNBaseBehaviour) hnBh).End();                
+                hnBh.End();                
             }
         }
 

@@ -120,12 +120,12 @@ public class DuelScene : HN3DScene
 		string avatarWeapon=null;
 		Hashtable dressing=null;
 		
-        long playerId = Settings.needConnectToServer ? ((TPlayer)DuelContext.instance.opponent).Id : 0;
+        long playerId = Settings.needConnectToServer ? DuelContext.instance.opponent.Id : 0;
 		
-		if(DuelContext.instance==null && !Settings.needConnectToServer || !GameUtils.RetrieveAvatarInfo(((TPlayer)DuelContext.instance.opponent).Dressing, out avgend, out avatarWeapon, out dressing))
+		if(DuelContext.instance==null && !Settings.needConnectToServer || !GameUtils.RetrieveAvatarInfo(DuelContext.instance.opponent.Dressing, out avgend, out avatarWeapon, out dressing))
 		{
 			HNDebug.Log("DuelScene.Start >> RetrieveAvatarInfo failed. Use default avatar info and random dressing instead. But pls check.");
-			avgend = ((TPlayer)DuelContext.instance.opponent).Is_female?"female":"male";
+			avgend = DuelContext.instance.opponent.Is_female?"female":"male";
 			avatarWeapon = "rusty-revolver";
 			dressing = GameUtils.GetDefaultDressing(avgend=="female");
 		}
@@ -398,7 +398,7 @@ public class DuelScene : HN3DScene
 		if (phase != BehaviourPhase.Running)
 			return false;
 		
-		if (msg.Fault_player_id == ((TPlayer)DuelContext.instance.me).Id)
+		if (msg.Fault_player_id == DuelContext.instance.me.Id)
 		{
 			PlayerHolsterFault(msg);
 		}
@@ -618,7 +618,7 @@ public class DuelScene : HN3DScene
 		winbullet = go.GetComponent<WinBulletScript>();
 		if(winbullet)
 		{
-			if(((TPlayer)DuelContext.instance.opponent).Is_female == true)
+			if(DuelContext.instance.opponent.Is_female == true)
 			{
 				player.PlayWinSoundF();
 			}
@@ -637,9 +637,9 @@ public class DuelScene : HN3DScene
 		
 		TPlayer winner = resultMsg.Winner;
 		TPlayer loser = resultMsg.Loser;
-		TPlayer tPlayer = ((TPlayer)context.me).Id==winner.Id? winner:loser;
+		TPlayer tPlayer = context.me.Id==winner.Id? winner:loser;
 		
-		UserContext.instance.myOldBounty = ((TPlayer)context.me).Bounty;
+		UserContext.instance.myOldBounty = context.me.Bounty;
 		UserContext.instance.needToPlayRewardAnim = true;
 		
 		DuelAudioController.instance.StopLassoSounds();
@@ -648,7 +648,7 @@ public class DuelScene : HN3DScene
 		{
 			float timeToWait = 0f;
 			
-			if(((TPlayer)context.me).Id == winner.Id)
+			if(context.me.Id == winner.Id)
 			{
 				// player win
 				opponent.ResetPosition();

@@ -35,7 +35,7 @@ public class HpBar : HNBaseBehaviour
         }
         DuelScene gameContext = DuelManager.duelScene;
 
-        if((int)this.hpBarType == 0)
+        if(hpBarType == 0)
         {
             viewController.currentHp = gameContext.player.currentHp;
         }
@@ -74,7 +74,7 @@ public class HpBar : HNBaseBehaviour
     private void SetUpHpBar()
     {
         HpBarController viewController = this.viewController;
-        if((int)this.hpBarType == 0)
+        if(hpBarType == 0)
         {
             this.transformRef.localScale = Vector3.one;
 
@@ -90,7 +90,7 @@ public class HpBar : HNBaseBehaviour
 
     public static HpBar Open(HpBarType type)
     {
-        GameObject go = Instantiate(Resources.Load("NGUI/DuelScene/" + ((int)type == (int)HpBarType.player ? "PlayerHpBar" : "OppoHpBar"))) as GameObject;
+        GameObject go = Instantiate(Resources.Load("NGUI/DuelScene/" + (type == (int)HpBarType.player ? "PlayerHpBar" : "OppoHpBar"))) as GameObject;
         HpBar controller = go.GetComponent<HpBar>();
         controller.hpBarType = type;
         return controller;

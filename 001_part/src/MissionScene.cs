@@ -209,7 +209,7 @@ public class MissionScene : HNNGUIScene {
       DuelContext duelContext = DuelContext.instance;
 
       if (duelContext != null) {
-        TPlayer me = ((TPlayer)duelContext.me).Id == duelContext.cachedDuelResultMessage.Winner.Id ? duelContext.cachedDuelResultMessage.Winner : duelContext.cachedDuelResultMessage.Loser;
+        TPlayer me = duelContext.me.Id == duelContext.cachedDuelResultMessage.Winner.Id ? duelContext.cachedDuelResultMessage.Winner : duelContext.cachedDuelResultMessage.Loser;
 
         TMissionRankInfo copied = new TMissionRankInfo();
         copied.Rank_title = duelContext.me.RankTitle;
@@ -262,7 +262,7 @@ public class MissionScene : HNNGUIScene {
         ret["AnimateRankTitle"] = true;
         DuelContext ctx = DuelContext.instance;
         if (ctx != null){
-            TPlayer me = ((TPlayer)ctx.me).Id == ctx.cachedDuelResultMessage.Winner.Id ? ctx.cachedDuelResultMessage.Winner : ctx.cachedDuelResultMessage.Loser;
+            TPlayer me = ctx.me.Id == ctx.cachedDuelResultMessage.Winner.Id ? ctx.cachedDuelResultMessage.Winner : ctx.cachedDuelResultMessage.Loser;
             ret["RankInfo"] = me.Mission_rank_info;
         } else {
             ret["RankInfo"] = UserContext.instance.missionManager.cachedMissionRankInfo;
@@ -280,7 +280,7 @@ public class MissionScene : HNNGUIScene {
 
         DuelContext ctx = DuelContext.instance;
         if (ctx != null) {
-            TPlayer me = ((TPlayer)ctx.me).Id == ctx.cachedDuelResultMessage.Winner.Id ? ctx.cachedDuelResultMessage.Winner : ctx.cachedDuelResultMessage.Loser;
+            TPlayer me = ctx.me.Id == ctx.cachedDuelResultMessage.Winner.Id ? ctx.cachedDuelResultMessage.Winner : ctx.cachedDuelResultMessage.Loser;
             ret["RankInfo"] = me.Mission_rank_info;
         } else {
             ret["RankInfo"] = UserContext.instance.missionManager.cachedMissionRankInfo;

@@ -31,8 +31,8 @@ public class MyDetailSceneViewController : HNViewController
         HNLocalizationUtils.SetUILabelText(nameLabel, data["name"].ToString());
         HNLocalizationUtils.SetUILabelText(levelLabel, data["level"].ToString());
 		HNLocalizationUtils.SetUILabelText(rewardLabel, string.Format(HNStrings.Get(HNString.PLAYER_BOUNTY_PATTEN), data["reward"]));
-        HNLocalizationUtils.SetUILabelText(goldLabel, Misc.NumberToMoneyFormat((long)((int)data["gold"])));
-        HNLocalizationUtils.SetUILabelText(wampumLabel, Misc.NumberToMoneyFormat((long)((int)data["wampum"])));
+        HNLocalizationUtils.SetUILabelText(goldLabel, Misc.NumberToMoneyFormat((int)data["gold"]));
+        HNLocalizationUtils.SetUILabelText(wampumLabel, Misc.NumberToMoneyFormat((int)data["wampum"]));
         HNLocalizationUtils.SetUILabelText(rankInfoLabel, Convert.ToString(data["ranktitle"]));
 		
 		safeboxTimerValue = (double)data["safebox_timer"];
@@ -84,7 +84,7 @@ public class MyDetailSceneViewController : HNViewController
 				currentRewardValue.ToString(), maxRewardValue.ToString()));
         }
         
-        float ratio = ((float)currentRewardValue / (float)maxRewardValue);
+        float ratio = (currentRewardValue / (float)maxRewardValue);
         this.collectedRewardBar.fillAmount = Mathf.Clamp01(ratio);
     }
 

@@ -15,8 +15,8 @@ public class NotiSettingsViewController : HNViewController
     {
         base.Awake();
 
-        float containerHeight = (float)(640
-                                    * Screen.height / Screen.width);
+        float containerHeight = 640
+                                    * Screen.height / Screen.width;
         float availHeight = containerHeight - TITLE_PART_HEIGHT;
         
         float y = -(availHeight / 2f + TITLE_PART_HEIGHT);

@@ -171,7 +171,7 @@ public class OpponentController : CharacterBaseController
         gunController = this.avatarMisc.WeaponObjectRef.AddComponent<OpponentGunController>();
         gunController.Begin();
 
-        groanSounds = ((TPlayer)context.opponent).Is_female ? groanSoundsFemale : groanSoundsMale;
+        groanSounds = context.opponent.Is_female ? groanSoundsFemale : groanSoundsMale;
 
         base.Begin();
     }

@@ -37,7 +37,7 @@ public class OpponentDetailSceneViewController : HNViewController
 
 		//safebox timer
 		safeboxTimerValue = (double)data["safebox_timer"];
-		(this as MonoBehaviour).InvokeRepeating("UpdateSafeboxTimer", 0, 1);
+		this.InvokeRepeating("UpdateSafeboxTimer", 0, 1);
 
 		//display player rank
 		HNLocalizationUtils.SetUILabelText(rankLevelLabel,

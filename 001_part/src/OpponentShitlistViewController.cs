@@ -62,7 +62,7 @@ public class OpponentShitlistViewController : HNViewController
 	{
 		panel = root.GetComponent<UIPanel>();
 
-		viewportHeight = VIEWPORT_WIDTH * (float)Screen.height / (float)Screen.width;
+		viewportHeight = VIEWPORT_WIDTH * Screen.height / Screen.width;
 		clipHeight = viewportHeight + TITLE_PADDING;
 		clipCenterY = TITLE_PADDING - clipHeight / 2;
 

@@ -209,8 +209,8 @@ public class PlayerController : HNBaseBehaviour {
     }
 
     public void Awake(){
-        float scr_w = (float)Screen.width;
-        float scr_h = (float)Screen.height;
+        float scr_w = Screen.width;
+        float scr_h = Screen.height;
         TILT_ANGLE_RANGE_VERTICAL_WHEN_LASSO = (scr_w/scr_h) * 1.5f * TILT_ANGLE_RANGE_VERTICAL_WHEN_LASSO;
         float reloadTilt = RELOAD_ANGLE;
         if(TutorialUtils.IsBeforeReload){
@@ -254,7 +254,7 @@ public class PlayerController : HNBaseBehaviour {
         DuelContext duelContext = DuelContext.instance;
         
         if(!TutorialUtils.IsLevel1 && duelContext.me != null){
-            isFemale = ((TPlayer)duelContext.me).Is_female;
+            isFemale = duelContext.me.Is_female;
         }
         currentHp = System.Convert.ToSingle(duelContext.myData.Max_hp);
 
@@ -284,7 +284,7 @@ public class PlayerController : HNBaseBehaviour {
         }
 
         if(!TutorialUtils.IsLevel1 && duelContext.me != null){
-            groanSounds = ((TPlayer)duelContext.me).Is_female ? groanSoundsFemale : groanSoundsMale;
+            groanSounds = duelContext.me.Is_female ? groanSoundsFemale : groanSoundsMale;
         }
 
         base.Begin();

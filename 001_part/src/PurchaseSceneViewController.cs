@@ -76,7 +76,7 @@ public class PurchaseSceneViewController : HNViewController {
 			tmpPosition.y	-= PRODUCT_BUTTON_SPACING * i;
 			productGo.transform.localPosition	= tmpPosition;
 			
-			var product	= productGo.GetComponent<PurchaseProductButtonController>() as PurchaseProductButtonController;
+			var product	= productGo.GetComponent<PurchaseProductButtonController>();
 			product.LoadData(oneProduct);
 			productsList.Add(product);
 			Destroy(productGo.GetComponent<UIPanel>());
@@ -122,7 +122,7 @@ public class PurchaseSceneViewController : HNViewController {
 	}
 	
 	public bool IsScreenRatio_9_16() {
-		if (((float)Screen.width/(float)Screen.height - 0.5625f) < 0.01f){
+		if ((Screen.width/(float)Screen.height - 0.5625f) < 0.01f){
 			return true;
 		}
 		return false;

@@ -89,7 +89,7 @@ public class ReloadPromptController : HNViewController
         
         bulletCountMsg.text = count + "/" + maxcount;
         bulletCountMsg.transform.parent.gameObject.SetActive(true);
-        bulletCountBg.color = Color.Lerp(Color.Lerp(Color.red, Color.green,(float)count/(float)maxcount), Color.white, 0.0f);
+        bulletCountBg.color = Color.Lerp(Color.Lerp(Color.red, Color.green,count/(float)maxcount), Color.white, 0.0f);
     }
 
     public void HideBulletCount()

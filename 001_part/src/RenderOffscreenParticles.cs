@@ -57,7 +57,7 @@ public class RenderOffscreenParticles : MonoBehaviour
 		if (isParticleRendering) return;
 		
 		if (!particleTexture) {
-			particleTexture = RenderTexture.GetTemporary((int)camera.pixelWidth / downsampleFactor, (int)camera.pixelHeight / downsampleFactor);
+			particleTexture = RenderTexture.GetTemporary(camera.pixelWidth / downsampleFactor, camera.pixelHeight / downsampleFactor);
 		}
 
 		OffscreenParticle offscreenParticle = offscreenParticles[0];

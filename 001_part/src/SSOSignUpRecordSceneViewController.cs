@@ -11,12 +11,12 @@ public class SSOSignUpRecordSceneViewController : HNViewController
 	public override void LoadData(Hashtable data)
 	{
 		HNLocalizationUtils.SetUILabelText(AccountLabel,string.Format(HNStrings.Get("SSO_RECORD_ACCOUNT"), AccountUtils.GetCurrentAddress()));
-		if(!string.IsNullOrEmpty(((TPlayer)UserContext.instance.me).Name))
+		if(!string.IsNullOrEmpty(UserContext.instance.me.Name))
 		{
-			HNLocalizationUtils.SetUILabelText(UserNameLabel,string.Format(HNStrings.Get("SSO_RECORD_NAME"), ((TPlayer)UserContext.instance.me).Name));
+			HNLocalizationUtils.SetUILabelText(UserNameLabel,string.Format(HNStrings.Get("SSO_RECORD_NAME"), UserContext.instance.me.Name));
 		}
 		
-		HNLocalizationUtils.SetUILabelText(HNIDLabel, string.Format(HNStrings.Get("SSO_RECORD_HNID"), ((TPlayer)UserContext.instance.me).Hn_id));
+		HNLocalizationUtils.SetUILabelText(HNIDLabel, string.Format(HNStrings.Get("SSO_RECORD_HNID"), UserContext.instance.me.Hn_id));
 
 	}
 }

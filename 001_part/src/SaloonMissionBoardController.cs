@@ -154,7 +154,7 @@ public class SaloonMissionBoardController : HNViewController {
 	
 	private TimeSpan ServerTimeToLocalDelta(double serverActivationTime) {
 		DateTime serverCIC = Misc.EpochToUniversalTime(serverActivationTime);
-		DateTime activationTime = ((BaseSocketGameManager)SocketsManager.instance.curSocket).ConvertToLocalTime(serverCIC);
+		DateTime activationTime = SocketsManager.instance.curSocket.ConvertToLocalTime(serverCIC);
 		
 		return activationTime - DateTime.UtcNow;
 	}

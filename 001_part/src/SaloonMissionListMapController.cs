@@ -124,7 +124,7 @@ public class SaloonMissionListMapController : HNViewController
     private TimeSpan ServerTimeToLocalDelta(double serverActivationTime)
     {
         DateTime serverTime = serverActivationTime.EpochToUniversalTime();
-        DateTime localTime = ((BaseSocketGameManager)SocketsManager.instance.curSocket).ConvertToLocalTime(serverTime); 
+        DateTime localTime = SocketsManager.instance.curSocket.ConvertToLocalTime(serverTime); 
         return localTime - DateTime.UtcNow;
     }
 

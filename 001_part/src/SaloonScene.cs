@@ -146,7 +146,7 @@ public class SaloonScene : SaloonBaseScene
 				charsCount += bossesCount - 1;
 			}
 			
-			float realWidth = Mathf.Max(charsCount, 2) * (float)SaloonCharacterManager.POSITION_INTERVAL;
+			float realWidth = Mathf.Max(charsCount, 2) * SaloonCharacterManager.POSITION_INTERVAL;
 			clampXMin = -(realWidth + 13.6f);
 			background.width = realWidth + BACKGROUND_WIDTH_BASE;
 			
@@ -717,7 +717,7 @@ public class SaloonScene : SaloonBaseScene
 
 	private LogSystem.TUTORIAL_SUBSTAGE GetTutorialSubstageForTutorialPopup()
 	{
-		LogSystem.TUTORIAL_SUBSTAGE logstage = (LogSystem.TUTORIAL_SUBSTAGE)0;
+		LogSystem.TUTORIAL_SUBSTAGE logstage = 0;
 
 		switch (TutorialUtils.CurrentFixedStep)
 		{

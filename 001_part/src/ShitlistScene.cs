@@ -169,7 +169,7 @@ public class ShitlistScene : HNNGUIScene {
                     {"shitlistInfos", oppInfos},
                     {"shitlistSet", UserContext.instance.shitlistIdSet},
                     {"shouldScrollToTop", isFirstTime},
-                    {"myHnId", ((TPlayer)UserContext.instance.me).Hn_id}
+                    {"myHnId", UserContext.instance.me.Hn_id}
                 },
                 LoadDataCompleted
             )

@@ -149,7 +149,7 @@ public class StoreScene : HNNGUIScene
 		{
 			showAvatar = true;
 			storeCharacter.TransformRef.parent = mainCamera;
-            storeCharacter.TransformRef.localPosition = ((TPlayer)UserContext.instance.me).Is_female ? CHARACTER_RELATIVE_POSITION_FEMALE : CHARACTER_RELATIVE_POSITION_MALE;
+            storeCharacter.TransformRef.localPosition = UserContext.instance.me.Is_female ? CHARACTER_RELATIVE_POSITION_FEMALE : CHARACTER_RELATIVE_POSITION_MALE;
 			storeCharacter.TransformRef.localRotation = CHARACTER_RELATIVE_ROTATION;
 			storeCharacter.avatarDressing.onCategoryGenerated += OnCategoryGenerated;
 			StartCoroutine(EndChangeGender());
@@ -324,7 +324,7 @@ public class StoreScene : HNNGUIScene
 
 	private void InitGUI(bool needClear)
 	{
-		safeBoxController.playerInfo = (HNPlayer)UserContext.instance.me;
+		safeBoxController.playerInfo = UserContext.instance.me;
 
 		genderFreePageInfo = FetchPageInfo();
 
@@ -338,7 +338,7 @@ public class StoreScene : HNNGUIScene
 			outerViewController.LoadData(new Hashtable{
           {"pageInfo", genderFreePageInfo},
           {"path", storeItemLink},
-          {"myLevel", (int)((TPlayer)UserContext.instance.me).Level},
+          {"myLevel", UserContext.instance.me.Level},
           {"autoPopupItemSlug", popupItemSlug},
           {"needClear", needClear}
         });
@@ -346,7 +346,7 @@ public class StoreScene : HNNGUIScene
 			outerViewController.LoadData(new Hashtable{
           {"pageInfo", genderFreePageInfo},
           {"path", storeItemLink},
-          {"myLevel", (int)((TPlayer)UserContext.instance.me).Level},
+          {"myLevel", UserContext.instance.me.Level},
           {"needClear", needClear}
         });
 
@@ -356,8 +356,8 @@ public class StoreScene : HNNGUIScene
 	private Hashtable FetchMyInfoWithForcedWampum(int wampumToShow)
 	{
 		Hashtable myInfo = new Hashtable();
-		myInfo.Add("myName", ((TPlayer)UserContext.instance.me).Name);
-		myInfo.Add("myMoney", Misc.NumberToMoneyFormat(((TPlayer)UserContext.instance.me).Money));
+		myInfo.Add("myName", UserContext.instance.me.Name);
+		myInfo.Add("myMoney", Misc.NumberToMoneyFormat(UserContext.instance.me.Money));
 		myInfo.Add("myWampum", Misc.NumberToMoneyFormat(wampumToShow));
 
 		return myInfo;
@@ -365,7 +365,7 @@ public class StoreScene : HNNGUIScene
 
 	private Hashtable FetchMyInfo()
 	{
-		return FetchMyInfoWithForcedWampum(((TPlayer)UserContext.instance.me).Wampum);
+		return FetchMyInfoWithForcedWampum(UserContext.instance.me.Wampum);
 	}
 
 	private static StoreGenderFreePageInfo FetchPageInfo()
@@ -380,7 +380,7 @@ public class StoreScene : HNNGUIScene
 		if (pageInfo == null)
 			return null;
 
-		StoreGenderFreePageInfo genderFreeInfo = pageInfo.GetGenderFreePageInfo(((TPlayer)UserContext.instance.me).Is_female);
+		StoreGenderFreePageInfo genderFreeInfo = pageInfo.GetGenderFreePageInfo(UserContext.instance.me.Is_female);
 
 		return genderFreeInfo;
 	}
@@ -404,22 +404,22 @@ public class StoreScene : HNNGUIScene
         GameObject characterObj = new GameObject("StoreCharacter");
         characterObj.transform.position = CHARACTER_INIT_POSITION;
         storeCharacter = characterObj.AddComponent<StoreCharacter>();
-        long playerId = ((TPlayer)UserContext.instance.me).Id;
+        long playerId = UserContext.instance.me.Id;
         string avatarType = null;
         string weaponSlug = null;
         Hashtable dressing = null;
 
-        if (!GameUtils.RetrieveAvatarInfo(((TPlayer)UserContext.instance.me).Dressing, out avatarType, out weaponSlug, out dressing))
+        if (!GameUtils.RetrieveAvatarInfo(UserContext.instance.me.Dressing, out avatarType, out weaponSlug, out dressing))
         {
             HNDebug.Log("StoreScene.Awake >> RetrieveAvatarInfo failed, use default info instead. But, pls check.");
-            avatarType = ((TPlayer)UserContext.instance.me).Is_female ? "female" : "male";
-            dressing = GameUtils.GetDefaultDressing(((TPlayer)UserContext.instance.me).Is_female);
+            avatarType = UserContext.instance.me.Is_female ? "female" : "male";
+            dressing = GameUtils.GetDefaultDressing(UserContext.instance.me.Is_female);
             weaponSlug = "rusty-revolver";
         }
-        if (((((TPlayer)UserContext.instance.me).Is_female && avatarType == "male") || (!((TPlayer)UserContext.instance.me).Is_female && avatarType == "female")))
+        if (((UserContext.instance.me.Is_female && avatarType == "male") || (!UserContext.instance.me.Is_female && avatarType == "female")))
         {
-            avatarType = ((TPlayer)UserContext.instance.me).Is_female ? "female" : "male";
-            dressing = GameUtils.GetDefaultDressing(((TPlayer)UserContext.instance.me).Is_female);
+            avatarType = UserContext.instance.me.Is_female ? "female" : "male";
+            dressing = GameUtils.GetDefaultDressing(UserContext.instance.me.Is_female);
             dressing["weapon"] = weaponSlug;
         }
 
@@ -1143,8 +1143,8 @@ public class StoreScene : HNNGUIScene
 
 	private IEnumerator BeginChangeGender()
 	{
-		((TPlayer)UserContext.instance.me).Is_female = !((TPlayer)UserContext.instance.me).Is_female;
-		changeGenderEffect = Instantiate(Resources.Load(((TPlayer)UserContext.instance.me).Is_female ? "GenderChange/FX_GenderChangeToFemale" : "GenderChange/FX_GenderChangeToMale"),
+		UserContext.instance.me.Is_female = !UserContext.instance.me.Is_female;
+		changeGenderEffect = Instantiate(Resources.Load(UserContext.instance.me.Is_female ? "GenderChange/FX_GenderChangeToFemale" : "GenderChange/FX_GenderChangeToMale"),
          storeCharacter.transform.position, Quaternion.Euler(270.0f, 357.4f, 0.0f)) as GameObject;
 		changeGenderEffect.transform.position = changeGenderEffect.transform.position + new Vector3(-0.6863499f, 0, -7.129301f);
 		oldStoreCharacter = storeCharacter;
@@ -1440,7 +1440,7 @@ public class StoreScene : HNNGUIScene
 
 	private Store3DItemDisplayer Init3DItemDisplayer(string dressingCategory, StoreItemInfo itemInfo)
 	{
-		string genderKey = ((TPlayer)UserContext.instance.me).Is_female ? "female" : "male";
+		string genderKey = UserContext.instance.me.Is_female ? "female" : "male";
 		GameObject go = Instantiate(Resources.Load(Misc.Join(string.Empty, new string[] { "Store/", genderKey, "_Store3DItemDisplayer" }))) as GameObject;
 		Store3DItemDisplayer itemDisplayer = go.GetComponent<Store3DItemDisplayer>();
 		itemDisplayer.dressingCategory = dressingCategory;
@@ -1451,7 +1451,7 @@ public class StoreScene : HNNGUIScene
 		itemDisplayer.modelZRotate = itemInfo.popupModelAttrs.modelZRotate;
 		itemDisplayer.needHairStand = itemInfo.popupModelAttrs.needHairStand;
 
-		itemDisplayer.isFemale = ((TPlayer)UserContext.instance.me).Is_female;
+		itemDisplayer.isFemale = UserContext.instance.me.Is_female;
 		itemDisplayer.slug = (dressingCategory == "hair" || dressingCategory == "beard") ? itemInfo.slug + "_" + outerViewController.SelectedColor : itemInfo.slug;
 		itemDisplayer.needDoubleSidedShader = itemInfo.popupModelAttrs.needDoubleSidedShader;
 
@@ -1546,7 +1546,7 @@ public class StoreScene : HNNGUIScene
 			else if (popupController.Slug == "energy_refill")
 			{
 				// Ignore the double-tap on Refill button
-				if (((TPlayer)UserContext.instance.me).Energy == ((TPlayer)UserContext.instance.me).Max_energy || blockedForBuyRefill)
+				if (UserContext.instance.me.Energy == UserContext.instance.me.Max_energy || blockedForBuyRefill)
 					return;
 				blockedForBuyRefill = true;
 				TakeIt(popupController.Slug);
@@ -1593,7 +1593,7 @@ public class StoreScene : HNNGUIScene
 		AlertDialogModule.Alert(new AlertDialogData(null, OnAlertToChangeGender)
      {
        title = HNStrings.Get(HNString.CHANGE_GENDER_TITLE),
-       message = string.Format(HNStrings.Get(HNString.CHANGE_GENDER_LABEL), ((TPlayer)UserContext.instance.me).Is_female ? HNStrings.Get(HNString.MALE_GENDER) : HNStrings.Get(HNString.FEMALE_GENDER)),
+       message = string.Format(HNStrings.Get(HNString.CHANGE_GENDER_LABEL), UserContext.instance.me.Is_female ? HNStrings.Get(HNString.MALE_GENDER) : HNStrings.Get(HNString.FEMALE_GENDER)),
        cancelButtonTitle = HNStrings.Get(HNString.BUTTON_TITLE_CANCEL),
        confirmButtonTitle = HNStrings.Get(HNString.BUTTON_TITLE_YES)
      });
@@ -1735,9 +1735,9 @@ public class StoreScene : HNNGUIScene
 			buyParticleDiamond.Play();
 			popupController.Hide();
 		}
-		((TPlayer)UserContext.instance.me).Name = msg.Username;
-		((TPlayer)UserContext.instance.me).Money = msg.Money;
-		((TPlayer)UserContext.instance.me).Wampum = msg.Wampum;
+		UserContext.instance.me.Name = msg.Username;
+		UserContext.instance.me.Money = msg.Money;
+		UserContext.instance.me.Wampum = msg.Wampum;
 		UserContext.instance.needsUpdate = true;
 
 		return false;

@@ -294,7 +294,7 @@ public class StoreViewController : HNViewController
 
 
 
-		int gsnsp = (int)UserContext.storeInfo.GetStorePageNotSeen("general-store");
+		int gsnsp = UserContext.storeInfo.GetStorePageNotSeen("general-store");
 		if (gsnsp > 0)
 		{
 			this.generalStoreIndexBadgesLabel.text = string.Empty + gsnsp;
@@ -306,7 +306,7 @@ public class StoreViewController : HNViewController
 		}
 
 
-		int wwnsp = (int)UserContext.storeInfo.GetStorePageNotSeen("western-wear");
+		int wwnsp = UserContext.storeInfo.GetStorePageNotSeen("western-wear");
 		if (wwnsp > 0)
 		{
 			this.westernWearIndexBadgesLabel.text = string.Empty + wwnsp;
@@ -318,7 +318,7 @@ public class StoreViewController : HNViewController
 		}
 
 
-		int barnsp = (int)UserContext.storeInfo.GetStorePageNotSeen("barber-shop");
+		int barnsp = UserContext.storeInfo.GetStorePageNotSeen("barber-shop");
 		if (barnsp > 0)
 		{
 			this.barberShopIndexBadgesLabel.text = string.Empty + barnsp;

@@ -67,7 +67,7 @@ public class TakingBuildingsController : CityViewController
 
         if(CityScene.instance != null)
         {
-            Building bnew = CityScene.instance.GetBuildingFromCBS(cbs) as Building;
+            Building bnew = CityScene.instance.GetBuildingFromCBS(cbs);
             if(bnew != null)
             { 
                 bnew.CreateVisualClone(leftBG.transform, leftBG.collider.bounds);
@@ -167,7 +167,7 @@ public class TakingBuildingsController : CityViewController
 			return;
 		}
 
-        string slug = cbs.Slug as string;
+        string slug = cbs.Slug;
         
         HNLocalizationUtils.SetUILabelText(labelWindowTitle, HNStrings.Get(slug));
         

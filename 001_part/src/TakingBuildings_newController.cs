@@ -109,7 +109,7 @@ public class TakingBuildings_newController : CityViewController {
 		if (timeLeft > 0) {
 			timeLeft --;
 			HNLocalizationUtils.SetUILabelText(labelTime, "" + timeLeft + "s");                           
-			sliderTime.sliderValue = (float) timeLeft*1.0f/(float)(cbs.Time_all);
+			sliderTime.sliderValue = timeLeft*1.0f/cbs.Time_all;
 			if (timeLeft <= 0) {
 				CancelInvoke("BuildingTimer");				
 				cbs.Time_left = 0;
@@ -204,7 +204,7 @@ public class TakingBuildings_newController : CityViewController {
         timeLeft = cbs.Time_left;
         if (timeLeft>0) {
             HNLocalizationUtils.SetUILabelText(labelTime, "" + timeLeft + "s");                           
-            sliderTime.sliderValue = (float) timeLeft*1.0f/(float)(cbs.Time_all);			
+            sliderTime.sliderValue = timeLeft*1.0f/cbs.Time_all;			
 		}
         StartTimer();
         
@@ -455,7 +455,7 @@ public class TakingBuildings_newController : CityViewController {
 		
 		Object.Destroy((item.gameObject.GetComponent<UIPanel>()));
 	
-        TakingBuildingsItemController itemController = item.gameObject.GetComponent<TakingBuildingsItemController>() as TakingBuildingsItemController;
+        TakingBuildingsItemController itemController = item.gameObject.GetComponent<TakingBuildingsItemController>();
 		itemController.LoadData(new Hashtable{
 			{"buildingInfo", buildingCollectInfo},
 			{"listController", this},
@@ -602,7 +602,7 @@ public class TakingBuildings_newController : CityViewController {
                         typeOfTheBuyOutWindowToShow.Equals("followers")) 
                         {
                                      GameObject prefabsLoad = Instantiate(Resources.Load("NGUI/MyCity/NotEnoughResouces")) as GameObject;
-                                     NotEnoughResoucesController comp = prefabsLoad.GetComponent<NotEnoughResoucesController>() as NotEnoughResoucesController;  
+                                     NotEnoughResoucesController comp = prefabsLoad.GetComponent<NotEnoughResoucesController>();  
                                      if (comp != null && prefabsLoad != null) 
                                      {
                                          Hashtable re = new Hashtable();
@@ -615,7 +615,7 @@ public class TakingBuildings_newController : CityViewController {
                         else if (typeOfTheBuyOutWindowToShow.Equals("worker")) 
                         {
                                      GameObject prefabsLoad = Instantiate(Resources.Load("NGUI/MyCity/Bar")) as GameObject;
-                                     BarController comp = prefabsLoad.GetComponent<BarController>() as BarController;  
+                                     BarController comp = prefabsLoad.GetComponent<BarController>();  
                                      if (comp != null && prefabsLoad != null) 
                                      {
                                          Hashtable re = new Hashtable();

@@ -185,7 +185,7 @@ public class TutorialDuelScene : DuelScene
 
   public void SetGuiForTutorial()
   {
-    switch ((int)TutorialUtils.CurrentFixedStep)
+    switch (TutorialUtils.CurrentFixedStep)
     {
     case 2:
         gui.enabled = true;

@@ -51,7 +51,7 @@ public class WildcatCharacter : CharacterBaseController
 			ConfigAnimClips();
 			this.animConfiged = true;
 			avatarComponents.AvatarTransform.localPosition 	= Vector3.zero;
-			avatarComponents.AvatarTransform.localScale		= CalculateScale(((TPlayer)UserContext.instance.me).Id) * WILDCAT_AVATAR_SCALE_RATIO;
+			avatarComponents.AvatarTransform.localScale		= CalculateScale(UserContext.instance.me.Id) * WILDCAT_AVATAR_SCALE_RATIO;
 			
 			this.SetAvatarLayer(LayerMask.NameToLayer("Wildcat"));
 			
@@ -125,10 +125,10 @@ public class WildcatCharacter : CharacterBaseController
 		string gender;
 		string weaponKey;
 		Hashtable clothes;
-		if (!GameUtils.RetrieveAvatarInfo(((TPlayer)UserContext.instance.me).Dressing, out gender ,out weaponKey, out clothes)) {
-			gender = ((TPlayer)UserContext.instance.me).Is_female ? "female" : "male";
+		if (!GameUtils.RetrieveAvatarInfo(UserContext.instance.me.Dressing, out gender ,out weaponKey, out clothes)) {
+			gender = UserContext.instance.me.Is_female ? "female" : "male";
 			weaponKey = "rusty-revolver";
-			clothes = GameUtils.GetDefaultDressing(((TPlayer)UserContext.instance.me).Is_female);
+			clothes = GameUtils.GetDefaultDressing(UserContext.instance.me.Is_female);
 		}
 		
 		rtn.Init(-1, 

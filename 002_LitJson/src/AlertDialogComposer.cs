@@ -41,7 +41,7 @@ public class AlertDialogComposer : MonoBehaviour
                 {
                     AlertDialogHorizontalSegment horizontalSegment = segments[i] as AlertDialogHorizontalSegment;
 
-                    segments[i] = (AlertDialogSegment) horizontalSegment.ConvertToVertical(AlertDialogConstants.SEGMENT_VERTICAL_PADDING);
+                    segments[i] = horizontalSegment.ConvertToVertical(AlertDialogConstants.SEGMENT_VERTICAL_PADDING);
                     segments[i].Sort();
                     if (i < segments.Count - 1)
                     {

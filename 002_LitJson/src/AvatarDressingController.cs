@@ -60,7 +60,7 @@ public class AvatarDressingController : HNBaseBehaviour
 			// Notify the CharacterController that the dressing controller has been destroyed
 			if (transformRef.parent != null)
 			{
-				CharacterBaseController cbc = (CharacterBaseController) transformRef.parent.gameObject.GetComponent<CharacterBaseController>();
+				CharacterBaseController cbc = transformRef.parent.gameObject.GetComponent<CharacterBaseController>();
 				if (cbc != null)
 				{
 					cbc.OnAvatarDestroyed();
@@ -135,7 +135,7 @@ public class AvatarDressingController : HNBaseBehaviour
 		}
 		public void Reset(Hashtable newDressing,Color newMainColor)
 		{
-		    Reset(newDressing,newMainColor,(Cubemap) null);	
+		    Reset(newDressing,newMainColor, null);	
 		}
 		
 		public void ToggleElement(string newElementName)

@@ -16,7 +16,7 @@ public class ComicFullScreenViewController : HNViewController
 		ComicFullScreenScene.comicTitles.TryGetValue( pageName, out hNStr_comicTitle );
 		strComicTitle = HNStrings.Get( hNStr_comicTitle );
 		
-		string strComicPic = ComicFullScreenScene.atlasNames[pageName] as string;
+		string strComicPic = ComicFullScreenScene.atlasNames[pageName];
 		
 		if( string.IsNullOrEmpty( strComicPic) )
 			return;

@@ -423,11 +423,11 @@ public class GameUtils {
 		mockMessg.Gang_data		= mockGangInfo;
 		mockGangInfo.Members 	= new List<TPlayer>();
 
-		mockGangInfo.Members.Add((TPlayer)UserContext.instance.me);
+		mockGangInfo.Members.Add(UserContext.instance.me);
 		//add fake members
 		foreach(HNPlayer player in UserContext.instance.onlinePlayers.Values) {
 			if (mockGangInfo.Members.Count < 12) {
-				mockGangInfo.Members.Add((TPlayer)player);
+				mockGangInfo.Members.Add(player);
 			} else {
 				break;
 			}

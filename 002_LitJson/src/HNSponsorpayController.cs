@@ -28,7 +28,7 @@ public class HNSponsorpayController : HNAdsBaseController
 	/// </summary>
 	public static float FixedTimeOut;
 	public SponsorPay.SponsorPayPlugin sponsorPayPlugin;
-	public static readonly float InitTimeOut = (float)10;
+	public static readonly float InitTimeOut = 10;
 	public void Awake()
 	{
 		instance = this;

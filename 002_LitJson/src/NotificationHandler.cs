@@ -40,7 +40,7 @@ public class NotificationHandler
 
         CancelLocalNotification(msg.Local_notification_type);
         Hashtable userInfo = ConstructLocalNotificationUserInfo(msg);
-        int notificationId = NotificationPlugin.ScheduleLocalNotification((long) delta,
+        int notificationId = NotificationPlugin.ScheduleLocalNotification(delta,
                                                       string.Empty,
                                                       msg.Title,
                                                       msg.Notification_body,

@@ -30,7 +30,7 @@ public class SafeBoxController : MonoBehaviour
             return string.Format(dayFormat, day, dayDesc);
         }
         int h = (int)(safeStatusTimeLeft / SECS_PER_HOUR);
-        int m = (int)(safeStatusTimeLeft % SECS_PER_HOUR / (float)SECS_PER_MIN);
+        int m = (int)(safeStatusTimeLeft % SECS_PER_HOUR / SECS_PER_MIN);
         int s = (int)(safeStatusTimeLeft % SECS_PER_MIN);
         return string.Format(timeFormat, h, m, s);
     }

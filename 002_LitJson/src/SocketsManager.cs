@@ -179,7 +179,7 @@ public class SocketGameManager : BaseSocketGameManager
         // remove all invocations that call DispatchMessage, as the socket has disconnected
         ThreadScheduler.RemoveInvocations(
             delegate(Invocation i){
-                return i.target == (object)this && i.methodName == "DispatchMessage" && i.parameters.Length == 1 && 
+                return i.target == this && i.methodName == "DispatchMessage" && i.parameters.Length == 1 && 
                     (i.parameters[0].GetType() != typeof(DialogMessage) || ((DialogMessage)i.parameters[0]).Dialog.Slug != AlertDialogModule.DUPLICATE_LOGIN_SLUG);
             }
         );
