@@ -84,7 +84,7 @@ namespace GameServerStandIn
 			DateTime full = me.EnergySince + (p.Max_energy - p.Energy) * TimeSpan.FromMinutes(content.Duel.EnergyMinutes);
 			foreach (Connection c in server.Sockets.ConnectionsOf(me))
 				c.Send(p.Energy >= p.Max_energy ? new CancelLocalNotificationMessage { Local_notification_type = 1 }
-					: (TBase)new ScheduleLocalNotificationMessage {
+					: new ScheduleLocalNotificationMessage {
 						Fire_time = (full - DateTime.UnixEpoch).TotalSeconds, Local_notification_type = 1,
 						Title = "Energy full", Notification_body = "Your energy is full again."
 					});

@@ -127,7 +127,7 @@ namespace UnityEngine
 		{
 			GameObject child = new GameObject(name, script.gameObject.isAsset) { blank = true };
 			child.transform.SetParent(script.transform, false);
-			return type == typeof(GameObject) ? (object)child : type == typeof(Transform) ? child.transform : AddScript(child, type, depth - 1);
+			return type == typeof(GameObject) ? child : type == typeof(Transform) ? child.transform : AddScript(child, type, depth - 1);
 		}
 
 		// Adds a script with its view (the game's <script>ViewController, or its <script>Controller that is a view, where

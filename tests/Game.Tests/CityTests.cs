@@ -91,7 +91,7 @@ public class CityTests
 			Call(world, "CityScene", "Open");
 			world.Play("wait 30", "tap saloon", "wait 10", "tap UpgradeButton", "wait 10", "tap Expansions", "wait 10");
 			// The expansions report lists the one building at work.
-			Assert.Single(((dynamic)world.Static("ExpansionsReportController", "instance")).clippingPanel.GetComponentsInChildren(
+			Assert.Single(world.Static("ExpansionsReportController", "instance").clippingPanel.GetComponentsInChildren(
 				((object)world.Static("CityScene", "instance")).GetType().Assembly.GetType("ExpansionsReportItemController")));
 			world.Play("tap CloseButton", "wait 10", "tap saloon", "wait 10", "tap FinishButton", "wait 10");
 			PlayerRecord me = world.Server.Accounts.Players().Single();

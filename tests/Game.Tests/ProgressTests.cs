@@ -17,7 +17,7 @@ public class ProgressTests
 		using (World world = World.Veteran(r => { r.Player.Level = 2; r.Player.Collected_level_bounty = 4990; r.Player.Level_bounty = 5000; }))
 		{
 			world.Play(WinAndCollect);
-			Assert.Equal(3, (int)world.Server.Accounts.Players().Single().Player.Level);
+			Assert.Equal(3, world.Server.Accounts.Players().Single().Player.Level);
 			Assert.Equal("LevelUpScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
 			Assert.Equal(3, (int)world.Static("UserContext", "instance").me.Level);
 			Assert.Contains("+20 HP", world.Screen);
@@ -34,13 +34,13 @@ public class ProgressTests
 		using (World world = World.Veteran(r => { r.Player.Wampum = 4; r.Missions[1] = new PlayerRecord.MissionStep { Step = 2, Wins = 1 }; }))
 		{
 			world.Play("tap MissionSlot1", "wait 30", "tap AutoCompleteStep2-Button", "wait 60");
-			Assert.Equal(0, (int)world.Server.Accounts.Players().Single().Player.Wampum);
+			Assert.Equal(0, world.Server.Accounts.Players().Single().Player.Wampum);
 			Assert.Equal("MissionScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
 			Assert.Contains("Mission complete!", world.Screen);
 			world.Play("tap CollectRewardBtn", "wait 150", "tap ContinueBtn", "wait 60");
 			Assert.Equal("SaloonScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
 			Assert.Equal(100, (int)world.Static("UserContext", "instance").me.Money);
-			Assert.Equal(100, (int)world.Server.Accounts.Players().Single().Player.Money);
+			Assert.Equal(100, world.Server.Accounts.Players().Single().Player.Money);
 			world.Play("tap MissionSlot2", "wait 30", "tap AutoCompleteStep1-Button", "wait 60");
 			Assert.Contains("scenes: PurchaseScene(Clone)", world.Screen);
 		}
@@ -78,7 +78,7 @@ public class ProgressTests
 				"wait 120", "tap ReturnBtn", "wait 60");
 			Assert.Equal("DailySurpriseScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
 			world.Play("tap Surprise", "wait 90");
-			Assert.Equal(5, (int)world.Server.Accounts.Players().Single().Player.Wampum);
+			Assert.Equal(5, world.Server.Accounts.Players().Single().Player.Wampum);
 			Assert.Equal(5, (int)world.Static("UserContext", "instance").me.Wampum);
 			Assert.Equal("SaloonScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
 			// The result screen under the surprise, gone with the saloon's load, no longer hears taps (a next Return ran twice).
@@ -94,7 +94,7 @@ public class ProgressTests
 		using (World world = World.Veteran(r => { r.Player.Wampum = 4; r.Player.Collected_level_bounty = 1990; r.Missions[1] = new PlayerRecord.MissionStep { Step = 2, Wins = 1 }; }))
 		{
 			world.Play("tap MissionSlot1", "wait 30", "tap AutoCompleteStep2-Button", "wait 60", "tap CollectRewardBtn", "wait 150");
-			Assert.Equal(2, (int)world.Server.Accounts.Players().Single().Player.Level);
+			Assert.Equal(2, world.Server.Accounts.Players().Single().Player.Level);
 			Assert.Equal("LevelUpScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
 		}
 	}
@@ -107,7 +107,7 @@ public class ProgressTests
 		using (World world = World.Veteran(r => { r.Player.Collected_level_bounty = 1760; r.Missions[1] = new PlayerRecord.MissionStep { Step = 2, Wins = 1 }; }))
 		{
 			world.Play(new[] { "tap Boss_1/male" }.Concat(WinAndCollect.Skip(1)).ToArray());
-			Assert.Equal(2, (int)world.Server.Accounts.Players().Single().Player.Level);
+			Assert.Equal(2, world.Server.Accounts.Players().Single().Player.Level);
 			Assert.Equal("LevelUpScene", world.Static("HNSceneManager", "instance").currentScene.GetType().Name);
 		}
 	}
