@@ -190,8 +190,8 @@ public class TakingBuildings_newController : CityViewController {
             HNDebug.Log("     INSTANT   "+str);
             if(!Misc.GetKeyValueFromAJsonString(str, "diamonds").Equals(string.Empty)) 
             {
-                string strmmm = Misc.GetKeyValueFromAJsonString(str, "diamonds");
-                HNLocalizationUtils.SetUILabelText(labelNumInstantDiamond, strmmm);
+                string instantDiamonds = Misc.GetKeyValueFromAJsonString(str, "diamonds");
+                HNLocalizationUtils.SetUILabelText(labelNumInstantDiamond, instantDiamonds);
                 if(Misc.GetKeyValueFromAJsonString(str, "match?").ToUpper().Equals("FALSE")) 
                 {
                     canClickInstant = false;
