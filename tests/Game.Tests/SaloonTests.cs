@@ -2,7 +2,7 @@ using System.Linq;
 using System.Reflection;
 using Xunit;
 
-// The saloon's map (job 7, and the store, purchase and city jobs' way in): its icons open the store on their page, the
+// The saloon's map (the lobby, and the store, purchase and city jobs' way in): its icons open the store on their page, the
 // purchase screen and the city; a locked icon prompts its lock.
 public class SaloonTests
 {

@@ -2,7 +2,7 @@ using System.Linq;
 using GameServerStandIn;
 using Xunit;
 
-// The store (job 18): a player past the tutorial opens the store from the top HUD, browses the gun shop, previews
+// The store: a player past the tutorial opens the store from the top HUD, browses the gun shop, previews
 // and buys a gun with money, and leaves back to the saloon.
 public class StoreTests
 {
@@ -79,7 +79,7 @@ public class StoreTests
 		}
 	}
 
-	// Buying wampum (job 19): the purchase screen lists the server's packs at the billing's prices; the billing does not
+	// Buying wampum: the purchase screen lists the server's packs at the billing's prices; the billing does not
 	// pay, so the game shows the failure and the wampum stays.
 	[Fact]
 	public void PlayerBuysWampumButTheBillingDoesNotPay()
@@ -111,7 +111,7 @@ public class StoreTests
 		}
 	}
 
-	// Free wampum (job 20): the saloon's ATM offers a video and the offer wall, the purchase screen the Tapjoy wall; the ad
+	// Free wampum: the saloon's ATM offers a video and the offer wall, the purchase screen the Tapjoy wall; the ad
 	// services have no offers: the game says there is no video, the walls close, and nothing is credited.
 	[Fact]
 	public void PlayerLooksForFreeWampumButThereAreNoOffers()
@@ -131,7 +131,7 @@ public class StoreTests
 		}
 	}
 
-	// The store's special items (job 18): an empty new name is refused by the game itself, a name is bought with wampum; the
+	// The store's special items: an empty new name is refused by the game itself, a name is bought with wampum; the
 	// gender change and the energy refill are bought and take effect; the top bar shows the new name and energy at once, and
 	// its profile button opens the profile.
 	[Fact]
