@@ -794,7 +794,7 @@ public class AccountManageScene : HNNGUIScene, IAccountEventHandler {
 	/// </summary>
 	public void OnAnonymousSessionsCompleted(UserInfoResponse response)
 	{
-		if (response.Status.status_code != 1) {
+		if (response.Status.status_code != StatusInfo.SUCCESS) {
 		
 			Unblock();
 			ShowErrorAlert (response.Status);

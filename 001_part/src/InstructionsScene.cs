@@ -41,7 +41,7 @@ public class InstructionsScene : HN3DScene {
     void GetSessionTokenFinished(TokenResponse response)
     {
         var status = response.Status;
-        if (status.status_code == 1)
+        if (status.status_code == StatusInfo.SUCCESS)
         {
             TokenInfo token = response.Token;
             accountToken = token.token;

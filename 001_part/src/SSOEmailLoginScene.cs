@@ -112,9 +112,9 @@ public class SSOEmailLoginScene : HNNGUIScene
 	public void OnCheckEmailAvailableCompleted(BaseResponse response)
 	{
 		Unblock(false);
-		if (response.Status.status_code == 1) {
+		if (response.Status.status_code == StatusInfo.SUCCESS) {
 			ShowRegisterAlert();
-		} else if(response.Status.status_code == 356) {
+		} else if(response.Status.status_code == StatusInfo.EMAIL_ALREADY_EXIST) {
 			LoginByEmail();
 		} else {
 			ShowErrorAlert(response.Status);
@@ -127,9 +127,9 @@ public class SSOEmailLoginScene : HNNGUIScene
 		StatusInfo status = response.Status;
 		if(TutorialUtils.CurrentFixedStep == 2)
 		{
-			LogSystem.LogTutorialStage(LogSystem.TUTORIAL_SUBSTAGE.WELCOME_SIGN_UP_DONE, response.Status.status_code == 1 ? LogSystem.TUTORIAL_ACTION.REGISTE_LOGIN_SUCCESSFUL : LogSystem.TUTORIAL_ACTION.FAIL, LogSystem.TUTORIAL_CLICK_TYPE.COMPLETE);
+			LogSystem.LogTutorialStage(LogSystem.TUTORIAL_SUBSTAGE.WELCOME_SIGN_UP_DONE, response.Status.status_code == StatusInfo.SUCCESS ? LogSystem.TUTORIAL_ACTION.REGISTE_LOGIN_SUCCESSFUL : LogSystem.TUTORIAL_ACTION.FAIL, LogSystem.TUTORIAL_CLICK_TYPE.COMPLETE);
 		}
-		if (status.status_code == 1)
+		if (status.status_code == StatusInfo.SUCCESS)
 		{
 			if (register)
 			{
@@ -159,7 +159,7 @@ public class SSOEmailLoginScene : HNNGUIScene
 	{
 		Unblock(false);
 		StatusInfo status = response.Status;
-		if (status.status_code == 1)
+		if (status.status_code == StatusInfo.SUCCESS)
 		{
 			PlayerPrefs.SetString("NORMAL_EMAIL", email);
 			PlayerPrefs.SetString("NEW_ACCOUNT_SESSION_ID", response.Context.session_id);
@@ -175,7 +175,7 @@ public class SSOEmailLoginScene : HNNGUIScene
 	{
 		Unblock(false);
 		StatusInfo status = response.Status;
-		if (status.status_code != 1)
+		if (status.status_code != StatusInfo.SUCCESS)
 		{
 			ShowErrorAlert(status);
 			return;
@@ -188,11 +188,11 @@ public class SSOEmailLoginScene : HNNGUIScene
 	public void OnLinkCompleted(BaseResponse response)
 	{
 		StatusInfo status = response.Status;
-		if (response.Status.status_code == 1)
+		if (response.Status.status_code == StatusInfo.SUCCESS)
 		{
 			OnLinkEmailSucceed();
 		}
-		else if (status.status_code == 351) // Email was used to link.
+		else if (status.status_code == StatusInfo.EMAIL_ALREADY_LINKED) // Email was used to link.
 		{
 			EmailLoginToAnotherSSOAccount();
 		}
@@ -221,7 +221,7 @@ public class SSOEmailLoginScene : HNNGUIScene
 		Unblock(false);
 		string title;
 		string msg;
-		if (response.Status.status_code == 1)
+		if (response.Status.status_code == StatusInfo.SUCCESS)
 		{
 			title = HNStrings.Get(HNString.EMAIL_SENT);
 			msg = HNStrings.Get(HNString.RESET_PASS_MSG);

@@ -112,15 +112,15 @@ public abstract class HNFacebookConnectorBase
         StatusInfo status = response.Status;
 
         HNDebug.Log("====OnLinkCompleted===status code======="+status.status_code);
-        if (status.status_code == 1)
+        if (status.status_code == StatusInfo.SUCCESS)
         {
             LinkFBSucceed();
         }
-        else if (status.status_code == 301)
+        else if (status.status_code == StatusInfo.FACEBOOK_ALREADY_LINKED)
         {
             FBLoginToAnotherSSOAccount();
         }
-        else if (status.status_code == 355) // "need verify email"
+        else if (status.status_code == StatusInfo.EMAIL_NEEDS_VERIFICATION) // "need verify email"
         {
             HNDebug.Log(string.Format("Failed to login sso by facebook, status_code:{0}, {1}", status.status_code, status.message));
             VerifyEmail();
@@ -136,7 +136,7 @@ public abstract class HNFacebookConnectorBase
         StatusInfo status = response.Status;
 
         HNDebug.Log("====OnAnotherAccountLoginSSOCompleted===status code======="+status.status_code);
-        if (status.status_code == 1)
+        if (status.status_code == StatusInfo.SUCCESS)
         {
             ServiceContext context = response.Context;
             HNDebug.Log("===another sessionid==" + (string.IsNullOrEmpty(context.session_id) ? string.Empty : "<set>"));
@@ -146,7 +146,7 @@ public abstract class HNFacebookConnectorBase
                 handler.ReplaceSSOAccount();
             }
         }
-        else if (status.status_code == 355) // "need verify email"
+        else if (status.status_code == StatusInfo.EMAIL_NEEDS_VERIFICATION) // "need verify email"
         {
             VerifyEmail();
         }
@@ -162,12 +162,12 @@ public abstract class HNFacebookConnectorBase
 
         HNDebug.Log("====OnLoginSSOCompleted===status code======="+status.status_code);
         if( TutorialUtils.CurrentFixedStep == 2 )
-            LogSystem.LogTutorialStage( LogSystem.TUTORIAL_SUBSTAGE.SSO_LOGIN, status.status_code == 1 ?LogSystem.TUTORIAL_ACTION.SUCCESS:LogSystem.TUTORIAL_ACTION.FAIL );
-        if (status.status_code == 1)
+            LogSystem.LogTutorialStage( LogSystem.TUTORIAL_SUBSTAGE.SSO_LOGIN, status.status_code == StatusInfo.SUCCESS ?LogSystem.TUTORIAL_ACTION.SUCCESS:LogSystem.TUTORIAL_ACTION.FAIL );
+        if (status.status_code == StatusInfo.SUCCESS)
         {
             OnLoginSSOSucceeded(response);
         }
-        else if (status.status_code == 355)  // "need verify email"
+        else if (status.status_code == StatusInfo.EMAIL_NEEDS_VERIFICATION)  // "need verify email"
         {
             VerifyEmail();
         }
