@@ -434,7 +434,7 @@ public class DuelTests
 		using (World world = World.Veteran(r => { r.Player.Level = 2; r.Player.Name = "Ann"; }))
 		{
 			string device = System.IO.Directory.CreateTempSubdirectory().FullName;
-			// Its first game (a quit at once would find the ad plug-in not yet started, HNSponsorpayController.OnQuit).
+			// Its first game.
 			World.Second(device, World.NewPlayer.Append("wait 60").ToArray())();
 			PlayerRecord bob;
 			lock (world.Server.Gate)
