@@ -17,7 +17,6 @@ public class SaloonMissionListMapController : HNViewController
     protected UILabel[] bossNameLabels = new UILabel[SaloonMissionListMap.MISSION_SLOT_NUM];
     protected UILabel[] progressLabels = new UILabel[SaloonMissionListMap.MISSION_SLOT_NUM];
     protected bool[] isWaitingNewMission = new bool[SaloonMissionListMap.MISSION_SLOT_NUM];
-    protected double activateTime;
     private double[] activateTimes = new double[SaloonMissionListMap.MISSION_SLOT_NUM];
     private bool UpdateEffectsPlayed = false;
     
@@ -82,8 +81,7 @@ public class SaloonMissionListMapController : HNViewController
                 continue;
             if (mission.MissionState == MissionState.UNAVAILABLE)
             {
-                activateTime = Convert.ToDouble(mission.MissionActivateCountTime);
-                activateTimes[i-1] = activateTime;
+                activateTimes[i-1] = Convert.ToDouble(mission.MissionActivateCountTime);
                 isWaitingNewMission[i-1] = true;
                 isWaiting = true;
             }
@@ -142,7 +140,7 @@ public class SaloonMissionListMapController : HNViewController
         {
             if (!isWaitingNewMission[i]) continue;
             TimeSpan deltaTime = ServerTimeToLocalDelta(activateTimes[i]);
-            if (isWaitingNewMission[i] && deltaTime.Ticks > 0) {
+            if (deltaTime.Ticks > 0) {
                 HNLocalizationUtils.SetUILabelText(progressLabels[i], FormatDeltaTime(deltaTime));   
                 isWaiting++;
             } else {
