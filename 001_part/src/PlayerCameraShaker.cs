@@ -19,6 +19,8 @@ public class PlayerCameraShaker : MonoBehaviour {
 	private float distanceY;
 	
 	private Transform transformRef;
+	private Quaternion baseRotation;
+	private Quaternion shakenRotation;
 	
 	// ---------- MonoBehaviour function ----------
 	private void Awake() {
@@ -81,9 +83,14 @@ public class PlayerCameraShaker : MonoBehaviour {
 		
 		Quaternion q = Quaternion.Euler(currentDeltaX, currentDeltaY, 0.0f);
         
-        var _temp = transformRef.rotation * q;
+        // the shake goes on the camera's own rotation: one set since the last frame's shake, else the one that shake went on
+        if (!transformRef.rotation.Equals(shakenRotation)) {
+            baseRotation = transformRef.rotation;
+        }
+        var _temp = baseRotation * q;
         
 		transformRef.rotation = new Quaternion(_temp.x, _temp.y, transformRef.rotation.z, transformRef.rotation.w);
+		shakenRotation = transformRef.rotation;
 	}
 	
 	private void Decay() {

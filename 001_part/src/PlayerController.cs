@@ -747,7 +747,6 @@ public class PlayerController : HNBaseBehaviour {
             ItemBeAppliedMessage message = new ItemBeAppliedMessage();
             message.Item_slug = opponent.item.description.Slug;
             SocketsManager.instance.Send(message);
-            opponent.item.ApplyToOpponent();
         }
         
         return resultDamage;
