@@ -90,7 +90,7 @@ public class HpBar : HNBaseBehaviour
 
     public static HpBar Open(HpBarType type)
     {
-        GameObject go = Instantiate(Resources.Load("NGUI/DuelScene/" + (type == (int)HpBarType.player ? "PlayerHpBar" : "OppoHpBar"))) as GameObject;
+        GameObject go = Instantiate(Resources.Load("NGUI/DuelScene/" + (type == HpBarType.player ? "PlayerHpBar" : "OppoHpBar"))) as GameObject;
         HpBar controller = go.GetComponent<HpBar>();
         controller.hpBarType = type;
         return controller;
